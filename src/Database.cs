@@ -1,0 +1,47 @@
+using System.Configuration;
+using CoreLibrary;
+using CoreLibrary.Connector;
+using CoreLibrary.Error;
+
+namespace SIV.Library
+{
+    /// <summary>
+    /// Esta classe possui as propriedades para a conexão com
+    /// os bancos de dados da aplicação. As informações de conexão
+    /// são lidas nas configurações (AppSettings) da aplicação.
+    /// </summary>
+    public static class Database
+    {
+        public static string MELMELINConnection
+        {
+            get { return ConfigurationManager.AppSettings["MELMELINConnectionString"]; }
+            set
+            {
+                ConfigurationManager.AppSettings["MELMELINConnectionString"] = value;
+                CoreDatabase.PrincipalConnections = new[] { value };
+            }
+        }
+
+        private static OtmSqlConnector _sivOtmSqlConnector;
+        public static OtmSqlConnector SivOtmSqlConnector
+        {
+            get
+            {
+                if (_sivOtmSqlConnector == null)
+                    _sivOtmSqlConnector = new OtmSqlConnector(MELMELINConnection);
+                return _sivOtmSqlConnector;
+            }
+        }
+
+        public static string HistoricoConnection
+        {
+            get { return ConfigurationManager.AppSettings["HistoricoConnectionString"]; }
+            set
+            {
+                ConfigurationManager.AppSettings["HistoricoConnectionString"] = value;
+                CoreDatabase.HistoricoConnections = new[] { value };
+                CoreDatabase.SqlLogConnections = new[] { value };
+            }
+        }
+    }
+}

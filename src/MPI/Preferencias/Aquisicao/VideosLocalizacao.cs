@@ -1,0 +1,31 @@
+using System;
+
+namespace SIV.Library.MPI.Preferencias.Aquisicao
+{
+    /// <summary>
+    /// Uses the same codes 1 to 4 as FotosLocalizacao; there is no 0 member.
+    /// </summary>
+    [Serializable()]
+    public enum VideosLocalizacao
+    {
+        /// <summary>
+        /// V√≠deo traseira do veiculo
+        /// </summary>
+        Traseira = 1,
+
+        /// <summary>
+        /// V√≠deo dianteira do veiculo
+        /// </summary>
+        Dianteira = 2,
+
+        /// <summary>
+        /// video panoramica do veiculo
+        /// </summary>
+        Panoramica = 3,
+
+        /// <summary>
+        /// Id reconhecimento da placa do veiculo
+        /// </summary>
+        Placa = 4
+    };
+}

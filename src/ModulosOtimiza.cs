@@ -1,0 +1,26 @@
+using System;
+
+namespace SIV.Library
+{
+    /// <summary>
+    /// Enum dos M√≥dulos existentes no sistema Otimiza.
+    /// </summary>
+    public enum ModulosOtimiza
+    {
+        /// <summary>
+        /// M√≥dulo do SivWin
+        /// Valor: 0
+        /// </summary>
+        SivWin,
+        /// <summary>
+        /// M√≥dulo Financeiro
+        /// Valor: 1
+        /// </summary>
+        Financeiro,
+        /// <summary>
+        /// M√≥dulo Historico
+        /// Valor: 2
+        /// </summary>
+        Historico
+    };
+}

@@ -1,0 +1,273 @@
+using System;
+using System.Linq;
+using System.Text;
+using Csla.Validation;
+using System.Data.SqlClient;
+using Csla.Data;
+using SIVWinMensagens;
+using Csla;
+
+namespace SIV.Library.Tabelas.TabelaCombustiveis
+{
+    /// <summary>
+    /// Representa um combustível no SIV
+    /// </summary>
+    [Serializable]
+    public class Combustivel : Csla.BusinessBase<Combustivel>
+    {
+        private int _id = 0;
+        private string _descricao = string.Empty;
+
+        /// <summary>
+        /// Retorna o código do combustível
+        /// </summary>
+        [System.ComponentModel.DataObjectField(true, false)]
+        public int Id
+        {
+            get { return _id; }
+        }
+
+        /// <summary>
+        /// Obtém ou define a descrição
+        /// </summary>
+        public string Descricao
+        {
+            get { return _descricao; }
+            set
+            {
+                // A null assignment becomes an empty string, so the field is never null.
+                if (value == null)
+                {
+                    value = string.Empty;
+                }
+                // Trimming happens before the comparison, so adding surrounding spaces to the
+                // current text counts as no change and leaves the object clean.
+                value = value.Trim();
+                if (!_descricao.Equals(value))
+                {
+                    _descricao = value;
+                    this.PropertyHasChanged("Descricao");
+                }
+            }
+        }
+
+        protected override object GetIdValue()
+        {
+            return _id;
+        }
+
+        private void AddCustomRules()
+        {
+        }
+
+        private void AddCommonRules()
+        {
+            ValidationRules.AddRule(CommonRules.StringRequired, "Descricao");
+            // Length is measured on the trimmed text: 50 characters pass and 51 break the rule.
+            ValidationRules.AddRule(CommonRules.StringMaxLength, new CommonRules.MaxLengthRuleArgs("Descricao", 50));
+        }
+
+        protected override void AddBusinessRules()
+        {
+            AddCommonRules();
+            AddCustomRules();
+        }
+
+#region Construtor e Criação de Objetos
+
+        private Combustivel()
+        { /* require use of factory methods */ }
+
+        /// <summary>
+        /// Cria uma nova instância da classe
+        /// </summary>
+        public static Combustivel NewCombustivel(int id)
+        {
+            // The id is fixed at creation because the key is not an identity column.
+            return Csla.DataPortal.Create<Combustivel>(new Criteria(id));
+        }
+
+        /// <summary>
+        /// Retorna informações baseado no id feito
+        /// </summary>
+        public static Combustivel GetCombustivel(int id)
+        {
+            return Csla.DataPortal.Fetch<Combustivel>(new Criteria(id));
+        }
+
+        /// <summary>
+        /// Runs on the client without touching the database. The rules leave the new object invalid
+        /// until a description is set.
+        /// </summary>
+        [RunLocal()]
+        private void DataPortal_Create(Criteria criteria)
+        {
+            _id = criteria.Id;
+            ValidationRules.CheckRules();
+        }
+
+        [Serializable()]
+        private class Criteria
+        {
+            public int Id;
+
+            public Criteria(int id)
+            {
+                this.Id = id;
+            }
+        }
+
+
+        private void DataPortal_Fetch(Criteria criteria)
+        {
+            using (SqlConnection cn = new SqlConnection(Database.MELMELINConnection))
+            {
+                try
+                {
+                    cn.Open();
+                }
+                catch (Exception ex)
+                {
+                    throw new DatabaseConnectionException(cn, ex);
+                }
+                ExecuteFetch(cn, criteria);
+            }
+        }
+
+
+        private void ExecuteFetch(SqlConnection cn, Criteria criteria)
+        {
+            using (SqlCommand cm = cn.CreateCommand())
+            {
+                cm.CommandType = System.Data.CommandType.StoredProcedure;
+                cm.CommandText = "GetTabelaCombustivel";
+
+                cm.Parameters.AddWithValue("@Id", criteria.Id);
+
+                using (SafeDataReader dr = new SafeDataReader(cm.ExecuteReader()))
+                {
+                    FetchObject(dr);
+                    // Loaded values bypass the setter, so they are not trimmed. The rules still
+                    // check them.
+                    ValidationRules.CheckRules();
+                    FetchChildren(dr);
+                }
+            }
+        }
+
+        private void FetchObject(SafeDataReader dr)
+        {
+            // A missing row raises RowNotFoundException, which InsertIfNotExists turns into an
+            // insert.
+            if (!dr.Read())
+            {
+                throw new RowNotFoundException();
+            }
+            try
+            {
+                // Value properties
+                _id = dr.GetInt32("Id");
+                _descricao = dr.GetString("Descricao");
+            }
+            catch (Exception ex)
+            {
+                throw new DataReaderException(ex);
+            }
+        }
+
+        private void FetchChildren(SafeDataReader dr)
+        {
+        }
+#endregion
+#region Insert/Update/Save
+
+        protected override void DataPortal_Insert()
+        {
+            using (SqlConnection cn = new SqlConnection(Database.MELMELINConnection))
+            {
+                try
+                {
+                    cn.Open();
+                }
+                catch (Exception ex)
+                {
+                    throw new DatabaseConnectionException(cn, ex);
+                }
+
+                ExecuteInsert(cn);
+            }
+        }
+
+        private void ExecuteInsert(SqlConnection cn)
+        {
+            using (SqlCommand cm = cn.CreateCommand())
+            {
+                cm.CommandType = System.Data.CommandType.StoredProcedure;
+                cm.CommandText = "AddTabelaCombustivel";
+
+                AddInsertParameters(cm);
+
+                try
+                {
+                    cm.ExecuteNonQuery();
+                }
+                catch (SqlException ex)
+                {
+                    // CheckDataBaseRules always throws, so a failed insert never returns normally.
+                    CheckDataBaseRules(ex);
+                }
+            }
+        }
+
+        private void AddInsertParameters(SqlCommand cm)
+        {
+            // The caller's id is inserted as given. A duplicate surfaces through the primary key
+            // check below.
+            cm.Parameters.AddWithValue("@Id", _id);
+            cm.Parameters.AddWithValue("@Descricao", _descricao);
+        }
+
+        /// <summary>
+        /// Returns the stored fuel when the id exists and leaves its description unchanged even if
+        /// descricao differs. Otherwise it inserts a new fuel. Other fetch failures are caught and
+        /// null is returned, while errors from the save itself propagate.
+        /// </summary>
+        public static Combustivel InsertIfNotExists(int id, string descricao)
+        {
+            Combustivel combustivel = null;
+            try
+            {
+                combustivel = Combustivel.GetCombustivel(id);
+            }
+            catch (Csla.DataPortalException ex)
+            {
+                
+                if (ex.BusinessException is Csla.RowNotFoundException)
+                {
+                    combustivel = Combustivel.NewCombustivel(id);
+                    combustivel.Descricao = descricao;
+                    // Save returns a new instance, so the result must replace the local reference.
+                    combustivel = combustivel.Save();
+                }                
+            }
+
+            return combustivel;
+        }
+
+        private void CheckDataBaseRules(SqlException ex)
+        {
+            // Error 50000 is raised by the procedures with text only and is reported here as a
+            // concurrent edit.
+            if (ex.Number == 50000)
+                throw new DatabaseValidationException(MensagemErro.RegistroEditadoPorOutroUsuario);
+            // Primary key violations are recognised only by the constraint name in the message
+            // text.
+            if (ex.Message.Contains("PK_TabelaCombustiveis"))
+                throw new DatabaseValidationException(string.Format(MensagemRestricao.PK_MensagemGenerica, this._id.ToString()));
+
+            // Any other SQL error is rethrown as is.
+            throw ex;
+        }
+#endregion
+    }
+}
