@@ -3,7 +3,7 @@ using System.Reflection;
 using System.Timers;
 using System.Threading;
 
-using Talberia.Utils;
+using Otimiza.Utils;
 
 using SIV.Library.MPI.Preferencias.OCR;
 
@@ -33,7 +33,7 @@ namespace SIV.Library.MPI.OCR
             _parametros = null;
 
             // If the ProgID is not registered this returns null and CreateInstance below throws.
-            _lookarType = Type.GetTypeFromProgID("SDC.Lookar");
+            _lookarType = SDC.ProgIdTypes.GetTypeFromProgID("SDC.Lookar");
 
             //We load and object to work with
             _lookarObj = Activator.CreateInstance(_lookarType);
@@ -43,7 +43,7 @@ namespace SIV.Library.MPI.OCR
         {
             _parametros = parametros;
 
-            _lookarType = Type.GetTypeFromProgID("SDC.Lookar");
+            _lookarType = SDC.ProgIdTypes.GetTypeFromProgID("SDC.Lookar");
 
             //We load and object to work with
             _lookarObj = Activator.CreateInstance(_lookarType);

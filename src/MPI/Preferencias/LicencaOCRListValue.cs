@@ -51,7 +51,7 @@ namespace SIV.Library.MPI.Preferencias
             for (int i = 0; i < lista.Count; i++)
                 if (lista[i].Key == licenca)
                     return (LicencaOCR)i;
-            return LicencaOCR.AltaTor;
+            return LicencaOCR.LookCar;
         }
     }
 }

@@ -3,11 +3,16 @@ using System;
 namespace SIV.Library.MPI.Preferencias.Aquisicao
 {
     /// <summary>
-    /// Uses the same codes 1 to 4 as FotosLocalizacao; there is no 0 member.
+    /// Uses the same codes 1 to 4 as FotosLocalizacao; 0 is no location.
     /// </summary>
     [Serializable()]
     public enum VideosLocalizacao
     {
+        /// <summary>
+        /// Sem localização (canal não informado)
+        /// </summary>
+        Nenhum = 0,
+
         /// <summary>
         /// V√≠deo traseira do veiculo
         /// </summary>
