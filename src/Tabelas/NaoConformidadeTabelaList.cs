@@ -1,6 +1,6 @@
 using System;
 using SIV.Library.Tabelas.TabelaNaoConformidades;
-using TalberiaCoreSF;
+using OtimizaCoreSF;
 using Csla;
 using Csla.Data;
 using System.Data.SqlClient;

@@ -3,7 +3,6 @@ using Csla;
 using Csla.Data;
 using Otimiza;
 using System.ComponentModel;
-using Otimiza.Text;
 
 namespace SIV.Library.Tabelas.TabelaMarcasModelosVersoes
 {

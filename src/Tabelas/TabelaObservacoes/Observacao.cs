@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 using Csla.Data;
 using SIVWinMensagens;
 using Csla;
-using Mensagens;
 
 namespace SIV.Library.Tabelas.TabelaObservacoes
 {

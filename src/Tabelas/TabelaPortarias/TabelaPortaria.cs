@@ -375,6 +375,7 @@ namespace SIV.Library.Tabelas.TabelaPortarias
 		{               
 			// The id comes from the caller, not the database, and is sent as-is on insert.
 			_id = criteria.Id;
+			_tipoVeiculoList = TabelaPortariaTipoVeiculoList.New();
             // Checked at once so required-text rules mark a new, empty object invalid before any
             // edit.
             ValidationRules.CheckRules();			
@@ -634,8 +635,7 @@ namespace SIV.Library.Tabelas.TabelaPortarias
         /// </summary>        
         private void UpdateChildren(SqlConnection cn)
         {
-            // Throws if the list is null; it is set only by FetchChildren, so an object from New
-            // needs TipoVeiculoList set before Save.
+            // The list is set by FetchChildren, or empty by DataPortal_Create for a new object.
             _tipoVeiculoList.Update(cn, this);
         }
 

@@ -7,9 +7,9 @@ using Csla.Data;
 using Csla.Validation;
 using System.Data;
 using System.ComponentModel;
-using Talberia;
+using Otimiza;
 using System.Windows.Forms;
-using TalberiaCsla;
+using OtimizaCsla;
 using PrincipalLibrary.Historicos;
 using SIVWinMensagens;
 
@@ -525,9 +525,9 @@ namespace SIV.Library.Tabelas.TabelaRelatorios
 
     #region Métodos de Fábrica
 
-    public static TalberiaCoreSF.Mensagem TryGet(Guid id, out LaudosRelatorio businessObject, bool verificarHasData)
+    public static OtimizaCoreSF.Mensagem TryGet(Guid id, out LaudosRelatorio businessObject, bool verificarHasData)
     {
-      TalberiaCoreSF.Mensagem _mensagemResultado = new TalberiaCoreSF.Mensagem();
+      OtimizaCoreSF.Mensagem _mensagemResultado = new OtimizaCoreSF.Mensagem();
       businessObject = null;
 
       try
@@ -536,7 +536,7 @@ namespace SIV.Library.Tabelas.TabelaRelatorios
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref _mensagemResultado);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref _mensagemResultado);
         return _mensagemResultado;
       }
 
@@ -544,7 +544,7 @@ namespace SIV.Library.Tabelas.TabelaRelatorios
       {
         if (businessObject.HasData != true)
         {
-          _mensagemResultado = new TalberiaCoreSF.Mensagem(string.Format(TalberiaCoreSF.MensagemErroSF.RegistroNaoEncontrado, businessObject.GetType().Name));
+          _mensagemResultado = new OtimizaCoreSF.Mensagem(string.Format(OtimizaCoreSF.MensagemErroSF.RegistroNaoEncontrado, businessObject.GetType().Name));
           return _mensagemResultado;
         }
       }
@@ -552,14 +552,14 @@ namespace SIV.Library.Tabelas.TabelaRelatorios
       return _mensagemResultado;
     }
 
-    public static TalberiaCoreSF.Mensagem TryGet(Guid id, out LaudosRelatorio businessObject)
+    public static OtimizaCoreSF.Mensagem TryGet(Guid id, out LaudosRelatorio businessObject)
     {
       return TryGet(id, out businessObject, true);
     }
 
-    public static TalberiaCoreSF.Mensagem TryNew(out LaudosRelatorio businessObject)
+    public static OtimizaCoreSF.Mensagem TryNew(out LaudosRelatorio businessObject)
     {
-      TalberiaCoreSF.Mensagem _mensagemResultado = new TalberiaCoreSF.Mensagem();
+      OtimizaCoreSF.Mensagem _mensagemResultado = new OtimizaCoreSF.Mensagem();
       businessObject = null;
 
       try
@@ -568,15 +568,15 @@ namespace SIV.Library.Tabelas.TabelaRelatorios
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchNewBlock(ex, ref _mensagemResultado);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchNewBlock(ex, ref _mensagemResultado);
       }
 
       return _mensagemResultado;
     }
 
-    public static TalberiaCoreSF.Mensagem TrySave(ref LaudosRelatorio businessObject)
+    public static OtimizaCoreSF.Mensagem TrySave(ref LaudosRelatorio businessObject)
     {
-      TalberiaCoreSF.Mensagem _mensagemResultado = new TalberiaCoreSF.Mensagem();
+      OtimizaCoreSF.Mensagem _mensagemResultado = new OtimizaCoreSF.Mensagem();
       try
       {
         if (businessObject == null)
@@ -584,7 +584,7 @@ namespace SIV.Library.Tabelas.TabelaRelatorios
       }
       catch (Exception ex)
       {
-        _mensagemResultado = new TalberiaCoreSF.Mensagem(string.Format(TalberiaCoreSF.MensagemDefeitoSF.ArgumentoNulo, ex.StackTrace));
+        _mensagemResultado = new OtimizaCoreSF.Mensagem(string.Format(OtimizaCoreSF.MensagemDefeitoSF.ArgumentoNulo, ex.StackTrace));
         return _mensagemResultado;
       }
 
@@ -592,7 +592,7 @@ namespace SIV.Library.Tabelas.TabelaRelatorios
       {
         if (!businessObject.IsValid)
         {
-          _mensagemResultado = new TalberiaCoreSF.Mensagem(string.Format(TalberiaCoreSF.MensagemErroSF.ObjetoNaoValido, businessObject.BrokenRulesCollection.ToString()));
+          _mensagemResultado = new OtimizaCoreSF.Mensagem(string.Format(OtimizaCoreSF.MensagemErroSF.ObjetoNaoValido, businessObject.BrokenRulesCollection.ToString()));
           return _mensagemResultado;
         }
 
@@ -601,7 +601,7 @@ namespace SIV.Library.Tabelas.TabelaRelatorios
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchSaveBlock(ex, ref _mensagemResultado);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchSaveBlock(ex, ref _mensagemResultado);
       }
 
       return _mensagemResultado;

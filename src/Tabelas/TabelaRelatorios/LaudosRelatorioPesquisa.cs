@@ -6,7 +6,7 @@ using System.Text;
 using Csla.Core;
 using Csla.Serialization;
 using Csla.Data;
-using TalberiaCsla;
+using OtimizaCsla;
 
 namespace SIV.Library.Tabelas.TabelaRelatorios
 {

@@ -235,9 +235,9 @@ namespace SIV.Library.Tabelas.TabelaRelatorios
 
     #region TryGet
 
-    public static TalberiaCoreSF.Mensagem TryGet(string filter, out LaudosRelatorioViewListInfo businessObject)
+    public static OtimizaCoreSF.Mensagem TryGet(string filter, out LaudosRelatorioViewListInfo businessObject)
     {
-      TalberiaCoreSF.Mensagem _mensagemResultado = new TalberiaCoreSF.Mensagem();
+      OtimizaCoreSF.Mensagem _mensagemResultado = new OtimizaCoreSF.Mensagem();
       businessObject = null;
       try
       {
@@ -245,14 +245,14 @@ namespace SIV.Library.Tabelas.TabelaRelatorios
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref _mensagemResultado);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref _mensagemResultado);
       }
       return _mensagemResultado;
     }
 
-    public static TalberiaCoreSF.Mensagem TryGetByNome(string nome, out LaudosRelatorioViewListInfo businessObject)
+    public static OtimizaCoreSF.Mensagem TryGetByNome(string nome, out LaudosRelatorioViewListInfo businessObject)
     {
-      TalberiaCoreSF.Mensagem _mensagemResultado = new TalberiaCoreSF.Mensagem();
+      OtimizaCoreSF.Mensagem _mensagemResultado = new OtimizaCoreSF.Mensagem();
       businessObject = null;
       string filtro = string.Format(" Nome = '{0}' ", (nome ?? string.Empty).Replace("'", "''"));
       try
@@ -261,7 +261,7 @@ namespace SIV.Library.Tabelas.TabelaRelatorios
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref _mensagemResultado);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref _mensagemResultado);
       }
       return _mensagemResultado;
     }

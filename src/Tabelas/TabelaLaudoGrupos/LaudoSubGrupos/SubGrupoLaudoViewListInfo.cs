@@ -2,9 +2,8 @@ using System;
 using Csla;
 using Csla.Data;
 using Otimiza;
-using Otimiza.Csla;
+using OtimizaCsla;
 using System.Data.SqlClient;
-using Otimiza.Windows;
 using SIVWinMensagens;
 
 namespace SIV.Library.Tabelas.TabelaLaudoGrupos.LaudoSubGrupos
@@ -98,7 +97,7 @@ namespace SIV.Library.Tabelas.TabelaLaudoGrupos.LaudoSubGrupos
                 _filter = filter;
             }
 
-            private void DataPortal_Fetch()
+            protected override void DataPortal_Execute()
             {
                 using (SqlConnection cn = new SqlConnection(Database.MELMELINConnection))
                 {
