@@ -3,7 +3,7 @@ using System.Data;
 using Csla;
 using CoreLibrary;
 using Csla.Data;
-using TalberiaCoreSF;
+using OtimizaCoreSF;
 #if (!SILVERLIGHT)
 using System.Data.SqlClient;
 #endif
@@ -33,7 +33,7 @@ namespace SIV.Library.IntegradorErp
     public static ErpServicoViewListInfo GetById(Guid id)
     {
       // Retorna os dados do serviço
-      return Get(TalberiaCsla.FilterParser.Format("Id = '{0}'", id.ToString()));
+      return Get(OtimizaCsla.FilterParser.Format("Id = '{0}'", id.ToString()));
     }
 
     /// <summary>
@@ -267,7 +267,7 @@ namespace SIV.Library.IntegradorErp
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
       }
       return mensagem;
     }
@@ -289,7 +289,7 @@ namespace SIV.Library.IntegradorErp
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
       }
       return mensagem;
     }
@@ -315,7 +315,7 @@ namespace SIV.Library.IntegradorErp
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
       }
       return mensagem;
     }
@@ -336,7 +336,7 @@ namespace SIV.Library.IntegradorErp
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
       }
       return mensagem;
     }
@@ -357,7 +357,7 @@ namespace SIV.Library.IntegradorErp
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
       }
       return mensagem;
     }
@@ -380,7 +380,7 @@ namespace SIV.Library.IntegradorErp
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
       }
       return mensagem;
     }
@@ -405,7 +405,7 @@ namespace SIV.Library.IntegradorErp
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
       }
       return mensagem;
     }
@@ -430,7 +430,7 @@ namespace SIV.Library.IntegradorErp
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
       }
       return mensagem;
     }
@@ -456,7 +456,7 @@ namespace SIV.Library.IntegradorErp
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
       }
       return mensagem;
     }
@@ -477,7 +477,7 @@ namespace SIV.Library.IntegradorErp
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
       }
       return mensagem;
     }
@@ -499,7 +499,7 @@ namespace SIV.Library.IntegradorErp
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
       }
       return mensagem;
     }

@@ -7,7 +7,7 @@ using Csla.Validation;
 using PrincipalLibrary.Finalizacao;
 using PrincipalLibrary.Cores;
 using PrincipalLibrary.PlanosConta;
-using Talberia;
+using Otimiza;
 using PrincipalLibrary.Historicos;
 using FinanceiroLibrary.Indicacoes;
 using PrincipalLibrary.Contatos;

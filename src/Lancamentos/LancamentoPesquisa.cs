@@ -2,7 +2,6 @@ using System;
 using System.Data.SqlClient;
 using System.Web.UI;
 using Csla;
-using SQLib;
 using System.Globalization;
 using SIVWinMensagens;
 

@@ -1,11 +1,10 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using Otimiza.Csla;
+using OtimizaCsla;
 using Csla.Core;
 using Csla.Data;
 using Otimiza;
-using SQLib;
 using Csla;
 
 namespace SIV.Library.Lancamentos
@@ -40,9 +39,9 @@ namespace SIV.Library.Lancamentos
         private SmartDate _vencimentoData = new SmartDate(false);
         private bool _verificado;
         private string _contratante = string.Empty;
-        private int _contatoId;
+        private Guid _contatoId;
         private string _indicacao = string.Empty;
-        private int _indicacaoId = 0;
+        private Guid _indicacaoId = Guid.Empty;
         private string _documentoTipoString = string.Empty;
         private string _observacoes = string.Empty;
         private int _osVinculada = 0;
@@ -123,7 +122,7 @@ namespace SIV.Library.Lancamentos
             }
         }
 
-        public int ContatoId
+        public Guid ContatoId
         {
             get
             {
@@ -135,7 +134,7 @@ namespace SIV.Library.Lancamentos
         {
             get
             {
-                if (_indicacaoId > 0)
+                if (_indicacaoId != Guid.Empty)
                 {
                     return _indicacao;
                 }
@@ -146,7 +145,7 @@ namespace SIV.Library.Lancamentos
             }
         }
 
-        public int IndicacaoId
+        public Guid IndicacaoId
         {
             get
             {
@@ -379,8 +378,8 @@ namespace SIV.Library.Lancamentos
             _banco = dr.GetString("Banco");
             _confirmado = dr.GetBoolean("Confirmado");
             _conta = dr.GetString("Conta");
-            _contatoId = dr.GetInt32("ContatoId");
-            _indicacaoId = dr.GetInt32("IndicacaoId");
+            _contatoId = dr.GetGuid("ContatoId");
+            _indicacaoId = dr.GetGuid("IndicacaoId");
             _data = dr.GetSmartDate("Data", _data.EmptyIsMin);
             _dataConfirmado = dr.GetSmartDate("DataConfirmado", _dataConfirmado.EmptyIsMin);
             _documentoTipo = dr.GetString("DocumentoTipo");

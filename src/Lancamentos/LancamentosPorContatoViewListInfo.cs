@@ -18,8 +18,8 @@ namespace SIV.Library.Lancamentos
 
         private string _contratante = string.Empty;
         private string _indicacao = string.Empty;
-        private int _contatoId;
-        private int _indicacaoId;
+        private Guid _contatoId;
+        private Guid _indicacaoId;
         private int _recebimentoVinculado;
 
         /// <summary>
@@ -36,12 +36,12 @@ namespace SIV.Library.Lancamentos
             get { return _indicacao; }
         }
 
-        public int ContatoId
+        public Guid ContatoId
         {
             get { return _contatoId; }
         }
 
-        public int IndicacaoId
+        public Guid IndicacaoId
         {
             get { return _indicacaoId; }
         }
@@ -50,7 +50,7 @@ namespace SIV.Library.Lancamentos
         {
             get
             {
-                if (_indicacaoId > 0)
+                if (_indicacaoId != Guid.Empty)
                 {
                     return _indicacao;
                 }
@@ -120,8 +120,8 @@ namespace SIV.Library.Lancamentos
             {
                 _contratante = dr.GetString("Contratante");                
                 _indicacao = dr.GetString("Indicacao");
-                _contatoId = dr.GetInt32("ContatoId");
-                _indicacaoId = dr.GetInt32("IndicacaoId");
+                _contatoId = dr.GetGuid("ContatoId");
+                _indicacaoId = dr.GetGuid("IndicacaoId");
                 _recebimentoVinculado = dr.GetInt32("RecebimentoVinculado");
             }
 

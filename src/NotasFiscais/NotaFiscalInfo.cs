@@ -163,7 +163,7 @@ namespace SIV.Library.NotasFiscais
                 if (descricao.Contains("{AutorizacaoNumero}") && servico.AutorizacaoNumero == 0)
                     return false;
 
-                if (descricao.Contains("{Placa}") && Talberia.MaskedString.RemoveMask(servico.Placa) == string.Empty)
+                if (descricao.Contains("{Placa}") && Otimiza.MaskedString.RemoveMask(servico.Placa) == string.Empty)
                     return false;
 
                 if (descricao.Contains("{Prisma}") && servico.Prisma == 0)
@@ -187,7 +187,7 @@ namespace SIV.Library.NotasFiscais
                     servico.TipoServico == TipoServicoEnum.LaudoAuditoriaSerpro)
                 {
                     CaracteristicaSerpro caracteristica;
-                    TalberiaCoreSF.Mensagem retorno = CaracteristicaSerpro.TryGet(servico.CaracteristicaAtualSerproId, out caracteristica);
+                    OtimizaCoreSF.Mensagem retorno = CaracteristicaSerpro.TryGet(servico.CaracteristicaAtualSerproId, out caracteristica);
                     if (retorno.Sucesso)
                     {
                         if (servico.TipoServico == TipoServicoEnum.LaudoDravolin && !caracteristica.ConsultouBin)
@@ -292,7 +292,7 @@ namespace SIV.Library.NotasFiscais
                 if (descricao.Contains("{AutorizacaoNumero}") && servico.AutorizacaoNumero == 0)
                     return false;
 
-                if (descricao.Contains("{Placa}") && Talberia.MaskedString.RemoveMask(servico.Placa) == string.Empty)
+                if (descricao.Contains("{Placa}") && Otimiza.MaskedString.RemoveMask(servico.Placa) == string.Empty)
                     return false;
 
                 if (descricao.Contains("{Prisma}") && servico.Prisma == 0)

@@ -311,7 +311,7 @@ namespace SIV.Library.Recebimentos
 
         public static bool CanGetObject()
         {
-            if (Csla.ApplicationContext.User.IsInRole("RecebimentoGet"))
+            if (Csla.ApplicationContext.User.IsInRole("Financeiro_RecebimentoGet"))
             {
                 return true;
             }
@@ -320,7 +320,7 @@ namespace SIV.Library.Recebimentos
 
         public static bool CanAddObject()
         {
-            if (Csla.ApplicationContext.User.IsInRole("RecebimentoAdd"))
+            if (Csla.ApplicationContext.User.IsInRole("Financeiro_RecebimentoAdd"))
             {
                 return true;
             }
@@ -329,7 +329,7 @@ namespace SIV.Library.Recebimentos
 
         public static bool CanUpdateObject()
         {
-            if (Csla.ApplicationContext.User.IsInRole("RecebimentoUpdate"))
+            if (Csla.ApplicationContext.User.IsInRole("Financeiro_RecebimentoUpdate"))
             {
                 return true;
             }
@@ -338,7 +338,7 @@ namespace SIV.Library.Recebimentos
 
         public static bool CanDeleteObject()
         {
-            if (Csla.ApplicationContext.User.IsInRole("RecebimentoDelete"))
+            if (Csla.ApplicationContext.User.IsInRole("Financeiro_RecebimentoDelete"))
             {
                 return true;
             }

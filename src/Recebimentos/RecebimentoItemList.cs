@@ -52,7 +52,7 @@ namespace SIV.Library.Recebimentos {
 		public static bool CanGetObject() {
             // The list checks the Recebimento roles, not the RecebimentoItemChild roles that its
             // items check on their own saves.
-            return Csla.ApplicationContext.User.IsInRole("RecebimentoGet");
+            return Csla.ApplicationContext.User.IsInRole("Financeiro_RecebimentoGet");
 		}
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace SIV.Library.Recebimentos {
         /// Métodos de acesso do Business Object: New, Save, SaveAndGet.
         /// </summary>
 	    public static bool CanAddObject() {
-            return Csla.ApplicationContext.User.IsInRole("RecebimentoAdd");
+            return Csla.ApplicationContext.User.IsInRole("Financeiro_RecebimentoAdd");
 		}
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace SIV.Library.Recebimentos {
         /// Métodos de acesso do Business Object: Save, SaveAndGet.
         /// </summary>
         public static bool CanUpdateObject() {
-            return Csla.ApplicationContext.User.IsInRole("RecebimentoUpdate");
+            return Csla.ApplicationContext.User.IsInRole("Financeiro_RecebimentoUpdate");
         }
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace SIV.Library.Recebimentos {
         /// Métodos de acesso do Business Object: Delete.
         /// </summary>
         public static bool CanDeleteObject() {
-            return Csla.ApplicationContext.User.IsInRole("RecebimentoDelete");
+            return Csla.ApplicationContext.User.IsInRole("Financeiro_RecebimentoDelete");
         }
 
         #endregion

@@ -4,11 +4,9 @@ using System.Data;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using Talberia.Csla;
-using TalberiaCsla;
+using OtimizaCsla;
 using System.ComponentModel;
 using Database = PrincipalLibrary.Database;
-using CoreLibrary.Core.Validation.CommonRules;
 
 namespace SIV.Library.Recebimentos
 {

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using System.Data.SqlClient;
-using Talberia.Csla;
-using TalberiaCsla;
+using OtimizaCsla;
 using Csla;
 using Csla.Data;
 using Database = PrincipalLibrary.Database;
-using CoreLibrary.Core.Validation.CommonRules;
 
 namespace SIV.Library.Recebimentos
 {

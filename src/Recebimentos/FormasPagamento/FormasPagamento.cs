@@ -4,16 +4,12 @@ using System.Linq;
 using System.Text;
 using Csla;
 using Csla.Data;
-using Talberia.Csla;
+using OtimizaCsla;
 using PrincipalLibrary.Historicos;
-using CoreLibrary.Core.Historico;
 using System.Data.SqlClient;
 using Csla.Validation;
 using Database = PrincipalLibrary.Database;
-using CoreLibrary.Core.Validation.CommonRules;
 using System.Data;
-using TalberiaCsla;
-using CoreLibrary.Core.Validation;
 
 namespace SIV.Library.Recebimentos.FormasPagamento
 {
@@ -115,26 +111,26 @@ namespace SIV.Library.Recebimentos.FormasPagamento
 
         public static bool CanGetObject()
         {
-            if (ApplicationContext.User.IsInRole("FormaPagamentoGet")) return true;
+            if (ApplicationContext.User.IsInRole("Financeiro_TipoDocumentosGet")) return true;
             return false;
 
         }
 
         public static bool CanAddObject()
         {
-            if (ApplicationContext.User.IsInRole("FormaPagamentoAdd")) return true;
+            if (ApplicationContext.User.IsInRole("Financeiro_TipoDocumentosAdd")) return true;
             return false;
         }
 
         public static bool CanUpdateObject()
         {
-            if (ApplicationContext.User.IsInRole("FormaPagamentoUpdate")) return true;
+            if (ApplicationContext.User.IsInRole("Financeiro_TipoDocumentosUpdate")) return true;
             return false;
         }
 
         public static bool CanDeleteObject()
         {
-            if (ApplicationContext.User.IsInRole("FormaPagamentoDelete")) return true;
+            if (ApplicationContext.User.IsInRole("Financeiro_TipoDocumentosDelete")) return true;
             return false;
         }
 

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text;
 using Csla;
 using System.Globalization;
-using TalberiaCsla;
+using OtimizaCsla;
 
 namespace SIV.Library.Recebimentos.FormasPagamento
 {

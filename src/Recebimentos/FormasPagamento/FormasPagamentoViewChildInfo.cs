@@ -4,7 +4,6 @@ using System.Text;
 
 using Csla;
 using Csla.Data;
-using CoreLibrary.Core.Validation.CommonRules;
 
 namespace SIV.Library.Recebimentos.FormasPagamento
 {

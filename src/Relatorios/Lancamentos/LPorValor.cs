@@ -311,8 +311,8 @@ namespace SIV.Library.Relatorios.Lancamentos
         private decimal _valor;
         private string _contratante = string.Empty;
         private string _indicacao = string.Empty;
-        private int _indicacaoId = 0;
-        private int _contatoId = 0;
+        private Guid _indicacaoId = Guid.Empty;
+        private Guid _contatoId = Guid.Empty;
         private string _contato = string.Empty;
         private string _placa = string.Empty;
 
@@ -370,7 +370,7 @@ namespace SIV.Library.Relatorios.Lancamentos
         {
             get
             {
-                if (_indicacaoId > 0)
+                if (_indicacaoId != Guid.Empty)
                     return _indicacao;
                 else
                     return _contratante;
@@ -422,8 +422,8 @@ namespace SIV.Library.Relatorios.Lancamentos
             _id = dr.GetInt32("Id");
             _contratante = dr.GetString("Contratante");
             _indicacao = dr.GetString("Indicacao");
-            _indicacaoId = dr.GetInt32("IndicacaoId");
-            _contatoId = dr.GetInt32("ContatoId");
+            _indicacaoId = dr.GetGuid("IndicacaoId");
+            _contatoId = dr.GetGuid("ContatoId");
             _documentoNumero = dr.GetString("DocumentoNumero");
             _status = dr.GetString("Status");
             _lancamentoTipo = dr.GetString("LancamentoTipo");

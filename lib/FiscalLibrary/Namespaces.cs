@@ -1,0 +1,2 @@
+// Namespaces of the fiscal library that callers import (using) without using a type from them.
+namespace FiscalLibrary.Windows.NF { }

@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using FinanceiroLibrary;
+using NF.Library.VinculoServicosNotaFiscal;
+
+namespace NF.Library
+{
+    /// <summary>
+    /// Nota fiscal de serviço em papel: cabeçalho, linhas de descrição (preenchidas a partir do
+    /// modelo da nota) e as ordens de serviço que ela cobre.
+    /// </summary>
+    [Serializable()]
+    public class NotaFiscal : RegistroInfo<NotaFiscal>
+    {
+        private List<NotaFiscalDescricao> _descricoes;
+        private ServicosNotaFiscalList _servicosNotaFiscal;
+        private NotaFiscalModelo _notaFiscalModelo;
+
+        public int Id { get { return I("Id"); } }
+        public int Numero { get { return I("Numero"); } }
+        public string NumeroString { get { return Numero.ToString().PadLeft(6, '0'); } }
+        public string Serie { get { return S("Serie"); } }
+        /// <summary>Documento (leiaute) de impressão da nota; nulo quando a nota não tem leiaute.</summary>
+        public string Documento { get { return (string)Valor("Documento"); } }
+        public DateTime DataEmissao { get { return Dt("DataEmissao"); } }
+        public string DataEmissaoString { get { return DtS("DataEmissao"); } }
+        public DateTime DataVencimento { get { return Dt("DataVencimento"); } }
+        public string DataVencimentoString { get { return DtS("DataVencimento"); } }
+        public string CondicoesPagamento { get { return S("CondicoesPagamento"); } }
+        public string CpfCnpj { get { return S("CpfCnpj"); } }
+        public string NomeRazaosocial { get { return S("NomeRazaoSocial"); } }
+        public bool ImprimirDadosBancario { get { return B("ImprimirDadosBancario"); } }
+        public bool IssRetido { get { return B("IssRetido"); } }
+        public string MotivoCancelamento { get { return S("MotivoCancelamento"); } }
+        public bool NotaFiscalCancelada { get { return B("NotaFiscalCancelada"); } }
+        public bool NotaFiscalImpressa { get { return B("NotaFiscalImpressa"); } }
+        public decimal RetencaoCOFINS { get { return D("RetencaoCOFINS"); } }
+        public decimal RetencaoConforme459 { get { return D("RetencaoConforme459"); } }
+        public decimal RetencaoCS { get { return D("RetencaoCS"); } }
+        public decimal RetencaoIR { get { return D("RetencaoIR"); } }
+        public decimal RetencaoPIS { get { return D("RetencaoPIS"); } }
+        public decimal ValorISS { get { return D("ValorISS"); } }
+        public decimal ValorServicos { get { return D("ValorServicos"); } }
+        public decimal ValorTotal { get { return D("ValorTotal"); } }
+
+        /// <summary>Linhas de descrição da nota, na ordem de impressão.</summary>
+        public List<NotaFiscalDescricao> Descricoes
+        {
+            get { return _descricoes; }
+            set { _descricoes = value; }
+        }
+
+        /// <summary>Linhas de descrição ainda vazias.</summary>
+        public int LinhasDiponiveis
+        {
+            get { return _descricoes == null ? 0 : _descricoes.Count(d => string.IsNullOrEmpty(d.DescricaoServico)); }
+        }
+
+        public ServicosNotaFiscalList ServicosNotaFiscal
+        {
+            get { return _servicosNotaFiscal; }
+        }
+
+        public NotaFiscalModelo NotaFiscalModelo
+        {
+            get
+            {
+                if (_notaFiscalModelo == null && Valor("NotaFiscalModeloId") != null)
+                    _notaFiscalModelo = NotaFiscalModelo.Get(I("NotaFiscalModeloId"));
+                return _notaFiscalModelo;
+            }
+        }
+
+        public static NotaFiscal GetNotaFiscal(int id)
+        {
+            NotaFiscalList lista = NotaFiscalList.Consultar("SELECT * FROM NotasFiscais WHERE Id = @p0", id);
+            if (lista.Count == 0)
+                throw new Csla.RowNotFoundException();
+            NotaFiscal notaFiscal = lista[0];
+            notaFiscal._descricoes = NotaFiscalDescricao.Lista.Consultar(
+                "SELECT * FROM NotasFiscaisDescricoes WHERE NotaFiscalId = @p0 ORDER BY Linha", id).ToList();
+            notaFiscal._servicosNotaFiscal = ServicosNotaFiscalList.GetServicosNotaFiscalList(id);
+            return notaFiscal;
+        }
+
+        [Serializable()]
+        private class NotaFiscalList : RegistroListInfo<NotaFiscalList, NotaFiscal> { }
+    }
+
+    /// <summary>Linha de descrição de uma nota fiscal.</summary>
+    [Serializable()]
+    public class NotaFiscalDescricao : RegistroInfo<NotaFiscalDescricao>
+    {
+        private bool _lida;
+        private decimal _quantidade;
+        private string _unidade;
+        private decimal _precoUnitario;
+        private string _descricaoServico;
+
+        private void Ler()
+        {
+            if (_lida) return;
+            _lida = true;
+            _quantidade = D("Quantidade");
+            _unidade = S("Unidade");
+            _precoUnitario = D("PrecoUnitario");
+            _descricaoServico = S("DescricaoServico");
+        }
+
+        public int Linha { get { return I("Linha"); } }
+        public decimal Quantidade { get { Ler(); return _quantidade; } set { Ler(); _quantidade = value; } }
+        public string Unidade { get { Ler(); return _unidade; } set { Ler(); _unidade = value; } }
+        public decimal PrecoUnitario { get { Ler(); return _precoUnitario; } set { Ler(); _precoUnitario = value; } }
+        public string DescricaoServico { get { Ler(); return _descricaoServico; } set { Ler(); _descricaoServico = value; } }
+
+        [Serializable()]
+        internal class Lista : RegistroListInfo<Lista, NotaFiscalDescricao> { }
+    }
+
+    /// <summary>Modelo de nota fiscal: as frases-modelo das linhas de descrição.</summary>
+    [Serializable()]
+    public class NotaFiscalModelo : RegistroInfo<NotaFiscalModelo>
+    {
+        private NotaFiscalModeloDescricaoList _descricoes;
+
+        public int Id { get { return I("Id"); } }
+        public string Nome { get { return S("Nome"); } }
+        public NotaFiscalModeloDescricaoList Descricoes { get { return _descricoes; } }
+
+        internal static NotaFiscalModelo Get(int id)
+        {
+            Lista lista = Lista.Consultar("SELECT * FROM NotasFiscaisModelos WHERE Id = @p0", id);
+            if (lista.Count == 0)
+                throw new Csla.RowNotFoundException();
+            lista[0]._descricoes = NotaFiscalModeloDescricaoList.Consultar(
+                "SELECT * FROM NotasFiscaisModelosDescricoes WHERE NotaFiscalModeloId = @p0", id);
+            return lista[0];
+        }
+
+        [Serializable()]
+        private class Lista : RegistroListInfo<Lista, NotaFiscalModelo> { }
+    }
+
+    /// <summary>Frase-modelo de uma linha de descrição; CondicionarFrase a descarta quando falta um valor.</summary>
+    [Serializable()]
+    public class NotaFiscalModeloDescricao : RegistroInfo<NotaFiscalModeloDescricao>
+    {
+        public int Ordem { get { return I("Ordem"); } }
+        public string Descricao { get { return S("Descricao"); } }
+        public bool CondicionarFrase { get { return B("CondicionarFrase"); } }
+    }
+
+    [Serializable()]
+    public class NotaFiscalModeloDescricaoList : RegistroListInfo<NotaFiscalModeloDescricaoList, NotaFiscalModeloDescricao>
+    {
+        /// <summary>As frases-modelo pela ordem.</summary>
+        public List<NotaFiscalModeloDescricao> ObterListaOrdenada()
+        {
+            return this.OrderBy(d => d.Ordem).ToList();
+        }
+    }
+}

@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Linq;
+using Csla;
+using MySqlConnector;
+using SIV.Library.IntegradorErp;
+using SIV.Library.Lancamentos;
+using SIV.Library.NotasFiscais;
+using SIV.Library.Recebimentos;
+using SIV.Library.Recebimentos.FormasPagamento;
+using SIV.Library.Relatorios.Lancamentos;
+using Xunit;
+
+namespace SIV.Library.Tests
+{
+    /// <summary>P7 money: jobs J39-J42.</summary>
+    [Collection("Start")]
+    public class P7Tests
+    {
+        public P7Tests(StartFixture start) { }
+
+        /// <summary>Test data the parts of other jobs would have written (service orders, invoices).</summary>
+        private static void Sql(string sql, params object[] valores)
+        {
+            using (var cn = new MySqlConnection(ConfigurationManager.AppSettings["MELMELINConnectionString"]))
+            {
+                cn.Open();
+                var cm = new MySqlCommand(sql, cn);
+                for (int i = 0; i < valores.Length; i++)
+                    cm.Parameters.AddWithValue("@p" + i, valores[i]);
+                cm.ExecuteNonQuery();
+            }
+        }
+
+        [Fact]
+        public void J39_RecebimentoItensEFormasPagamento()
+        {
+            Assert.True(FormasPagamento.CanGetObject());
+
+            var forma = FormasPagamento.NewFormaPagamento();
+            forma.Nome = "BOLETO";
+            forma = forma.Save();
+            Assert.True(forma.Id > 0);
+            var pesquisa = FormasPagamentoPesquisa.NewFormasPagamentoPesquisa();
+            pesquisa.Nome = "BOLE";
+            Assert.Equal("BOLETO", FormasPagamentoViewListInfo.Get(pesquisa.GetFilter()).Single().Nome);
+
+            foreach (var valor in new[] { 70M, 50M })
+            {
+                var item = RecebimentoItemChild.New(39001);
+                item.Valor = valor;
+                item.FormaPagamento = valor == 70M ? "CHEQUE" : "BOLETO";
+                Assert.True(RecebimentoItemChild.TrySave(ref item).Sucesso);
+            }
+            var itens = RecebimentosItemViewListInfo.ObterPorServicoId(39001);
+            Assert.Equal(120M, itens.Sum(i => i.Valor));
+            Assert.Equal("BOLETO", RecebimentoItemChild.Get(itens[1].Id).FormaPagamento);
+
+            // A payment form longer than the column is refused before the database.
+            var longo = RecebimentoItemChild.New(39001);
+            longo.FormaPagamento = new string('X', 51);
+            Assert.False(RecebimentoItemChild.TrySave(ref longo).Sucesso);
+        }
+
+        [Fact]
+        public void J40_GeraContasAReceberDoLaudoEListaPorValor()
+        {
+            Sql("INSERT INTO Servicos (ServicoNumero, AberturaDataHora, ValorServico, Placa, RegistroVersao) VALUES (40001, NOW(), 100, 'ABC1234', 0x01)");
+            Lancamento.GerarContasAReceberLaudo(40001, 80M, 100M, Guid.Empty, CobrarDe.Contato, DateTime.Today.AddDays(10));
+
+            var lancamento = Lancamento.Get(40001L);
+            Assert.Equal(80M, lancamento.Valor);
+            Assert.Equal(100M, lancamento.ValorBruto);
+            Assert.True(lancamento.Confirmado);
+            Assert.Equal("Ativo", lancamento.StatusLancamentoNome);
+
+            Assert.True(FinanceiroLibrary.Lancamentos.Lancamento.GetByNumeroOS("40001", out List<FinanceiroLibrary.Lancamentos.Lancamento> lista,
+                FinanceiroLibrary.Lancamentos.LancamentoSistemasEnum.SistemaVistoriador, true).Sucesso);
+            Assert.Equal(80M, lista.Single().Valor);
+
+            // Confirmed entries are listed by their confirmation date, receivables add to the balance.
+            var porValor = PorValor.Get(DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1), "CONFIRMADO", "RECEBER", string.Empty);
+            var item = porValor.ConfirmadosList.Single(i => i.Id == lancamento.Id);
+            Assert.Equal("ABC1234", item.Placa);
+            Assert.Equal(porValor.ConfirmadosList.Sum(i => i.Valor), porValor.Saldo);
+            Assert.NotNull(porValor.GetDataSetRepresentation().Tables["ConfirmadosItens"]);
+            Assert.NotEmpty(LancamentosPorContatoViewListInfo.Get());
+
+            // Cancelling the service order's entries takes them out of the report and of the active list.
+            Lancamento.CancelarLancamentosFinanceiros(40001);
+            Assert.DoesNotContain(PorValor.Get(DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1), "TODOS", "TODOS", string.Empty).ConfirmadosList,
+                i => i.Id == lancamento.Id);
+            FinanceiroLibrary.Lancamentos.Lancamento.GetByNumeroOS("40001", out lista, FinanceiroLibrary.Lancamentos.LancamentoSistemasEnum.Siv, true);
+            Assert.Empty(lista);
+        }
+
+        [Fact]
+        public void J40_LancamentoCobraContatoOuIndicacao()
+        {
+            var lancamento = Lancamento.New();
+            lancamento.ContatoId = Guid.NewGuid();
+            lancamento.IndicacaoId = Guid.NewGuid();
+            lancamento.ContatoId = Guid.NewGuid();
+            Assert.False(lancamento.IsValid);
+        }
+
+        [Fact]
+        public void J41_FilaIntegracaoErp()
+        {
+            var erp = ErpServico.New();
+            erp.ServicoNumero = "41001";
+            erp.SistemaRemoto = FinanceiroLibrary.Lancamentos.LancamentoSistemasEnum.SisLit;
+            erp.UnidadeOrganizacionalId = Parametros.ParametrosOperacionais.Instance.IdUnidadeOrganizacional;
+            Assert.True(ErpServico.TrySave(ref erp).Sucesso);
+
+            Assert.True(ErpServicoViewListInfo.TryGetByServicoPendenteIntegracao(FinanceiroLibrary.Lancamentos.LancamentoSistemasEnum.SisLit, "41001", out var pendentes).Sucesso);
+            Assert.Equal("SisLit", pendentes.Single().SistemaRemotoValor);
+
+            // Marked as integrated, twice on the same instance (the row version comes back each save).
+            erp.ServicoIntegrado = true;
+            Assert.True(ErpServico.TrySave(ref erp).Sucesso);
+            erp.TentativaEnvioNumero = 2;
+            Assert.True(ErpServico.TrySave(ref erp).Sucesso);
+            Assert.True(ErpServico.TryGet(erp.Id, out var lido).Sucesso);
+            Assert.Equal(2, lido.TentativaEnvioNumero);
+            ErpServicoViewListInfo.TryGetByServicoPendenteIntegracao(FinanceiroLibrary.Lancamentos.LancamentoSistemasEnum.SisLit, "41001", out pendentes);
+            Assert.Empty(pendentes);
+
+            // A stale copy is refused; so is a second row for the same service and system.
+            var antigo = ErpServico.Get(erp.Id);
+            erp.Usuario = "um";
+            Assert.True(ErpServico.TrySave(ref erp).Sucesso);
+            antigo.Usuario = "dois";
+            Assert.False(ErpServico.TrySave(ref antigo).Sucesso);
+            var duplicado = ErpServico.New();
+            duplicado.ServicoNumero = "41001";
+            duplicado.SistemaRemotoCodigo = "L";
+            Assert.False(ErpServico.TrySave(ref duplicado).Sucesso);
+        }
+
+        [Fact]
+        public void J42_NotaFiscalAjudantes()
+        {
+            Assert.Equal(TipoEmissaoNotaEnum.NP, TipoEmissaoNotaListValue.GetEnum("NP"));
+            Assert.Throws<Exception>(() => TipoEmissaoNotaListValue.GetEnum("XX"));
+
+            Sql("INSERT INTO NotasFiscais (Id, Numero, DataEmissao, ValorServicos, ValorTotal) VALUES (42001, 42, NOW(), 100, 90)");
+            Sql("INSERT INTO ServicosNotaFiscal (NotaFiscalId, ServicoId, ValorServicos) VALUES (42001, 42001, 100)");
+            Sql("INSERT INTO NotasFiscaisDescricoes (NotaFiscalId, Linha, DescricaoServico) VALUES (42001, 1, 'LINHA')");
+            var notas = NFLibrary.NotasFiscais.NotaFiscalViewListInfo.GetNotaFiscalPorServicoId(42001);
+            Assert.Equal(42, notas.Single().Numero);
+
+            var nota = NF.Library.NotaFiscal.GetNotaFiscal(42001);
+            Assert.Equal(42001, nota.ServicosNotaFiscal.Single().ServicoId);
+            Assert.Equal("000042", nota.NumeroString);
+            Assert.Equal(0, nota.LinhasDiponiveis);
+        }
+    }
+}
