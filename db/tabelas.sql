@@ -89,7 +89,7 @@ CREATE TABLE TabelaLaudoSubGrupo (Id INT NOT NULL AUTO_INCREMENT, TipoLaudoId IN
 
 CREATE VIEW ViewBancos AS SELECT b.Numero, b.Nome FROM TabelaBancos b;
 CREATE VIEW ViewTabelaCertificado AS
-  SELECT c.ServicoId, c.Numero, c.EmitidoUsuarioId, c.EmitidoUsuarioNome, c.EmitidoDataHora, c.CanceladoMotivo, c.Cancelado, c.RegistroId
+  SELECT c.ServicoId, c.Numero, c.EmitidoUsuarioId, c.EmitidoUsuarioNome, c.EmitidoDataHora, c.CanceladoMotivo, c.Cancelado, c.RegistroId, c.RegistroVersao
   FROM TabelaCertificado c;
 CREATE VIEW ViewTabelaPortarias AS
   SELECT p.Id, p.Portaria, p.Regulamento, p.Descricao, p.Situacao, p.DescontoMaximo, p.Valor FROM TabelaPortarias p;

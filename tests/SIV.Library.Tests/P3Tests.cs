@@ -149,20 +149,22 @@ namespace SIV.Library.Tests
             subGrupo.Validade = 12;
             subGrupo.Valor = 80m;
             subGrupo.LaudoId = laudo.Id;
-            subGrupo.TipoConclusaoLaudo = TipoConclusaoLaudoEnum.ResultadoLaudo;
+            Assert.Equal("LaudoTesteP3", subGrupo.LaudoNome);
+            subGrupo.TipoConclusaoLaudoCodigo = TipoConclusaoLaudoListValue.GetCodigo(TipoConclusaoLaudoEnum.ResultadoLaudo);
             subGrupo = subGrupo.Save();
 
             var lido = SubGrupoLaudoViewListInfo.GetSubGrupoLaudoPorId(subGrupo.Id).Single();
             Assert.Equal("LAUDO GERAL", lido.TipoLaudoDescricao);
             Assert.Equal(1, SubGrupoLaudoViewListInfo.GetCount(string.Format("Id = {0}", subGrupo.Id)));
-            Assert.Equal("LaudoTesteP3", SubGrupoLaudo.GetSubGrupoLaudo(subGrupo.Id).LaudoNome);
+            Assert.Equal(laudo.Id, SubGrupoLaudo.GetSubGrupoLaudo(subGrupo.Id).LaudoId);
 
             // The same description in the same group breaks IX_TabelaLaudoSubGrupo_Descricao_TipoLaudoId.
             var repetido = SubGrupoLaudo.NewSubGrupoLaudo();
             repetido.TipoLaudoId = 1;
             repetido.Descricao = "Inspeção anual";
+            repetido.Validade = 6;
             repetido.LaudoId = laudo.Id;
-            repetido.TipoConclusaoLaudo = TipoConclusaoLaudoEnum.ResultadoLaudo;
+            repetido.TipoConclusaoLaudoCodigo = TipoConclusaoLaudoListValue.GetCodigo(TipoConclusaoLaudoEnum.ResultadoLaudo);
             var ex = Assert.ThrowsAny<DataPortalException>(() => repetido.Save());
             Assert.IsType<DatabaseValidationException>(ex.BusinessException);
 
