@@ -126,6 +126,8 @@ BEGIN SELECT t.Id, t.Descricao FROM TabelaMarcasModelosVersoes t WHERE t.Descric
 
 -- Read-only lookups
 CREATE PROCEDURE GetTabelaBancos() BEGIN SELECT b.Numero, b.Nome FROM TabelaBancos b ORDER BY b.Numero; END$$
+-- Payment forms are kept by part P7 (Recebimentos/FormasPagamento) in TabelaDocumentosTipos.
+CREATE PROCEDURE GetTabelaFormaPagamento() BEGIN SELECT f.Nome FROM TabelaDocumentosTipos f WHERE f.Situacao = 1 ORDER BY f.Nome; END$$
 CREATE PROCEDURE GetTabelaClassificacaoListValue() BEGIN SELECT c.Descricao FROM TabelaClassificacoes c ORDER BY c.Descricao; END$$
 CREATE PROCEDURE SISLIT_TabelaCodigosInspecao_GetList(IN TipoCertificado VARCHAR(20))
 BEGIN SELECT c.Id, c.Codigo FROM TabelaCodigosInspecao c WHERE c.TipoCertificado = TipoCertificado ORDER BY c.Codigo; END$$

@@ -5,11 +5,10 @@ using System.Data.SqlClient;
 using System.IO;
 using System.Windows.Forms;
 using CoreLibrary;
-using CoreLibrary.History;
 using PrincipalLibrary.UnidadesOrganizacionais;
 using ClientDeployment.Library;
 using SIVWinMensagens;
-using Talberia.Windows.UI.DatabaseControl.Core;
+using Otimiza.Windows.UI.DatabaseControl.Core;
 
 namespace SIV.Library
 {

@@ -2,7 +2,7 @@ using System;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using Talberia;
+using Otimiza;
 using Csla.Validation;
 
 namespace SIV.Library
@@ -29,7 +29,7 @@ namespace SIV.Library
         /// A new record's validity starts at the current time from InternalDateTime.Now, not as an
         /// empty date.
         /// </summary>
-        private SmartDate _validadeAutorizacao = new SmartDate(Talberia.InternalDateTime.Now);
+        private SmartDate _validadeAutorizacao = new SmartDate(Otimiza.InternalDateTime.Now);
         private string _observacoes = string.Empty;
         private int _modificacaoAutorizadaCilindrada = default(int);
         private double _modificacaoAutorizadaCmc = default(double);
@@ -799,9 +799,9 @@ namespace SIV.Library
         /// Wraps Get and reports failures as a Mensagem instead of throwing. A default Mensagem
         /// means success. If the fetch throws, businessObject stays null.
         /// </summary>
-        public static TalberiaCoreSF.Mensagem TryGet(Guid id, out AutorizacaoPreviaSerpro businessObject, bool verificarHasData)
+        public static OtimizaCoreSF.Mensagem TryGet(Guid id, out AutorizacaoPreviaSerpro businessObject, bool verificarHasData)
         {
-            TalberiaCoreSF.Mensagem mensagem = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
             businessObject = null;
 
             try
@@ -810,7 +810,7 @@ namespace SIV.Library
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, out mensagem);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
                 return mensagem;
             }
 
@@ -819,7 +819,7 @@ namespace SIV.Library
             // test for null.
             if (verificarHasData && !businessObject.HasData)
             {
-                mensagem = new TalberiaCoreSF.Mensagem(string.Format(TalberiaCoreSF.MensagemErroSF.RegistroNaoEncontrado, businessObject.GetType().Name));
+                mensagem = new OtimizaCoreSF.Mensagem(string.Format(OtimizaCoreSF.MensagemErroSF.RegistroNaoEncontrado, businessObject.GetType().Name));
                 return mensagem;
             }
 
@@ -829,7 +829,7 @@ namespace SIV.Library
         /// <summary>
         /// Same as the three-argument form, with the not-found check turned on.
         /// </summary>
-        public static TalberiaCoreSF.Mensagem TryGet(Guid id, out AutorizacaoPreviaSerpro businessObject)
+        public static OtimizaCoreSF.Mensagem TryGet(Guid id, out AutorizacaoPreviaSerpro businessObject)
         {
             return TryGet(id, out businessObject, true);
         }
@@ -838,9 +838,9 @@ namespace SIV.Library
         /// Wraps New. If creation throws, businessObject stays null and the Mensagem describes the
         /// error.
         /// </summary>
-        public static TalberiaCoreSF.Mensagem TryNew(out AutorizacaoPreviaSerpro businessObject)
+        public static OtimizaCoreSF.Mensagem TryNew(out AutorizacaoPreviaSerpro businessObject)
         {
-            TalberiaCoreSF.Mensagem mensagem = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
             businessObject = null;
 
             try
@@ -849,7 +849,7 @@ namespace SIV.Library
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchNewBlock(ex, out mensagem);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchNewBlock(ex, ref mensagem);
             }
 
             return mensagem;
@@ -859,9 +859,9 @@ namespace SIV.Library
         /// Wraps Delete. The Mensagem carries any failure, including a validation error raised by
         /// the delete procedure.
         /// </summary>
-        public static TalberiaCoreSF.Mensagem TryDelete(Guid id)
+        public static OtimizaCoreSF.Mensagem TryDelete(Guid id)
         {
-            TalberiaCoreSF.Mensagem mensagem = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
 
             try
             {
@@ -869,7 +869,7 @@ namespace SIV.Library
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchDeleteBlock(ex, out mensagem);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchDeleteBlock(ex, ref mensagem);
             }
 
             return mensagem;
@@ -879,9 +879,9 @@ namespace SIV.Library
         /// Saves through CSLA and reports the result as a Mensagem. On success, the ref argument is
         /// replaced by the instance that Save returns.
         /// </summary>
-        public static TalberiaCoreSF.Mensagem TrySave(ref AutorizacaoPreviaSerpro businessObject)
+        public static OtimizaCoreSF.Mensagem TrySave(ref AutorizacaoPreviaSerpro businessObject)
         {
-            TalberiaCoreSF.Mensagem mensagem = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
 
             try
             {
@@ -894,7 +894,7 @@ namespace SIV.Library
             }
             catch (Exception ex)
             {
-                mensagem = new TalberiaCoreSF.Mensagem(string.Format(TalberiaCoreSF.MensagemDefeitoSF.ArgumentoNulo, ex.StackTrace));
+                mensagem = new OtimizaCoreSF.Mensagem(string.Format(OtimizaCoreSF.MensagemDefeitoSF.ArgumentoNulo, ex.StackTrace));
                 return mensagem;
             }
 
@@ -904,7 +904,7 @@ namespace SIV.Library
                 // rules.
                 if (!businessObject.IsValid)
                 {
-                    mensagem = new TalberiaCoreSF.Mensagem(string.Format(TalberiaCoreSF.MensagemErroSF.ObjetoNaoValido, businessObject.BrokenRulesCollection.ToString()));
+                    mensagem = new OtimizaCoreSF.Mensagem(string.Format(OtimizaCoreSF.MensagemErroSF.ObjetoNaoValido, businessObject.BrokenRulesCollection.ToString()));
                     return mensagem;
                 }
 
@@ -917,7 +917,7 @@ namespace SIV.Library
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchSaveBlock(ex, out mensagem);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchSaveBlock(ex, ref mensagem);
             }
 
             return mensagem;
@@ -1136,8 +1136,8 @@ namespace SIV.Library
             // The insert stores the CSV numbers with their mask removed by
             // MaskedString.RemoveMask, so the column holds the bare digits rather than the
             // formatted text.
-            cm.Parameters.AddWithValue("@CsvNumeroDesistido", Talberia.MaskedString.RemoveMask(_csvNumeroDesistido));
-            cm.Parameters.AddWithValue("@CsvNumeroReavaliado", Talberia.MaskedString.RemoveMask(_csvNumeroReavaliado));
+            cm.Parameters.AddWithValue("@CsvNumeroDesistido", Otimiza.MaskedString.RemoveMask(_csvNumeroDesistido));
+            cm.Parameters.AddWithValue("@CsvNumeroReavaliado", Otimiza.MaskedString.RemoveMask(_csvNumeroReavaliado));
         }
         #endregion
 

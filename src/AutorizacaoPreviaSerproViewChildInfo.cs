@@ -1,11 +1,11 @@
 using System;
 using System.Data.SqlClient;
-using TalberiaCsla;
+using OtimizaCsla;
 using Csla;
 using Csla.Data;
 using System.Xml.Serialization;
-using TalberiaCoreSF;
-using Talberia;
+using OtimizaCoreSF;
+using Otimiza;
 
 namespace SIV.Library
 {

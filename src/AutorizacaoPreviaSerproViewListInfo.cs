@@ -2,8 +2,8 @@ using System;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using TalberiaCsla;
-using TalberiaCoreSF;
+using OtimizaCsla;
+using OtimizaCoreSF;
 using AcessibilidadeWebServiceData.Library;
 
 namespace SIV.Library
@@ -310,9 +310,9 @@ namespace SIV.Library
 		#endregion
 		#region [ Methods ]
 
-		public static TalberiaCoreSF.Mensagem TryGet(string filter, out AutorizacaoPreviaSerproViewListInfo businessObject)
+		public static OtimizaCoreSF.Mensagem TryGet(string filter, out AutorizacaoPreviaSerproViewListInfo businessObject)
 		{
-			TalberiaCoreSF.Mensagem mensagemErro = new TalberiaCoreSF.Mensagem();
+			OtimizaCoreSF.Mensagem mensagemErro = new OtimizaCoreSF.Mensagem();
 			businessObject = null;
 			try
 			{
@@ -320,15 +320,15 @@ namespace SIV.Library
 			}
 			catch (Exception ex)
 			{
-				TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagemErro);
+				OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagemErro);
 			}
 
 			return mensagemErro;
 		}
 
-		public static TalberiaCoreSF.Mensagem TryGet(string filter, string sortOrder, out AutorizacaoPreviaSerproViewListInfo businessObject)
+		public static OtimizaCoreSF.Mensagem TryGet(string filter, string sortOrder, out AutorizacaoPreviaSerproViewListInfo businessObject)
 		{
-			TalberiaCoreSF.Mensagem mensagemErro = new TalberiaCoreSF.Mensagem();
+			OtimizaCoreSF.Mensagem mensagemErro = new OtimizaCoreSF.Mensagem();
 			businessObject = null;
 			try
 			{
@@ -336,15 +336,15 @@ namespace SIV.Library
 			}
 			catch (Exception ex)
 			{
-				TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagemErro);
+				OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagemErro);
 			}
 
 			return mensagemErro;
 		}
 
-		public static TalberiaCoreSF.Mensagem TryGet(string filter, string sortOrder, int rowStart, int rowEnd, out AutorizacaoPreviaSerproViewListInfo businessObject)
+		public static OtimizaCoreSF.Mensagem TryGet(string filter, string sortOrder, int rowStart, int rowEnd, out AutorizacaoPreviaSerproViewListInfo businessObject)
 		{
-			TalberiaCoreSF.Mensagem mensagemErro = new TalberiaCoreSF.Mensagem();
+			OtimizaCoreSF.Mensagem mensagemErro = new OtimizaCoreSF.Mensagem();
 			businessObject = null;
 			try
 			{
@@ -352,15 +352,15 @@ namespace SIV.Library
 			}
 			catch (Exception ex)
 			{
-				TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagemErro);
+				OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagemErro);
 			}
 
 			return mensagemErro;
 		}
 
-		public static TalberiaCoreSF.Mensagem TryGetById(Guid id, out AutorizacaoPreviaSerproViewListInfo businessObject)
+		public static OtimizaCoreSF.Mensagem TryGetById(Guid id, out AutorizacaoPreviaSerproViewListInfo businessObject)
 		{
-			TalberiaCoreSF.Mensagem mensagemErro = new TalberiaCoreSF.Mensagem();
+			OtimizaCoreSF.Mensagem mensagemErro = new OtimizaCoreSF.Mensagem();
 			businessObject = null;
 			try
 			{
@@ -368,15 +368,15 @@ namespace SIV.Library
 			}
 			catch (Exception ex)
 			{
-				TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagemErro);
+				OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagemErro);
 			}
 
 			return mensagemErro;
 		}
 
-		public static TalberiaCoreSF.Mensagem TryGetByNumeroAutorizacao(string numeroAutorizacao, int servicoId, out AutorizacaoPreviaSerproViewListInfo businessObject)
+		public static OtimizaCoreSF.Mensagem TryGetByNumeroAutorizacao(string numeroAutorizacao, int servicoId, out AutorizacaoPreviaSerproViewListInfo businessObject)
 		{
-			TalberiaCoreSF.Mensagem mensagemErro = new TalberiaCoreSF.Mensagem();
+			OtimizaCoreSF.Mensagem mensagemErro = new OtimizaCoreSF.Mensagem();
 			businessObject = null;
 			try
 			{
@@ -384,15 +384,15 @@ namespace SIV.Library
 			}
 			catch (Exception ex)
 			{
-				TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagemErro);
+				OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagemErro);
 			}
 
 			return mensagemErro;
 		}
 
-		public static TalberiaCoreSF.Mensagem TryGetByServicoId(int servicoId, bool somenteAutorizacoesSelecionadas, out AutorizacaoPreviaSerproViewListInfo businessObject)
+		public static OtimizaCoreSF.Mensagem TryGetByServicoId(int servicoId, bool somenteAutorizacoesSelecionadas, out AutorizacaoPreviaSerproViewListInfo businessObject)
 		{
-			TalberiaCoreSF.Mensagem mensagemErro = new TalberiaCoreSF.Mensagem();
+			OtimizaCoreSF.Mensagem mensagemErro = new OtimizaCoreSF.Mensagem();
 			businessObject = null;
 			try
 			{
@@ -400,15 +400,15 @@ namespace SIV.Library
 			}
 			catch (Exception ex)
 			{
-				TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagemErro);
+				OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagemErro);
 			}
 
 			return mensagemErro;
 		}
 
-		public static TalberiaCoreSF.Mensagem TryGetCount(string filter, out int count)
+		public static OtimizaCoreSF.Mensagem TryGetCount(string filter, out int count)
 		{
-			TalberiaCoreSF.Mensagem mensagemErro = new TalberiaCoreSF.Mensagem();
+			OtimizaCoreSF.Mensagem mensagemErro = new OtimizaCoreSF.Mensagem();
 			count = 0;
 			try
 			{
@@ -416,7 +416,7 @@ namespace SIV.Library
 			}
 			catch (Exception ex)
 			{
-				TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagemErro);
+				OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagemErro);
 			}
 
 			return mensagemErro;

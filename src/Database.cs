@@ -1,7 +1,5 @@
 using System.Configuration;
 using CoreLibrary;
-using CoreLibrary.Connector;
-using CoreLibrary.Error;
 
 namespace SIV.Library
 {

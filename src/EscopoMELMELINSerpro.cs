@@ -7,7 +7,7 @@ using System.ComponentModel;
 using Csla.Core;
 using Csla.Serialization.Mobile;
 using Csla.Security;
-using TalberiaCoreSF;
+using OtimizaCoreSF;
 using Csla.Validation;
 
 namespace SIV.Library

@@ -10,9 +10,9 @@ namespace SIV.Library
 {
     public partial class EscopoMELMELINSerproViewListInfo
     {
-        public static TalberiaCoreSF.Mensagem TryGet(string filter, out EscopoMELMELINSerproViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGet(string filter, out EscopoMELMELINSerproViewListInfo businessObject)
         {
-            TalberiaCoreSF.Mensagem mensagem = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
             businessObject = null;
 
             try
@@ -21,15 +21,15 @@ namespace SIV.Library
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
             }
 
             return mensagem;
         }
 
-        public static TalberiaCoreSF.Mensagem TryGet(string filter, string sortOrder, out EscopoMELMELINSerproViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGet(string filter, string sortOrder, out EscopoMELMELINSerproViewListInfo businessObject)
         {
-            TalberiaCoreSF.Mensagem mensagem = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
             businessObject = null;
 
             try
@@ -38,15 +38,15 @@ namespace SIV.Library
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
             }
 
             return mensagem;
         }
 
-        public static TalberiaCoreSF.Mensagem TryGet(string filter, string sortOrder, int rowStart, int rowEnd, out EscopoMELMELINSerproViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGet(string filter, string sortOrder, int rowStart, int rowEnd, out EscopoMELMELINSerproViewListInfo businessObject)
         {
-            TalberiaCoreSF.Mensagem mensagem = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
             businessObject = null;
 
             try
@@ -55,15 +55,15 @@ namespace SIV.Library
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
             }
 
             return mensagem;
         }
 
-        public static TalberiaCoreSF.Mensagem TryGetById(Guid id, out EscopoMELMELINSerproViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGetById(Guid id, out EscopoMELMELINSerproViewListInfo businessObject)
         {
-            TalberiaCoreSF.Mensagem mensagem = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
             businessObject = null;
 
             try
@@ -72,15 +72,15 @@ namespace SIV.Library
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
             }
 
             return mensagem;
         }
 
-        public static TalberiaCoreSF.Mensagem TryGetByCodigo(long codigo, out EscopoMELMELINSerproViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGetByCodigo(long codigo, out EscopoMELMELINSerproViewListInfo businessObject)
         {
-            TalberiaCoreSF.Mensagem mensagem = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
             businessObject = null;
 
             try
@@ -89,15 +89,15 @@ namespace SIV.Library
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
             }
 
             return mensagem;
         }
 
-        public static TalberiaCoreSF.Mensagem TryGetByDescricao(string descricao, out EscopoMELMELINSerproViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGetByDescricao(string descricao, out EscopoMELMELINSerproViewListInfo businessObject)
         {
-            TalberiaCoreSF.Mensagem mensagem = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
             businessObject = null;
 
             try
@@ -106,15 +106,15 @@ namespace SIV.Library
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
             }
 
             return mensagem;
         }
 
-        public static TalberiaCoreSF.Mensagem TryGetByCodigoAlteracao(string alteracaoCodigo, string alteracaoPermitidaTipo, out EscopoMELMELINSerproViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGetByCodigoAlteracao(string alteracaoCodigo, string alteracaoPermitidaTipo, out EscopoMELMELINSerproViewListInfo businessObject)
         {
-            TalberiaCoreSF.Mensagem mensagem = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
             businessObject = null;
 
             try
@@ -126,15 +126,15 @@ namespace SIV.Library
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
             }
 
             return mensagem;
         }
 
-        public static TalberiaCoreSF.Mensagem TryGetCount(string filter, out int count)
+        public static OtimizaCoreSF.Mensagem TryGetCount(string filter, out int count)
         {
-            TalberiaCoreSF.Mensagem mensagem = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
             count = 0;
 
             try
@@ -143,7 +143,7 @@ namespace SIV.Library
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
             }
 
             return mensagem;

@@ -5,7 +5,7 @@ using System.Data.SqlClient;
 using PrincipalLibrary;
 using Csla;
 using Csla.Data;
-using TalberiaCsla;
+using OtimizaCsla;
 
 namespace SIV.Library 
 {

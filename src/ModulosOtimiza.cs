@@ -5,7 +5,7 @@ namespace SIV.Library
     /// <summary>
     /// Enum dos M√≥dulos existentes no sistema Otimiza.
     /// </summary>
-    public enum ModulosOtimiza
+    public enum ModulosTalberia
     {
         /// <summary>
         /// M√≥dulo do SivWin

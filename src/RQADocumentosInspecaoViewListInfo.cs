@@ -7,7 +7,6 @@ using Csla.Validation;
 using System.Data;
 using System.Data.SqlClient;
 using OtimizaCoreSF;
-using FiltrosGenericosEnum;
 
 namespace SIV.Library
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Data.SqlClient;
-using CoreLibrary.Error;
-using PrincipalLibrary.Parametros;
 using UgcWebReference.Library.UgcWebService;
-using Talberia;
+using Otimiza;
 
 namespace SIV.Library
 {

@@ -11,7 +11,6 @@ using Csla.Validation;
 using Otimiza;
 using CoreLibrary;
 using OtimizaCoreSF;
-using CoreLibrary.Validacoes;
 using PrincipalLibrary.Enumeracoes;
 using PrincipalLibrary.Validacao;
 using PrincipalLibrary.Util;

@@ -5,10 +5,7 @@ using Csla.Serialization;
 using Csla.Serialization.Mobile;
 using Csla.Validation;
 using Otimiza;
-using PrincipalLibrary.Auxiliares;
 using PrincipalLibrary.Historicos;
-using PrincipalLibrary.Validacoes.Propriedades;
-using SIV.Library.Logradouros;
 using System.Data.SqlClient;
 using System.Data;
 

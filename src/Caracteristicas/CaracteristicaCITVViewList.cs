@@ -5,7 +5,7 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
 using Csla.Core;
-using Talberia.Csla.Library;
+using OtimizaCsla.Library;
 
 namespace SIV.Library.Caracteristicas
 {

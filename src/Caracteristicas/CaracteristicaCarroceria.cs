@@ -113,7 +113,7 @@ namespace SIV.Library.Caracteristicas
 
                 // A value that is empty once the mask is removed, such as a mask with no digits,
                 // clears the date to MinValue.
-                if (Talberia.MaskedString.RemoveMask(value).Equals(String.Empty))
+                if (Otimiza.MaskedString.RemoveMask(value).Equals(String.Empty))
                 {
                     _notaFiscalData = new SmartDate(DateTime.MinValue);
 

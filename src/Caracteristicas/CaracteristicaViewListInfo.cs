@@ -6,7 +6,7 @@ using Csla.Data;
 using System.Data;
 using CoreLibrary;
 using SIVWinMensagens;
-using TalberiaCsla;
+using OtimizaCsla;
 
 namespace SIV.Library.Caracteristicas
 {
@@ -76,7 +76,7 @@ namespace SIV.Library.Caracteristicas
         {
             RaiseListChangedEvents = false;
             IsReadOnly = false;
-            using (CytatorSqlConnection cn = new CytatorSqlConnection(Database.MELMELINConnection))
+            using (OtmSqlConnection cn = new OtmSqlConnection(Database.MELMELINConnection))
             {
                 try
                 {
@@ -93,7 +93,7 @@ namespace SIV.Library.Caracteristicas
             RaiseListChangedEvents = true;
         }
 
-        private void ExecuteFetch(CytatorSqlConnection cn, FilterCriteria criteria)
+        private void ExecuteFetch(OtmSqlConnection cn, FilterCriteria criteria)
         {
 
             string filter = string.Empty;
@@ -129,7 +129,7 @@ namespace SIV.Library.Caracteristicas
                 sortOrder);
             }
 
-            using (CytatorSqlCommand cm = cn.CreateCommand())
+            using (OtmSqlCommand cm = cn.CreateCommand())
             {
                 cm.CommandType = CommandType.Text;
                 cm.CommandText = commandText;
@@ -233,7 +233,7 @@ namespace SIV.Library.Caracteristicas
             /// </summary>
             protected override void DataPortal_Execute()
             {
-                using (CytatorSqlConnection cn = new CytatorSqlConnection(Database.MELMELINConnection))
+                using (OtmSqlConnection cn = new OtmSqlConnection(Database.MELMELINConnection))
                 {
                     try
                     {
@@ -244,7 +244,7 @@ namespace SIV.Library.Caracteristicas
                         throw new DatabaseConnectionException(cn.SqlConnection, ex);
                     }
 
-                    using (CytatorSqlCommand cm = cn.CreateCommand())
+                    using (OtmSqlCommand cm = cn.CreateCommand())
                     {
                         string commandText = "SELECT count(*) FROM dbo.ViewCaracteristicas";
 

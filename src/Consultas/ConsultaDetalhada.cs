@@ -7,7 +7,6 @@ using Csla.Serialization;
 using Csla.Data;
 using Csla.Validation;
 using Otimiza;
-using Otimiza.Windows;
 using OtimizaCsla;
 using System.Windows.Forms;
 using SIV.Library.Listas.TipoServico;
@@ -1450,9 +1449,9 @@ namespace SIV.Library.Consultas
             {
                 sb.Append(string.Format("OsTipoCsvId = {0} AND\r\n", _osTipoCsvId));
             }
-            // TipoServicoEnum._INDEFINIDO_ means no service-type filter. Any other value is
+            // TipoServicoEnum.NI means no service-type filter. Any other value is
             // translated to its code by TipoServicoListValue.GetCodigo and compared as text.
-            if (_tipoServico != TipoServicoEnum._INDEFINIDO_)
+            if (_tipoServico != TipoServicoEnum.NI)
             {
                 sb.Append(string.Format("OsTipoServico = '{0}' AND\r\n", TipoServicoListValue.GetCodigo(_tipoServico)));
             }

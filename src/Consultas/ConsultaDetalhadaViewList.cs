@@ -774,7 +774,7 @@ namespace SIV.Library.Consultas
         {
             ConsultaDetalhadaViewListInfo retorno = GetConsultaDetalhadaViewListInfo(
                 string.Format("NumeroCsvSerpro LIKE '%{0}%' \r\n", 
-                    TalberiaCsla.FilterParser.Parse(numeroCsvSerpro)), rowsLimit);
+                    OtimizaCsla.FilterParser.Parse(numeroCsvSerpro)), rowsLimit);
             return (retorno.Count > 0) ? retorno : null;
         }
 
@@ -782,7 +782,7 @@ namespace SIV.Library.Consultas
         {
             ConsultaDetalhadaViewListInfo retorno = GetConsultaDetalhadaViewListInfo(
                 string.Format("SislitNumeroRelatorioInspecao LIKE '%{0}%' AND OsTipoServico = 'LS' \r\n",
-                    TalberiaCsla.FilterParser.Parse(numeroRelatorioInspecao)), rowsLimit);
+                    OtimizaCsla.FilterParser.Parse(numeroRelatorioInspecao)), rowsLimit);
             return (retorno.Count > 0) ? retorno : null;
         }
     }

@@ -1,7 +1,7 @@
 using Csla;
 using Csla.Validation;
 using Otimiza;
-using Otimiza.Csla;
+using OtimizaCsla;
 using OtimizaCsla;
 using PrincipalLibrary.Contatos;
 using PrincipalLibrary.Enderecos;

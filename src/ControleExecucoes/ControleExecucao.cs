@@ -4,7 +4,7 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
 using Csla.Validation;
-using Talberia;
+using Otimiza;
 
 namespace SIV.Library.ControleExecucoes
 {
@@ -31,10 +31,10 @@ namespace SIV.Library.ControleExecucoes
         private string _nomeComputadorMaster = string.Empty;
         private System.Guid _identificacaoExecucaoComputadorMaster = System.Guid.Empty;
         /// <summary>
-        /// Defaults to the current time from Talberia.InternalDateTime, so a new object already
+        /// Defaults to the current time from Otimiza.InternalDateTime, so a new object already
         /// satisfies the required rule on AtualizadoDataHoraString.
         /// </summary>
-        private SmartDate _atualizadoDataHora = new SmartDate(Talberia.InternalDateTime.Now);
+        private SmartDate _atualizadoDataHora = new SmartDate(Otimiza.InternalDateTime.Now);
         /// <summary>
         /// Read-only here and filled only from the Get procedure; VerificarMaster treats values of
         /// 10 or more, or below 0, as a stale or invalid heartbeat.
@@ -690,9 +690,9 @@ namespace SIV.Library.ControleExecucoes
         /// <param name="businessObject">Classe recuperada.</param>
         /// <param name="verificarHasData">True, para verificar se existe registro na base de dados. False, caso isso não deva ser verificado.</param>
         /// <returns>Mensagem com o desfecho do processo.</returns>
-        public static TalberiaCoreSF.Mensagem TryGet(out ControleExecucao businessObject, bool verificarHasData)
+        public static OtimizaCoreSF.Mensagem TryGet(out ControleExecucao businessObject, bool verificarHasData)
         {
-            var mens = new TalberiaCoreSF.Mensagem();
+            var mens = new OtimizaCoreSF.Mensagem();
             businessObject = null;
 
             try
@@ -703,7 +703,7 @@ namespace SIV.Library.ControleExecucoes
             }
             catch (Exception exception)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(exception, ref mens);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(exception, ref mens);
                 return mens;
             }
 
@@ -711,7 +711,7 @@ namespace SIV.Library.ControleExecucoes
             // reported as not found even though the object exists.
             if (verificarHasData && !businessObject.HasData)
             {
-                mens = new TalberiaCoreSF.Mensagem(string.Format(TalberiaCoreSF.MensagemErroSF.RegistroNaoEncontrado, businessObject.GetType().Name));
+                mens = new OtimizaCoreSF.Mensagem(string.Format(OtimizaCoreSF.MensagemErroSF.RegistroNaoEncontrado, businessObject.GetType().Name));
                 return mens;
             }
             return mens;
@@ -722,7 +722,7 @@ namespace SIV.Library.ControleExecucoes
         /// </summary>
         /// <param name="businessObject">Classe recuperada.</param>
         /// <returns>Mensagem com o desfecho do processo.</returns>
-        public static TalberiaCoreSF.Mensagem TryGet(out ControleExecucao businessObject)
+        public static OtimizaCoreSF.Mensagem TryGet(out ControleExecucao businessObject)
         {
             return TryGet(out businessObject, true);
         }
@@ -732,9 +732,9 @@ namespace SIV.Library.ControleExecucoes
         /// </summary>
         /// <param name="businessObject">Classe a ser salva.</param>
         /// <returns>Mensagem com o desfecho do processo.</returns>
-        private static TalberiaCoreSF.Mensagem TrySave(ref ControleExecucao businessObject)
+        private static OtimizaCoreSF.Mensagem TrySave(ref ControleExecucao businessObject)
         {
-            var mens = new TalberiaCoreSF.Mensagem();
+            var mens = new OtimizaCoreSF.Mensagem();
             try
             {
                 // A null argument becomes a failure message carrying the stack trace, not an
@@ -746,7 +746,7 @@ namespace SIV.Library.ControleExecucoes
             }
             catch (Exception exception)
             {
-                mens = new TalberiaCoreSF.Mensagem(string.Format(TalberiaCoreSF.MensagemDefeitoSF.ArgumentoNulo, exception.StackTrace));
+                mens = new OtimizaCoreSF.Mensagem(string.Format(OtimizaCoreSF.MensagemDefeitoSF.ArgumentoNulo, exception.StackTrace));
                 return mens;
             }
 
@@ -756,7 +756,7 @@ namespace SIV.Library.ControleExecucoes
                 // any open edit level before Save.
                 if (!businessObject.IsValid)
                 {
-                    mens = new TalberiaCoreSF.Mensagem(string.Format(TalberiaCoreSF.MensagemErroSF.ObjetoNaoValido, businessObject.BrokenRulesCollection.ToString()));
+                    mens = new OtimizaCoreSF.Mensagem(string.Format(OtimizaCoreSF.MensagemErroSF.ObjetoNaoValido, businessObject.BrokenRulesCollection.ToString()));
                     return mens;
                 }
                 businessObject.ApplyEdit();
@@ -766,7 +766,7 @@ namespace SIV.Library.ControleExecucoes
             }
             catch (Exception exception)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchSaveBlock(exception, ref mens);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchSaveBlock(exception, ref mens);
             }
 
             return mens;
@@ -779,9 +779,9 @@ namespace SIV.Library.ControleExecucoes
         /// Metodo para fazer a verificação se a instância atual é o máster do processo.
         /// </summary>
         /// <returns>Mensagem se encontrar problemas, do contrário retorna mensagem vazia</returns>
-        public static TalberiaCoreSF.Mensagem VerificarMaster()
+        public static OtimizaCoreSF.Mensagem VerificarMaster()
         {
-            TalberiaCoreSF.Mensagem mens = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem mens = new OtimizaCoreSF.Mensagem();
 
             // Placeholder kept when the read fails, so callers never see the name from an earlier
             // check.

@@ -19,7 +19,7 @@ using System.Web;
 using NF.Library;
 using FiscalLibrary.NotaFiscal;
 using OtimizaCoreSF;
-using Mensagens;
+using SIVWinMensagens;
 using SIV.Library.Gnv;
 using SIV.Library.SERPRO.Caracteristicas;
 using PrincipalLibrary;

@@ -4,7 +4,7 @@ using System.Data;
 using System.IO;
 using Csla;
 using Csla.Data;
-using TalberiaCsla;
+using OtimizaCsla;
 using PrincipalLibrary.Historicos;
 using System.Windows.Forms;
 
@@ -425,7 +425,7 @@ namespace SIV.Library.Declaracoes
             // Violacao de chave UNIQUE
             if (ex.Message.Contains("IX_Declaracoes_Nome"))
             {
-                throw new DatabaseValidationException(string.Format(Mensagens.MensagemRestricao.IX_Declaracoes_Nome, _nome));
+                throw new DatabaseValidationException(string.Format(MensagemRestricao.IX_Declaracoes_Nome, _nome));
             }
             else if (ex.Number == 50000)
             {

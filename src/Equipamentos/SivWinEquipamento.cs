@@ -11,10 +11,7 @@ using OtimizaCsla;
 using OtimizaCsla.Core;
 using PrincipalLibrary.Atributos;
 using PrincipalLibrary.Historicos;
-using Validacao = Otimiza.GeneralValidation;
-using Otimiza.Csla.SqlClient;
 using CoreLibrary;
-using CoreLibrary.Report;
 
 namespace SIV.Library.Equipamentos
 {

@@ -4,8 +4,7 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
 using Csla.Validation;
-using TalberiaCoreSF;
-using SIV.Library.SIV.Library.Base;
+using OtimizaCoreSF;
 
 namespace SIV.Library.Eventos
 {
@@ -28,7 +27,7 @@ namespace SIV.Library.Eventos
         /// Defaults to the current internal clock time, so a new event is never saved with an empty
         /// occurrence date.
         /// </summary>
-        private SmartDate _dataHoraOcorrencia = new SmartDate(Talberia.InternalDateTime.Now);
+        private SmartDate _dataHoraOcorrencia = new SmartDate(Otimiza.InternalDateTime.Now);
         private string _descricao = string.Empty;
         private string _exception = string.Empty;
         private string _metodo = string.Empty;
@@ -769,7 +768,7 @@ namespace SIV.Library.Eventos
 				.Sucesso)
 				return;
 			evento.ComputadorOrigem = Environment.MachineName;
-            evento.DataHoraOcorrencia = Talberia.InternalDateTime.Now;
+            evento.DataHoraOcorrencia = Otimiza.InternalDateTime.Now;
 			evento.Descricao = mensagem.Descricao;
 			// The exception type's full name is cut to the first 50 characters to meet the
 			// Exception length rule; without an exception the field stays empty.

@@ -3,7 +3,7 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
 using Csla.Validation;
-using TalberiaCsla;
+using OtimizaCsla;
 
 namespace SIV.Library.Gnv
 {

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 
 using CoreLibrary;
-using TalberiaCsla;
+using OtimizaCsla;
 
 using Csla;
 using Csla.Data;

@@ -6,8 +6,6 @@ using System.Data.SqlClient;
 using System.Data;
 using System.ComponentModel;
 using SIV.Library.Relatorios;
-using Mensagens;
-using SIV.Library._Comuns;
 
 namespace SIV.Library.Impressoras
 {

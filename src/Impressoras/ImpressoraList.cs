@@ -3,7 +3,6 @@ using System.Data.SqlClient;
 using Csla.Data;
 using System.Data;
 using Csla;
-using Mensagens;
 
 namespace SIV.Library.Impressoras
 {

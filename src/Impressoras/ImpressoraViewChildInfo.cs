@@ -3,7 +3,6 @@ using System.Text;
 using Csla.Data;
 using Csla;
 using System.ComponentModel;
-using Mensagens;
 
 namespace SIV.Library.Impressoras
 {

@@ -91,7 +91,7 @@ namespace SIV.Library.Impressoras
         /// <param name="id">Propriedade Id dos filhos desejados</param>
         public static ImpressoraViewListInfo GetById(int id)
         {
-            return Get(TalberiaCsla.FilterParser.Format("Id = {0}", id));
+            return Get(OtimizaCsla.FilterParser.Format("Id = {0}", id));
         }
         /// <summary>
         /// Retorna a propriedade id correspondente ao filtro passado.
@@ -312,9 +312,9 @@ namespace SIV.Library.Impressoras
 
         #region Try Methods
 
-        public static TalberiaCoreSF.Mensagem TryGet(string filter, out ImpressoraViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGet(string filter, out ImpressoraViewListInfo businessObject)
         {
-            var msg = new TalberiaCoreSF.Mensagem();
+            var msg = new OtimizaCoreSF.Mensagem();
             businessObject = null;
             try
             {
@@ -322,14 +322,14 @@ namespace SIV.Library.Impressoras
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
             }
             return msg;
         }
 
-        public static TalberiaCoreSF.Mensagem TryGet(string filter, string sortOrder, out ImpressoraViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGet(string filter, string sortOrder, out ImpressoraViewListInfo businessObject)
         {
-            var msg = new TalberiaCoreSF.Mensagem();
+            var msg = new OtimizaCoreSF.Mensagem();
             businessObject = null;
             try
             {
@@ -337,14 +337,14 @@ namespace SIV.Library.Impressoras
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
             }
             return msg;
         }
 
-        public static TalberiaCoreSF.Mensagem TryGet(string filter, string sortOrder, int rowStart, int rowEnd, out ImpressoraViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGet(string filter, string sortOrder, int rowStart, int rowEnd, out ImpressoraViewListInfo businessObject)
         {
-            var msg = new TalberiaCoreSF.Mensagem();
+            var msg = new OtimizaCoreSF.Mensagem();
             businessObject = null;
             try
             {
@@ -352,14 +352,14 @@ namespace SIV.Library.Impressoras
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
             }
             return msg;
         }
 
-        public static TalberiaCoreSF.Mensagem TryGetById(int id, out ImpressoraViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGetById(int id, out ImpressoraViewListInfo businessObject)
         {
-            var msg = new TalberiaCoreSF.Mensagem();
+            var msg = new OtimizaCoreSF.Mensagem();
             businessObject = null;
             try
             {
@@ -367,14 +367,14 @@ namespace SIV.Library.Impressoras
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
             }
             return msg;
         }
 
-        public static TalberiaCoreSF.Mensagem TryGetCount(string filter, out int count)
+        public static OtimizaCoreSF.Mensagem TryGetCount(string filter, out int count)
         {
-            var msg = new TalberiaCoreSF.Mensagem();
+            var msg = new OtimizaCoreSF.Mensagem();
             count = 0;
             try
             {
@@ -382,14 +382,14 @@ namespace SIV.Library.Impressoras
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
             }
             return msg;
         }
 
-        public static TalberiaCoreSF.Mensagem TryGetByRelatorioId(Guid relatorioId, out ImpressoraViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGetByRelatorioId(Guid relatorioId, out ImpressoraViewListInfo businessObject)
         {
-            var msg = new TalberiaCoreSF.Mensagem();
+            var msg = new OtimizaCoreSF.Mensagem();
             businessObject = null;
 
             try
@@ -398,7 +398,7 @@ namespace SIV.Library.Impressoras
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
             }
             return msg;
         }

@@ -7,12 +7,10 @@ using System.Data.SqlClient;
 using CoreLibrary;
 using Csla;
 using Csla.Data;
-using Talberia;
+using Otimiza;
 using SIV.Library.Listas.TipoServico;
-using SIV.Library.Listas.VeiculoSituacao;
 using SIV.Library.Servicos;
 using SIV.Library.SERPRO.Servicos;
-using SIV.Library.Storage;
 using SIV.Library.Tabelas.TabelaLaudoGrupos.LaudoSubGrupos;
 using SIV.Library.Tabelas.TabelaLaudoGrupos.LaudoSubGrupos.Grupos;
 

@@ -6,10 +6,9 @@ using System.Data.SqlClient;
 using CoreLibrary;
 using Csla;
 using Csla.Data;
-using Talberia;
-using SIV.Library.Dados;
+using Otimiza;
 using SIV.Library.Servicos;
-using Database = SIV.Library.Dados.Database;
+using Database = SIV.Library.Database;
 
 #endregion
 

@@ -2,10 +2,8 @@ using System;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using SIV.Library.ControleQualidade;
 using SIV.Library.Servicos;
 using Otimiza;
-using SIV.Library.Certificados;
 
 namespace SIV.Library.Inspecoes
 {

@@ -6,7 +6,6 @@ using Csla;
 using Csla.Data;
 using Csla.Validation;
 using PrincipalLibrary.Historicos;
-using AlteRo;
 
 namespace SIV.Library.InspecoesMecanizadas
 {

@@ -2,7 +2,6 @@ using System;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using Otimiza.Windows;
 
 namespace SIV.Library.Modulos
 {
@@ -96,7 +95,7 @@ namespace SIV.Library.Modulos
             SqlConnectionStringBuilder stringBuilder = new SqlConnectionStringBuilder(Database.MELMELINConnection);
             stringBuilder.InitialCatalog = _banco;
 
-            DatabaseVersion dbVersion = DatabaseVersion.GetDatabaseVersion(_nomeModulo, stringBuilder.ConnectionString);
+            DatabaseVersion dbVersion = DatabaseVersion.GetDatabaseVersion((ModulosTalberia)Enum.Parse(typeof(ModulosTalberia), _nomeModulo), stringBuilder.ConnectionString);
             _versao = dbVersion.Version;
         }
     }

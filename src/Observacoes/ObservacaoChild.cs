@@ -1,5 +1,5 @@
 using Csla;
-using Otimiza.Csla;
+using OtimizaCsla;
 using OtimizaCsla;
 using System;
 using Csla.Data;

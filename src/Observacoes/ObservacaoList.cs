@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using Csla;
-using Otimiza.Csla;
+using OtimizaCsla;
 using Csla.Data;
 using SIV.Library.Processos;
 using SIV.Library.Inspecoes;

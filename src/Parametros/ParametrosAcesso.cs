@@ -2,7 +2,7 @@ using System;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using TalberiaCoreSF;
+using OtimizaCoreSF;
 
 namespace SIV.Library.Parametros
 {

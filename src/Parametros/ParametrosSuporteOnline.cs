@@ -268,7 +268,7 @@ namespace SIV.Library.Parametros
             }
             catch (Exception ex)
             {
-                ExceptionHandlerBlock.CatchGetBlock(ex, out mensagem);
+                ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
                 //Retorna a mensagem contendo o erro
                 return mensagem;
             }

@@ -933,7 +933,7 @@ namespace SIV.Library.Parametros
             catch (Exception ex)
             {
                 // On failure the out object stays null and the message carries the error.
-                ExceptionHandlerBlock.CatchGetBlock(ex, out mensagem);
+                ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
                 //Retorna a mensagem contendo o erro
                 return mensagem;
             }
@@ -977,7 +977,7 @@ namespace SIV.Library.Parametros
             {
                 // There is no early return, so on failure the message is returned with a null
                 // object.
-                ExceptionHandlerBlock.CatchNewBlock(ex, out mensagem);
+                ExceptionHandlerBlock.CatchNewBlock(ex, ref mensagem);
             }
 
             return mensagem;
@@ -1003,7 +1003,7 @@ namespace SIV.Library.Parametros
             {
                 // Any failure, including a database validation error from CheckDataBaseRules,
                 // becomes a message instead of an exception.
-                ExceptionHandlerBlock.CatchDeleteBlock(ex, out mensagem);
+                ExceptionHandlerBlock.CatchDeleteBlock(ex, ref mensagem);
                 return mensagem;
             }
 
@@ -1058,7 +1058,7 @@ namespace SIV.Library.Parametros
             catch (Exception ex)
             {
                 // On failure the caller keeps the unsaved object it passed in.
-                ExceptionHandlerBlock.CatchSaveBlock(ex, out mensagem);
+                ExceptionHandlerBlock.CatchSaveBlock(ex, ref mensagem);
                 //Retorna a mensagem contendo o erro
                 return mensagem;
             }

@@ -1,12 +1,11 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using Talberia;
+using Otimiza;
 using Csla;
 using Csla.Data;
-using Talberia.Text;
 using Csla.Validation;
-using TalberiaCsla;
+using OtimizaCsla;
 using PrincipalLibrary.Historicos;
 using SIVWinMensagens;
 
@@ -450,9 +449,9 @@ namespace SIV.Library.Parametros{
 
         #region " auto generación - TryGet "
 
-        public static TalberiaCoreSF.Mensagem TryGet(out ParametrosWebService businessObject, bool verificarHasData)
+        public static OtimizaCoreSF.Mensagem TryGet(out ParametrosWebService businessObject, bool verificarHasData)
         {
-            var msg = new TalberiaCoreSF.Mensagem();            
+            var msg = new OtimizaCoreSF.Mensagem();            
             businessObject = null;
 
             try
@@ -461,18 +460,18 @@ namespace SIV.Library.Parametros{
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
                 return msg;
             }
 
             if (verificarHasData)
                 if (!businessObject.HasData)
-                    return new TalberiaCoreSF.Mensagem(String.Format(TalberiaCoreSF.MensagemErroSF.RegistroNaoEncontrado, businessObject.GetType().Name));
+                    return new OtimizaCoreSF.Mensagem(String.Format(OtimizaCoreSF.MensagemErroSF.RegistroNaoEncontrado, businessObject.GetType().Name));
                 
             return msg;
         }
         
-        public static TalberiaCoreSF.Mensagem TryGet(out ParametrosWebService businessObject)
+        public static OtimizaCoreSF.Mensagem TryGet(out ParametrosWebService businessObject)
         {
             return TryGet(out businessObject, true);
         }

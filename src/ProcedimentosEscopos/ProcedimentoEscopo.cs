@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using Mensagens;
 using Csla.Validation;
 using OtimizaCsla;
 using SIVWinMensagens;

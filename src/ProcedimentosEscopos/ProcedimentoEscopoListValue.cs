@@ -4,7 +4,7 @@ using System.Data.SqlClient;
 using System.Data;
 using Csla;
 using Csla.Data;
-using TalberiaCsla;
+using OtimizaCsla;
 
 namespace SIV.Library.ProcedimentosEscopos
 {

@@ -5,7 +5,7 @@ using System.Globalization;
 using Csla;
 using Csla.Data;
 using System.Data.SqlClient;
-using TalberiaCsla;
+using OtimizaCsla;
 
 namespace SIV.Library.ProcedimentosEscopos
 {

@@ -7,8 +7,6 @@ using Csla.Data;
 using CoreLibrary;
 using ClientDeployment.Library;
 
-using SIV.Library.VistoriasUsuarios;
-using SIV.Library.ProcedimentosUsuarios;
 using SIV.Library.ProcedimentosEscopos;
 using SIV.Library.Servicos;
 

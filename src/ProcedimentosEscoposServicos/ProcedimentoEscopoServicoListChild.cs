@@ -5,8 +5,6 @@ using Csla;
 using Csla.Data;
 using CoreLibrary;
 
-using SIV.Library.VistoriasUsuarios;
-using SIV.Library.ProcedimentosUsuarios;
 using SIV.Library.ProcedimentosEscopos;
 using SIV.Library.Servicos;
 

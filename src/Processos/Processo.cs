@@ -7,13 +7,12 @@ using Csla;
 using Csla.Data;
 using Csla.Validation;
 
-using Talberia;
+using Otimiza;
 
-using TalberiaCsla;
+using OtimizaCsla;
 
-using TalberiaCoreSF;
+using OtimizaCoreSF;
 
-using SIV.Library.Listas.SexoPessoa;
 using SIV.Library.Listas.ModoReconhecimentoPlaca;
 
 using SIV.Library.Inspecoes;

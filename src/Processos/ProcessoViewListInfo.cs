@@ -3,7 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using Csla;
 using Otimiza;
-using Otimiza.Csla;
+using OtimizaCsla;
 using Csla.Data;
 using SIV.Library.Parametros;
 

@@ -9,7 +9,7 @@ using OtimizaCoreSF;
 namespace SIV.Library.RegistroExclusaoArquivo
 {
     [Serializable()]
-    public class RegistroExclusaoViewListInfo : ReadOnlyListBase<RegistroExclusaoViewListInfo, RegistroExclusaoViewChildInfo>, Core.IReportTotalRowCount
+    public class RegistroExclusaoViewListInfo : ReadOnlyListBase<RegistroExclusaoViewListInfo, RegistroExclusaoViewChildInfo>, Csla.Core.IReportTotalRowCount
     {
         #region [ Construtores ]
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using Csla;
-using Otimiza.Csla;
+using OtimizaCsla;
 using Csla.Data;
 using PrincipalLibrary.GruposGerenciais;
 using PrincipalLibrary.Security;

@@ -5,8 +5,7 @@ using Csla;
 using Csla.Data;
 using Csla.Validation;
 using SIVWinMensagens;
-using TalberiaCsla;
-using SIV.Library.Enumeradores;
+using OtimizaCsla;
 using System.ComponentModel;
 using PrincipalLibrary.Historicos;
 using CoreLibrary;
@@ -80,14 +79,14 @@ namespace SIV.Library.Servicos
 
 		#region Insert
 
-        internal void Insert(CoreLibrary.CytatorSqlConnection cn, Servico parent)
+        internal void Insert(CoreLibrary.OtmSqlConnection cn, Servico parent)
         {
             if (!IsDirty) return;
             ExecuteInsert(cn, parent);
             MarkOld();
         }
 
-        private void ExecuteInsert(CoreLibrary.CytatorSqlConnection cn, Servico parent)
+        private void ExecuteInsert(CoreLibrary.OtmSqlConnection cn, Servico parent)
         {
             using (var cm = cn.CreateCommand())
             {
@@ -99,7 +98,7 @@ namespace SIV.Library.Servicos
             }
         }
 
-        private void AddInsertParameters(CoreLibrary.CytatorSqlCommand cm, Servico parent)
+        private void AddInsertParameters(CoreLibrary.OtmSqlCommand cm, Servico parent)
         {
 			cm.Parameters.AddWithValue("@ServicoId", parent.Id);
             cm.Parameters.AddWithValue("@EscopoId", _escopoId);
@@ -110,7 +109,7 @@ namespace SIV.Library.Servicos
 
 		#region DeleteSelf
 
-        internal void DeleteSelf(CoreLibrary.CytatorSqlConnection cn)
+        internal void DeleteSelf(CoreLibrary.OtmSqlConnection cn)
         {
             if (!IsDirty) return;
             if (IsNew) return;
@@ -118,7 +117,7 @@ namespace SIV.Library.Servicos
             MarkNew();
         }
 
-		private void ExecuteDelete(CoreLibrary.CytatorSqlConnection cn)
+		private void ExecuteDelete(CoreLibrary.OtmSqlConnection cn)
 		{
             using (var cm = cn.CreateCommand())
             {

@@ -2,14 +2,9 @@ using System;
 using System.Linq;
 using Csla;
 using PrincipalLibrary.Historicos;
-using Talberia.Csla;
+using OtimizaCsla;
 using Csla.Core;
-using TalberiaCsla;
-using SIV.Library.Agendamentos;
-using SIV.Library.ServicosItens;
 using Csla.Validation;
-using PrincipalLibrary.Pessoas;
-using CoreLibrary.FaixasHorarias;
 
 namespace SIV.Library.Servicos
 {

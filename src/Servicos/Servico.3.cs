@@ -10,7 +10,6 @@ namespace SIV.Library.Servicos
     using SIV.Library.SisLit.Projetos;
     using SIV.Library.Tabelas.TabelaLaudoGrupos.LaudoSubGrupos;
     using SIV.Library.Tabelas.TabelaPortarias;    
-    using SIV.Library.TabelasUF;
     using System;
     using PrincipalLibrary.Historicos;        
     using Csla.Core;
@@ -34,10 +33,10 @@ namespace SIV.Library.Servicos
         {
             if (_tipoServico == TipoServicoEnum.LaudoDravolin || _tipoServico == TipoServicoEnum.LaudoSerpro)
             {
-                // When the scope rule is NaoUtilizar, or the matching scope list is empty, no
+                // When the scope rule is NaoUtilizado, or the matching scope list is empty, no
                 // scope branch validates. Execution can then fall through to the ordinance check
-                // only when the rule is NaoUtilizar.
-                if (ParametrosOperacionais.Instance.RegraUtilizacaoValorEscopo != RegraCalculoProcedimentoEscopo.NaoUtilizar && _tipoServico == TipoServicoEnum.LaudoDravolin)
+                // only when the rule is NaoUtilizado.
+                if (ParametrosOperacionais.Instance.RegraUtilizacaoValorEscopo != RegraCalculoProcedimentoEscopo.NaoUtilizado && _tipoServico == TipoServicoEnum.LaudoDravolin)
                 {
                     // An empty scope list skips every scope check, so the price is accepted
                     // without validation.
@@ -190,7 +189,7 @@ namespace SIV.Library.Servicos
                         }
                     }
                 }
-                else if (ParametrosOperacionais.Instance.RegraUtilizacaoValorEscopo != RegraCalculoProcedimentoEscopo.NaoUtilizar && _tipoServico == TipoServicoEnum.LaudoSerpro)
+                else if (ParametrosOperacionais.Instance.RegraUtilizacaoValorEscopo != RegraCalculoProcedimentoEscopo.NaoUtilizado && _tipoServico == TipoServicoEnum.LaudoSerpro)
                 {
                     if (ParametrosOperacionais.Instance.RegraUtilizacaoValorEscopo == RegraCalculoProcedimentoEscopo.SomarEscopos && _procedimentoEscopoServicoSerpro.Count > 0)
                     {

@@ -1,21 +1,14 @@
 using System;
 using System.Data;
-using Talberia.Csla;
+using OtimizaCsla;
 using Csla;
 using Csla.Data;
-using CoreLibrary.Cadastramentos;
 using SIV.Library.Listas.TipoServico;
-using SIV.Library.Bin.Caracteristicas;
-using SIV.Library.Csv;
-using CoreLibrary.Cadastramentos;
 using SIV.Library.Listas;
-using ClientDeployment.Library.Caracteristicas.Bin;
 using SIV.Library.ProcedimentosEscoposServicos;
-using SIV.Library.SERPRO.Books;
 using SIV.Library.SERPRO.Servicos;
 using SIV.Library.SERPRO.ProcedimentosEscoposServicos;
 using PrincipalLibrary.Historicos;
-using SIV.Library.Administracoes.CertificadosAcessibilidade;
 
 namespace SIV.Library.Servicos
 {
@@ -29,7 +22,7 @@ namespace SIV.Library.Servicos
         /// The opening time is the moment the object is constructed. A fetch overwrites it with the
         /// stored value.
         /// </summary>
-        private SmartDate _aberturaDataHora = new SmartDate(Talberia.InternalDateTime.Now);
+        private SmartDate _aberturaDataHora = new SmartDate(Otimiza.InternalDateTime.Now);
         /// <summary>
         /// SmartDate(false) makes an empty date sort as the maximum value instead of the minimum.
         /// </summary>

@@ -3,15 +3,12 @@ using Csla;
 using CoreLibrary;
 using Otimiza;
 using PrincipalLibrary;
-using PrincipalLibrary.Cache;
 using PrincipalLibrary.Historicos;
 using SIV.Library.Listas;
 using SIV.Library.Listas.TipoServico;
-using SIV.Library.Notas;
 
 namespace SIV.Library.Servicos
 {
-    [Serializable]
     public partial class Servico : HistoricoBusinessBase<Servico>
     {
         /// <summary>

@@ -2,8 +2,6 @@ using CoreLibrary;
 using Csla;
 using Csla.Data;
 using Otimiza;
-using SIV.Library.Alterdata;
-using SIV.Library.Seguranca;
 using SIV.Library.Servicos;
 using System;
 using System.Data;
@@ -11,7 +9,6 @@ using System.Data.SqlClient;
 using System.Windows.Forms;
 using SIV.Library.Tabelas.Localidades;
 using SIV.Library.Tabelas.TabelaEscopos;
-using SIV.Library.Alterdata.ValidaScripts;
 using SIV.Library.Inspecoes;
 using PrincipalLibrary.Historicos;
 

@@ -3,7 +3,6 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
 using Otimiza;
-using Mensagens;
 using SIVWinMensagens;
 using ClientDeployment.Library;
 using Csla.Validation;

@@ -185,8 +185,8 @@ namespace SIV.Library.Servicos
                             "FROM Servicos " +
                             "     LEFT JOIN Inspecoes ON Servicos.Id = Inspecoes.ServicoId " +
                             "WHERE Servicos.DataLimiteRetorno < @DataAtual AND Servicos.Status = {1} AND (Inspecoes.Status != 0 or Inspecoes.ServicoId IS NULL)",
-                            (int)StatusServico.Cancelado,
-                            (int)StatusServico.Pendente);
+                            (int)StatusServico.Cancelada,
+                            (int)StatusServico.Ativa);
 
                         cm.CommandType = CommandType.Text;
                         cm.CommandText = commandText;

@@ -7,19 +7,14 @@ namespace SIV.Library.Servicos
     using Csla;
     using Csla.Data;
     using OtimizaCsla;
-    using Otimiza.Util;
-    using Otimiza.Csla;
     using PrincipalLibrary.Historicos;
 
     using FinanceiroLibrary.Indicacoes;
-    using FinanceiroLibrary.Orcamentos;
     using NF.Library;
     using NF.Library.Core.LocaisServico;
     using SIV.Library.Tabelas.TabelaCaracteristicas;
     using SIV.Library.SERPRO.ProcedimentosEscoposServicos;
     using SIV.Library.ProcedimentosEscoposServicos;
-    using SIV.Library.Ciclos;
-    using SIV.Library.ServicosImagensArquivosDigitais;
 
     [Serializable]
     public partial class Servico : HistoricoBusinessBase<Servico>
@@ -762,7 +757,7 @@ namespace SIV.Library.Servicos
             // StatusString also reads through this getter and triggers the same check.
             get
             {
-                if (_status == StatusServico.Aberto) //Se o serviço estiver aberto, pode ser que esteja Vencido.
+                if (_status == StatusServico.Ativa) //Se o serviço estiver aberto, pode ser que esteja Vencido.
                 {
                     if ((_tipoServico == TipoServicoEnum.LaudoDravolin) || (_tipoServico == TipoServicoEnum.LaudoSerpro))
                     {

@@ -3,11 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using Settings = Talberia.Csla.Library.Properties.Settings;
 using SIV.Library.Listas.TipoServico;
-using SIV.Library.Customizacao;
-using SIV.Library.Cadastros;
-using Clientes = SIV.Library.Cadastros.Clientes;
 using Csla.Validation;
 
 namespace SIV.Library.Servicos
@@ -380,7 +376,7 @@ namespace SIV.Library.Servicos
             get { return _analiseGases; }
         }
 
-        private StatusServico _status = StatusServico.EmAberto;
+        private StatusServico _status = StatusServico.Ativa;
 
         /// <summary>
         /// Gets o Status.
@@ -395,7 +391,7 @@ namespace SIV.Library.Servicos
                 // its return deadline falls strictly before today's date. An order due today is
                 // not yet overdue. The deadline field is built with SmartDate(false), so an empty
                 // deadline reads as DateTime.MaxValue and never trips this check.
-                if (_status == StatusServico.EmAberto && _tipoServico == TipoServicoEnum.LaudoDravolin && _dataLimiteRetorno.Date < DateTime.Today)
+                if (_status == StatusServico.Ativa && _tipoServico == TipoServicoEnum.LaudoDravolin && _dataLimiteRetorno.Date < DateTime.Today)
                     _status = StatusServico.Vencida;
 
                 return _status;

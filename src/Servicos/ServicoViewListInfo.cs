@@ -4,6 +4,7 @@ using Csla;
 using Csla.Data;
 using CoreLibrary;
 using SIV.Library.Listas;
+using TipoServico = SIV.Library.Listas.TipoServico;
 
 namespace SIV.Library.Servicos
 {
@@ -195,7 +196,7 @@ namespace SIV.Library.Servicos
             return ServicoViewListInfo.GetServicoViewListInfo(string.Format("AutorizacaoNumero ={0} AND Status = {1} AND DataLimiteRetorno >= '{2}'",
                     autorizacaoNumero,
                     Convert.ToInt32(StatusServico.Ativa),
-                    Talberia.InternalDateTime.Now.ToString("s")));
+                    Otimiza.InternalDateTime.Now.ToString("s")));
         }
 
         /// <summary>
@@ -207,7 +208,7 @@ namespace SIV.Library.Servicos
             return ServicoViewListInfo.GetServicoViewListInfo(string.Format("AutorizacaoNumero ={0} AND Status <> {1} AND DataLimiteRetorno >= '{2}'",
                     autorizacaoNumero,
                     Convert.ToInt32(StatusServico.Cancelada),
-                    Talberia.InternalDateTime.Now.ToString("s")));
+                    Otimiza.InternalDateTime.Now.ToString("s")));
         }
 
         /// <summary>
@@ -232,7 +233,7 @@ namespace SIV.Library.Servicos
 
             filtro += string.Format(" AND Status = {0} AND DataLimiteRetorno >= '{1}' AND TipoServico='{2}'",
                     Convert.ToInt32(StatusServico.Ativa),
-                    Talberia.InternalDateTime.Now.ToString("s"),
+                    Otimiza.InternalDateTime.Now.ToString("s"),
                     TipoServico.TipoServicoListValue.GetCodigo(tipoServico));
 
             return ServicoViewListInfo.GetServicoViewListInfo(filtro);
@@ -260,7 +261,7 @@ namespace SIV.Library.Servicos
 
             filtro += string.Format(" AND Status = {0} AND DataLimiteRetorno >= '{1}' AND TipoServico='{2}' AND CertificadoTipo='{3}'",
                     Convert.ToInt32(StatusServico.Ativa),
-                    Talberia.InternalDateTime.Now.ToString("s"),
+                    Otimiza.InternalDateTime.Now.ToString("s"),
                     TipoServico.TipoServicoListValue.GetCodigo(TipoServicoEnum.Certificado),
                     TipoCertificadoListValue.GetCodigo(certificadoTipo));
 
@@ -319,7 +320,7 @@ namespace SIV.Library.Servicos
 
             filtro += string.Format(" AND Status = {0} AND DataLimiteRetorno >= '{1}' AND TipoServico='{2}'",
                     Convert.ToInt32(StatusServico.Ativa),
-                    Talberia.InternalDateTime.Now.ToString("s"),
+                    Otimiza.InternalDateTime.Now.ToString("s"),
                     TipoServico.TipoServicoListValue.GetCodigo(tipoServico));
 
             var servicoListInfo = GetServicoViewListInfo(filtro);
@@ -482,9 +483,9 @@ namespace SIV.Library.Servicos
         #endregion
         #region TryMethods
 
-        public static TalberiaCoreSF.Mensagem TryGetServicosPorServicoNumero(int servicoNumero, out ServicoViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGetServicosPorServicoNumero(int servicoNumero, out ServicoViewListInfo businessObject)
         {
-            TalberiaCoreSF.Mensagem mensagem = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
             businessObject = null;
             try
             {
@@ -492,7 +493,7 @@ namespace SIV.Library.Servicos
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
             }
             return mensagem;
         }
@@ -501,9 +502,9 @@ namespace SIV.Library.Servicos
         /// Obtém todos os serviços ativos por um determinado número de autorização.
         /// </summary>
         /// <param name="autorizacaoNumero">Número da autorização no qual será realizado a busca.</param>
-        public static TalberiaCoreSF.Mensagem TryGetServicosAtivoPorAutorizacaoNumero(Int32 autorizacaoNumero, out ServicoViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGetServicosAtivoPorAutorizacaoNumero(Int32 autorizacaoNumero, out ServicoViewListInfo businessObject)
         {
-            TalberiaCoreSF.Mensagem mensagem = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
             businessObject = null;
             try
             {
@@ -511,27 +512,27 @@ namespace SIV.Library.Servicos
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
             }
             return mensagem;
         }
 
-        public static TalberiaCoreSF.Mensagem TryGetServicosAbertoPorPlaca(string placa, out ServicoViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGetServicosAbertoPorPlaca(string placa, out ServicoViewListInfo businessObject)
         {
-            TalberiaCoreSF.Mensagem mensagem = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
             businessObject = null;
             try
             {
                 string filtro = @" DataLimiteRetorno >= '{0}' AND Placa = '{1}'
                                     AND Status = 0 AND TipoServico <> 'LS' AND TipoServico <> 'LR' ";
 
-                filtro = string.Format(filtro, Talberia.InternalDateTime.Now.Date.ToString("s"), EscaparTexto(placa));
+                filtro = string.Format(filtro, Otimiza.InternalDateTime.Now.Date.ToString("s"), EscaparTexto(placa));
 
                 businessObject = GetServicoViewListInfo(filtro, " AberturaDataHora DESC");
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
             }
             return mensagem;
         }
@@ -539,9 +540,9 @@ namespace SIV.Library.Servicos
         /// <summary>
         /// Retorna os campos da ViewServicos qrestringidos por Filter, Order e quantidade de linhas(rowStart e rowEnd)
         /// </summary>
-        public static TalberiaCoreSF.Mensagem TryGet(string filter, string order, int rowStart, int rowEnd, out ServicoViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGet(string filter, string order, int rowStart, int rowEnd, out ServicoViewListInfo businessObject)
         {
-            TalberiaCoreSF.Mensagem mensagem = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
             businessObject = null;
             try
             {
@@ -549,7 +550,7 @@ namespace SIV.Library.Servicos
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
             }
             return mensagem;
         }
@@ -557,9 +558,9 @@ namespace SIV.Library.Servicos
         /// <summary>
         /// Este método utilizado para obter as Ordens de Serviço relacionadas a impressões de 2ª via gerada.
         /// </summary>
-        public static TalberiaCoreSF.Mensagem TryGetServicosImpressoes2Via(int ordemServicoNumero, string documento, DateTime dataInicial, DateTime dataFinal, out ServicoViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGetServicosImpressoes2Via(int ordemServicoNumero, string documento, DateTime dataInicial, DateTime dataFinal, out ServicoViewListInfo businessObject)
         {
-            TalberiaCoreSF.Mensagem mensagem = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
             businessObject = null;
             try
             {
@@ -599,7 +600,7 @@ namespace SIV.Library.Servicos
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
             }
             return mensagem;
         }
@@ -608,9 +609,9 @@ namespace SIV.Library.Servicos
         /// Os serviços são utilizados para envio de laudos por TCP no método verificarComplementarFinalizado quando é carregado 
         /// o formulário na aplicação. 
         /// </summary>
-        public static TalberiaCoreSF.Mensagem TryGetUltimosServicosAbertosDravolinSerpro(out ServicoViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGetUltimosServicosAbertosDravolinSerpro(out ServicoViewListInfo businessObject)
         {
-            TalberiaCoreSF.Mensagem mensagem = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
             businessObject = null;
             try
             {
@@ -622,7 +623,7 @@ namespace SIV.Library.Servicos
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
             }
             return mensagem;
         }
@@ -631,9 +632,9 @@ namespace SIV.Library.Servicos
         /// Os serviços são utilizados para envio de laudos por TCP no método verificarComplementarFinalizado quando é carregado 
         /// o formulário na aplicação. <paramref name="tipoServico"/> <paramref name="businessObject"/>
         /// </summary>
-        public static TalberiaCoreSF.Mensagem TryGetUltimosServicosAbertos(TipoServicoEnum tipoServico, out ServicoViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGetUltimosServicosAbertos(TipoServicoEnum tipoServico, out ServicoViewListInfo businessObject)
         {
-            TalberiaCoreSF.Mensagem mensagem = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
             businessObject = null;
             try
             {
@@ -644,7 +645,7 @@ namespace SIV.Library.Servicos
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
             }
             return mensagem;
         }

@@ -3,7 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using Talberia;
+using Otimiza;
 
 namespace SIV.Library.Servicos
 {
@@ -54,9 +54,9 @@ namespace SIV.Library.Servicos
         {
             RaiseListChangedEvents = false;
 
-            using (CoreLibrary.CytatorSqlConnection cn = new CoreLibrary.CytatorSqlConnection(Database.MELMELINConnection))
+            using (CoreLibrary.OtmSqlConnection cn = new CoreLibrary.OtmSqlConnection(Database.MELMELINConnection))
             {
-                using (CoreLibrary.CytatorSqlCommand cm = cn.CreateCommand())
+                using (CoreLibrary.OtmSqlCommand cm = cn.CreateCommand())
                 {
                     try
                     {

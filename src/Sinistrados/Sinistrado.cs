@@ -6,7 +6,7 @@ using Csla;
 using Csla.Data;
 using Csla.Validation;
 using SIVWinMensagens;
-using TalberiaCsla;
+using OtimizaCsla;
 using SIV.Library.Sinistrados;
 using PrincipalLibrary.Historicos;
 using CoreLibrary;

@@ -1,10 +1,10 @@
 using System;
 using System.Text;
-using TalberiaCoreSF;
+using OtimizaCoreSF;
 using PrincipalLibrary.Historicos;
 using Csla;
 using Csla.Validation;
-using Talberia;
+using Otimiza;
 using System.Data.SqlClient;
 using Csla.Data;
 

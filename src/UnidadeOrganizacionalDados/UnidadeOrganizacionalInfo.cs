@@ -1,10 +1,10 @@
 using System;
 using System.Text;
-using TalberiaCoreSF;
+using OtimizaCoreSF;
 using Csla;
 using Csla.Data;
 using CoreLibrary;
-using Talberia;
+using Otimiza;
 using SIV.Library.Parametros;
 
 namespace SIV.Library.UnidadeOrganizacionalDados
@@ -455,7 +455,7 @@ namespace SIV.Library.UnidadeOrganizacionalDados
                     {
                         // The key is the ShortGuid text of AutenticacaoId, so changing the
                         // authentication id makes the stored Senha unreadable.
-                        _senha = Talberia.CryptUtil.Descriptografar(ShortGuid.New(_autenticacaoId).ToString(), senhaCriptografada);
+                        _senha = Otimiza.CryptUtil.Descriptografar(ShortGuid.New(_autenticacaoId).ToString(), senhaCriptografada);
                     }
                 }
                 catch

@@ -10,11 +10,8 @@ namespace SIV.Library.Usuarios
     using Csla.Data;
     using Csla.Security;
     using Csla.Validation;
-    using LogHistorico;
-    using Talberia;
-    using Talberia.Database;
-    using Talberia.Formatadores;
-    using TalberiaCsla;
+    using Otimiza;
+    using OtimizaCsla;
     using PrincipalLibrary;
     using PrincipalLibrary.Historicos;
     using SIV.Library.Parametros;

@@ -7,7 +7,7 @@ namespace SIV.Library.Usuarios
 
     using Csla;
     using Csla.Data;
-    using TalberiaCsla;
+    using OtimizaCsla;
     using PrincipalLibrary;
 
     /// <summary>

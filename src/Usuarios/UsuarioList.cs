@@ -6,7 +6,7 @@ namespace SIV.Library.Usuarios
 
     using Csla;
     using Csla.Data;
-    using TalberiaCsla;
+    using OtimizaCsla;
     using PrincipalLibrary;
 
     /// <summary>

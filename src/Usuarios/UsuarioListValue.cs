@@ -5,7 +5,7 @@ namespace SIV.Library.Usuarios
     using System.Data.SqlClient;
     using Csla;
     using Csla.Data;
-    using TalberiaCsla;
+    using OtimizaCsla;
     using PrincipalLibrary;
 
     /// <summary>

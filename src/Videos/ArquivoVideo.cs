@@ -100,11 +100,11 @@ namespace SIV.Library.Videos
                         return;
                     else
                     {
-                        if (ano <= Talberia.InternalDateTime.Now.Year - 2000)
+                        if (ano <= Otimiza.InternalDateTime.Now.Year - 2000)
                             ano += 2000;
                         else if (ano <= 99)
                             ano += 1900;
-                        else if (ano < 1990 || ano > Talberia.InternalDateTime.Now.Year + 1)
+                        else if (ano < 1990 || ano > Otimiza.InternalDateTime.Now.Year + 1)
                             return;
                     }
                 }

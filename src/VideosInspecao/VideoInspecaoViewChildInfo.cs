@@ -6,7 +6,7 @@ using Csla;
 using Csla.Data;
 using Csla.Validation;
 using ClientDeployment.Library;
-using TalberiaCsla;
+using OtimizaCsla;
 
 namespace SIV.Library.VideosInspecao
 {

@@ -4,7 +4,7 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
 using ClientDeployment.Library;
-using TalberiaCsla;
+using OtimizaCsla;
 
 namespace SIV.Library.VideosInspecao
 {
@@ -34,9 +34,9 @@ namespace SIV.Library.VideosInspecao
 
         #region Métodos Públicos
 
-        public static TalberiaCoreSF.Mensagem TryGetPorInspecaoId(int inspecaoId, out VideoInspecaoViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGetPorInspecaoId(int inspecaoId, out VideoInspecaoViewListInfo businessObject)
         {
-            TalberiaCoreSF.Mensagem result = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem result = new OtimizaCoreSF.Mensagem();
             businessObject = null;
             try
             {
@@ -44,14 +44,14 @@ namespace SIV.Library.VideosInspecao
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref result);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref result);
             }
             return result;
         }
 
-        public static TalberiaCoreSF.Mensagem TryGet(string filter, out VideoInspecaoViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGet(string filter, out VideoInspecaoViewListInfo businessObject)
         {
-            TalberiaCoreSF.Mensagem result = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem result = new OtimizaCoreSF.Mensagem();
             businessObject = null;
             try
             {
@@ -59,14 +59,14 @@ namespace SIV.Library.VideosInspecao
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref result);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref result);
             }
             return result;
         }
 
-        public static TalberiaCoreSF.Mensagem TryGetNaoCopiados(out VideoInspecaoViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGetNaoCopiados(out VideoInspecaoViewListInfo businessObject)
         {
-            TalberiaCoreSF.Mensagem result = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem result = new OtimizaCoreSF.Mensagem();
             businessObject = null;
 
             string filtro = string.Format(" ArquivoSubPastaDestino IS NULL OR ArquivoSubPastaDestino = '' ");
@@ -76,14 +76,14 @@ namespace SIV.Library.VideosInspecao
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref result);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref result);
             }
             return result;
         }
 
-        public static TalberiaCoreSF.Mensagem TryGetNaoCopiadosCount(out int count)
+        public static OtimizaCoreSF.Mensagem TryGetNaoCopiadosCount(out int count)
         {
-            TalberiaCoreSF.Mensagem result = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem result = new OtimizaCoreSF.Mensagem();
             count = 0;
 
             string filtro = string.Format(" ArquivoSubPastaDestino IS NULL OR ArquivoSubPastaDestino = '' ");
@@ -93,24 +93,24 @@ namespace SIV.Library.VideosInspecao
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref result);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref result);
             }
             return result;
         }
 
-        public static TalberiaCoreSF.Mensagem TryGetNaoCopiados(SIV.Library.AgendamentosCopiaVideos.AgendamentoCopiaVideoViewChildInfo agendamento, out VideoInspecaoViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGetNaoCopiados(SIV.Library.AgendamentosCopiaVideos.AgendamentoCopiaVideoViewChildInfo agendamento, out VideoInspecaoViewListInfo businessObject)
         {
-            TalberiaCoreSF.Mensagem result = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem result = new OtimizaCoreSF.Mensagem();
             businessObject = null;
 
             string filtro = string.Empty;
             if (agendamento.PermitirCopiarVideoAPartirDataEspecifica)
             {
-                filtro = string.Format("((FalhaCopiaDataHora < '{0}' OR FalhaCopiaDataHora is null) OR AgendamentoId <> '{1}') AND ArquivoCriadoDataHora > '{2}' AND (ArquivoSubPastaDestino IS NULL OR ArquivoSubPastaDestino = '')", Talberia.InternalDateTime.Now.Date.ToString("s"), agendamento.Id, agendamento.CopiarVideoAPartirDataHora.Date.ToString("s"));
+                filtro = string.Format("((FalhaCopiaDataHora < '{0}' OR FalhaCopiaDataHora is null) OR AgendamentoId <> '{1}') AND ArquivoCriadoDataHora > '{2}' AND (ArquivoSubPastaDestino IS NULL OR ArquivoSubPastaDestino = '')", Otimiza.InternalDateTime.Now.Date.ToString("s"), agendamento.Id, agendamento.CopiarVideoAPartirDataHora.Date.ToString("s"));
             }
             else
             {
-                filtro = string.Format("((FalhaCopiaDataHora < '{0}' OR FalhaCopiaDataHora is null) OR AgendamentoId <> '{1}') AND (ArquivoSubPastaDestino IS NULL OR ArquivoSubPastaDestino = '')", Talberia.InternalDateTime.Now.Date.ToString("s"), agendamento.Id);
+                filtro = string.Format("((FalhaCopiaDataHora < '{0}' OR FalhaCopiaDataHora is null) OR AgendamentoId <> '{1}') AND (ArquivoSubPastaDestino IS NULL OR ArquivoSubPastaDestino = '')", Otimiza.InternalDateTime.Now.Date.ToString("s"), agendamento.Id);
             }
 
             try
@@ -119,14 +119,14 @@ namespace SIV.Library.VideosInspecao
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref result);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref result);
             }
             return result;
         }
 
-        public static TalberiaCoreSF.Mensagem TryGet(string filter, string sortOrder, out VideoInspecaoViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGet(string filter, string sortOrder, out VideoInspecaoViewListInfo businessObject)
         {
-            TalberiaCoreSF.Mensagem result = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem result = new OtimizaCoreSF.Mensagem();
             businessObject = null;
             try
             {
@@ -134,14 +134,14 @@ namespace SIV.Library.VideosInspecao
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref result);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref result);
             }
             return result;
         }
 
-        public static TalberiaCoreSF.Mensagem TryGet(string filter, string sortOrder, int rowStart, int rowEnd, out VideoInspecaoViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGet(string filter, string sortOrder, int rowStart, int rowEnd, out VideoInspecaoViewListInfo businessObject)
         {
-            TalberiaCoreSF.Mensagem result = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem result = new OtimizaCoreSF.Mensagem();
             businessObject = null;
             try
             {
@@ -149,14 +149,14 @@ namespace SIV.Library.VideosInspecao
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref result);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref result);
             }
             return result;
         }
 
-        public static TalberiaCoreSF.Mensagem TryGetById(int id, out VideoInspecaoViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGetById(int id, out VideoInspecaoViewListInfo businessObject)
         {
-            TalberiaCoreSF.Mensagem result = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem result = new OtimizaCoreSF.Mensagem();
             businessObject = null;
             try
             {
@@ -164,14 +164,14 @@ namespace SIV.Library.VideosInspecao
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref result);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref result);
             }
             return result;
         }
 
-        public static TalberiaCoreSF.Mensagem TryGetCount(string filter, out int count)
+        public static OtimizaCoreSF.Mensagem TryGetCount(string filter, out int count)
         {
-            TalberiaCoreSF.Mensagem result = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem result = new OtimizaCoreSF.Mensagem();
             count = 0;
             try
             {
@@ -179,17 +179,17 @@ namespace SIV.Library.VideosInspecao
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref result);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref result);
             }
             return result;
         }
 
-        public static TalberiaCoreSF.Mensagem TryGetValidarvideosNaoCopiados(out VideoInspecaoViewListInfo businessObject)
+        public static OtimizaCoreSF.Mensagem TryGetValidarvideosNaoCopiados(out VideoInspecaoViewListInfo businessObject)
         {
-            TalberiaCoreSF.Mensagem result = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem result = new OtimizaCoreSF.Mensagem();
             businessObject = null;
             string filter = string.Empty;
-            filter = string.Format("(ArquivoSubPastaDestino IS NULL OR ArquivoSubPastaDestino = '') AND DataHoraInspecao < '{0}'", Talberia.InternalDateTime.Now.Date.ToString("s"));
+            filter = string.Format("(ArquivoSubPastaDestino IS NULL OR ArquivoSubPastaDestino = '') AND DataHoraInspecao < '{0}'", Otimiza.InternalDateTime.Now.Date.ToString("s"));
 
             try
             {
@@ -197,7 +197,7 @@ namespace SIV.Library.VideosInspecao
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref result);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref result);
             }
             return result;
         }

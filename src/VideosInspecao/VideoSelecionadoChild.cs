@@ -232,21 +232,21 @@ namespace SIV.Library.VideosInspecao
             _tamanhoArquivo = tamanhoArquivo;
         }
 
-        public TalberiaCoreSF.Mensagem MoverArquivoParaDestino()
+        public OtimizaCoreSF.Mensagem MoverArquivoParaDestino()
         {
-            TalberiaCoreSF.Mensagem resultado = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem resultado = new OtimizaCoreSF.Mensagem();
 
             try
             {
                 if (!Directory.Exists(this._caminhoArquivoDestino))
                 {
-                    resultado = new TalberiaCoreSF.Mensagem("9999 - (Criar mensagem no resource para diretorio de destino do arquivo não existe)");
+                    resultado = new OtimizaCoreSF.Mensagem("9999 - (Criar mensagem no resource para diretorio de destino do arquivo não existe)");
                     return resultado;
                 }
 
                 if (!Directory.Exists(this._caminhoArquivoOrigem))
                 {
-                    resultado = new TalberiaCoreSF.Mensagem("9999 - (Criar mensagem no resource para diretorio de origem do arquivo não existe)");
+                    resultado = new OtimizaCoreSF.Mensagem("9999 - (Criar mensagem no resource para diretorio de origem do arquivo não existe)");
                     return resultado;
                 }
 
@@ -255,7 +255,7 @@ namespace SIV.Library.VideosInspecao
 
                 if (!File.Exists(caminhoArquivoOrigem))
                 {
-                    resultado = new TalberiaCoreSF.Mensagem("9999 - (Criar mensagem no resource para arquivo de origem não existe)");
+                    resultado = new OtimizaCoreSF.Mensagem("9999 - (Criar mensagem no resource para arquivo de origem não existe)");
                     return resultado;
                 }
 
@@ -263,14 +263,14 @@ namespace SIV.Library.VideosInspecao
 
                 if (!File.Exists(caminhoArquivoDestino))
                 {
-                    resultado = new TalberiaCoreSF.Mensagem("9999 - (Criar mensagem no resource para falha ao copiar o arquivo para o destino)");
+                    resultado = new OtimizaCoreSF.Mensagem("9999 - (Criar mensagem no resource para falha ao copiar o arquivo para o destino)");
                     return resultado;
                 }
                 
             }
             catch (Exception ex)
             {
-                resultado = new TalberiaCoreSF.Mensagem("9999 - (Criar mensagem no resource para falha ao copiar o arquivo para o destino e registrar a exception nos eventos)", ex);
+                resultado = new OtimizaCoreSF.Mensagem("9999 - (Criar mensagem no resource para falha ao copiar o arquivo para o destino e registrar a exception nos eventos)", ex);
                 return resultado;
             }
             return resultado;

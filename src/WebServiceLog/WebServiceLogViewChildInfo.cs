@@ -2,7 +2,7 @@ using System;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using TalberiaCsla;
+using OtimizaCsla;
 
 namespace SIV.Library.WebServiceLog
 {

@@ -2,8 +2,8 @@ using System;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using TalberiaCoreSF;
-using TalberiaCsla;
+using OtimizaCoreSF;
+using OtimizaCsla;
 
 namespace SIV.Library.WebServiceLog
 {

@@ -7,6 +7,7 @@ using SIV.Library.Tabelas.TabelaCarrocarias;
 using SIV.Library.Tabelas.TabelaCertificado;
 using SIV.Library.Tabelas.TabelaCombustiveis;
 using SIV.Library.Tabelas.TabelaEscoposInmetro;
+using SIV.Library.Tabelas.TabelaFormaPagamento;
 using SIV.Library.Tabelas.TabelaLaudoGrupos.LaudoSubGrupos;
 using SIV.Library.Tabelas.TabelaLaudos.LaudoSubGrupos;
 using SIV.Library.Tabelas.TabelaMarcasModelosVersoes;
@@ -41,6 +42,7 @@ namespace SIV.Library.Tests
             Assert.DoesNotContain(CombustivelListValue.GetCombustivelListValue(false, ""), p => p.Value == "N/A");
             Assert.Contains(CombustivelListValue.GetCombustivelListValue(true, "REBOQUE"), p => p.Value == "N/A");
 
+            Assert.True(FormaPagamentoNameValueList.GetFormaPagamentoNameValueList().ContainsKey("DINHEIRO"));
             Assert.Equal("ITAU UNIBANCO S.A.", BancoViewListInfo.ObterPorNome("ITAU").Single().Nome);
             Assert.Equal(CaracteristicaTipos.Gnv, TipoCsvInfo.GetTipoCsvInfo(2).CaracteristicasTipo);
             Assert.Equal(2, EscopoInmetroListValue.Get(string.Empty, 2, 1).Count);

@@ -10,18 +10,18 @@ namespace Otimiza.Utils
     public static class ImageUtil
     {
         /// <summary>Lê a imagem do arquivo sem mantê-lo aberto.</summary>
-        public static Image FromFile(string path)
+        public static Bitmap FromFile(string path)
         {
-            return Image.FromStream(new MemoryStream(File.ReadAllBytes(path)));
+            return new Bitmap(new MemoryStream(File.ReadAllBytes(path)));
         }
 
         /// <summary>Lê a imagem do stream (copiada: o stream pode ser fechado depois).</summary>
-        public static Image FromStream(Stream stream)
+        public static Bitmap FromStream(Stream stream)
         {
             var ms = new MemoryStream();
             stream.CopyTo(ms);
             ms.Position = 0;
-            return Image.FromStream(ms);
+            return new Bitmap(ms);
         }
 
         /// <summary>Bytes da imagem no seu formato de origem (JPEG, PNG, GIF, BMP, TIFF); PNG para imagens feitas em memória.</summary>

@@ -380,20 +380,20 @@ namespace SIV.Library.Fotos.Laudo
 
         private void AddCommonRules()
         {
-            ValidationRules.AddRule(Validation.CommonRules.StringMaxLength, new Validation.CommonRules.MaxLengthRuleArgs("Descricao", 255));
+            ValidationRules.AddRule(Csla.Validation.CommonRules.StringMaxLength, new Csla.Validation.CommonRules.MaxLengthRuleArgs("Descricao", 255));
 
-            ValidationRules.AddRule(Validation.CommonRules.StringRequired, "Nome");
-            ValidationRules.AddRule(Validation.CommonRules.StringMaxLength, new Validation.CommonRules.MaxLengthRuleArgs("Nome", 64));
+            ValidationRules.AddRule(Csla.Validation.CommonRules.StringRequired, "Nome");
+            ValidationRules.AddRule(Csla.Validation.CommonRules.StringMaxLength, new Csla.Validation.CommonRules.MaxLengthRuleArgs("Nome", 64));
 
-            ValidationRules.AddRule(Validation.CommonRules.StringRequired, "ImagemTipo");
+            ValidationRules.AddRule(Csla.Validation.CommonRules.StringRequired, "ImagemTipo");
             // ImagemTipo is limited to three characters. TrySalvarImagemArquivo accepts "jpeg" on
             // input but always stores "jpg".
-            ValidationRules.AddRule(Validation.CommonRules.StringMaxLength, new Validation.CommonRules.MaxLengthRuleArgs("ImagemTipo", 3));
+            ValidationRules.AddRule(Csla.Validation.CommonRules.StringMaxLength, new Csla.Validation.CommonRules.MaxLengthRuleArgs("ImagemTipo", 3));
 
-            ValidationRules.AddRule(Validation.CommonRules.StringRequired, "SubPasta");
-            ValidationRules.AddRule(Validation.CommonRules.StringMaxLength, new Validation.CommonRules.MaxLengthRuleArgs("SubPasta", 255));
+            ValidationRules.AddRule(Csla.Validation.CommonRules.StringRequired, "SubPasta");
+            ValidationRules.AddRule(Csla.Validation.CommonRules.StringMaxLength, new Csla.Validation.CommonRules.MaxLengthRuleArgs("SubPasta", 255));
 
-            ValidationRules.AddRule(Validation.CommonRules.StringRequired, "InclusaoDataHoraString");
+            ValidationRules.AddRule(Csla.Validation.CommonRules.StringRequired, "InclusaoDataHoraString");
             // InclusaoDataHoraString is revalidated whenever InclusaoDataHora changes, so the
             // required-date rule follows both properties.
             ValidationRules.AddDependantProperty("InclusaoDataHora", "InclusaoDataHoraString", true);

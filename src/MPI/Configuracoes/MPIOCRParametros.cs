@@ -3,7 +3,6 @@ using System.Text;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using SIV.Library.MPI.Preferencias.Captura;
 using SIVWinMensagens;
 namespace SIV.Library.MPI.Configuracoes
 {

@@ -2,7 +2,7 @@ using System;
 using Csla;
 using Csla.Data;
 using System.Data.SqlClient;
-using TalberiaCsla;
+using OtimizaCsla;
 using Csla.Core;
 
 namespace SIV.Library.MPI.MonitoramentoVideo

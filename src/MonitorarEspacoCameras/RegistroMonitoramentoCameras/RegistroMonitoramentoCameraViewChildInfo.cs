@@ -1,5 +1,4 @@
 using System;
-using SIV.Library.SqlDal;
 using System.Data;
 using System.ComponentModel;
 using System.Data.SqlClient;

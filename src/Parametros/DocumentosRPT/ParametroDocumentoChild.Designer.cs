@@ -6,10 +6,9 @@ using Csla;
 using Csla.Data;
 using System.ComponentModel;
 using Csla.Validation;
-using TalberiaCsla;
-using TalberiaCsla.Security;
+using OtimizaCsla;
 using NF.Library;
-using TalberiaCsla.HistoryLogging;
+using OtimizaCsla.HistoryLogging;
 using PrincipalLibrary.Historicos;
 
 

@@ -7,6 +7,7 @@ using Csla;
 using Csla.Data;
 using SIV.Library;
 using Otimiza;
+using SIVWinMensagens;
 
 namespace SIV.Library.Parametros.DocumentosRPT
 {

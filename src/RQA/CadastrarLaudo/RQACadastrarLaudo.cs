@@ -1,4 +1,4 @@
-using TalberiaCoreSF;
+using OtimizaCoreSF;
 using System;
 using System.ComponentModel;
 using System.Data;

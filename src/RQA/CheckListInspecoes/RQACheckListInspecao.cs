@@ -7,8 +7,6 @@ using Csla.Data;
 using Csla.Validation;
 using OtimizaCsla;
 using OtimizaCoreSF;
-using OtimizaCoreSF.Geracao;
-using OtimizaCoreSF.Functions;
 
 namespace SIV.Library.RQA.CheckListInspecoes
 {

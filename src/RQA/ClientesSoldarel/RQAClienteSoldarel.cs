@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Data.SqlClient;
 using System.Data;
 using OtimizaCoreSF;
-using FiltrosGenericosEnum;
 using Csla;
 using Csla.Data;
 using Csla.Validation;

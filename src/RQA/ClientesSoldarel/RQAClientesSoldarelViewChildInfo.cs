@@ -6,7 +6,6 @@ using System.Data;
 using System.Data.SqlClient;
 using OtimizaCsla;
 using OtimizaCoreSF;
-using FiltrosGenericosEnum;
 
 namespace SIV.Library.RQA.ClientesSoldarel
 {

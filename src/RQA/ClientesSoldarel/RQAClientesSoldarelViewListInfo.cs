@@ -4,8 +4,6 @@ using System.Data.SqlClient;
 using System.Collections.Generic;
 using OtimizaCsla;
 using OtimizaCoreSF;
-using OtimizaCoreSF.Functions;
-using OtimizaCoreSF.Geracao;
 using Csla;
 using Csla.Data;
 using Csla.Core;

@@ -1,5 +1,4 @@
 using Acesso.Library;
-using CoreLibrary.SeguLibrary;
 using Csla;
 using Csla.Data;
 using Otimiza.Utils;

@@ -146,7 +146,7 @@ namespace SIV.Library.RQA.FotosInspecoes
 			this.RaiseListChangedEvents = false;
 			IsReadOnly = false;
 
-			using (SqlConnection cn = new SqlConnection(OtimizaCsla.Database.MELMELINConnection))
+			using (SqlConnection cn = new SqlConnection(SIV.Library.Database.MELMELINConnection))
 			{
 				try
 				{
@@ -271,7 +271,7 @@ namespace SIV.Library.RQA.FotosInspecoes
 
 			protected override void DataPortal_Execute()
 			{
-				using (SqlConnection cn = new SqlConnection(OtimizaCsla.Database.MELMELINConnection))
+				using (SqlConnection cn = new SqlConnection(SIV.Library.Database.MELMELINConnection))
 				{
 					try
 					{
@@ -343,7 +343,7 @@ namespace SIV.Library.RQA.FotosInspecoes
 			protected override void DataPortal_Execute()
 			{
 
-				using (SqlConnection cn = new SqlConnection(OtimizaCsla.Database.MELMELINConnection))
+				using (SqlConnection cn = new SqlConnection(SIV.Library.Database.MELMELINConnection))
 				{
 					try
 					{

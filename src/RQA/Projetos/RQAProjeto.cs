@@ -5,10 +5,10 @@ using System.Windows;
 using Csla;
 using Csla.Data;
 using Csla.Validation;
-using Talberia;
-using Talberia.Csla;
+using Otimiza;
+using OtimizaCsla;
 using PrincipalLibrary.Historicos;
-using TalberiaCoreSF;
+using OtimizaCoreSF;
 
 namespace SIV.Library.RQA.Projetos
 {

@@ -3,7 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using Talberia.Csla;
+using OtimizaCsla;
 
 namespace SIV.Library.RQA.Projetos
 {

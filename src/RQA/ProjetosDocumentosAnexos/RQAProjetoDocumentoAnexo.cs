@@ -6,7 +6,7 @@ using System.Data.SqlTypes;
 using Csla;
 using Csla.Data;
 using Csla.Validation;
-using TalberiaCoreSF;
+using OtimizaCoreSF;
 
 namespace SIV.Library.RQA.ProjetosDocumentosAnexos
 {   
@@ -459,9 +459,9 @@ namespace SIV.Library.RQA.ProjetosDocumentosAnexos
 
     #region Old Methods Try
 
-    public static TalberiaCoreSF.Mensagem TryGet(Guid id, out RQAProjetoDocumentoAnexo businessObject, bool verificarHasData)
+    public static OtimizaCoreSF.Mensagem TryGet(Guid id, out RQAProjetoDocumentoAnexo businessObject, bool verificarHasData)
     {
-      TalberiaCoreSF.Mensagem msg = new Mensagem();
+      OtimizaCoreSF.Mensagem msg = new Mensagem();
       businessObject = null;
       try
       {
@@ -469,7 +469,7 @@ namespace SIV.Library.RQA.ProjetosDocumentosAnexos
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
         return msg;
       }
       
@@ -485,14 +485,14 @@ namespace SIV.Library.RQA.ProjetosDocumentosAnexos
       return msg;
     }
 
-    public static TalberiaCoreSF.Mensagem TryGet(Guid id, out RQAProjetoDocumentoAnexo businessObject)
+    public static OtimizaCoreSF.Mensagem TryGet(Guid id, out RQAProjetoDocumentoAnexo businessObject)
     {
       return TryGet(id, out businessObject, true);
     }
 
-    public static TalberiaCoreSF.Mensagem TryNew(string nomeIdentificacaoRapidaProjeto, out RQAProjetoDocumentoAnexo businessObject)
+    public static OtimizaCoreSF.Mensagem TryNew(string nomeIdentificacaoRapidaProjeto, out RQAProjetoDocumentoAnexo businessObject)
     {
-      TalberiaCoreSF.Mensagem msg = new Mensagem();
+      OtimizaCoreSF.Mensagem msg = new Mensagem();
       businessObject = null;
       try
       {
@@ -500,30 +500,30 @@ namespace SIV.Library.RQA.ProjetosDocumentosAnexos
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchNewBlock(ex, ref msg);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchNewBlock(ex, ref msg);
         return msg;
       }
       return msg;
     }
 
-    public static TalberiaCoreSF.Mensagem TryDelete(Guid id)
+    public static OtimizaCoreSF.Mensagem TryDelete(Guid id)
     {
-      TalberiaCoreSF.Mensagem msg = new Mensagem();
+      OtimizaCoreSF.Mensagem msg = new Mensagem();
       try
       {
         Delete(id);
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchDeleteBlock(ex, ref msg);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchDeleteBlock(ex, ref msg);
         return msg;
       }
       return msg;
     }
 
-    public static TalberiaCoreSF.Mensagem TrySave(ref RQAProjetoDocumentoAnexo businessObject)
+    public static OtimizaCoreSF.Mensagem TrySave(ref RQAProjetoDocumentoAnexo businessObject)
     {
-      TalberiaCoreSF.Mensagem msg = new Mensagem();
+      OtimizaCoreSF.Mensagem msg = new Mensagem();
       try
       {
         if (businessObject == null)
@@ -549,7 +549,7 @@ namespace SIV.Library.RQA.ProjetosDocumentosAnexos
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchSaveBlock(ex, ref msg);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchSaveBlock(ex, ref msg);
         return msg;
       }
       return msg;

@@ -6,7 +6,7 @@ using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using Csla;
 using Csla.Data;
-using TalberiaCoreSF;
+using OtimizaCoreSF;
 
 namespace SIV.Library.RQA.ProjetosImagens
 {   
@@ -149,12 +149,12 @@ namespace SIV.Library.RQA.ProjetosImagens
 
     public static RQAProjetosImagensViewListInfo Get(string filter, string sortOrder, int rowStart, int rowEnd)
     {
-      return DataPortal.Fetch<RQAProjetosImagensViewListInfo>(new FilterCriteria(filter, TalberiaCsla.FilterParser.Parse(sortOrder), rowStart, rowEnd, true));
+      return DataPortal.Fetch<RQAProjetosImagensViewListInfo>(new FilterCriteria(filter, OtimizaCsla.FilterParser.Parse(sortOrder), rowStart, rowEnd, true));
     }
 
     public static RQAProjetosImagensViewListInfo GetById(Guid id)
     {
-      return Get(TalberiaCsla.FilterParser.Format("Id = '{0}'", new object[1] { id.ToString() }));
+      return Get(OtimizaCsla.FilterParser.Format("Id = '{0}'", new object[1] { id.ToString() }));
     }
 
     public static Guid GetId(string filter)
@@ -317,9 +317,9 @@ namespace SIV.Library.RQA.ProjetosImagens
 		
     #region "Old Methods Try"
 
-    public static TalberiaCoreSF.Mensagem TryGet(string filter, out RQAProjetosImagensViewListInfo businessObject)
+    public static OtimizaCoreSF.Mensagem TryGet(string filter, out RQAProjetosImagensViewListInfo businessObject)
     {
-      TalberiaCoreSF.Mensagem msg = new Mensagem();
+      OtimizaCoreSF.Mensagem msg = new Mensagem();
       businessObject = null;
       try
       {
@@ -327,15 +327,15 @@ namespace SIV.Library.RQA.ProjetosImagens
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
         return msg;
       }
       return msg;
     }
 
-    public static TalberiaCoreSF.Mensagem TryGet(string filter, string sortOrder, out RQAProjetosImagensViewListInfo businessObject)
+    public static OtimizaCoreSF.Mensagem TryGet(string filter, string sortOrder, out RQAProjetosImagensViewListInfo businessObject)
     {
-      TalberiaCoreSF.Mensagem msg = new Mensagem();
+      OtimizaCoreSF.Mensagem msg = new Mensagem();
       businessObject = null;
       try
       {
@@ -343,15 +343,15 @@ namespace SIV.Library.RQA.ProjetosImagens
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
         return msg;
       }
       return msg;
     }
 
-    public static TalberiaCoreSF.Mensagem TryGet(string filter, string sortOrder, int rowStart, int rowEnd, out RQAProjetosImagensViewListInfo businessObject)
+    public static OtimizaCoreSF.Mensagem TryGet(string filter, string sortOrder, int rowStart, int rowEnd, out RQAProjetosImagensViewListInfo businessObject)
     {
-      TalberiaCoreSF.Mensagem msg = new Mensagem();
+      OtimizaCoreSF.Mensagem msg = new Mensagem();
       businessObject = null;
       try
       {
@@ -359,15 +359,15 @@ namespace SIV.Library.RQA.ProjetosImagens
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
         return msg;
       }
       return msg;
     }
 
-    public static TalberiaCoreSF.Mensagem TryGetById(Guid id, out RQAProjetosImagensViewListInfo businessObject)
+    public static OtimizaCoreSF.Mensagem TryGetById(Guid id, out RQAProjetosImagensViewListInfo businessObject)
     {
-      TalberiaCoreSF.Mensagem msg = new Mensagem();
+      OtimizaCoreSF.Mensagem msg = new Mensagem();
       businessObject = null;
       try
       {
@@ -375,15 +375,15 @@ namespace SIV.Library.RQA.ProjetosImagens
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
         return msg;
       }
       return msg;
     }
 
-    public static TalberiaCoreSF.Mensagem TryGetCount(string filter, out int count)
+    public static OtimizaCoreSF.Mensagem TryGetCount(string filter, out int count)
     {
-      TalberiaCoreSF.Mensagem msg = new Mensagem();
+      OtimizaCoreSF.Mensagem msg = new Mensagem();
       count = 0;
       try
       {
@@ -391,7 +391,7 @@ namespace SIV.Library.RQA.ProjetosImagens
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
         return msg;
       }
       return msg;

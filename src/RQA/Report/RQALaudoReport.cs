@@ -4,7 +4,6 @@ using System.Data;
 using System.Xml.Serialization;
 using SIV.Library.RQA.FotosInspecoes;
 using SIV.Library.RQA.ProjetosImagens;
-using SIV.Library.Logomarca;
 using Csla;
 using SIV.Library.Fotos;
 

@@ -4,17 +4,15 @@ using System.Data;
 using Csla;
 using System.Collections.ObjectModel;
 using System.Security.Permissions;
-using TalberiaCsla.Data;
+using OtimizaCsla.Data;
 
 using SIV.Library.Servicos;
 using SIV.Library.Inspecoes;
 using SIV.Library.Caracteristicas;
 using PrincipalLibrary.Contatos;
 using System.Data.SqlClient;
-using SIV.Library.Questionarios;
 using SIV.Library.Observacoes;
 using SIV.Library.UnidadeOrganizacionalDados;
-using SIV.Library.SERPRO.Erros;
 using SIV.Library.Fotos.Laudo;
 
 namespace SIV.Library.Relatorios.ANTT
@@ -476,7 +474,7 @@ namespace SIV.Library.Relatorios.ANTT
                     // years count. A vehicle made in 2009 and checked in 2024 is 15 and gets one
                     // year; made in 2008, it is 16 and gets six months. The term starts at the
                     // photo process's opening date, not at the emission date.
-                    if ((Talberia.InternalDateTime.Now.Year - caracteristicaSerpro.AnoFabricacao) <= 15)
+                    if ((Otimiza.InternalDateTime.Now.Year - caracteristicaSerpro.AnoFabricacao) <= 15)
                         vencimentoLaudo = ((DateTime)processo.AberturaDataHora).Date.AddYears(1);
                     else
                         vencimentoLaudo = ((DateTime)processo.AberturaDataHora).Date.AddMonths(6);
@@ -485,7 +483,7 @@ namespace SIV.Library.Relatorios.ANTT
                 {
                     Caracteristica caracteristica = Caracteristica.GetCaracteristica(servicoInstance.CaracteristicaAtualId);
 
-                    if ((Talberia.InternalDateTime.Now.Year - caracteristica.AnoFabricacao) <= 15)
+                    if ((Otimiza.InternalDateTime.Now.Year - caracteristica.AnoFabricacao) <= 15)
                         vencimentoLaudo = ((DateTime)processo.AberturaDataHora).Date.AddYears(1);
                     else
                         vencimentoLaudo = ((DateTime)processo.AberturaDataHora).Date.AddMonths(6);
@@ -539,7 +537,7 @@ namespace SIV.Library.Relatorios.ANTT
             // The inspection date comes from the inspection opening, while the emission date is
             // the moment this object is built.
             _dataInspecao = new SmartDate(inspecaoInstance.AberturaDataHora.Date);
-            _dataEmissao.Date = Talberia.InternalDateTime.Now;
+            _dataEmissao.Date = Otimiza.InternalDateTime.Now;
         }
 
         #region XmlSchema e Demais Métodos

@@ -1,5 +1,4 @@
 using System;
-using Otimiza.CslaCustomizado;
 
 namespace SIV.Library.Relatorios.Autorizacao
 {

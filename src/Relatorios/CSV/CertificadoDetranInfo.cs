@@ -1,20 +1,15 @@
 using System;
 using Csla;
-using TalberiaCsla.Data;
+using OtimizaCsla.Data;
 using PrincipalLibrary.Contatos;
 using SIV.Library.Observacoes;
 using SIV.Library.SERPRO;
 using SIV.Library.SERPRO.Defeitos;
 using SIV.Library.Servicos;
 using SIV.Library.Inspecoes;
-using SIV.Library.DatabasesLib;
-using SIV.Library.Configuracoes;
-using SIV.Library.Produtos;
 using SIV.Library.Caracteristicas;
 using SIV.Library.NotasFiscais;
-using SIV.Library.Servidor;
 using SIV.Library.Relatorios.CSV;
-using SIV.Library.CertificadosDigitais;
 using SIV.Library.Fotos;
 using SIV.Library.Processos;
 using SIV.Library.Relatorios;
@@ -22,7 +17,6 @@ using System.Collections.Generic;
 using SIV.Library.Tabelas;
 using SIV.Library.Tabelas.TabelaNaoConformidades;
 using SIV.Library.NaoConformidades;
-using SIV.Library.RelatorioRecursos;
 using SIV.Library.InspecoesMecanizadas;
 
 namespace SIV.Library.Relatorios.CSV

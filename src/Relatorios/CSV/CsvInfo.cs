@@ -3,8 +3,8 @@ namespace SIV.Library.Relatorios.CSV
     using System;
     using System.Data;
     using Csla;
-    using Talberia;
-    using TalberiaCsla.Data;
+    using Otimiza;
+    using OtimizaCsla.Data;
     using SIV.Library.Caracteristicas;
     using SIV.Library.Fotos;
     using SIV.Library.Inspecoes;

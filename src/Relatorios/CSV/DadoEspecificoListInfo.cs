@@ -1,6 +1,5 @@
 using System;
 using Csla;
-using Otimiza.CslaCustomizado;
 
 namespace SIV.Library.Relatorios.CSV
 {

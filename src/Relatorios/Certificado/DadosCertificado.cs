@@ -17,7 +17,6 @@ using SIV.Library.Processos;
 using SIV.Library.Observacoes;
 using SIV.Library.Inspecoes;
 using SIV.Library.Caracteristicas;
-using SIV.Library.Relatorios.Datasets.Certificado.CertificadoDataSetTableAdapters;
 using SIV.Library.Fotos;
 using SIV.Library.UnidadeOrganizacionalDados;
 using SIV.Library.InspecoesMecanizadas;

@@ -18,12 +18,10 @@ using SIV.Library.Caracteristicas;
 using SIV.Library.Observacoes;
 using SIV.Library.Recebimentos;
 using SIV.Library.Parametros;
-using SIV.Library.Relatorios.LaudoPersonalizado;
 using SIV.Library.Fotos.Laudo;
 using SIV.Library.Gnv;
 using Csla;
 using SIV.Library.ProcedimentosEscopos;
-using SIV.Library.Escopos;
 using SIV.Library.ProcedimentosEscoposServicos;
 using SIV.Library.Relatorios.Certificado;
 

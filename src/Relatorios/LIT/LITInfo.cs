@@ -1,13 +1,11 @@
 using System;
-using TalberiaCsla.Data;
+using OtimizaCsla.Data;
 using Csla;
 using System.Data;
 using SIV.Library.Inspecoes;
 using SIV.Library.Caracteristicas;
 using SIV.Library.Processos;
-using SIV.Library.Financeiro;
 using PrincipalLibrary.Contatos;
-using SIV.Library.Funcionarios;
 using SIV.Library.Servicos;
 using System.Windows.Forms;
 using SIV.Library.Fotos;

@@ -7,9 +7,9 @@ using SIV.Library.Relatorios.NaoConformidades;
 using SIV.Library.Relatorios.Certificado;
 using System.Windows.Forms;
 using SIV.Library.Eventos;
-using TalberiaCsla.Data;
+using OtimizaCsla.Data;
 using ClientDeployment.Library;
-using Talberia;
+using Otimiza;
 using FinanceiroLibrary.Indicacoes;
 using SIV.Library.UnidadeOrganizacionalDados;
 using SIV.Library.Parametros;
@@ -19,9 +19,6 @@ using FiscalLibrary.NotaFiscal;
 using SIV.Library.AnaliseGases;
 using FiscalLibrary;
 using PrincipalLibrary.Contatos;
-using CoreLibrary.Negocios.Resultados;
-using CoreLibrary.Negocios.Enumeradores;
-using SIV.Library.Buscas;
 using SIV.Library.Observacoes;
 using SIV.Library.Gnv;
 using SIV.Library.Fotos.Laudo;
@@ -2862,7 +2859,7 @@ namespace SIV.Library.Relatorios.LaudosPersonalizados
             }
             catch (Exception ex)
             {
-                Evento.RegistrarEvento(new TalberiaCoreSF.Mensagem(string.Format(SIVWinMensagens.MensagemErro.Foto_FalhaAoOrdenarPosicoes, ex.Message), ex), OperacaoEventoEnum.FotosAdicionais, string.Empty, "SIVWIN", "FotoManualList", string.Empty, string.Empty, DatabaseVersion.GetDatabaseVersion(ModulosTalberia.SivWin, Database.MELMELINConnection).Version, DatabaseVersion.GetDatabaseVersion(ModulosTalberia.Historico, Database.HistoricoConnection).Version);
+                Evento.RegistrarEvento(new OtimizaCoreSF.Mensagem(string.Format(SIVWinMensagens.MensagemErro.Foto_FalhaAoOrdenarPosicoes, ex.Message), ex), OperacaoEventoEnum.FotosAdicionais, string.Empty, "SIVWIN", "FotoManualList", string.Empty, string.Empty, DatabaseVersion.GetDatabaseVersion(ModulosTalberia.SivWin, Database.MELMELINConnection).Version, DatabaseVersion.GetDatabaseVersion(ModulosTalberia.Historico, Database.HistoricoConnection).Version);
             }
 
             // The responsible engineer and the inspector come from separate ids on the inspection.

@@ -1,6 +1,6 @@
 using System;
-using Talberia;
-using TalberiaCsla.Data;
+using Otimiza;
+using OtimizaCsla.Data;
 using System.Data;
 using Csla;
 using SIV.Library.Parametros;

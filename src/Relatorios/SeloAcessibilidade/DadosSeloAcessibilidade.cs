@@ -5,7 +5,7 @@ namespace SIV.Library.Relatorios.SeloAcessibilidade
     using Acessibilidade;
     using Csla;
     using Inspecoes;
-    using TalberiaCsla.Data;
+    using OtimizaCsla.Data;
     using Parametros;
     using Servicos;
     using UnidadeOrganizacionalDados;

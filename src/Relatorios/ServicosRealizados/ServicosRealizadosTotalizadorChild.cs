@@ -2,10 +2,8 @@ using System;
 using Csla;
 using System.Data.SqlClient;
 using Csla.Data;
-using SIV.Library.DatabaseDados;
-using Talberia;
-using TalberiaCsla.Data;
-using SIV.Library.TipoCsvDados;
+using Otimiza;
+using OtimizaCsla.Data;
 
 namespace SIV.Library.Relatorios.ServicosRealizados
 {

@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Csla;
-using TalberiaCsla.Data;
+using OtimizaCsla.Data;
 using System.Data.SqlClient;
 using Csla.Data;
-using SIV.Library.TipoCsvDados;
 
 
 

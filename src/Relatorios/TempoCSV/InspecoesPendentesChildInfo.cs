@@ -1,5 +1,5 @@
 using System;
-using Talberia;
+using Otimiza;
 
 namespace SIV.Library.Relatorios.TempoCSV {
 

@@ -80,9 +80,9 @@ namespace SIV.Library.Relatorios.TempoCSV
         }
         private void AddFetchParameters(SqlCommand cm)
         {
-            // The cutoff comes from Talberia.InternalDateTime rather than DateTime.Now, so it
+            // The cutoff comes from Otimiza.InternalDateTime rather than DateTime.Now, so it
             // follows the application's own clock.
-            cm.Parameters.AddWithValue("@DataLimite", Talberia.InternalDateTime.Now.AddHours(-_TEMPOMAX));
+            cm.Parameters.AddWithValue("@DataLimite", Otimiza.InternalDateTime.Now.AddHours(-_TEMPOMAX));
         }
 
         #endregion

@@ -3,9 +3,9 @@ using System.Data;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using Database = CoreLibrary.Database;
+using Database = SIV.Library.Database;
 using Csla.Core;
-using Core = TalberiaCoreSF;
+using Core = OtimizaCoreSF;
 
 using CoreLibrary;
 namespace SIV.Library.SERPRO.Caracteristicas
@@ -551,9 +551,9 @@ namespace SIV.Library.SERPRO.Caracteristicas
 		/// Never throws: errors are returned in the Mensagem, and businessObject stays null when
 		/// the fetch fails.
 		/// </summary>
-		public static Core.Mensagem TryGet(Guid id, out CaracteristicaCarroceriaSerpro businessObject, bool verificarHasData)
+		public static OtimizaCoreSF.Mensagem TryGet(Guid id, out CaracteristicaCarroceriaSerpro businessObject, bool verificarHasData)
 		{
-			Core.Mensagem mensagem = new Core.Mensagem();
+			OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
 			businessObject = null;
 
 			try
@@ -562,28 +562,28 @@ namespace SIV.Library.SERPRO.Caracteristicas
 			}
 			catch (Exception exception)
 			{
-				Core.ExceptionHandlerBlock.CatchGetBlock(exception, ref mensagem);
+				OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(exception, ref mensagem);
 				return mensagem;
 			}
 
 			// HasData is checked only when asked; the two-argument overload always asks.
 			if (verificarHasData && !businessObject.HasData)
 			{
-				mensagem = new Core.Mensagem(string.Format(Core.MensagemErroSF.RegistroNaoEncontrado, businessObject.GetType().Name));
+				mensagem = new OtimizaCoreSF.Mensagem(string.Format(OtimizaCoreSF.MensagemErroSF.RegistroNaoEncontrado, businessObject.GetType().Name));
 				return mensagem;
 			}
 
 			return mensagem;
 		}
 
-		public static Core.Mensagem TryGet(Guid id, out CaracteristicaCarroceriaSerpro businessObject)
+		public static OtimizaCoreSF.Mensagem TryGet(Guid id, out CaracteristicaCarroceriaSerpro businessObject)
 		{
 			return TryGet(id, out businessObject, true);
 		}
 
-		public static Core.Mensagem TryNew(out CaracteristicaCarroceriaSerpro businessObject)
+		public static OtimizaCoreSF.Mensagem TryNew(out CaracteristicaCarroceriaSerpro businessObject)
 		{
-			Core.Mensagem mensagem = new Core.Mensagem();
+			OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
 			businessObject = null;
 
 			try
@@ -592,14 +592,14 @@ namespace SIV.Library.SERPRO.Caracteristicas
 			}
 			catch (Exception exception)
 			{
-				Core.ExceptionHandlerBlock.CatchNewBlock(exception, ref mensagem);
+				OtimizaCoreSF.ExceptionHandlerBlock.CatchNewBlock(exception, ref mensagem);
 			}
 			return mensagem;
 		}
 
-		public static Core.Mensagem TryDelete(Guid id)
+		public static OtimizaCoreSF.Mensagem TryDelete(Guid id)
 		{
-			Core.Mensagem mensagem = new Core.Mensagem();
+			OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
 
 			try
 			{
@@ -607,14 +607,14 @@ namespace SIV.Library.SERPRO.Caracteristicas
 			}
 			catch (Exception exception)
 			{
-				Core.ExceptionHandlerBlock.CatchDeleteBlock(exception, ref mensagem);
+				OtimizaCoreSF.ExceptionHandlerBlock.CatchDeleteBlock(exception, ref mensagem);
 			}
 			return mensagem;
 		}
 
-		public static Core.Mensagem TrySave(ref CaracteristicaCarroceriaSerpro businessObject)
+		public static OtimizaCoreSF.Mensagem TrySave(ref CaracteristicaCarroceriaSerpro businessObject)
 		{
-			Core.Mensagem mensagem = new Core.Mensagem();
+			OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
 
 			try
 			{
@@ -624,7 +624,7 @@ namespace SIV.Library.SERPRO.Caracteristicas
 			}
 			catch (Exception exception)
 			{
-				mensagem = new Core.Mensagem(string.Format(Core.MensagemDefeitoSF.ArgumentoNulo, exception.StackTrace));
+				mensagem = new OtimizaCoreSF.Mensagem(string.Format(OtimizaCoreSF.MensagemDefeitoSF.ArgumentoNulo, exception.StackTrace));
 				return mensagem;
 			}
 
@@ -633,7 +633,7 @@ namespace SIV.Library.SERPRO.Caracteristicas
 				// An invalid object is not saved; the broken rules go into the returned message.
 				if (!businessObject.IsValid)
 				{
-					mensagem = new Core.Mensagem(string.Format(Core.MensagemErroSF.ObjetoNaoValido, businessObject.BrokenRulesCollection.ToString()));
+					mensagem = new OtimizaCoreSF.Mensagem(string.Format(OtimizaCoreSF.MensagemErroSF.ObjetoNaoValido, businessObject.BrokenRulesCollection.ToString()));
 					return mensagem;
 				}
 
@@ -645,7 +645,7 @@ namespace SIV.Library.SERPRO.Caracteristicas
 			}
 			catch (Exception exception)
 			{
-				Core.ExceptionHandlerBlock.CatchSaveBlock(exception, ref mensagem);
+				OtimizaCoreSF.ExceptionHandlerBlock.CatchSaveBlock(exception, ref mensagem);
 			}
 			return mensagem;
 		}

@@ -1,8 +1,8 @@
 using System;
 using Csla;
 using Csla.Data;
-using Database = CoreLibrary.Database;
-using Core = TalberiaCoreSF;
+using Database = SIV.Library.Database;
+using Core = OtimizaCoreSF;
 
 using CoreLibrary;
 namespace SIV.Library.SERPRO.Caracteristicas

@@ -4,7 +4,7 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
 using OtimizaCsla;
-using Database = OtimizaCsla.Database;
+using Database = SIV.Library.Database;
 using Otimiza;
 
 #if WINFORMS

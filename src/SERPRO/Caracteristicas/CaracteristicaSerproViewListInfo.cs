@@ -2,8 +2,8 @@ using System;
 using System.Data;
 using Csla;
 using CoreLibrary;
-using TalberiaCsla;
-using TalberiaCoreSF;
+using OtimizaCsla;
+using OtimizaCoreSF;
 
 namespace SIV.Library.SERPRO.Caracteristicas {
 

@@ -7,7 +7,7 @@ using Csla;
 using Csla.Data;
 using Csla.Validation;
 
-using CoreSF = TalberiaCoreSF;
+using CoreSF = OtimizaCoreSF;
 
 namespace SIV.Library.SERPRO.DadosEspecificos
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 
-using Otimiza.Csla;
+using OtimizaCsla;
 using Csla.Validation;
 using OtimizaCsla;
 using OtimizaCoreSF;

@@ -1,6 +1,6 @@
 using System;
 
-using Otimiza.Csla;
+using OtimizaCsla;
 using Csla.Validation;
 using OtimizaCsla;
 using OtimizaCoreSF;

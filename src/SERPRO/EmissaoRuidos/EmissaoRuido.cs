@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.OleDb;
 using System.Data.SqlClient;
 using OW = OtimizaCoreSF;
-using Otimiza = OtimizaCsla;
 using Csla;
 using Csla.Data;
 using Csla.Validation;
@@ -24,13 +23,13 @@ namespace SIV.Library.SERPRO.EmissaoRuidos
 		private decimal _medicaoEscapamento2 = 0;
 
 		[System.ComponentModel.DataObjectField(true, false)]
-		[Otimiza.NotNotifyPropertyChange]
+		[OtimizaCsla.NotNotifyPropertyChange]
 		public Guid Id
 		{
 			get { return _id; }
 		}
 
-		[Otimiza.NotNotifyPropertyChange]
+		[OtimizaCsla.NotNotifyPropertyChange]
 		public int ServicoId
 		{
 			get { return _servicoId; }
@@ -83,7 +82,7 @@ namespace SIV.Library.SERPRO.EmissaoRuidos
 			}
 		}
 
-		[Otimiza.NotNotifyPropertyChange]
+		[OtimizaCsla.NotNotifyPropertyChange]
 		public bool CheckingUmEscapamento
 		{
 			get { return _numeroEscapamentos == 1; }
@@ -105,7 +104,7 @@ namespace SIV.Library.SERPRO.EmissaoRuidos
 			}
 		}
 
-		[Otimiza.NotNotifyPropertyChange]
+		[OtimizaCsla.NotNotifyPropertyChange]
 		public bool TextBoxMedicaoEscapamento2Enabled
 		{
 			get { return (_numeroEscapamentos == 2); }

@@ -5,7 +5,6 @@ using System.Data.OleDb;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using Otimiza = OtimizaCsla;
 
 using OW = OtimizaCoreSF;
 

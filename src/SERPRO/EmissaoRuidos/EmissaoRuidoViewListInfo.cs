@@ -4,8 +4,8 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
 using Csla.Validation;
-using TalberiaCsla;
-using CoreSF = TalberiaCoreSF;
+using OtimizaCsla;
+using CoreSF = OtimizaCoreSF;
 
 namespace SIV.Library.SERPRO.EmissaoRuidos
 {

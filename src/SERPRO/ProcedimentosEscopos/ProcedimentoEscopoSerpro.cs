@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using TalberiaCoreSF;
+using OtimizaCoreSF;
 using Csla;
 using Csla.Data;
 using Csla.Validation;
@@ -42,13 +42,13 @@ namespace SIV.Library.SERPRO.ProcedimentosEscopos
         #region Propriedades
 
         [System.ComponentModel.DataObjectField(true, false)]
-        [TalberiaCsla.NotNotifyPropertyChangeAttribute]
+        [OtimizaCsla.NotNotifyPropertyChangeAttribute]
         public Guid Id
         {
             get { return _id; }
         }
 
-        [TalberiaCsla.NotNotifyPropertyChangeAttribute]
+        [OtimizaCsla.NotNotifyPropertyChangeAttribute]
         public string TipoCsvId
         {
             get { return _tipoCsvId; }
@@ -66,7 +66,7 @@ namespace SIV.Library.SERPRO.ProcedimentosEscopos
             }
         }
 
-        [TalberiaCsla.NotNotifyPropertyChangeAttribute]
+        [OtimizaCsla.NotNotifyPropertyChangeAttribute]
         public Int32 PortariaId
         {
             get { return _portariaId; }
@@ -82,7 +82,7 @@ namespace SIV.Library.SERPRO.ProcedimentosEscopos
             }
         }
 
-        [TalberiaCsla.NotNotifyPropertyChangeAttribute]
+        [OtimizaCsla.NotNotifyPropertyChangeAttribute]
         public Guid TipoVeiculoId
         {
             get { return _tipoVeiculoId; }
@@ -97,7 +97,7 @@ namespace SIV.Library.SERPRO.ProcedimentosEscopos
             }
         }
 
-        [TalberiaCsla.NotNotifyPropertyChangeAttribute]
+        [OtimizaCsla.NotNotifyPropertyChangeAttribute]
         public Guid EscopoDravolinId
         {
             get { return _escopoDravolinId; }
@@ -126,7 +126,7 @@ namespace SIV.Library.SERPRO.ProcedimentosEscopos
             }
         }
 
-        [TalberiaCsla.NotNotifyPropertyChangeAttribute]
+        [OtimizaCsla.NotNotifyPropertyChangeAttribute]
         public Guid EscopoInmetroId
         {
             get { return _escopoInmetroId; }

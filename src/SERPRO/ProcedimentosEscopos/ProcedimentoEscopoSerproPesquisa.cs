@@ -6,8 +6,7 @@ using System.Security.Principal;
 using System.Globalization;
 using Csla;
 using Csla.Data;
-using TalberiaCsla;
-using SiGNB = SIV.Library.NB;
+using OtimizaCsla;
 
 namespace SIV.Library.SERPRO.ProcedimentosEscopos
 {

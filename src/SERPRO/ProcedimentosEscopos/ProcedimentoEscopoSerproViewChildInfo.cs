@@ -3,7 +3,6 @@ using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using Csla;
 using Csla.Data;
-using SIV.Library.PE;
 
 namespace SIV.Library.SERPRO.ProcedimentosEscopos
 {

@@ -34,13 +34,13 @@ namespace SIV.Library.SERPRO.ProcedimentosEscoposIndicacoes
         #region · Properties ·
 
         [System.ComponentModel.DataObjectField(true, false)]
-        [TalberiaCsla.NotNotifyPropertyChange]
+        [OtimizaCsla.NotNotifyPropertyChange]
         public Guid Id
         {
             get { return _id; }
         }
 
-        [TalberiaCsla.NotNotifyPropertyChange]
+        [OtimizaCsla.NotNotifyPropertyChange]
         public Guid IndicacaoId
         {
             get { return _indicacaoId; }
@@ -54,7 +54,7 @@ namespace SIV.Library.SERPRO.ProcedimentosEscoposIndicacoes
             }
         }
 
-        [TalberiaCsla.NotNotifyPropertyChange]
+        [OtimizaCsla.NotNotifyPropertyChange]
         public Guid ProcedimentoEscopoSerproId
         {
             get { return _procedimentoEscopoSerproId; }
@@ -540,9 +540,9 @@ namespace SIV.Library.SERPRO.ProcedimentosEscoposIndicacoes
         /// With verificarHasData, a fetched object with no row is reported as not found, yet it is
         /// still handed back.
         /// </summary>
-        public static TalberiaCoreSF.Mensagem TryGet(Guid id, out ProcedimentoEscopoIndicacaoSerpro businessObject, bool verificarHasData)
+        public static OtimizaCoreSF.Mensagem TryGet(Guid id, out ProcedimentoEscopoIndicacaoSerpro businessObject, bool verificarHasData)
         {
-            TalberiaCoreSF.Mensagem mensagem = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
             businessObject = null;
             try
             {
@@ -550,46 +550,46 @@ namespace SIV.Library.SERPRO.ProcedimentosEscoposIndicacoes
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
                 return mensagem;
             }
             if (verificarHasData)
                 if (!businessObject.HasData)
-                    mensagem = new TalberiaCoreSF.Mensagem(string.Format(TalberiaCoreSF.MensagemErroSF.RegistroNaoEncontrado, businessObject.GetType().Name));
+                    mensagem = new OtimizaCoreSF.Mensagem(string.Format(OtimizaCoreSF.MensagemErroSF.RegistroNaoEncontrado, businessObject.GetType().Name));
             return mensagem;
         }
 
-        public static TalberiaCoreSF.Mensagem TryGet(Guid id, out ProcedimentoEscopoIndicacaoSerpro businessObject)
+        public static OtimizaCoreSF.Mensagem TryGet(Guid id, out ProcedimentoEscopoIndicacaoSerpro businessObject)
         {
             return TryGet(id, out businessObject, true);
         }
 
-        public static TalberiaCoreSF.Mensagem TryNew(out ProcedimentoEscopoIndicacaoSerpro businessObject)
+        public static OtimizaCoreSF.Mensagem TryNew(out ProcedimentoEscopoIndicacaoSerpro businessObject)
         {
             businessObject = null;
-            TalberiaCoreSF.Mensagem mensagem = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
             try
             {
                 businessObject = New();
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchNewBlock(ex, ref mensagem);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchNewBlock(ex, ref mensagem);
             }
 
             return mensagem;
         }
 
-        public static TalberiaCoreSF.Mensagem TryDelete(Guid id)
+        public static OtimizaCoreSF.Mensagem TryDelete(Guid id)
         {
-            var mensagem = new TalberiaCoreSF.Mensagem();
+            var mensagem = new OtimizaCoreSF.Mensagem();
             try
             {
                 Delete(id);
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchDeleteBlock(ex, ref mensagem);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchDeleteBlock(ex, ref mensagem);
             }
             return mensagem;
         }
@@ -599,9 +599,9 @@ namespace SIV.Library.SERPRO.ProcedimentosEscoposIndicacoes
         /// that one. An invalid object is never sent to the database, and its broken rules are put
         /// into the message.
         /// </summary>
-        public static TalberiaCoreSF.Mensagem TrySave(ref ProcedimentoEscopoIndicacaoSerpro businessObject)
+        public static OtimizaCoreSF.Mensagem TrySave(ref ProcedimentoEscopoIndicacaoSerpro businessObject)
         {
-            TalberiaCoreSF.Mensagem mensagem = new TalberiaCoreSF.Mensagem();
+            OtimizaCoreSF.Mensagem mensagem = new OtimizaCoreSF.Mensagem();
             try
             {
                 if (businessObject == null)
@@ -609,7 +609,7 @@ namespace SIV.Library.SERPRO.ProcedimentosEscoposIndicacoes
             }
             catch (Exception ex)
             {
-                mensagem = new TalberiaCoreSF.Mensagem(string.Format(TalberiaCoreSF.MensagemDefeitoSF.ArgumentoNulo, ex.StackTrace));
+                mensagem = new OtimizaCoreSF.Mensagem(string.Format(OtimizaCoreSF.MensagemDefeitoSF.ArgumentoNulo, ex.StackTrace));
                 return mensagem;
             }
 
@@ -617,7 +617,7 @@ namespace SIV.Library.SERPRO.ProcedimentosEscoposIndicacoes
             {
                 if (!businessObject.IsValid)
                 {
-                    mensagem = new TalberiaCoreSF.Mensagem(string.Format(TalberiaCoreSF.MensagemErroSF.ObjetoNaoValido,
+                    mensagem = new OtimizaCoreSF.Mensagem(string.Format(OtimizaCoreSF.MensagemErroSF.ObjetoNaoValido,
                         businessObject.BrokenRulesCollection));
                     return mensagem;
                 }
@@ -629,7 +629,7 @@ namespace SIV.Library.SERPRO.ProcedimentosEscoposIndicacoes
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchSaveBlock(ex, ref mensagem);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchSaveBlock(ex, ref mensagem);
             }
 
             return mensagem;

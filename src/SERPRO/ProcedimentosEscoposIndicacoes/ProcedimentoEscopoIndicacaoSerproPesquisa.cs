@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Text;
 using Csla;
 using Csla.Data;
-using TalberiaCsla;
+using OtimizaCsla;
 
 namespace SIV.Library.SERPRO.ProcedimentosEscoposIndicacoes
 {

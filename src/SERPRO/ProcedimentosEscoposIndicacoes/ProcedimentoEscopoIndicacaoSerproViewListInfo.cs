@@ -4,7 +4,6 @@ using System.Data.OleDb;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using Otimiza = OtimizaCsla;
 
 using OW = OtimizaCoreSF;
 
@@ -37,7 +36,7 @@ namespace SIV.Library.SERPRO.ProcedimentosEscoposIndicacoes
 
         public static ProcedimentoEscopoIndicacaoSerproViewListInfo GetById(Guid id)
 		{
-            return Get(Otimiza.FilterParser.Format("Id = '{0}'", id.ToString()));
+            return Get(OtimizaCsla.FilterParser.Format("Id = '{0}'", id.ToString()));
 		}
 		
 		public static Guid GetId(string filter)

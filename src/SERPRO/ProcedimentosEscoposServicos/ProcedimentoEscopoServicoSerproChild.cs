@@ -4,9 +4,7 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
 using CoreLibrary;
-using CoreLibrary.Validation;
 using Database = ClientDeployment.Library.Database;
-using VersionControl = CoreLibrary.Model.Controle.Versao.VersionControl;
 using SIV.Library.Servicos;
 
 

@@ -3,9 +3,7 @@ using System.Data;
 using Csla;
 using Csla.Data;
 using CoreLibrary;
-using CoreLibrary.Validation;
 using Database = ClientDeployment.Library.Database;
-using VersionControl = CoreLibrary.Model.Controle.Versao.VersionControl;
 
 namespace SIV.Library.SERPRO.ProcedimentosEscoposServicos
 {

@@ -5,7 +5,6 @@ using Csla;
 using Csla.Data;
 using ClientDeployment.Library;
 using Database = ClientDeployment.Library.Database;
-using VersionControl = CoreLibrary.Model.Controle.Versao.VersionControl;
 	
 namespace SIV.Library.SERPRO.ProcedimentosEscoposServicos
 {

@@ -5,8 +5,8 @@ using Csla;
 using Csla.Core;
 using Csla.Data;
 
-using TalberiaCsla;
-using TalberiaCoreSF;
+using OtimizaCsla;
+using OtimizaCoreSF;
 using CoreLibrary;
 
 namespace SIV.Library.SisLit.AcessoOrgao

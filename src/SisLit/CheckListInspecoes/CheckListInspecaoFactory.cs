@@ -4,7 +4,7 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
 using SIV.Library;
-using TalberiaCoreSF;
+using OtimizaCoreSF;
 
 namespace SIV.Library.SisLit.CheckListInspecoes
 {

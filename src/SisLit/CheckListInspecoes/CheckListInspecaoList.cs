@@ -3,7 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using TalberiaCoreSF;
+using OtimizaCoreSF;
 
 namespace SIV.Library.SisLit.CheckListInspecoes
 {

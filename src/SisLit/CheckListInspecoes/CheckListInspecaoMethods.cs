@@ -1,6 +1,6 @@
 using System;
 using Csla;
-using TalberiaCoreSF;
+using OtimizaCoreSF;
 
 namespace SIV.Library.SisLit.CheckListInspecoes
 {

@@ -4,7 +4,6 @@ namespace SIV.Library.SisLit.CheckListInspecoes
     using System;
     using System.ComponentModel;
     using System.Data.SqlClient;
-    using Otimiza.Literais;
     using Csla;
     using OtimizaCsla;
 

@@ -3,7 +3,6 @@ namespace SIV.Library.SisLit.CheckListInspecoes
 	using System;
 	using System.Data;
 	using System.Data.SqlClient;
-	using Otimiza.Data;
 	using Csla;
 	using OtimizaCsla;
 	using Otimiza;

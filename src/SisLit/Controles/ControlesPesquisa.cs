@@ -11,7 +11,7 @@ namespace SIV.Library.SisLit.Controles
     /// Classe ControlesPesquisa. Objeto de pesquisa.
     /// </summary>
     [Serializable]
-    public class ControlesPesquisa : Csla.Core.BusinessBase , TalberiaCsla.ISearchBase
+    public class ControlesPesquisa : Csla.Core.BusinessBase , OtimizaCsla.ISearchBase
     {
 
         #region Attributes
@@ -33,8 +33,8 @@ namespace SIV.Library.SisLit.Controles
         /// Both bounds default to the current time. They only take effect when FiltrarPorData is
         /// true.
         /// </summary>
-        private DateTime _incluidoDataHoraDe = Talberia.InternalDateTime.Now;
-        private DateTime _incluidoDataHoraAte = Talberia.InternalDateTime.Now;
+        private DateTime _incluidoDataHoraDe = Otimiza.InternalDateTime.Now;
+        private DateTime _incluidoDataHoraAte = Otimiza.InternalDateTime.Now;
 
         private string _genericFilter = string.Empty;
         private bool _filtrarPorData = false;
@@ -261,19 +261,19 @@ namespace SIV.Library.SisLit.Controles
             // UsuarioNome are wrapped in % for a contains match.
             if (!string.IsNullOrEmpty(_numero))
             {
-                filter.Append(string.Format("Numero LIKE '{0}' AND ", TalberiaCsla.FilterParser.Parse(_numero)));
+                filter.Append(string.Format("Numero LIKE '{0}' AND ", OtimizaCsla.FilterParser.Parse(_numero)));
             }
             if (!string.IsNullOrEmpty(_status))
             {
-                filter.Append(string.Format("Status LIKE '{0}' AND ", TalberiaCsla.FilterParser.Parse(_status)));
+                filter.Append(string.Format("Status LIKE '{0}' AND ", OtimizaCsla.FilterParser.Parse(_status)));
             }
             if (!string.IsNullOrEmpty(_motivo))
             {
-                filter.Append(string.Format("Motivo LIKE '%{0}%' AND ", TalberiaCsla.FilterParser.Parse(_motivo)));
+                filter.Append(string.Format("Motivo LIKE '%{0}%' AND ", OtimizaCsla.FilterParser.Parse(_motivo)));
             }
             if (!string.IsNullOrEmpty(_usuarioNome))
             {
-                filter.Append(string.Format("UsuarioNome LIKE '%{0}%' AND ", TalberiaCsla.FilterParser.Parse(_usuarioNome)));
+                filter.Append(string.Format("UsuarioNome LIKE '%{0}%' AND ", OtimizaCsla.FilterParser.Parse(_usuarioNome)));
             }
             // A DateTime.MinValue bound on either side turns the date filter off, even when
             // FiltrarPorData is set.
@@ -293,7 +293,7 @@ namespace SIV.Library.SisLit.Controles
             // the group closes the filter, which ends in " OR )".
             if (_genericFilter != string.Empty)
             {
-                string g = TalberiaCsla.FilterParser.Parse(_genericFilter);
+                string g = OtimizaCsla.FilterParser.Parse(_genericFilter);
                 filter.Append("(");
                 filter.Append(string.Format("Numero LIKE '{0}' OR ", g));
                 filter.Append(string.Format("Status LIKE '{0}' OR ", g));

@@ -4,7 +4,7 @@ using System.Data;
 using System.Data.SqlClient;
 
 
-using TalberiaCoreSF;
+using OtimizaCoreSF;
 using Csla;
 using Csla.Validation;
 using Csla.Data;

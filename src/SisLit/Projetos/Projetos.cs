@@ -3,8 +3,8 @@ using System.Linq;
 using System.Text;
 
 using PrincipalLibrary.Historicos;
-using Talberia;
-using TalberiaCsla;
+using Otimiza;
+using OtimizaCsla;
 using Csla;
 using Csla.Data;
 using Csla.Validation;

@@ -6,7 +6,7 @@ using Csla.Validation;
 using System.Data.SqlClient;
 using System.ComponentModel;
 using System.Transactions;
-using TalberiaCoreSF;
+using OtimizaCoreSF;
 
 namespace SIV.Library.SisLit.ProjetosDocumentosAnexo
 {

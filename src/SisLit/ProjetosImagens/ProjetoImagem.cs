@@ -2,7 +2,6 @@ using System;
 using PrincipalLibrary;
 using System.Security.Principal;
 using System.Web;
-using Otimiza.Csla.Security;
 using System.Transactions;
 using System.Data;
 using System.Data.SqlClient;

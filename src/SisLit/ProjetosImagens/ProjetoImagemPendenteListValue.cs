@@ -1,7 +1,6 @@
 using System;
 using System.Security.Principal;
 using System.Web;
-using Otimiza.Csla.Security;
 using System.Transactions;
 using System.Data;
 using System.Data.SqlClient;

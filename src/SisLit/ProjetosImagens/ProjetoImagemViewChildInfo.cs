@@ -11,9 +11,7 @@ using Csla.Data;
 using PrincipalLibrary.Exceptions;
 using FiscalLibrary.Windows.NF;
 using ClientDeployment.Library;
-using Otimiza.Integracao;
 using NF.Library;
-using CoreLibrary.FiltrosCriterias;
 
 namespace SIV.Library.SisLit.ProjetosImagens
 {

@@ -4,7 +4,7 @@ using Csla.Data;
 using System.Data.SqlClient;
 using Csla.Core;
 using System.Security.Permissions;
-using TalberiaCoreSF;
+using OtimizaCoreSF;
 
 
 namespace SIV.Library.SisLit.ProjetosImagens

@@ -133,7 +133,7 @@ namespace SIV.Library.Usuarios.UsuariosPermissao
 				{
 					this.Remove(item);
 
-					SalvarHistorico(TalberiaCsla.HistoryLogging.OperationTypes.Update, permissao);
+					SalvarHistorico(OtimizaCsla.HistoryLogging.OperationTypes.Update, permissao);
 
 					break;
 				}
@@ -151,7 +151,7 @@ namespace SIV.Library.Usuarios.UsuariosPermissao
 				if (usuarioChild == null)
 				{
 					this.Add(UsuarioPermissaoChild.NewUsuarioPermissaoChild(_usuarioId, permissao));
-					SalvarHistorico(TalberiaCsla.HistoryLogging.OperationTypes.Insert, permissao);
+					SalvarHistorico(OtimizaCsla.HistoryLogging.OperationTypes.Insert, permissao);
 				}
 			}
 			else
@@ -164,7 +164,7 @@ namespace SIV.Library.Usuarios.UsuariosPermissao
 		}
 
 		#region Histórico
-		private void SalvarHistorico(TalberiaCsla.HistoryLogging.OperationTypes operationType, string permissao)
+		private void SalvarHistorico(OtimizaCsla.HistoryLogging.OperationTypes operationType, string permissao)
 		{
 			using (SqlConnection cn = new SqlConnection(Database.HistoricoConnection))
 			{
@@ -180,7 +180,7 @@ namespace SIV.Library.Usuarios.UsuariosPermissao
 			}
 		}
 
-		private void ExecuteHistoricoInsert(SqlConnection cn, TalberiaCsla.HistoryLogging.OperationTypes operationType, string permissao)
+		private void ExecuteHistoricoInsert(SqlConnection cn, OtimizaCsla.HistoryLogging.OperationTypes operationType, string permissao)
 		{
 			using (SqlCommand cm = cn.CreateCommand())
 			{
@@ -200,7 +200,7 @@ namespace SIV.Library.Usuarios.UsuariosPermissao
 			}
 		}
 
-		private void AddHistoricoInsertParameters(SqlCommand cm, TalberiaCsla.HistoryLogging.OperationTypes operationType, string permissao)
+		private void AddHistoricoInsertParameters(SqlCommand cm, OtimizaCsla.HistoryLogging.OperationTypes operationType, string permissao)
 		{
 			try
 			{
@@ -210,15 +210,15 @@ namespace SIV.Library.Usuarios.UsuariosPermissao
 				cm.Parameters.AddWithValue("@Principal_GruposGerenciais_Id", SIV.Library.UnidadeOrganizacionalDados.UnidadeOrganizacionalInfo.Instance.GrupoGerencialId);
 				cm.Parameters.AddWithValue("@Objeto", string.Empty);
 				cm.Parameters.AddWithValue("@Identificador", usuario.RegistroId);
-				cm.Parameters.AddWithValue("@RegistroDataHora", Talberia.InternalDateTime.Now);
-				cm.Parameters.AddWithValue("@Operacao", TalberiaCsla.HistoryLogging.OperationTypeListValue.GetKey(operationType));
+				cm.Parameters.AddWithValue("@RegistroDataHora", Otimiza.InternalDateTime.Now);
+				cm.Parameters.AddWithValue("@Operacao", OtimizaCsla.HistoryLogging.OperationTypeListValue.GetKey(operationType));
 				cm.Parameters.AddWithValue("@Usuario", _usuarioAtual);
 				cm.Parameters.AddWithValue("@PropriedadeNome", "UsuariosPermissoes");
 				cm.Parameters.AddWithValue("@CampoNome", permissao);
 
 				// Descrição das Permissoes
-				cm.Parameters.AddWithValue("@ValorAnterior", string.Format("Permissão {0}", operationType == TalberiaCsla.HistoryLogging.OperationTypes.Update ? "Inserida" : "Removida"));
-				cm.Parameters.AddWithValue("@ValorAtual", string.Format("Permissão {0}", operationType == TalberiaCsla.HistoryLogging.OperationTypes.Update ? "Removida" : "Inserida"));
+				cm.Parameters.AddWithValue("@ValorAnterior", string.Format("Permissão {0}", operationType == OtimizaCsla.HistoryLogging.OperationTypes.Update ? "Inserida" : "Removida"));
+				cm.Parameters.AddWithValue("@ValorAtual", string.Format("Permissão {0}", operationType == OtimizaCsla.HistoryLogging.OperationTypes.Update ? "Removida" : "Inserida"));
 
 				cm.Parameters.AddWithValue("@VersaoAplicacao", string.Empty);
 				cm.Parameters.AddWithValue("@EmpresaId", ParametrosOperacionais.Instance.IdUnidadeOrganizacional);

@@ -6,9 +6,8 @@ using System.ComponentModel;
 using Csla;
 using Csla.Data;
 using Csla.Validation;
-using TalberiaCsla;
-using TalberiaCore;
-using TalberiaCoreSF;
+using OtimizaCsla;
+using OtimizaCoreSF;
 using PrincipalLibrary.Historicos;
 
 

@@ -4,9 +4,8 @@ using System.Windows;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using TalberiaCsla;
-using TalberiaCore;
-using TalberiaCoreSF;
+using OtimizaCsla;
+using OtimizaCoreSF;
 
 namespace SIV.Library.MPI.Configuracoes.CamerasIP
 {

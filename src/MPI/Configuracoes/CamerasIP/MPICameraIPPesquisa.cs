@@ -5,9 +5,8 @@ using System.Globalization;
 using System.ComponentModel;
 using Csla;
 using Csla.Validation;
-using TalberiaCsla;
-using TalberiaCore;
-using TalberiaCoreSF;
+using OtimizaCsla;
+using OtimizaCoreSF;
 
 namespace SIV.Library.MPI.Configuracoes.CamerasIP
 {

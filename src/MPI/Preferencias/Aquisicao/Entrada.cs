@@ -1,7 +1,6 @@
 using System;
-using Talberia.Serialization;
+using Otimiza.Serialization;
 using Csla.Data;
-using Talberia.Workflow;
 using Csla;
 
 namespace SIV.Library.MPI.Preferencias.Aquisicao

@@ -1,10 +1,7 @@
 using System;
-using Talberia.Serialization;
+using Otimiza.Serialization;
 using Csla.Data;
-using Talberia.Workflow;
 using Csla;
-using SIV.Library.Units.P2000T;
-using Talberia.Units;
 
 namespace SIV.Library.MPI.Preferencias.Aquisicao
 {

@@ -13,6 +13,11 @@ namespace SIV.Library.MPI.Preferencias.Aquisicao
         /// Explicit values 0 and 1; renumbering changes the stored codes.
         /// </summary>
         NA = 0,
-        NF = 1
+        NF = 1,
+
+        /// <summary>
+        /// Saída por eletrodo de coleta (valor padrão das saídas)
+        /// </summary>
+        EletrodoColeta = 2
     }
 }

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Talberia.Serialization;
+using Otimiza.Serialization;
 using Csla.Data;
 using Csla;
 

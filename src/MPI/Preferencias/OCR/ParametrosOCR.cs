@@ -1,6 +1,6 @@
 using System;
 using Csla;
-using Talberia.Serialization;
+using Otimiza.Serialization;
 
 namespace SIV.Library.MPI.Preferencias.OCR
 {
@@ -9,7 +9,7 @@ namespace SIV.Library.MPI.Preferencias.OCR
     /// a value is not set.
     /// </summary>
     [Serializable]
-    public class ParametrosOCR : Talberia.Serialization.SerializableBase<ParametrosOCR>
+    public class ParametrosOCR : Otimiza.Serialization.SerializableBase<ParametrosOCR>
     {
         /// <summary>
         /// One lazily loaded instance per plate type, shared process-wide and not guarded against
@@ -76,7 +76,7 @@ namespace SIV.Library.MPI.Preferencias.OCR
                     // Loaded from "<Program Files>\Talberia Sistemas\TalberiaUGC\PlacaCarro.mpi";
                     // the result is cached, so later edits to the file are not seen until the
                     // instance is invalidated.
-                    _placaCarroInstance = Talberia.Serialization.SerializableBase<ParametrosOCR>.Load(string.Format("{0}\\Talberia Sistemas\\TalberiaUGC\\", pfDir) + "PlacaCarro.mpi", SerializationType.Binary);
+                    _placaCarroInstance = Otimiza.Serialization.SerializableBase<ParametrosOCR>.Load(string.Format("{0}\\Talberia Sistemas\\TalberiaUGC\\", pfDir) + "PlacaCarro.mpi", SerializationType.Binary);
                 }
 
                 return _placaCarroInstance;
@@ -89,7 +89,7 @@ namespace SIV.Library.MPI.Preferencias.OCR
                 if (_placaMotoInstance == null)
                 {
                     var pfDir = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
-                    _placaMotoInstance = Talberia.Serialization.SerializableBase<ParametrosOCR>.Load(string.Format("{0}\\Talberia Sistemas\\TalberiaUGC\\", pfDir) + "PlacaMoto.mpi", SerializationType.Binary);
+                    _placaMotoInstance = Otimiza.Serialization.SerializableBase<ParametrosOCR>.Load(string.Format("{0}\\Talberia Sistemas\\TalberiaUGC\\", pfDir) + "PlacaMoto.mpi", SerializationType.Binary);
                 }
 
                 return _placaMotoInstance;

@@ -3,7 +3,6 @@ using Csla;
 using Csla.Serialization;
 using Csla.Data;
 using Acesso.Library.Acesso;
-using CoreLibrary.Library.ValorPadrao;
 using SIV.Library.SERPRO.Defeitos;
 
 namespace SIV.Library.SERPRO.Relatorios.Defeitos

@@ -4,7 +4,6 @@ using System.Data;
 using Csla.Data;
 using Otimiza;
 using System.Data.SqlClient;
-using Otimiza.Serpro;
 using SIV.Library.SERPRO.Relatorios;
 
 namespace SIV.Library.SERPRO.Relatorios.TempoCSV

@@ -3,8 +3,7 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Validation;
 using Csla.Data;
-using TalberiaCoreSF;
-using TalberiaCoreSF.Csla;
+using OtimizaCoreSF;
 namespace SIV.Library.SERPRO.Tabelas.CombustiveisSerpro {
     /// <summary>
     /// Combustivel é um singleton de leitura/gravação (read-write).<br/>
@@ -28,7 +27,7 @@ namespace SIV.Library.SERPRO.Tabelas.CombustiveisSerpro {
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref mensagem);
 
                 return mensagem;
             }

@@ -4,7 +4,7 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Validation;
 using Csla.Data;
-using TalberiaCsla;
+using OtimizaCsla;
 namespace SIV.Library.SERPRO.Tabelas.CombustiveisSerpro {
     /// <summary>
     /// View de combustíveis SERPRO (ListInfo).<br/>

@@ -7,8 +7,6 @@ using Csla;
 using Csla.Data;
 using Csla.Validation;
 
-using OtimizaCoreSF = Otimiza.Core.SF;
-using OtimizaCsla = Otimiza.Csla;
 
 namespace SIV.Library.SERPRO.Tabelas.CoresSerpro
 {

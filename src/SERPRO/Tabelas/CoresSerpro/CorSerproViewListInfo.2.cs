@@ -2,10 +2,9 @@ using System;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Validation;
-using TalberiaCsla;
+using OtimizaCsla;
 using Csla.Data;
-using TalberiaCoreSF;
-using TalberiaCoreSF.Csla;
+using OtimizaCoreSF;
 
 
 namespace SIV.Library.SERPRO.Tabelas.CoresSerpro {

@@ -3,7 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Validation;
-using TalberiaCsla;
+using OtimizaCsla;
 using Csla.Data;
 
 

@@ -1,8 +1,6 @@
 using System;
 using Csla;
 using Csla.Data;
-using Core.Library;
-using SIV.Library.FISCAL.Tabelas.TabelaCorSerproTabl;
 using System.Data.SqlClient;
 
 namespace SIV.Library.SERPRO.Tabelas.MarcasModelosSerpro

@@ -4,7 +4,7 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
 using Csla.Validation;
-using TalberiaCoreSF;
+using OtimizaCoreSF;
 
 namespace SIV.Library.SERPRO.Tabelas.MunicipiosSerpro
 {

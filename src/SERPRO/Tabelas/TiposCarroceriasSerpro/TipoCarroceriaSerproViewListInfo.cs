@@ -3,8 +3,8 @@ using System.Linq;
 using Csla;
 using Csla.Data;
 using System.Data.SqlClient;
-using TalberiaCoreSF;
-using TalberiaCsla;
+using OtimizaCoreSF;
+using OtimizaCsla;
 
 namespace SIV.Library.SERPRO.Tabelas.TiposCarroceriasSerpro
 {

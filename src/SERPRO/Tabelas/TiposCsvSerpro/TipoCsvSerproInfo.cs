@@ -3,7 +3,7 @@ using System.Text;
 using Csla;
 using Csla.Data;
 using System.Data.SqlClient;
-using TalberiaCoreSF;
+using OtimizaCoreSF;
 
 namespace SIV.Library.SERPRO.Tabelas.TiposCsvSerpro
 {

@@ -7,8 +7,8 @@ using Csla.Data;
 using Csla.Core;
 using Csla.Validation;
 
-using TalberiaCsla;
-using TalberiaCoreSF;
+using OtimizaCsla;
+using OtimizaCoreSF;
 
 namespace SIV.Library.SERPRO.Tabelas.TiposVeiculosSerpro
 {
@@ -484,7 +484,7 @@ namespace SIV.Library.SERPRO.Tabelas.TiposVeiculosSerpro
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
                 return msg;
             }
 
@@ -515,7 +515,7 @@ namespace SIV.Library.SERPRO.Tabelas.TiposVeiculosSerpro
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchNewBlock(ex, ref msg);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchNewBlock(ex, ref msg);
             }
 
             return msg;
@@ -531,7 +531,7 @@ namespace SIV.Library.SERPRO.Tabelas.TiposVeiculosSerpro
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchDeleteBlock(ex, ref msg);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchDeleteBlock(ex, ref msg);
             }
 
             return msg;
@@ -547,7 +547,7 @@ namespace SIV.Library.SERPRO.Tabelas.TiposVeiculosSerpro
             }
             catch (Exception ex)
             {
-                TalberiaCoreSF.ExceptionHandlerBlock.CatchDeleteBlock(ex, ref msg);
+                OtimizaCoreSF.ExceptionHandlerBlock.CatchDeleteBlock(ex, ref msg);
             }
 
             return msg;

@@ -3,8 +3,8 @@ using System.Data;
 using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
-using TalberiaCoreSF;
-using TalberiaCsla;
+using OtimizaCoreSF;
+using OtimizaCsla;
 
 namespace SIV.Library.SERPRO.Tabelas.TiposVeiculosSerpro
 {
@@ -46,24 +46,24 @@ namespace SIV.Library.SERPRO.Tabelas.TiposVeiculosSerpro
         public static TipoVeiculoSerproViewListInfo Get(String filter, String sortOrder, Int32 rowStart, Int32 rowEnd)
         {
             // Construimos o filtro
-            FilterCriteria criteria = new FilterCriteria(filter, TalberiaCsla.FilterParser.Parse(sortOrder), rowStart, rowEnd, true);
+            FilterCriteria criteria = new FilterCriteria(filter, OtimizaCsla.FilterParser.Parse(sortOrder), rowStart, rowEnd, true);
             // Invocamos o método de pesquisa
             return DataPortal.Fetch<TipoVeiculoSerproViewListInfo>(criteria);
         }
 
         public static TipoVeiculoSerproViewListInfo GetById(Guid id)
         {
-            string filtro = TalberiaCsla.FilterParser.Format("Id = '{0}'", id.ToString());
+            string filtro = OtimizaCsla.FilterParser.Format("Id = '{0}'", id.ToString());
             return Get(filtro);
         }
         public static TipoVeiculoSerproViewListInfo GetByCodigo(String codigo)
         {
-            string filtro = TalberiaCsla.FilterParser.Format("Codigo = '{0}'", codigo);
+            string filtro = OtimizaCsla.FilterParser.Format("Codigo = '{0}'", codigo);
             return Get(filtro);
         }
         public static TipoVeiculoSerproViewListInfo GetByNome(String nome)
         {
-            string filtro = TalberiaCsla.FilterParser.Format("Nome = '{0}'", nome);
+            string filtro = OtimizaCsla.FilterParser.Format("Nome = '{0}'", nome);
             return Get(filtro);
         }
         public static Guid GetId(String filter)

@@ -4,7 +4,6 @@ using Csla;
 using Csla.Data;
 using OtimizaCsla;
 using PrincipalLibrary;
-using SIV.Library.Enumerados;
 
 namespace SIV.Library.SisLit.Controles.ControlesCIPP
 {

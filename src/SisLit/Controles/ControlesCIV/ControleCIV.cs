@@ -6,12 +6,12 @@ using System.Text;
 using System.ComponentModel;
 using System.Data;
 using System.Data.SqlClient;
-using TalberiaCsla;
+using OtimizaCsla;
 using Csla;
 using Csla.Data;
 using Csla.Validation;
 using CoreLibrary;
-using TalberiaCoreSF;
+using OtimizaCoreSF;
 using PrincipalLibrary.Historicos;
 using SIVWinMensagens;
 
@@ -233,7 +233,7 @@ namespace SIV.Library.SisLit.Controles.ControlesCIV
         /// Defaults to the current time for new objects; FetchObject replaces it with the stored
         /// value, and insert and update never send it.
         /// </summary>
-        private SmartDate _incluidoDataHora = new SmartDate(Talberia.InternalDateTime.Now);
+        private SmartDate _incluidoDataHora = new SmartDate(Otimiza.InternalDateTime.Now);
 
         
         #endregion
@@ -284,7 +284,7 @@ namespace SIV.Library.SisLit.Controles.ControlesCIV
         /// Same rule as the inclusion date: local default for new objects, replaced on fetch, not
         /// sent on save.
         /// </summary>
-        private SmartDate _ultimaAlteracaoDataHora = new SmartDate(Talberia.InternalDateTime.Now);
+        private SmartDate _ultimaAlteracaoDataHora = new SmartDate(Otimiza.InternalDateTime.Now);
 
         
         #endregion
@@ -420,7 +420,7 @@ namespace SIV.Library.SisLit.Controles.ControlesCIV
             obj.MarkOld();
             // Stores a snapshot of the fields for later dirty comparison; it must follow the fetch
             // so the snapshot holds database values.
-            if (obj != null) ((TalberiaCsla.Core.INoticeable)obj).StoreFields();
+            if (obj != null) ((OtimizaCsla.Core.INoticeable)obj).StoreFields();
             return obj;
         }
 
@@ -439,8 +439,8 @@ namespace SIV.Library.SisLit.Controles.ControlesCIV
             ExecuteDelete(cn, new Criteria(_id));
             if (this != null)
             {
-                ((TalberiaCsla.Core.INoticeable)this).NotifyDeleted();   // NOTIFICADO QUE O OBJETO FOI EXCLUÍDO
-                ((TalberiaCsla.Core.INoticeable)this).StoreFields();     // Salva dados alterados em cache interno para fim de comparacao posterior (dirty).
+                ((OtimizaCsla.Core.INoticeable)this).NotifyDeleted();   // NOTIFICADO QUE O OBJETO FOI EXCLUÍDO
+                ((OtimizaCsla.Core.INoticeable)this).StoreFields();     // Salva dados alterados em cache interno para fim de comparacao posterior (dirty).
             }
             // Marked new after deletion so a later Save would insert the row again rather than
             // update a missing one.

@@ -3,7 +3,7 @@
 using System;
 using System.Text;
 using System.ComponentModel;
-using TalberiaCsla;
+using OtimizaCsla;
 using Csla;
 using Csla.Data;
 using Csla.Validation;

@@ -1,9 +1,9 @@
 using System;
-using TalberiaCsla;
+using OtimizaCsla;
 using Csla;
 using Csla.Data;
 using CoreLibrary;
-using Talberia;
+using Otimiza;
 
 namespace SIV.Library.SisLit.Controles.ControlesCIV
 {
@@ -31,7 +31,7 @@ namespace SIV.Library.SisLit.Controles.ControlesCIV
     
     public static ControleCIVViewListInfo GetById(Guid id)
     {
-      return Get(TalberiaCsla.FilterParser.Format("Id = '{0}'", id.ToString()));
+      return Get(OtimizaCsla.FilterParser.Format("Id = '{0}'", id.ToString()));
     }
     
     public static Guid GetId(string filter)
@@ -82,7 +82,7 @@ namespace SIV.Library.SisLit.Controles.ControlesCIV
       this.RaiseListChangedEvents = false;
       IsReadOnly = false;
 
-      using (CytatorSqlConnection cn = new CytatorSqlConnection(Database.MELMELINConnection))
+      using (OtmSqlConnection cn = new OtmSqlConnection(Database.MELMELINConnection))
       {
         try
         {
@@ -99,7 +99,7 @@ namespace SIV.Library.SisLit.Controles.ControlesCIV
       this.RaiseListChangedEvents = true;
     }
 
-    private void ExecuteFetch(CytatorSqlConnection cn, FilterCriteria criteria)
+    private void ExecuteFetch(OtmSqlConnection cn, FilterCriteria criteria)
     {
       string criteriaFilter = String.Empty;
       if (criteria.Filter != String.Empty)
@@ -122,7 +122,7 @@ namespace SIV.Library.SisLit.Controles.ControlesCIV
       }
       else queryComando = string.Format(@"SELECT * FROM dbo.SISLIT_ControleCIV_View WITH (NOLOCK) {0}{1}", criteriaFilter, criteriaSortOrder);
 
-      using (CytatorSqlCommand cmd = cn.CreateCommand())
+      using (OtmSqlCommand cmd = cn.CreateCommand())
       {
         cmd.CommandType = System.Data.CommandType.Text;
         cmd.CommandText = queryComando;
@@ -172,7 +172,7 @@ namespace SIV.Library.SisLit.Controles.ControlesCIV
 
       protected override void DataPortal_Execute()
       {
-        using (CytatorSqlConnection cn = new CytatorSqlConnection(Database.MELMELINConnection))
+        using (OtmSqlConnection cn = new OtmSqlConnection(Database.MELMELINConnection))
         {
           try
           {
@@ -183,7 +183,7 @@ namespace SIV.Library.SisLit.Controles.ControlesCIV
             throw new DatabaseConnectionException(cn.SqlConnection, e);
           }
 
-          using (CytatorSqlCommand cmdGetCount = cn.CreateCommand())
+          using (OtmSqlCommand cmdGetCount = cn.CreateCommand())
           {
             string queryGetCount = "SELECT Id FROM dbo.SISLIT_ControleCIV_View WITH (NOLOCK)";
             if (_filter != String.Empty)
@@ -220,7 +220,7 @@ namespace SIV.Library.SisLit.Controles.ControlesCIV
 
       protected override void DataPortal_Execute()
       {
-        using (CytatorSqlConnection cn = new CytatorSqlConnection(Database.MELMELINConnection))
+        using (OtmSqlConnection cn = new OtmSqlConnection(Database.MELMELINConnection))
         {
           try
           {
@@ -231,7 +231,7 @@ namespace SIV.Library.SisLit.Controles.ControlesCIV
             throw new DatabaseConnectionException(cn.SqlConnection, e);
           }
 
-          using (CytatorSqlCommand cmdGetCount = cn.CreateCommand())
+          using (OtmSqlCommand cmdGetCount = cn.CreateCommand())
           {
             string queryGetCount = "SELECT count(*) FROM dbo.SISLIT_ControleCIV_View WITH (NOLOCK)";
             if (_filter != String.Empty)
@@ -277,9 +277,9 @@ namespace SIV.Library.SisLit.Controles.ControlesCIV
     #region Metodos TryMetodos
   
              
-    public static TalberiaCoreSF.Mensagem TryGet(string filter, out ControleCIVViewListInfo businessObject)
+    public static OtimizaCoreSF.Mensagem TryGet(string filter, out ControleCIVViewListInfo businessObject)
     {
-      TalberiaCoreSF.Mensagem msg = new TalberiaCoreSF.Mensagem();
+      OtimizaCoreSF.Mensagem msg = new OtimizaCoreSF.Mensagem();
       businessObject = null;
       try
       {
@@ -287,14 +287,14 @@ namespace SIV.Library.SisLit.Controles.ControlesCIV
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
       }
       return msg;
     }
 
-    public static TalberiaCoreSF.Mensagem TryGet(string filter, string sortOrder, out ControleCIVViewListInfo businessObject)
+    public static OtimizaCoreSF.Mensagem TryGet(string filter, string sortOrder, out ControleCIVViewListInfo businessObject)
     {
-      TalberiaCoreSF.Mensagem msg = new TalberiaCoreSF.Mensagem();
+      OtimizaCoreSF.Mensagem msg = new OtimizaCoreSF.Mensagem();
       businessObject = null;
       try
       {
@@ -302,14 +302,14 @@ namespace SIV.Library.SisLit.Controles.ControlesCIV
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
       }
       return msg;
     }
 
-    public static TalberiaCoreSF.Mensagem TryGet(string filter, string sortOrder, int rowStart, int rowEnd, out ControleCIVViewListInfo businessObject)
+    public static OtimizaCoreSF.Mensagem TryGet(string filter, string sortOrder, int rowStart, int rowEnd, out ControleCIVViewListInfo businessObject)
     {
-      TalberiaCoreSF.Mensagem msg = new TalberiaCoreSF.Mensagem();
+      OtimizaCoreSF.Mensagem msg = new OtimizaCoreSF.Mensagem();
       businessObject = null;
       try
       {
@@ -317,14 +317,14 @@ namespace SIV.Library.SisLit.Controles.ControlesCIV
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
       }
       return msg;
     }
   
-    public static TalberiaCoreSF.Mensagem TryGetById(Guid id, out ControleCIVViewListInfo businessObject)
+    public static OtimizaCoreSF.Mensagem TryGetById(Guid id, out ControleCIVViewListInfo businessObject)
     {
-      TalberiaCoreSF.Mensagem msg = new TalberiaCoreSF.Mensagem();
+      OtimizaCoreSF.Mensagem msg = new OtimizaCoreSF.Mensagem();
       businessObject = null;
       try
       {
@@ -332,14 +332,14 @@ namespace SIV.Library.SisLit.Controles.ControlesCIV
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
       }
       return msg;
     }
     
-    public static TalberiaCoreSF.Mensagem TryGetCount(string filter, out int count)
+    public static OtimizaCoreSF.Mensagem TryGetCount(string filter, out int count)
     {
-      TalberiaCoreSF.Mensagem msg = new TalberiaCoreSF.Mensagem();
+      OtimizaCoreSF.Mensagem msg = new OtimizaCoreSF.Mensagem();
       count = 0;
       try
       {
@@ -347,7 +347,7 @@ namespace SIV.Library.SisLit.Controles.ControlesCIV
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
       }
       return msg;
     }
@@ -357,9 +357,9 @@ namespace SIV.Library.SisLit.Controles.ControlesCIV
 
     #region Metodos TryMetodosEspecificos
 
-    public static TalberiaCoreSF.Mensagem TryGetByNumero(long numero, out ControleCIVViewListInfo businessObject)
+    public static OtimizaCoreSF.Mensagem TryGetByNumero(long numero, out ControleCIVViewListInfo businessObject)
     {
-      TalberiaCoreSF.Mensagem msg = new TalberiaCoreSF.Mensagem();
+      OtimizaCoreSF.Mensagem msg = new OtimizaCoreSF.Mensagem();
       businessObject = null;
       try
       {
@@ -367,14 +367,14 @@ namespace SIV.Library.SisLit.Controles.ControlesCIV
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
       }
       return msg;
     }
 
-    public static TalberiaCoreSF.Mensagem TryGetProximoCivDisponivel(out ControleCIVViewListInfo businessObject)
+    public static OtimizaCoreSF.Mensagem TryGetProximoCivDisponivel(out ControleCIVViewListInfo businessObject)
     {
-      TalberiaCoreSF.Mensagem msg = new TalberiaCoreSF.Mensagem();
+      OtimizaCoreSF.Mensagem msg = new OtimizaCoreSF.Mensagem();
       businessObject = null;
       try
       {
@@ -382,7 +382,7 @@ namespace SIV.Library.SisLit.Controles.ControlesCIV
       }
       catch (Exception ex)
       {
-        TalberiaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
+        OtimizaCoreSF.ExceptionHandlerBlock.CatchGetBlock(ex, ref msg);
       }
       return msg;
     }

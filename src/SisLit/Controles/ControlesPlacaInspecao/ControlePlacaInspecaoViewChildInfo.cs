@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Data;
 using System.Data.SqlClient;
-using SIV.Library.Properties;
 using Csla;
 using Csla.Data;
 using Csla.Validation;

@@ -8,11 +8,11 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text;
 
-using TalberiaCsla;
+using OtimizaCsla;
 using CoreLibrary;
-using TalberiaCoreSF;
+using OtimizaCoreSF;
 using SIVWinMensagens;
-using TalberiaCsla.Core;
+using OtimizaCsla.Core;
 using System.Security.Principal;
 
 namespace SIV.Library.SisLit.Controles.ControlesSelo
@@ -42,8 +42,8 @@ namespace SIV.Library.SisLit.Controles.ControlesSelo
         private string _status = string.Empty;
         private string _motivo = string.Empty;
         private string _usuarioNome = string.Empty;
-        private SmartDate _incluidoDataHora = new SmartDate(Talberia.InternalDateTime.Now);
-        private SmartDate _ultimaAlteracaoDataHora = new SmartDate(Talberia.InternalDateTime.Now);
+        private SmartDate _incluidoDataHora = new SmartDate(Otimiza.InternalDateTime.Now);
+        private SmartDate _ultimaAlteracaoDataHora = new SmartDate(Otimiza.InternalDateTime.Now);
 
         /// <summary>
         /// When set, insert, update and delete run on this open connection and do not open or close

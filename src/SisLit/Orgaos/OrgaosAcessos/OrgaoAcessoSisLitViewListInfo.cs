@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 
-using TalberiaCoreSF;
+using OtimizaCoreSF;
 using Csla;
 using Csla.Data;
 using System.Windows.Forms;

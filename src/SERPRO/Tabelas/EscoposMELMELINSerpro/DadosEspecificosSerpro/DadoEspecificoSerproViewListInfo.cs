@@ -5,8 +5,6 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
 
-using OtimizaCoreSF = Otimiza.Core.SF;
-using OtimizaCsla = Otimiza.Csla;
 
 namespace SIV.Library.SERPRO.Tabelas.EscoposMELMELINSerpro.DadosEspecificosSerpro
 {

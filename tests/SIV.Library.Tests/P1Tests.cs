@@ -1,0 +1,128 @@
+using System;
+using Csla;
+using SIV.Library.Impressoras;
+using SIV.Library.Parametros;
+using Xunit;
+
+namespace SIV.Library.Tests
+{
+    /// <summary>P1 settings: jobs J02-J05.</summary>
+    [Collection("Start")]
+    public class P1Tests
+    {
+        public P1Tests(StartFixture start) { }
+
+        private static void Ok(OtimizaCoreSF.Mensagem mensagem) { Assert.True(mensagem.Sucesso, mensagem.Descricao); }
+
+        [Fact]
+        public void J02_ParametrosOperacionais_AlteraSalvaInvalidaELe()
+        {
+            var parametros = ParametrosOperacionais.Instance;
+            parametros.RevisaoDocumentoOS = "REV-P1";
+            parametros.MaximoDiasEstenderVencimentoOS = 7;
+            Ok(ParametrosOperacionais.TrySave(ref parametros));
+
+            ParametrosOperacionais.InvalidateInstance();
+            Assert.Throws<Exception>(() => ParametrosOperacionais.Instance);
+            Ok(ParametrosOperacionais.TryGet(out var lido));
+            Assert.Equal("REV-P1", lido.RevisaoDocumentoOS);
+            Assert.Equal(7, ParametrosOperacionais.Instance.MaximoDiasEstenderVencimentoOS);
+        }
+
+        [Fact]
+        public void J02_ParametrosOperacionais_PastaObrigatoriaImpedeSalvar()
+        {
+            Ok(ParametrosOperacionais.TryGet(out var parametros));
+            parametros.PastaFotos = "";
+            Assert.False(ParametrosOperacionais.TrySave(ref parametros).Sucesso);
+            ParametrosOperacionais.TryGet(out _);
+        }
+
+        [Fact]
+        public void J03_FinanceiroAcessoWebServiceESuporte()
+        {
+            var financeiro = ParametrosFinanceiro.Instance;
+            financeiro.UtilizaSistemaFinanceiro = true;
+            Ok(ParametrosFinanceiro.TrySave(ref financeiro));
+            ParametrosFinanceiro.Instance = null;
+            Assert.True(ParametrosFinanceiro.Instance.UtilizaSistemaFinanceiro);
+            Assert.StartsWith("01 Inspecao {OS.TipoServico}", ParametrosFinanceiro.Instance.DescricaoPadraoNfse);
+
+            Ok(ParametrosAcesso.TryGet(out var acesso));
+            Assert.Equal("http://localhost/ugcws", acesso.UGCWSAtual);
+            Ok(ParametrosSuporteOnline.TryGet(out var suporte));
+            Assert.Equal("http://localhost/chamado", suporte.UrlChamado);
+
+            var webService = ParametrosWebService.Instance;
+            webService.LoginWebService = "siv";
+            webService.SenhaWebServiceString = "segredo";
+            webService.CaminhoRelativoWS = "ws/siv.asmx";
+            webService.Save();
+            ParametrosWebService.InvalidateInstance();
+            Assert.Equal("segredo", ParametrosWebService.Instance.SenhaWebServiceString);
+            Assert.NotEqual(System.Text.Encoding.ASCII.GetBytes("segredo"), ParametrosWebService.Instance.SenhaWebService);
+        }
+
+        [Fact]
+        public void J04_EmailDataHoraEConfiguracao()
+        {
+            Ok(ParametrosEmail.TryNew(out var email));
+            email.EnviarProprietario = true;
+            Assert.False(email.IsValid);
+            email.ServidorSMTP = "localhost";
+            email.PortaDeSaida = 25;
+            email.Email = "siv@localhost.local";
+            email.Login = "siv";
+            email.Senha = "smtp-senha";
+            email.EnviarCopia = true;
+            email.ListaEmailsCopia = "copia@localhost.local";
+            email.EnviarCopiaOculta = true;
+            email.ListaEmailsCopiaOculta = "oculta@localhost.local";
+            Ok(ParametrosEmail.TrySave(ref email));
+            Ok(ParametrosEmail.TryGet(out var lido));
+            Assert.Equal("smtp-senha", lido.Senha);
+            Assert.Equal("copia@localhost.local", lido.ListaEmailsCopia);
+
+            var historico = HistoricoDataHora.New();
+            historico.UsuarioNome = StartFixture.Login;
+            historico.Save();
+            Assert.Equal(StartFixture.Login, HistoricoDataHora.Get().UsuarioNome);
+
+            var pasta = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "P1Videos")).FullName;
+            Ok(ParametrosVideos.TryNew(out var videos));
+            videos.PastaDestinoVideos = pasta;
+            videos.ExcluirVideosAntigos = true;
+            videos.DiasExclusaoVideos = 2;
+            Assert.False(videos.IsValid);
+            videos.DiasExclusaoVideos = 5;
+            Ok(ParametrosVideos.TrySave(ref videos));
+            Ok(ParametrosVideos.TryGet(out var videosLidos));
+            Assert.Equal(5, videosLidos.DiasExclusaoVideos);
+            Assert.True(System.IO.Directory.Exists(videosLidos.PastaDestinoVideos));
+
+            // Flags absent from App.config read as off.
+            Assert.False(ParametrosConfig.TarjarFotoManual || ParametrosConfig.PastaFotosRequerAutenticacao || AppConfig.LogOCR);
+            Assert.Equal(0, AppConfig.LinhaInspecaoNumero);
+        }
+
+        [Fact]
+        public void J05_ImpressorasEMargens()
+        {
+            var impressoras = ImpressoraList.Get();
+            impressoras["Recibo"].Impressora = "PDF";
+            impressoras["Recibo"].MargemSuperior = 10;
+            impressoras = impressoras.Save();
+
+            var recibo = ImpressoraViewListInfo.Get("DocumentoNome = 'Recibo'")[0];
+            Assert.Equal(10, recibo.MargemSuperior);
+            Assert.Equal(567, new Parametros.Impressoras.ImpressoraModelo(impressoras["Recibo"]).MargemSuperiorCrystal);
+
+            // The other copy still holds the old row version: its save is refused.
+            var outra = Impressora.Get(recibo.Id);
+            impressoras["Recibo"].MargemDireita = 5;
+            impressoras.Save();
+            outra.MargemDireita = 6;
+            Assert.Throws<DataPortalException>(() => outra.Save());
+        }
+    }
+}
