@@ -42,7 +42,7 @@ namespace SIV.Library.Tests
             Assert.DoesNotContain(CombustivelListValue.GetCombustivelListValue(false, ""), p => p.Value == "N/A");
             Assert.Contains(CombustivelListValue.GetCombustivelListValue(true, "REBOQUE"), p => p.Value == "N/A");
 
-            Assert.True(FormaPagamentoNameValueList.GetFormaPagamentoNameValueList().ContainsKey("DINHEIRO"));
+            Assert.True(FormaPagamentoNameValueList.GetFormaPagamentoNameValueList().Any(p => p.Key == "DINHEIRO"));
             Assert.Equal("ITAU UNIBANCO S.A.", BancoViewListInfo.ObterPorNome("ITAU").Single().Nome);
             Assert.Equal(CaracteristicaTipos.Gnv, TipoCsvInfo.GetTipoCsvInfo(2).CaracteristicasTipo);
             Assert.Equal(2, EscopoInmetroListValue.Get(string.Empty, 2, 1).Count);
