@@ -11,9 +11,6 @@ using Csla.Validation;
 using Otimiza;
 using CoreLibrary;
 using OtimizaCoreSF;
-using PrincipalLibrary.Enumeracoes;
-using PrincipalLibrary.Validacao;
-using PrincipalLibrary.Util;
 using PrincipalLibrary.Historicos;
 
 namespace SIV.Library.AgendamentosCopiaVideos

@@ -6,7 +6,6 @@ using Csla.Data;
 using Csla.Validation;
 using OtimizaCoreSF;
 using SIV.Library.MPI.Preferencias.Aquisicao;
-using SIVPP.Library.Descarte;
 using System.Security.Cryptography;
 using SIV.Library.Parametros;
 using SIVWinMensagens;

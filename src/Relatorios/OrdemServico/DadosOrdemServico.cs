@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using System.Data;
 using OtimizaCsla.Data;
 using SIV.Library.Relatorios.Certificado;
-using NF.Library.Empresas;
 using OtimizaCoreSF;
 using Otimiza;
 using System.Linq;

@@ -9,7 +9,6 @@ using Csla;
 using System.ComponentModel;
 using Csla.Data;
 using PrincipalLibrary.Exceptions;
-using FiscalLibrary.Windows.NF;
 using ClientDeployment.Library;
 using NF.Library;
 

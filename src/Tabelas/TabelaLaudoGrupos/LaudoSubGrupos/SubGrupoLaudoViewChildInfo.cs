@@ -6,7 +6,6 @@ using System.ComponentModel;
 
 using Csla.Data;
 using OtimizaCsla.Data;
-using PrincipalLibrary.Tabelas.TabelaAuxiliares;
 using SIV.Library.Tabelas.TabelaLaudos;
 using SIV.Library.Tabelas.TabelaLaudos.LaudoSubGrupos;
 
