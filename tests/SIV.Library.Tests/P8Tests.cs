@@ -1,0 +1,269 @@
+using System;
+using System.Drawing;
+using System.IO;
+using MySqlConnector;
+using SIV.Library.AgendamentosCopiaVideos;
+using SIV.Library.CamerasGravacao;
+using SIV.Library.Fotos;
+using SIV.Library.Fotos.Laudo;
+using SIV.Library.MonitorarEspacoCameras.RegistroMonitoramentoCameras;
+using SIV.Library.MPI.Configuracoes;
+using SIV.Library.MPI.Configuracoes.CamerasIP;
+using SIV.Library.MPI.MonitoramentoVideo;
+using SIV.Library.MPI.OCR;
+using SIV.Library.MPI.Preferencias;
+using SIV.Library.Parametros;
+using SIV.Library.RegistroExclusaoArquivo;
+using SIV.Library.Videos;
+using SIV.Library.VideosInspecao;
+using Xunit;
+
+namespace SIV.Library.Tests
+{
+    /// <summary>Part P8: line acquisition settings, cameras, monitoring, plate OCR, videos and photos.</summary>
+    [Collection("Start")]
+    public class P8Tests
+    {
+        public P8Tests(StartFixture fixture) { }
+
+        private static string NovaPasta()
+        {
+            string pasta = Path.Combine(Path.GetTempPath(), "p8-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(pasta);
+            return pasta;
+        }
+
+        private static Bitmap Placa(string texto, int largura, int altura)
+        {
+            var imagem = new Bitmap(largura, altura);
+            using (var g = Graphics.FromImage(imagem))
+            {
+                g.Clear(Color.White);
+                g.DrawString(texto, new Font(FontFamily.GenericMonospace, altura / 2, FontStyle.Bold, GraphicsUnit.Pixel), Brushes.Black, 10, altura / 5);
+            }
+            return imagem;
+        }
+
+        private static void Executar(string sql, params object[] valores)
+        {
+            using (var cn = new MySqlConnection(System.Configuration.ConfigurationManager.AppSettings["MELMELINConnectionString"]))
+            {
+                cn.Open();
+                var cm = new MySqlCommand(sql, cn);
+                for (int i = 0; i < valores.Length; i++) cm.Parameters.AddWithValue("@p" + i, valores[i]);
+                cm.ExecuteNonQuery();
+            }
+        }
+
+        [Fact] // J43
+        public void J43_ConfiguracaoDaLinhaGravadaELidaDeVolta()
+        {
+            var geral = MPIGeral.New(2);
+            geral.PlacaIndice = 1;
+            geral.PlacaNumero = 3;
+            geral.IniciarCaptura = true;
+            geral.PlacaControleTipoCodigo = "PCL";
+            geral = geral.Save();
+
+            var lido = MPIGeral.Get(2);
+            Assert.Equal(3, lido.PlacaNumero);
+            Assert.True(lido.IniciarCaptura);
+            Assert.Equal("PCL", lido.PlacaControleTipoCodigo);
+
+            // A second copy saved after the first is stale: the row version refuses it.
+            var outro = MPIGeral.Get(2);
+            lido.PlacaIndice = 2;
+            lido.Save();
+            outro.PlacaIndice = 5;
+            Assert.ThrowsAny<Exception>(() => outro.Save());
+        }
+
+        [Fact] // J44
+        public void J44_CameraIpGravadaEListada()
+        {
+            MPICameraIP camera;
+            Assert.True(MPICameraIP.TryNew(out camera).Sucesso);
+            camera.Nome = "Camera P8";
+            camera.UrlCamera = "rtsp://localhost/p8";
+            camera.Ativo = true;
+            Assert.True(MPICameraIP.TrySave(ref camera).Sucesso);
+
+            MPICameraIP lida;
+            Assert.True(MPICameraIP.TryGet(camera.Id, out lida).Sucesso);
+            Assert.Equal("rtsp://localhost/p8", lida.UrlCamera);
+            Assert.True(lida.IdentificadorSequencial > 0);
+            Assert.Contains(MPICameraIPListValue.Get(Guid.Empty), p => p.Value == "Camera P8");
+        }
+
+        [Fact] // J45
+        public void J45_MonitoramentoDoVideoEWatchDog()
+        {
+            var monitoramento = Monitoramento.New(4501);
+            monitoramento.Pasta = "/videos";
+            monitoramento.SubPasta = "2024-01";
+            monitoramento.Nome = "linha1.avi";
+            monitoramento.CriacaoDataHora = DateTime.Now;
+            monitoramento.LinhaInspecao = 1;
+            monitoramento.Save();
+            Assert.Equal("linha1.avi", Monitoramento.Get(4501).Nome);
+
+            Executar("INSERT INTO WatchDogMonitoramento (MonitoramentoDataHora, EspacoDisponivelEmDiscoLinha1, EspacoDisponivelEmDiscoLinha2) VALUES (NOW(), @p0, @p1)", 12.5, 30.0);
+            Assert.Equal(12.5, WatchDogMonitoramento.Get().EspacoDisponivelEmDiscoLinha1);
+        }
+
+        [Fact] // J46
+        public void J46_PlacaLidaDeUmaImagem()
+        {
+            var leitor = new ReadPlate();
+            using (Bitmap imagem = Placa("ABC1D23", 420, 120))
+                leitor.SetImage(imagem);
+            Assert.Equal("ABC1D23", leitor.Read());
+
+            string arquivo = Path.Combine(NovaPasta(), "placa.png");
+            using (Bitmap imagem = Placa("XYZ9876", 420, 120))
+                imagem.Save(arquivo);
+            leitor.SetImage(arquivo);
+            Assert.Equal("XYZ9876", leitor.Read());
+        }
+
+        [Fact] // J46: a licence code nobody knows falls back to the first engine
+        public void J46_LicencaDesconhecidaEhLookCar()
+        {
+            Assert.Equal(LicencaOCR.OtimizaOCR, LicencaOCRListValue.GetEnum("OT"));
+            Assert.Equal(LicencaOCR.LookCar, LicencaOCRListValue.GetEnum("??"));
+        }
+
+        [Fact] // J47
+        public void J47_VideoDaInspecaoGravadoECopiado()
+        {
+            string origem = NovaPasta(), destino = NovaPasta();
+            File.WriteAllBytes(Path.Combine(origem, "video1.mp4"), new byte[2048]);
+            Guid cameraId = Guid.NewGuid();
+
+            VideoInspecao video;
+            Assert.True(VideoInspecao.TryNew(Guid.NewGuid(), cameraId, out video).Sucesso);
+            video.InspecaoId = 4701;
+            video.ArquivoCaminhoOrigem = origem;
+            video.ArquivoNome = "video1.mp4";
+            video.ArquivoDuracao = "00:30";
+            video.ArquivoCriadoDataHora = DateTime.Now;
+            Assert.True(VideoInspecao.TrySave(ref video).Sucesso);
+            Assert.Single(VideoInspecaoViewListInfo.GetPorInspecaoId(4701));
+
+            var lista = new VideoSelecionadoList();
+            lista.AddNew(video.Id, true, false, destino, origem, "video1.mp4", DateTime.Now.AddSeconds(-30), DateTime.Now, cameraId, 2048);
+            lista.AddNew(video.Id, false, false, destino, origem, "video2.mp4", DateTime.Now, DateTime.Now, cameraId, 0);
+            Assert.True(lista.PossuiSelecionado());
+            foreach (var item in lista.ListaItens)
+                if (item.VideoSelecionado)
+                    Assert.True(item.MoverArquivoParaDestino().Sucesso);
+            Assert.True(File.Exists(Path.Combine(destino, "video1.mp4")));
+            Assert.False(File.Exists(Path.Combine(destino, "video2.mp4")));
+        }
+
+        [Fact] // J48
+        public void J48_VideoDoProcessoComHash()
+        {
+            string arquivo = Path.Combine(NovaPasta(), "p.avi");
+            File.WriteAllText(arquivo, "abc");
+            var video = Video.New();
+            video.ProcessoId = 4801;
+            video.Nome = "p.avi";
+            video.SubPasta = "2024-01\\";
+            video.Canal = SIV.Library.MPI.Preferencias.Aquisicao.VideosLocalizacao.Nenhum;
+            video.InicioDataHora = DateTime.Now;
+            video.Hash = Video.CalcularHash(arquivo);
+            video.Save();
+
+            var lista = VideosViewListInfo.GetPorProcessoId(4801);
+            Assert.Single(lista);
+            Assert.Equal(0, lista[0].Canal);
+            Assert.Equal(video.Hash, VideoInfo.Get(4801).Hash);
+        }
+
+        [Fact] // J49: process photos written by the line, read by location
+        public void J49_FotoDoProcessoPorLocalizacao()
+        {
+            byte[] imagem;
+            using (Bitmap placa = Placa("ABC1234", 300, 90)) imagem = Otimiza.Utils.ImageUtil.GetArrayFrom(placa);
+            Executar("INSERT INTO Fotos (ProcessoId, FotoLocalizacaoId, Canal, Nome, ImagemTipo, Largura, Altura, InclusaoDataHora, Imagem) VALUES (4902, @p0, 1, 'foto_placa', 'png', 300, 90, NOW(), @p1)", (byte)FotosLocalizacao.Placa, imagem);
+
+            FotoInfo foto = FotoInfo.GetFotoInfo(4902, FotosLocalizacao.Placa);
+            Assert.Equal(imagem, foto.Imagem);
+            Assert.Null(FotoInfo.GetFotoInfo(4902, FotosLocalizacao.Traseira));
+            var lista = FotoViewListInfo.GetPorProcessoId(4902);
+            Assert.Equal(imagem, lista.ObterImagemPorLocalizacao(FotosLocalizacao.Placa));
+            Foto.DeleteFoto(lista[0].Id);
+            Assert.Empty(FotoViewListInfo.GetPorProcessoId(4902));
+        }
+
+        [Fact] // J50
+        public void J50_AgendamentoDeCopiaGravadoELido()
+        {
+            var agendamento = AgendamentoCopiaVideo.New();
+            agendamento.Nome = "Noturno";
+            agendamento.Ativo = true;
+            agendamento.Segunda = true;
+            agendamento.UploadMaximo = 100;
+            agendamento.HoraInicio = DateTime.Today.AddHours(22);
+            agendamento.HoraFim = DateTime.Today.AddHours(23);
+            Assert.True(AgendamentoCopiaVideo.TrySave(ref agendamento).Sucesso);
+
+            AgendamentoCopiaVideo lido;
+            Assert.True(AgendamentoCopiaVideo.TryGet(agendamento.Id, out lido, true).Sucesso);
+            Assert.Equal("Noturno", lido.Nome);
+            Assert.True(lido.Segunda);
+        }
+
+        [Fact] // J51
+        public void J51_RegistroDeExclusao()
+        {
+            var registro = RegistroExclusao.New();
+            registro.NomeComputador = "maquina-p8";
+            registro.RegistroDataHora = DateTime.Now;
+            registro.VideosExcluidos = true;
+            registro = registro.Save();
+
+            Assert.Equal("maquina-p8", RegistroExclusao.Get(registro.Id).NomeComputador);
+        }
+
+        [Fact] // J52
+        public void J52_CameraDeGravacaoEMonitoramentoDeEspaco()
+        {
+            // The recording folder is checked against the videos' destination folder of the settings.
+            Executar("INSERT INTO ParametrosVideos (Id) SELECT UUID() FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM ParametrosVideos)");
+            var parametrosVideos = ParametrosVideos.Get();
+            parametrosVideos.PastaDestinoVideos = NovaPasta();
+            parametrosVideos.DiasNotificacaoGravacao = 1;
+            parametrosVideos.Save();
+
+            CameraGravacao camera;
+            Assert.True(CameraGravacao.TryNew(out camera).Sucesso);
+            camera.Descricao = "Camera linha 1";
+            camera.PastaPadrao = NovaPasta();
+            camera.Linha1 = true;
+            Assert.True(CameraGravacao.TrySave(ref camera).Sucesso);
+            CameraGravacao lida;
+            Assert.True(CameraGravacao.TryGet(camera.Id, out lida).Sucesso);
+            Assert.True(lida.Linha1);
+
+            // Another camera with the same description is refused by its unique index.
+            CameraGravacao repetida;
+            CameraGravacao.TryNew(out repetida);
+            repetida.Descricao = "Camera linha 1";
+            repetida.PastaPadrao = NovaPasta();
+            Assert.False(CameraGravacao.TrySave(ref repetida).Sucesso);
+
+            RegistroMonitoramentoCamera execucao;
+            Assert.True(RegistroMonitoramentoCamera.TryNew(out execucao).Sucesso);
+            execucao.DataHoraInicio = DateTime.Now;
+            execucao.NomeMaquinaExecucao = "maquina-p8";
+            execucao.VersaoAplicacaoExecucao = "1.0";
+            execucao.VersaoModuloMELMELINExecucao = "1.0";
+            Assert.True(RegistroMonitoramentoCamera.TrySave(ref execucao).Sucesso);
+            RegistroMonitoramentoCamera lido;
+            Assert.True(RegistroMonitoramentoCamera.TryGet(execucao.Id, out lido).Sucesso);
+            Assert.Equal("maquina-p8", lido.NomeMaquinaExecucao);
+        }
+    }
+}
