@@ -108,21 +108,22 @@ namespace SIV.Library.Tests
         [Fact]
         public void J05_ImpressorasEMargens()
         {
-            var impressoras = ImpressoraList.Get();
-            impressoras["Recibo"].Impressora = "PDF";
-            impressoras["Recibo"].MargemSuperior = 10;
-            impressoras = impressoras.Save();
-
-            var recibo = ImpressoraViewListInfo.Get("DocumentoNome = 'Recibo'")[0];
-            Assert.Equal(10, recibo.MargemSuperior);
-            Assert.Equal(567, new Parametros.Impressoras.ImpressoraModelo(impressoras["Recibo"]).MargemSuperiorCrystal);
-
-            // The other copy still holds the old row version: its save is refused.
-            var outra = Impressora.Get(recibo.Id);
-            impressoras["Recibo"].MargemDireita = 5;
+            var impressoras = Parametros.Impressoras.GetImpressoras();
+            impressoras.Recibo.ImpressoraNome = "PDF";
+            impressoras.Recibo.MargemSuperiorString = "10";
             impressoras.Save();
+
+            var lidas = Parametros.Impressoras.GetImpressoras();
+            Assert.Equal("PDF", lidas.Recibo.ImpressoraNome);
+            Assert.Equal(567, lidas.Recibo.MargemSuperiorCrystal);
+            Assert.Equal(11, ImpressoraListValue.Get().Count);
+
+            // Another copy still holds the old row version: its save is refused.
+            var outra = Impressora.Get(ImpressoraViewListInfo.Get("DocumentoNome = 'Recibo'")[0].Id);
+            lidas.Recibo.MargemDireita = 5;
+            lidas.Save();
             outra.MargemDireita = 6;
-            Assert.Throws<DataPortalException>(() => outra.Save());
+            Assert.IsType<DatabaseValidationException>(Assert.Throws<DataPortalException>(() => outra.Save()).BusinessException);
         }
     }
 }
