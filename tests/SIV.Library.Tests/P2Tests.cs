@@ -284,6 +284,7 @@ namespace SIV.Library.Tests
             DateTime hora = (DateTime)ugc.GetMethod("ObterDataHora").Invoke(null, null);
             Assert.InRange(hora, DateTime.Now.AddMinutes(-1), DateTime.Now.AddMinutes(1));
             Assert.False((bool)ugc.GetMethod("MelmelinPossuiHorarioVerao").Invoke(null, new object[] { Guid.Empty }));
+            ugc.GetMethod("AjustarDataHora").Invoke(null, null);
 
             Portal.Orgaos.Remove(dados.DravolinCodigo);
             Assert.Equal(string.Empty, UgcAlerta.ObterAlerta());
