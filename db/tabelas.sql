@@ -165,7 +165,8 @@ BEGIN SELECT n.Id, n.Codigo, n.Ordem, n.Descricao, n.ItemDeAgrupamento, n.GrupoI
   n.UltimaAlteracaoDataHora FROM TabelaNaoConformidades n ORDER BY n.Provedor, n.Ordem; END$$
 CREATE PROCEDURE GetTabelaNaoConformidade(IN Codigo VARCHAR(20), IN Provedor VARCHAR(20))
 BEGIN SELECT n.Id, n.Codigo, n.Ordem, n.Descricao, n.ItemDeAgrupamento, n.GrupoInspecao, n.Defeito, n.Ativo, n.Provedor, n.IncluidoDataHora,
-  n.UltimaAlteracaoDataHora FROM TabelaNaoConformidades n WHERE n.Codigo = Codigo AND n.Provedor = Provedor; END$$
+  n.UltimaAlteracaoDataHora FROM TabelaNaoConformidades n WHERE n.Codigo = Codigo AND (IFNULL(Provedor, '') = '' OR n.Provedor = Provedor)
+  ORDER BY n.Provedor LIMIT 1; END$$
 
 -- Standard observations
 CREATE PROCEDURE GetTabelaObservacao(IN Id INT) BEGIN SELECT o.Id, o.Descricao FROM TabelaObservacoes o WHERE o.Id = Id; END$$
