@@ -179,10 +179,25 @@ namespace CoreLibrary
     /// <summary>Strings de conexão dos bancos que o framework usa (principal, histórico, log de SQL).</summary>
     public static partial class CoreDatabase
     {
-        public static string[] PrincipalConnections { get; set; }
+        // Until the host sets them, the connections are those of the application's settings.
+        private static string[] _principal, _historico, _sqlLog;
 
-        public static string[] HistoricoConnections { get; set; }
+        public static string[] PrincipalConnections
+        {
+            get { return _principal ?? new[] { System.Configuration.ConfigurationManager.AppSettings["MELMELINConnectionString"] }; }
+            set { _principal = value; }
+        }
 
-        public static string[] SqlLogConnections { get; set; }
+        public static string[] HistoricoConnections
+        {
+            get { return _historico ?? new[] { System.Configuration.ConfigurationManager.AppSettings["HistoricoConnectionString"] }; }
+            set { _historico = value; }
+        }
+
+        public static string[] SqlLogConnections
+        {
+            get { return _sqlLog ?? HistoricoConnections; }
+            set { _sqlLog = value; }
+        }
     }
 }

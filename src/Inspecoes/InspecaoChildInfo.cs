@@ -12,7 +12,6 @@ using SIV.Library.Listas.TipoServico;
 using SIV.Library.Servicos;
 using SIV.Library.SERPRO.Servicos;
 using SIV.Library.Tabelas.TabelaLaudoGrupos.LaudoSubGrupos;
-using SIV.Library.Tabelas.TabelaLaudoGrupos.LaudoSubGrupos.Grupos;
 
 #endregion
 

@@ -7,7 +7,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Windows.Forms;
-using SIV.Library.Tabelas.Localidades;
 using SIV.Library.Tabelas.TabelaEscopos;
 using SIV.Library.Inspecoes;
 using PrincipalLibrary.Historicos;

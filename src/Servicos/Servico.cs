@@ -12,7 +12,6 @@ namespace SIV.Library.Servicos
     using FinanceiroLibrary.Indicacoes;
     using NF.Library;
     using NF.Library.Core.LocaisServico;
-    using SIV.Library.Tabelas.TabelaCaracteristicas;
     using SIV.Library.SERPRO.ProcedimentosEscoposServicos;
     using SIV.Library.ProcedimentosEscoposServicos;
 

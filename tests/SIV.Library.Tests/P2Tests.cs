@@ -152,7 +152,6 @@ namespace SIV.Library.Tests
                 dialogo.Close();
             };
             timer.Start();
-            CoreLibrary.CoreDatabase.HistoricoConnections = new[] { Database.HistoricoConnection };
             AtualizarBancos.Atualizar(null, "SIV", false);
             Assert.Equal(new[] { "Historico=1.0.0", "Financeiro=1.0.0", "SivWin=1.0.0" }, linhas);
         }

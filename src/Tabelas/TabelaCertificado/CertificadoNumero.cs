@@ -6,8 +6,6 @@ using System.ComponentModel;
 using PrincipalLibrary.Historicos;
 using Otimiza;
 using OtimizaCsla;
-using SIV.Library.Tabelas.TabelaStatusServico;
-using SIV.Library.Tabelas.TabelaServicos;
 
 namespace SIV.Library.Tabelas.TabelaCertificado
 {

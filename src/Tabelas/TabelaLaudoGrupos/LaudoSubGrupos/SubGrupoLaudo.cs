@@ -16,7 +16,6 @@ using OtimizaCsla.Data;
 
 using SIV.Library.Tabelas.TabelaLaudos.LaudoSubGrupos;
 using SIV.Library.Tabelas.TabelaLaudos;
-using SIV.Library.Tabelas.TabelaLaudosDetalhes;
 using SIV.Library.Tabelas.TabelaRelatorios;
 using System.ComponentModel.DataAnnotations;
 
