@@ -41,6 +41,9 @@ namespace SIV.Library.Tests
             if (create.ExitCode != 0)
                 throw new InvalidOperationException("db/create.sh: " + erro);
 
+            // The program's folder under the temp folder, where reports and declarations are exported.
+            Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "SIVWin"));
+
             Iniciar(ParametrosOperacionais.TryGet(out _));
             Iniciar(UnidadeOrganizacionalInfo.TryGet(ParametrosOperacionais.Instance.IdUnidadeOrganizacional, out _));
             if (!SivPrincipal.Login(Login, Senha))
