@@ -7,7 +7,6 @@ using Csla.Data;
 using Csla.Validation;
 using OtimizaCsla;
 using OtimizaCsla.Core;
-using PrincipalLibrary.Properties;
 using PrincipalLibrary.Historicos;
 
 using CoreLibrary;

@@ -228,6 +228,32 @@ namespace SIV.Library.SisLit.CheckListInspecoes
 
         #region Data Access
 
+        [RunLocal]
+        private void DataPortal_Create(CreateCriteria criteria)
+        {
+            _inspecaoId = criteria.InspecaoId;
+            ValidationRules.CheckRules();
+        }
+
+        private void DataPortal_Fetch(CreateCriteria criteria)
+        {
+            using (SqlConnection cn = new SqlConnection(Database.MELMELINConnection))
+            {
+                cn.Open();
+                using (SqlCommand cm = cn.CreateCommand())
+                {
+                    cm.CommandType = System.Data.CommandType.StoredProcedure;
+                    cm.CommandText = "SISLIT_CheckListInspecoes_GetList";
+                    cm.Parameters.AddWithValue("@InspecaoId", criteria.InspecaoId);
+                    using (Csla.Data.SafeDataReader dr = new Csla.Data.SafeDataReader(cm.ExecuteReader()))
+                    {
+                        if (dr.Read())
+                            Fetch(dr);
+                    }
+                }
+            }
+        }
+
         private void Fetch(Csla.Data.SafeDataReader dr)
         {
             FetchObject(dr);
@@ -398,7 +424,7 @@ namespace SIV.Library.SisLit.CheckListInspecoes
             {
                 cm.CommandType = System.Data.CommandType.StoredProcedure;
 
-                cm.CommandText = "UpdateNaoConformidade";
+                cm.CommandText = "DeleteNaoConformidade";
 
                 cm.Parameters.AddWithValue("@Id", criteria.Id);
 

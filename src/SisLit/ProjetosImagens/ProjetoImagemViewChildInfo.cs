@@ -8,7 +8,6 @@ using System.Data.SqlTypes;
 using Csla;
 using System.ComponentModel;
 using Csla.Data;
-using PrincipalLibrary.Exceptions;
 using ClientDeployment.Library;
 using NF.Library;
 

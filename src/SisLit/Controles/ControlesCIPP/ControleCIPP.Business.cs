@@ -6,9 +6,7 @@ using Csla.Data;
 using Csla.Validation;
 using CoreLibrary;
 using OtimizaCsla;
-using SerproBusinessConector;
 using PrincipalLibrary;
-using PrincipalLibrary.BuscaCEP;
 using PrincipalLibrary.Historicos;
 
 namespace SIV.Library.SisLit.Controles.ControlesCIPP

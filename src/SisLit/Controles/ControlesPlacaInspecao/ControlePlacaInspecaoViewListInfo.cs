@@ -6,7 +6,6 @@ using CoreLibrary;
 using System.Data;
 using System.Linq;
 using SIV.Library.Parametros;
-using Acesso.Library.Enumeradores;
 using Acesso.Library;
 using OtimizaCoreSF;
 

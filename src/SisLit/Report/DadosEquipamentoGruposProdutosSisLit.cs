@@ -1,0 +1,13 @@
+namespace SIV.Library.SisLit.Report
+{
+  using System;
+
+  /// <summary>
+  /// Table of the report data set (DadosEquipamentoGruposProdutosSisLit); no one fills its fields yet, so the table has no columns.
+  /// </summary>
+  [Serializable()]
+  public class DadosEquipamentoGruposProdutosSisLit
+  {
+  }
+
+}
