@@ -349,7 +349,7 @@ namespace SIV.Library.Relatorios.CSV
 
             // Any characteristics type other than Tipo0 marks that the report shows the
             // specific-data section.
-            if (servicoInstance.TipoCSV.CaracteristicasTipo != CaracteristicasTipo.Tipo0)
+            if (servicoInstance.TipoCSV.CaracteristicasTipo != Tabelas.TabelaTiposCsv.CaracteristicaTipos.NaoAplicavel)
             {
                 _contemDadosEspecificos = true;
             }

@@ -4323,7 +4323,7 @@ namespace SIV.Library.Relatorios.Certificado
             }
             else
             {
-                if (this.servicoInstance.TipoCSV.CaracteristicasTipo != CaracteristicasTipo.Nenhuma)
+                if (this.servicoInstance.TipoCSV.CaracteristicasTipo != Tabelas.TabelaTiposCsv.CaracteristicaTipos.NaoAplicavel)
                 {
                     this._contemDadosEspecificos = true;
                 }

@@ -4431,10 +4431,10 @@ namespace SIV.Library.Relatorios.RelatorioRnc
                 _fotos.Add(f);
             }
 
-            SERPRO.AutorizacoesLibrary.AutorizacoesPrevias.AutorizacaoPreviaSerproViewListInfo autorizacoes;
+            AutorizacaoPreviaSerproViewListInfo autorizacoes;
             // Prior authorizations are only added when the lookup succeeds. Otherwise the list
             // stays empty, but it is never null.
-            if(SERPRO.AutorizacoesLibrary.AutorizacoesPrevias.AutorizacaoPreviaSerproViewListInfo.TryGetByServicoId(servico.Id, false, out autorizacoes).Sucesso)
+            if(AutorizacaoPreviaSerproViewListInfo.TryGetByServicoId(servico.Id, false, out autorizacoes).Sucesso)
             {
                 foreach (var autorizacao in autorizacoes)
                 {
