@@ -111,12 +111,17 @@ namespace SIV.Library.Tests
             var impressoras = Parametros.Impressoras.GetImpressoras();
             impressoras.Recibo.ImpressoraNome = "PDF";
             impressoras.Recibo.MargemSuperiorString = "10";
+            var laudo = impressoras.ImpressorasLaudoList["Laudo P1"];
+            laudo.RelatorioId = Guid.NewGuid();
+            laudo.Impressora = "Laudos";
             impressoras.Save();
+            Assert.Equal("Laudos", ImpressoraInfo.Get(laudo.RelatorioId).NomeImpressora);
+            Assert.Equal("Laudo P1", ImpressoraListValue.Get("(todos)", true)[1].Value);
 
             var lidas = Parametros.Impressoras.GetImpressoras();
             Assert.Equal("PDF", lidas.Recibo.ImpressoraNome);
             Assert.Equal(567, lidas.Recibo.MargemSuperiorCrystal);
-            Assert.Equal(11, ImpressoraListValue.Get().Count);
+            Assert.Equal(12, ImpressoraListValue.Get().Count);
 
             // Another copy still holds the old row version: its save is refused.
             var outra = Impressora.Get(ImpressoraViewListInfo.Get("DocumentoNome = 'Recibo'")[0].Id);
