@@ -6,6 +6,8 @@ using Csla.Data;
 using OtimizaCsla;
 using Database = SIV.Library.Database;
 using Otimiza;
+using PrincipalLibrary.Atributos;
+using PrincipalLibrary.Propriedades;
 
 #if WINFORMS
 #else

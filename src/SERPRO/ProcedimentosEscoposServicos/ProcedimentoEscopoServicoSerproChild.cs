@@ -4,7 +4,7 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
 using CoreLibrary;
-using Database = ClientDeployment.Library.Database;
+using Database = SIV.Library.Database;
 using SIV.Library.Servicos;
 
 

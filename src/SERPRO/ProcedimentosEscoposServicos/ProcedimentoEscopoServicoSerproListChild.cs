@@ -2,7 +2,7 @@ using System;
 using Csla;
 using Csla.Data;
 using CoreLibrary;
-using Database = ClientDeployment.Library.Database;
+using Database = SIV.Library.Database;
 using SIV.Library.Servicos;
 
 

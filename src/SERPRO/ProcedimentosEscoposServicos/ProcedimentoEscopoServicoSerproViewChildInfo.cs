@@ -3,7 +3,7 @@ using System.Data;
 using Csla;
 using Csla.Data;
 using CoreLibrary;
-using Database = ClientDeployment.Library.Database;
+using Database = SIV.Library.Database;
 
 namespace SIV.Library.SERPRO.ProcedimentosEscoposServicos
 {

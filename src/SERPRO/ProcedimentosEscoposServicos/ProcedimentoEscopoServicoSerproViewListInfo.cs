@@ -4,7 +4,7 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
 using ClientDeployment.Library;
-using Database = ClientDeployment.Library.Database;
+using Database = SIV.Library.Database;
 	
 namespace SIV.Library.SERPRO.ProcedimentosEscoposServicos
 {

@@ -42,6 +42,8 @@ namespace SIV.Library.SERPRO.Servicos
         /// <summary>
         /// 6-Reavaliado.
         /// </summary>
-        REAVALIADO
+        REAVALIADO,
+
+        NAO_CONFIRMADO
     }
 }

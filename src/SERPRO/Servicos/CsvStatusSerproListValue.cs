@@ -32,6 +32,7 @@ namespace SIV.Library.SERPRO.Servicos
             Add(new NameValuePair("CONSUMIDO", "Consumido"));
             Add(new NameValuePair("DESISTIDO", "Desistido"));
             Add(new NameValuePair("REAVALIADO", "Reavaliado"));
+            Add(new NameValuePair("NAO_CONFIRMADO", "Não Confirmado"));
             
             IsReadOnly = true;
             RaiseListChangedEvents = true;

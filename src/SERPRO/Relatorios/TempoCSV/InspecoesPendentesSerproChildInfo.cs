@@ -128,7 +128,7 @@ namespace SIV.Library.SERPRO.Relatorios.TempoCSV
         public bool InspecaoVencida()
         {
             //A inspeção status: AGUARDANDO(0) E o periodo de aberura é do dia anterior -> Vencida!
-            if (_status == (int)SIV.Library.Servicos.StatusInspecao.AGUARDANDO)
+            if (_status == (int)SIV.Library.Servicos.StatusInspecao.Aberta)
             {
                 DateTime temp1 = _inspecaoAberturaDataHora.Date;
 

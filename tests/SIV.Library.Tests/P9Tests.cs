@@ -1,0 +1,142 @@
+using System;
+using System.Linq;
+using SIV.Library.SERPRO.Caracteristicas;
+using SIV.Library.SERPRO.DadosEspecificos;
+using SIV.Library.SERPRO.Defeitos;
+using SIV.Library.SERPRO.EmissaoRuidos;
+using SIV.Library.SERPRO.ProcedimentosEscopos;
+using SIV.Library.SERPRO.ProcedimentosEscoposIndicacoes;
+using SIV.Library.SERPRO.Tabelas.CoresSerpro;
+using SIV.Library.SERPRO.Tabelas.DefeitosSerpro;
+using SIV.Library.SERPRO.Tabelas.EscoposMELMELINSerpro;
+using SIV.Library.SERPRO.Tabelas.EscoposMELMELINSerpro.DadosEspecificosSerpro;
+using SIV.Library.SERPRO.Tabelas.MunicipiosSerpro;
+using SIV.Library.SERPRO.Tabelas.TiposVeiculosSerpro;
+using Xunit;
+
+namespace SIV.Library.Tests
+{
+    /// <summary>P9 SERPRO: jobs J53-J59.</summary>
+    [Collection("Start")]
+    public class P9Tests
+    {
+        public P9Tests(StartFixture start) { }
+
+        private static T Salvo<T>(T objeto, Func<T, OtimizaCoreSF.Mensagem> salvar)
+        {
+            var mensagem = salvar(objeto);
+            Assert.True(mensagem.Sucesso, mensagem.Descricao);
+            return objeto;
+        }
+
+        private static TipoVeiculoSerpro NovoTipoVeiculo(string codigo)
+        {
+            var tipo = TipoVeiculoSerpro.New();
+            tipo.Codigo = codigo;
+            tipo.Nome = "TIPO " + codigo;
+            return Salvo(tipo, t => TipoVeiculoSerpro.TrySave(ref t));
+        }
+
+        private static EscopoMELMELINSerpro NovoEscopo(long codigo, string tipoCsv)
+        {
+            var escopo = EscopoMELMELINSerpro.New();
+            escopo.Codigo = codigo;
+            escopo.Nome = "ESCOPO " + codigo;
+            escopo.AlteracaoPermitidaTipo = "MODIFICACAO";
+            escopo.TipoCSV = tipoCsv;
+            return Salvo(escopo, e => EscopoMELMELINSerpro.TrySave(ref e));
+        }
+
+        [Fact]
+        public void J58_TabelaDeCodigos_CarregaEEscolheDaListaDeValores()
+        {
+            var cor = CorSerpro.New();
+            cor.Codigo = "07";
+            cor.Nome = "AMARELA";
+            cor = Salvo(cor, c => CorSerpro.TrySave(ref c));
+            Assert.Equal("AMARELA", CorSerproListValue.Get().Value(cor.Id));
+            Assert.Equal("07", CorSerpro.Get(cor.Id).Codigo);
+
+            var municipio = MunicipioSerpro.New();
+            municipio.Codigo = "3550308";
+            municipio.Municipio = "SAO PAULO";
+            municipio.Uf = "SP";
+            Salvo(municipio, m => MunicipioSerpro.TrySave(ref m));
+            Assert.Equal(3550308L, MunicipiosSerproViewListInfo.GetByMunicipioUf("SAO PAULO", "SP").Single().Codigo);
+        }
+
+        [Fact]
+        public void J54_Escopos_ListaPorTipoCsvEAlteracaoPermitida()
+        {
+            var escopo = NovoEscopo(5401, "SINISTRADO");
+            Assert.Equal("ESCOPO 5401", EscopoMELMELINSerproListValue.Get(string.Empty, "SINISTRADO").Value(escopo.Id));
+            Assert.Equal("MODIFICACAO", EscopoMELMELINSerproViewListInfo.RecuperarAlteracaoTipoCodigo("M"));
+        }
+
+        [Fact]
+        public void J53_AutorizacaoPrevia_RegistraParaOrdemDeServico()
+        {
+            var autorizacao = AutorizacaoPreviaSerpro.New();
+            autorizacao.ServicoId = 5301;
+            autorizacao.NumeroAutorizacao = "AUT-5301";
+            autorizacao.UfOrigemTransacao = "SP";
+            autorizacao.TipoAlteracaoCodigo = "M";
+            autorizacao.EscopoCodigo = 5401;
+            autorizacao.AutorizacaoSelecionada = true;
+            Salvo(autorizacao, a => AutorizacaoPreviaSerpro.TrySave(ref a));
+
+            Assert.Equal("AUT-5301", AutorizacaoPreviaSerproList.GetByServicoId(5301, true).Single().NumeroAutorizacao);
+            Assert.Single(AutorizacaoPreviaSerproList.GetByNumeroAutorizacao("AUT-5301", 5301));
+        }
+
+        [Fact]
+        public void J56_Defeitos_IncluiDoisPorCodigoPontuado()
+        {
+            foreach (var codigo in new[] { "1", "1.2", "1.2.3", "1.2.4" })
+            {
+                var defeito = DefeitoSerpro.New();
+                defeito.Codigo = codigo;
+                defeito.Descricao = "DEFEITO " + codigo;
+                defeito.Grupo = codigo.Length == 1;
+                defeito.Elemento = codigo.Length == 3;
+                Salvo(defeito, d => DefeitoSerpro.TrySave(ref d));
+            }
+
+            var defeitos = DefeitoList.New();
+            defeitos.IncluirDefeito("1.2.3", 5601);
+            defeitos.IncluirDefeito("1.2.4", 5601);
+            defeitos.Save();
+
+            var lidos = DefeitoList.Get(5601);
+            Assert.Equal(new[] { "1.2.3", "1.2.4" }, lidos.Select(d => d.DefeitoCodigo).OrderBy(c => c));
+            Assert.All(lidos, d => Assert.Equal("DEFEITO 1.2", d.ElementoDescricao));
+        }
+
+        [Fact]
+        public void J57_TabelaDePrecos_ProcedimentoPorEscopo()
+        {
+            var tipo = TipoVeiculoSerpro.Get(new Guid("6f1c2a50-0000-4000-8000-000000000001"));
+            var inmetro = SIV.Library.SERPRO.Tabelas.EscopoInmetroSerpro.EscopoInmetroSerproListValue.Get(string.Empty, "NORMAL", 1, tipo.Id).Last();
+            var escopo = NovoEscopo(5701, "NORMAL");
+            var procedimento = ProcedimentoEscopoSerpro.New();
+            procedimento.TipoCsvId = "NORMAL";
+            procedimento.PortariaId = 1;
+            procedimento.TipoVeiculoId = tipo.Id;
+            procedimento.EscopoDravolinId = escopo.Id;
+            procedimento.EscopoInmetroId = inmetro.Key;
+            procedimento.EscopoMELMELINDescricao = "INSPECAO NORMAL";
+            procedimento.Procedimentos = "VISUAL";
+            procedimento.Valor = 150m;
+            procedimento.Ativo = true;
+            procedimento = Salvo(procedimento, p => ProcedimentoEscopoSerpro.TrySave(ref p));
+
+            var item = ProcedimentoEscopoSerproViewListInfo.Get(string.Format("Id = '{0}'", procedimento.Id)).Single();
+            Assert.Equal("ESCOPO 5701", item.EscopoDravolinNome);
+            Assert.Equal("AUTOMOVEL", item.TipoVeiculoNome);
+            Assert.Contains(ProcedimentoEscopoSerproListValue.GetByTipoCsv("NORMAL"), p => p.Key == procedimento.Id);
+
+            // A scope used by a price table can't be deleted: the key's rule gives the message.
+            Assert.False(EscopoMELMELINSerpro.TryDelete(escopo.Id).Sucesso);
+        }
+    }
+}
