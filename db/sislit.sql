@@ -42,7 +42,9 @@ CREATE TABLE SISLIT_ProjetosDocumentosAnexos (Id CHAR(36) NOT NULL, SISLIT_Proje
 
 CREATE TABLE SISLIT_ProjetosImagens (Id INT NOT NULL AUTO_INCREMENT, SISLIT_ProjetoIdentificacao VARCHAR(50) NOT NULL, LocalizacaoFotoMPI INT NOT NULL DEFAULT 0,
   Titulo VARCHAR(255) NOT NULL, Tipo VARCHAR(50) NOT NULL DEFAULT '', AtivoSisLit TINYINT(1) NOT NULL DEFAULT 1, FotoObrigatoria TINYINT(1) NOT NULL DEFAULT 0,
-  RegistroId CHAR(36) NULL, PadraoNomeShortGuid VARCHAR(50) NOT NULL DEFAULT '', TamanhoMaximoImagem INT NOT NULL DEFAULT 0, PRIMARY KEY (Id));
+  RegistroId CHAR(36) NULL, PadraoNomeShortGuid VARCHAR(50) NOT NULL DEFAULT '', TamanhoMaximoImagem INT NOT NULL DEFAULT 0,
+  -- the view's ProjetoImagemAtivoSisLit: the code filters it both as "= 1" and as "='True'" (T-SQL bit); as this ENUM both hold
+  AtivoSisLitBit ENUM('True', 'False') AS (IF(AtivoSisLit, 'True', 'False')) VIRTUAL, PRIMARY KEY (Id));
 
 -- Checklist answers of an inspection: the non-conformity rows (also written by part P6's NaoConformidadeChild).
 CREATE TABLE IF NOT EXISTS NaoConformidades (Id INT NOT NULL AUTO_INCREMENT, InspecaoId INT NOT NULL, Ordem INT NULL,
@@ -74,7 +76,7 @@ CREATE VIEW SISLIT_ViewProjetoSisLit AS SELECT p.*, p.NomeIdentificacaoRapida AS
 CREATE VIEW SISLIT_ProjetosCheckList_View AS SELECT c.* FROM SISLIT_ProjetosCheckList c;
 CREATE VIEW SISLIT_ProjetosDocumentosAnexos_View AS SELECT d.* FROM SISLIT_ProjetosDocumentosAnexos d;
 CREATE VIEW SISLIT_ViewProjetosImagens AS SELECT i.Id, i.SISLIT_ProjetoIdentificacao, p.NomeProjeto AS ProjetoNome, i.LocalizacaoFotoMPI, i.Titulo, i.Tipo,
-  i.FotoObrigatoria, i.AtivoSisLit AS ProjetoImagemAtivoSisLit, i.PadraoNomeShortGuid, i.TamanhoMaximoImagem
+  i.FotoObrigatoria, i.AtivoSisLitBit AS ProjetoImagemAtivoSisLit, i.PadraoNomeShortGuid, i.TamanhoMaximoImagem
   FROM SISLIT_ProjetosImagens i LEFT JOIN SISLIT_Projetos p ON p.NomeIdentificacaoRapida = i.SISLIT_ProjetoIdentificacao;
 CREATE VIEW SISLIT_CheckListInspecao_View AS SELECT n.Id, n.InspecaoId, IFNULL(n.Ordem, 0) AS Ordem, n.GrupoCodigo, n.GrupoDescricao, n.ElementoCodigo,
   n.ElementoDescricao, n.NaoConformidadeCodigo, n.NaoConformidadeDescricao, n.DescricaoAdicional, n.Reprovado FROM NaoConformidades n;
@@ -249,7 +251,8 @@ END$$
 
 CREATE PROCEDURE SISLIT_GetProjetoImagem(IN Id INT)
 BEGIN
-  SELECT i.* FROM SISLIT_ProjetosImagens i WHERE i.Id = Id;
+  SELECT i.Id, i.SISLIT_ProjetoIdentificacao, i.LocalizacaoFotoMPI, i.Titulo, i.Tipo, i.AtivoSisLit, i.FotoObrigatoria, i.RegistroId, i.PadraoNomeShortGuid, i.TamanhoMaximoImagem
+  FROM SISLIT_ProjetosImagens i WHERE i.Id = Id;
 END$$
 CREATE PROCEDURE SISLIT_AddProjetoImagem(IN SISLIT_ProjetoIdentificacao VARCHAR(50), IN LocalizacaoFotoMPI INT, IN Titulo VARCHAR(255), IN Tipo VARCHAR(50), IN AtivoSisLit TINYINT(1),
   IN FotoObrigatoria TINYINT(1), IN RegistroId CHAR(36), OUT NewId INT, IN PadraoNomeShortGuid VARCHAR(50), IN TamanhoMaximoImagem INT)
