@@ -138,5 +138,19 @@ namespace SIV.Library.Tests
             // A scope used by a price table can't be deleted: the key's rule gives the message.
             Assert.False(EscopoMELMELINSerpro.TryDelete(escopo.Id).Sucesso);
         }
+
+        [Fact]
+        public void J55_CarroceriaSerpro_GravaEExclui()
+        {
+            var carroceria = CaracteristicaCarroceriaSerpro.New();
+            carroceria.CaracteristicaSerproId = Guid.NewGuid();
+            carroceria.NotaFiscalNumero = 5501;
+            carroceria.Comprimento = 7.5m;
+            carroceria = Salvo(carroceria, c => CaracteristicaCarroceriaSerpro.TrySave(ref c));
+            Assert.Equal(7.5m, CaracteristicaCarroceriaSerpro.Get(carroceria.Id).Comprimento);
+
+            Assert.True(CaracteristicaCarroceriaSerpro.TryDelete(carroceria.Id).Sucesso);
+            Assert.False(CaracteristicaCarroceriaSerpro.TryGet(carroceria.Id, out _).Sucesso);
+        }
     }
 }

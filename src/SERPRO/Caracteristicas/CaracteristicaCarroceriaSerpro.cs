@@ -464,8 +464,7 @@ namespace SIV.Library.SERPRO.Caracteristicas
 			using (OtmSqlCommand cm = cn.CreateCommand())
 			{
 				cm.CommandType = CommandType.StoredProcedure;
-				// This is the procedure actually run on delete, with only @Id passed.
-				cm.CommandText = "SivWin_CaracteristicasCarroceriaSerpro_Update";
+				cm.CommandText = "SivWin_CaracteristicasCarroceriaSerpro_Delete";
 				cm.Parameters.AddWithValue("@Id", criteria.Id);
 
 				try
