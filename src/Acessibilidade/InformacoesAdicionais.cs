@@ -6,7 +6,6 @@ using Csla.Validation;
 using Csla.Data;
 using PrincipalLibrary.Historicos;
 using SIV.Library.Tabelas.TabelaAcessibilidadeTipoAdaptacao;
-using PrincipalLibrary.Rastreavel;
 
 namespace SIV.Library.Acessibilidade
 {

@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Validation;
 using PrincipalLibrary;
-using PrincipalLibrary.ResourcesAppLibrary;
 
 #endregion // "Referências"
 

@@ -4,7 +4,6 @@ using Otimiza;
 using OtimizaCsla;
 using OtimizaCsla;
 using PrincipalLibrary.Contatos;
-using PrincipalLibrary.Enderecos;
 using SIV.Library.Servicos;
 using System;
 using System.ComponentModel;

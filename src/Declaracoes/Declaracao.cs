@@ -6,7 +6,6 @@ using Csla;
 using Csla.Data;
 using OtimizaCsla;
 using PrincipalLibrary.Historicos;
-using System.Windows.Forms;
 
 namespace SIV.Library.Declaracoes
 {

@@ -114,7 +114,7 @@ namespace SIV.Library.NaoConformidades
         _filter = filter;
       }
 
-      private void DataPortal_Fetch()
+      protected override void DataPortal_Execute()
       {
         using (SqlConnection cn = new SqlConnection(Database.MELMELINConnection))
         {

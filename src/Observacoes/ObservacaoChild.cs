@@ -4,8 +4,6 @@ using OtimizaCsla;
 using System;
 using Csla.Data;
 using PrincipalLibrary.Historicos;
-using SIV.Library.Processos;
-using SIV.Library.Inspecoes;
 using System.Data.SqlClient;
 using System.Data;
 

@@ -4,8 +4,6 @@ using System.Data.SqlClient;
 using Csla;
 using OtimizaCsla;
 using Csla.Data;
-using SIV.Library.Processos;
-using SIV.Library.Inspecoes;
 
 namespace SIV.Library.Observacoes
 {
