@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using Acesso.Library.AcessosLinksServicos;
+using SIV.Library.Fotos;
+using SIV.Library.Fotos.Laudo;
 using SIV.Library.Parametros;
 using SIV.Library.SisLit;
 using SIV.Library.SisLit.CheckListInspecoes;
@@ -126,6 +128,8 @@ namespace SIV.Library.Tests
             CheckListInspecaoList lista = CheckListInspecaoList.Get(inspecaoId, sigla);
             Assert.Equal(4, lista.Count);
             Assert.False(lista.ContemReprovado());
+            Assert.Equal(inspecaoId, ((CheckListInspecaoChild)((System.ComponentModel.IBindingList)lista).AddNew()).InspecaoId);
+            lista = CheckListInspecaoList.Get(inspecaoId, sigla);
 
             // the inspector refuses item 1.1.2: the answer is stored as the inspection's non-conformity
             CheckListInspecaoChild recusado = lista.Single(i => i.NaoConformidadeCodigo == "1.1.2");
@@ -195,7 +199,8 @@ namespace SIV.Library.Tests
             string sigla = NovoProjeto("P64");
             ProjetoImagemViewListInfo imagens;
             Ok(ProjetoImagemViewListInfo.TryGetByProjeto(sigla, out imagens));
-            SisLitLaudoReport report = new SisLitLaudoReport(imagens);
+            // manual photos (none taken) and process photos (none) feed the Imagens table with the project's image types
+            SisLitLaudoReport report = new SisLitLaudoReport(imagens, FotoManualViewListInfo.Get("InspecaoId = 64"), FotoViewListInfo.GetPorProcessoId(0), @"C:\Fotos");
             report.LaudoSisLit.DadosLaudo = new DadosLaudoSisLit();
             foreach (CheckListInspecaoChild item in CheckListInspecaoList.Get(64, sigla))
                 report.ItensCheckList.Add(new ItemCheckListLaudoReport { ItemCodigo = item.NaoConformidadeCodigo, ItemDescricao = item.NaoConformidadeDescricao });
