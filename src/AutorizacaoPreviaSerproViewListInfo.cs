@@ -4,7 +4,6 @@ using Csla;
 using Csla.Data;
 using OtimizaCsla;
 using OtimizaCoreSF;
-using AcessibilidadeWebServiceData.Library;
 
 namespace SIV.Library
 {

@@ -5,7 +5,6 @@ using Csla;
 using System.Linq;
 using Otimiza;
 using OtimizaCsla.Data;
-using PrincipalLibrary.Principal.Reports;
 using SIV.Library.Fotos;
 using PrincipalLibrary.Contatos;
 using SIV.Library.Inspecoes;

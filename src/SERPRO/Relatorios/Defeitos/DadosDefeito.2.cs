@@ -2,7 +2,6 @@ using System;
 using Csla;
 using Csla.Serialization;
 using Csla.Data;
-using Acesso.Library.Acesso;
 using SIV.Library.SERPRO.Defeitos;
 
 namespace SIV.Library.SERPRO.Relatorios.Defeitos
