@@ -96,6 +96,9 @@ namespace SIV.Library.Tests
 
             Ok(RQAParametros.TryGet(out parametros));
             Assert.Equal("segredo", parametros.SenhaWebService);
+            Assert.Equal(acesso.RegistroId, RQAParametrosViewListInfo.GetById(parametros.Id)[0].AcessoLinkServicoId);
+            Assert.Equal("p11-j65", RQAAcessosViewListInfo.GetById(acesso.Id)[0].Nome);
+            Assert.Equal("Laudo de qualidade J65", RQAProjetosViewListInfo.GetByNomeIdentificacaoRapida(projeto)[0].TituloLaudoProjeto);
             Assert.Contains(RQAAcessosListValue.Get(1), p => p.Key == acesso.Id && p.Value == "p11-j65");
             Assert.Contains(RQAProjetosListValue.Get(), p => p.Key == projeto && p.Value == "Projeto J65");
             Assert.Equal(12, RQAProjeto.Get(projeto).ValidadeValor);
@@ -157,6 +160,7 @@ namespace SIV.Library.Tests
             resposta.RQA_ProjetoCheckListId = itens[1].RQA_ProjetoCheckListId; resposta.Condicao = "R"; resposta.DescricaoAdicional = "Trinca no cordão";
             Ok(RQACheckListInspecao.TrySave(ref resposta));
             Assert.True(RQACheckListInspecaoList.Get(inspecaoId, projeto).ContemReprovado());
+            Assert.Equal("Trinca no cordão", RQACheckListInspecaoViewListInfo.Get(string.Format("InspecaoId = {0}", inspecaoId))[0].DescricaoAdicional);
 
             // A photo file and a document file under the parameters' folders.
             string pasta = Path.Combine(Path.GetTempPath(), "p11-" + Guid.NewGuid().ToString("N"));
