@@ -158,7 +158,7 @@ CREATE TABLE ContatosDadosFiscais (
   ContatoId CHAR(36) NOT NULL,
   NomeFantasia VARCHAR(255) NULL, NomeReferencia VARCHAR(255) NULL,
   InscricaoEstadual VARCHAR(30) NULL, InscricaoMunicipal VARCHAR(30) NULL,
-  MatrizFilial VARCHAR(10) NULL, MunicipioCodigoIBGE VARCHAR(10) NULL,
+  MatrizFilial TINYINT(1) NOT NULL DEFAULT 0, MunicipioCodigoIBGE INT NOT NULL DEFAULT 0,
   CargoContato VARCHAR(100) NULL, ContatoNome VARCHAR(255) NULL, Radio VARCHAR(20) NULL,
   Site VARCHAR(255) NULL, Observacoes VARCHAR(4000) NULL,
   Situacao VARCHAR(20) NOT NULL DEFAULT 'ATIVO', Ativo TINYINT(1) NOT NULL DEFAULT 1,
@@ -176,11 +176,11 @@ CREATE TABLE ContatosDadosFiscais (
 -- FiscalLibrary.UnidadesOrganizacionaisDadosFiscais: fiscal data of an organisational unit.
 CREATE TABLE UnidadesOrganizacionaisDadosFiscais (
   UnidadeOrganizacionalId CHAR(36) NOT NULL,
-  MunicipioCodigoIBGE VARCHAR(10) NOT NULL DEFAULT '',
+  MunicipioCodigoIBGE INT NOT NULL DEFAULT 0,
   CONSTRAINT PK_UnidadesOrganizacionaisDadosFiscais PRIMARY KEY (UnidadeOrganizacionalId)
 );
 INSERT INTO UnidadesOrganizacionaisDadosFiscais (UnidadeOrganizacionalId, MunicipioCodigoIBGE)
-VALUES ('11111111-1111-1111-1111-111111111111', '');
+VALUES ('11111111-1111-1111-1111-111111111111', 0);
 
 -- NF.Library / NFLibrary: paper invoices, their models (description templates), lines and the
 -- service orders each invoice covers.
@@ -216,7 +216,7 @@ CREATE TABLE NotasFiscais (
   NotaFiscalCancelada TINYINT(1) NOT NULL DEFAULT 0,
   NotaFiscalImpressa TINYINT(1) NOT NULL DEFAULT 0,
   RetencaoCOFINS DECIMAL(18,2) NOT NULL DEFAULT 0,
-  RetencaoConforme459 DECIMAL(18,2) NOT NULL DEFAULT 0,
+  RetencaoConforme459 TINYINT(1) NOT NULL DEFAULT 0,
   RetencaoCS DECIMAL(18,2) NOT NULL DEFAULT 0,
   RetencaoIR DECIMAL(18,2) NOT NULL DEFAULT 0,
   RetencaoPIS DECIMAL(18,2) NOT NULL DEFAULT 0,

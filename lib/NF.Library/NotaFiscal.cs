@@ -36,7 +36,7 @@ namespace NF.Library
         public bool NotaFiscalCancelada { get { return B("NotaFiscalCancelada"); } }
         public bool NotaFiscalImpressa { get { return B("NotaFiscalImpressa"); } }
         public decimal RetencaoCOFINS { get { return D("RetencaoCOFINS"); } }
-        public decimal RetencaoConforme459 { get { return D("RetencaoConforme459"); } }
+        public bool RetencaoConforme459 { get { return B("RetencaoConforme459"); } }
         public decimal RetencaoCS { get { return D("RetencaoCS"); } }
         public decimal RetencaoIR { get { return D("RetencaoIR"); } }
         public decimal RetencaoPIS { get { return D("RetencaoPIS"); } }

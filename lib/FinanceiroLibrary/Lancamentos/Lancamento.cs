@@ -13,7 +13,7 @@ namespace FinanceiroLibrary.Lancamentos
     /// um lançamento vinculado a uma ordem de serviço de um sistema de origem.
     /// </summary>
     [Serializable()]
-    public class Lancamento : BusinessBase<Lancamento>
+    public partial class Lancamento : BusinessBase<Lancamento>
     {
         private int _id;
         private decimal _valor;

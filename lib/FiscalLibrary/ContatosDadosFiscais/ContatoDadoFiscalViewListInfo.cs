@@ -17,8 +17,8 @@ namespace FiscalLibrary.ContatosDadosFiscais
         public string DocumentoNumero { get { return S("DocumentoNumero"); } }
         public string InscricaoEstadual { get { return S("InscricaoEstadual"); } }
         public string InscricaoMunicipal { get { return S("InscricaoMunicipal"); } }
-        public string MatrizFilial { get { return S("MatrizFilial"); } }
-        public string MunicipioCodigoIBGE { get { return S("MunicipioCodigoIBGE"); } }
+        public bool MatrizFilial { get { return B("MatrizFilial"); } }
+        public int MunicipioCodigoIBGE { get { return I("MunicipioCodigoIBGE"); } }
         public bool Leasing { get { return B("Leasing"); } }
         public bool Ativo { get { return B("Ativo"); } }
         public string Situacao { get { return S("Situacao"); } }

@@ -10,7 +10,7 @@ namespace FiscalLibrary.UnidadesOrganizacionaisDadosFiscais
     public class UnidadeOrganizacionalDadoFiscal : RegistroInfo<UnidadeOrganizacionalDadoFiscal>
     {
         public Guid UnidadeOrganizacionalId { get { return G("UnidadeOrganizacionalId"); } }
-        public string MunicipioCodigoIBGE { get { return S("MunicipioCodigoIBGE"); } }
+        public int MunicipioCodigoIBGE { get { return I("MunicipioCodigoIBGE"); } }
 
         public static Mensagem TryGet(Guid unidadeOrganizacionalId, ref UnidadeOrganizacionalDadoFiscal businessObject)
         {

@@ -326,7 +326,7 @@ namespace SIV.Library.Relatorios.LIT
         public static new bool CanGetObject()
         {
             // Access to this report requires the "DocLitGet" role on the current user.
-            return ApplicationContext.User.IsInRole("DocLitGet");
+            return Csla.ApplicationContext.User.IsInRole("DocLitGet");
         }
 
         #endregion

@@ -2941,7 +2941,7 @@ namespace SIV.Library.Relatorios.LaudosPersonalizados
         /// </summary>
         public static bool CanGetObject()
         {
-            return ApplicationContext.User.IsInRole("DocLaudoPersonalizadoGet");
+            return Csla.ApplicationContext.User.IsInRole("DocLaudoPersonalizadoGet");
         }
 
         #endregion

@@ -4321,7 +4321,7 @@ namespace SIV.Library.Relatorios.RelatorioRnc
                     // current one is incomplete or approved. Otherwise the current date stays as
                     // the inspection date.
                     if (inspecao2 != null && inspecao2.Status == StatusInspecao.Reprovada &&
-                        (inspecao.Status == StatusInspecao.Incompleta || inspecao.Status == StatusInspecao.Aprovada)
+                        (inspecao.Status == StatusInspecao.Aberta || inspecao.Status == StatusInspecao.Aprovada)
                         )
                     {
                         _osDadosRncCippInspecaoLocalidadeData = string.Concat(UnidadeOrganizacionalInfo.Instance.Municipio, "-", UnidadeOrganizacionalInfo.Instance.UF, "-", inspecao2.InspecaoEmissaoDataHoraString);
