@@ -632,10 +632,10 @@ namespace SIV.Library.Inspecoes
         {
             get
             {
-                // Reading Status can change it. An Emitida inspection becomes Vencida once the end
+                // Reading Status can change it. An Aberta inspection becomes Vencida once the end
                 // of its opening day has passed. Example: opened at 10:00 on day D, it is still
-                // Emitida at 23:59:59.999 of D and Vencida after that.
-                if (_status == StatusInspecao.Emitida)
+                // Aberta at 23:59:59.999 of D and Vencida after that.
+                if (_status == StatusInspecao.Aberta)
                 {
                     // Only the field is changed, without PropertyHasChanged. Reading the property
                     // alone does not mark the object dirty.
@@ -4270,8 +4270,8 @@ namespace SIV.Library.Inspecoes
         /// </summary>
         public void ConcluirInspecaoLaudo()
         {
-            // Only an Emitida inspection is concluded. The conclusion time is kept if already set.
-            if (this._status == StatusInspecao.Emitida)
+            // Only an Aberta inspection is concluded. The conclusion time is kept if already set.
+            if (this._status == StatusInspecao.Aberta)
             {
                 if (this._situacaoVeiculo == SituacaoVeiculoInspecao.Aprovado)
                 {
@@ -4644,7 +4644,7 @@ namespace SIV.Library.Inspecoes
 
                     using (SqlCommand cm = cn.CreateCommand())
                     {
-                        // Expires inspections of LD and LA services that are still Emitida and
+                        // Expires inspections of LD and LA services that are still Aberta and
                         // were opened before today (midnight), matching the on-read rule in
                         // Status.
                         string textoSql = "UPDATE Inspecoes " +
@@ -4659,7 +4659,7 @@ namespace SIV.Library.Inspecoes
                         cm.CommandText = textoSql;
                         cm.Parameters.AddWithValue("@StatusVencida", (int)StatusInspecao.Vencida);
                         cm.Parameters.AddWithValue("@DataLimite", InternalDateTime.Now.Date);
-                        cm.Parameters.AddWithValue("@StatusEmitida", (int)StatusInspecao.Emitida);
+                        cm.Parameters.AddWithValue("@StatusEmitida", (int)StatusInspecao.Aberta);
                         cm.ExecuteNonQuery();
                     }
 
@@ -4702,7 +4702,7 @@ namespace SIV.Library.Inspecoes
                         cm.CommandText = sSQL;
                         cm.Parameters.AddWithValue("@StatusVencida", (int)StatusInspecao.Vencida);
                         cm.Parameters.AddWithValue("@DataLimite", InternalDateTime.Now.AddHours(-VencimentoInspecaoLaudoDias));
-                        cm.Parameters.AddWithValue("@StatusEmitida", (int)StatusInspecao.Emitida);
+                        cm.Parameters.AddWithValue("@StatusEmitida", (int)StatusInspecao.Aberta);
 
                         try
                         {

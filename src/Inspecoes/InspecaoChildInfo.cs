@@ -410,9 +410,9 @@ namespace SIV.Library.Inspecoes
         {
             get
             {
-                // The order of these checks decides the label. The NULL value maps to an empty
+                // The order of these checks decides the label. The NAO_CONFIRMADO value maps to an empty
                 // string before the raw empty-string test, so "Não Registrado" is shown only when
-                // GetEnum gives no NULL for an empty value.
+                // GetEnum gives no NAO_CONFIRMADO for an empty value.
                 if (StatusCsvSerproEnum == CsvStatusSerproEnum.CANCELADO)
                     return "Cancelado";
 
@@ -420,7 +420,7 @@ namespace SIV.Library.Inspecoes
                     StatusCsvSerproEnum == CsvStatusSerproEnum.EMITIDO)
                     return "Emitido";
 
-                if (StatusCsvSerproEnum == CsvStatusSerproEnum.NULL)
+                if (StatusCsvSerproEnum == CsvStatusSerproEnum.NAO_CONFIRMADO)
                     return String.Empty;
 
                 if (StatusCsvSerproEnum == CsvStatusSerproEnum.NAO_EMITIDO)
@@ -683,8 +683,8 @@ namespace SIV.Library.Inspecoes
             _csvRegistradoSerproDataHora = dr.GetSmartDate("CsvRegistradoSerproDataHora", _csvRegistradoSerproDataHora.EmptyIsMin, DateTimeKind.Local);
             _csvAssinadoSerpro = dr.GetBoolean("CsvAssinadoSerpro");
             _csvAssinadoSerproDataHora = dr.GetSmartDate("CsvAssinadoSerproDataHora", _csvAssinadoSerproDataHora.EmptyIsMin, DateTimeKind.Local);
-            _enviadoTalberia = dr.GetBoolean("EnviadoTalberia");
-            _enviadoTalberiaDataHora = dr.GetSmartDate("EnviadoTalberiaDataHora", _enviadoTalberiaDataHora.EmptyIsMin, DateTimeKind.Local);
+            _enviadoTalberia = dr.GetBoolean("EnviadoOtimiza");
+            _enviadoTalberiaDataHora = dr.GetSmartDate("EnviadoOtimizaDataHora", _enviadoTalberiaDataHora.EmptyIsMin, DateTimeKind.Local);
             _numeroCsvSerpro = dr.GetString("NumeroCsvSerpro");
             _statusCsvSerpro = dr.GetString("StatusCsvSerpro");
             _csvPdfStorageId = dr.GetGuid("CsvPdfStorageId");
@@ -698,7 +698,7 @@ namespace SIV.Library.Inspecoes
             _certificadoPdfStorageId = dr.GetGuid("CertificadoPdfStorageId");
             _certificadoPdfArquivoNome = dr.GetString("CertificadoPdfArquivoNome");
             _certificadoPdfBaixado = dr.GetBoolean("CertificadoPdfBaixado");
-            _certificadoTalberiaId = dr.GetGuid("CertificadoTalberiaId");
+            _certificadoTalberiaId = dr.GetGuid("CertificadoOtimizaId");
             _sislitNumeroCertificadoAnterior = dr.GetInt64("SislitNumeroCertificadoAnterior");
             // Read from the row but not exposed by any property of this class.
             _primeiraInspecao = dr.GetBoolean("PrimeiraInspecao");

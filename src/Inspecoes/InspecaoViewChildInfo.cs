@@ -234,9 +234,9 @@ namespace SIV.Library.Inspecoes
             {
                 // This getter changes _status in place the first time it finds the request
                 // expired. Later reads, and members that read _status directly, then see Vencida.
-                // Only AguardandoSolicitacao can be turned into Vencida here; every other stored
+                // Only Aberta can be turned into Vencida here; every other stored
                 // status is returned as loaded.
-                if (this._status == StatusInspecao.AguardandoSolicitacao)
+                if (this._status == StatusInspecao.Aberta)
                 {
                     // The opening day ends at 23:59:59 local time on the date of
                     // _aberturaDataHora. For example, opened 10/03 at 14:00 gives a cutoff of

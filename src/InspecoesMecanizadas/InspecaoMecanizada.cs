@@ -6,6 +6,7 @@ using Csla;
 using Csla.Data;
 using Csla.Validation;
 using PrincipalLibrary.Historicos;
+using OtimizaCsla;
 
 namespace SIV.Library.InspecoesMecanizadas
 {

@@ -1,0 +1,222 @@
+using System;
+using System.Configuration;
+using System.Linq;
+using MySqlConnector;
+using SIV.Library.InspecoesMecanizadas;
+using Xunit;
+#if P5
+using SIV.Library.Consultas;
+using SIV.Library.Inspecoes;
+using SIV.Library.Processos;
+using SIV.Library.Servicos;
+using SIV.Library.Usuarios;
+using UgcWebReference.Library;
+using UgcWebReference.Library.UgcWebService;
+#endif
+
+namespace SIV.Library.Tests
+{
+    /// <summary>P5 inspections: jobs J26-J31 (all but J31 once parts P4, P6, P9 and P10 are in the build: define P5).</summary>
+    [Collection("Start")]
+    public class P5Tests
+    {
+        public P5Tests(StartFixture start) { }
+
+        /// <summary>Rows of other parts' tables the inspections point at; returns the new row's id.</summary>
+        private static int Sql(string sql, params object[] valores)
+        {
+            using (var cn = new MySqlConnection(ConfigurationManager.AppSettings["MELMELINConnectionString"]))
+            {
+                cn.Open();
+                var cm = new MySqlCommand(sql, cn);
+                for (int i = 0; i < valores.Length; i++)
+                    cm.Parameters.AddWithValue("@p" + i, valores[i]);
+                cm.ExecuteNonQuery();
+                return (int)cm.LastInsertedId;
+            }
+        }
+
+        [Fact]
+        public void J31_InspecaoMecanizada()
+        {
+            int servicoId = Sql("INSERT INTO Servicos (ServicoNumero, Placa, RegistroVersao) VALUES (3101, 'JJE3101', 0)");
+            var mecanizada = InspecaoMecanizada.New(servicoId);
+            mecanizada.NumeroEixos = 2;
+            mecanizada.EficienciaFrenagemEixo1 = 80.5M;
+            mecanizada.Eficiencia = 75M;
+            mecanizada = mecanizada.Save();
+
+            mecanizada = InspecaoMecanizada.Get(servicoId);
+            Assert.Equal(80.5M, mecanizada.EficienciaFrenagemEixo1);
+            mecanizada.EficienciaFrenagemEixo2 = 101M;
+            Assert.False(mecanizada.IsValid);
+            mecanizada.EficienciaFrenagemEixo2 = 60M;
+            mecanizada.Save();
+            Assert.Equal(60M, InspecaoMecanizadaViewListInfo.ObterPorServicoId(servicoId).Single().EficienciaFrenagemEixo2);
+
+            InspecaoMecanizada.Delete(servicoId);
+            Assert.Empty(InspecaoMecanizadaViewListInfo.ObterPorServicoId(servicoId));
+        }
+#if P5
+        private const string CpfEngenheiro = "11122233396";
+
+        private static readonly UsuarioAutenticado Engenheiro = new UsuarioAutenticado { Cpf = CpfEngenheiro, NomeCompleto = "Engenheiro", Crea = "123" };
+
+        /// <summary>What the portal knows of this inspection body and of its engineer.</summary>
+        private static ConsultarUsuarioDravolinRespostaDados PortalConhece()
+        {
+            Portal.Orgaos[0] = new OrgaoPortal { Nome = "Unidade" };
+            return Portal.UsuariosDravolin[CpfEngenheiro] = new ConsultarUsuarioDravolinRespostaDados
+            { UsuarioId = 77, Cpf = CpfEngenheiro, Nome = "Engenheiro", Crea = "123", PerfilId = 4, Status = "A", OrgaoCodigo = 0 };
+        }
+
+        /// <summary>An authority (Dravolin) service order with its owner and vehicle, and the inspection opened on it with its CSV.</summary>
+        private static Inspecao AbrirInspecao(string placa, out Servico servico)
+        {
+            PortalConhece();
+            Sql("INSERT IGNORE INTO TabelaPortarias (Id, Portaria, Regulamento, Descricao, RegistroId, RegistroVersao) VALUES (50, '50/2000', 'RTQ', 'Portaria 50', UUID(), 0)");
+            Guid proprietario = Guid.NewGuid();
+            Sql("INSERT INTO Principal_Contatos (Id, GrupoGerencialId, NomeRazaoSocial, CPF_CNPJ, UF) VALUES (@p0, '22222222-2222-2222-2222-222222222222', 'Dono', '12345678909', 'BA')", proprietario);
+            int caracteristica = Sql("INSERT INTO Caracteristicas (Placa, Chassi, EspecieVeiculo, TipoVeiculo, MarcaModelo, Cor, Combustivel, AnoFabricacao, Uf, RegistroId, RegistroVersao) " +
+                "VALUES (@p0, '9BWZZZ377VT004251', 'PASSAGEIRO', 'AUTOMOVEL', 'VW/GOL', 'PRATA', 'GASOLINA', 2015, 'BA', UUID(), 0)", placa);
+            servico = Servico.NewServico(TipoServicoEnum.LaudoDravolin, 6, Guid.Empty);
+            servico.Placa = placa;
+            servico.Chassi = "9BWZZZ377VT0" + placa.Substring(3);
+            servico.ProprietarioId = proprietario;
+            servico.CaracteristicaAnteriorId = caracteristica;
+            servico.CaracteristicaAtualId = caracteristica;
+            servico.CaracteristicaCrlvId = caracteristica;
+            servico.TipoCsvId = 1;
+            servico.PortariaId = 50;
+            servico.Prisma = 1;
+            servico = servico.Save();
+
+            var processo = Processo.NewProcesso("12345678000195");
+            processo.PlacaOCR = placa;
+            processo = processo.Save();
+
+            var inspecao = Inspecao.NewInspecao(servico.Id, "1.0");
+            inspecao.CriarCsvUgc();
+            inspecao.ProcessoId = processo.Id;
+            inspecao.SituacaoVeiculo = SituacaoVeiculoInspecao.Aprovado;
+            Assert.True(Inspecao.TrySave(ref inspecao).Sucesso);
+            return inspecao;
+        }
+
+        [Fact]
+        public void J26_AbrirInspecaoNaOrdem()
+        {
+            Servico servico;
+            var inspecao = AbrirInspecao("JJE2601", out servico);
+            Assert.Equal(StatusInspecao.Aberta, Inspecao.GetInspecao(inspecao.Id, true).Status);
+            Assert.Equal(inspecao.Id, InspecaoListInfo.GetInspecaoListInfo(servico.Id).Single().Id);
+            var vista = InspecaoViewListInfo.GetPorServicoId(servico.Id).Single();
+            Assert.Equal("JJE2601", vista.Placa);
+            Assert.Equal(inspecao.DravolinCsvNumero, vista.DravolinCsvNumero);
+
+            Inspecao.DeleteInspecao(inspecao.Id);
+            Assert.Empty(InspecaoViewListInfo.GetPorServicoId(servico.Id));
+        }
+
+        [Fact]
+        public void J27_EmitirECancelarCsv()
+        {
+            Servico servico;
+            var inspecao = AbrirInspecao("JJE2701", out servico);
+            Assert.Equal(StatusDocumentoDravolin.NaoEncontrado, inspecao.VerificarStatusDocumentoDravolin());
+
+            inspecao.ProcessarEmissaoCsv(0, Engenheiro, servico, Guid.Empty);
+            Assert.Equal(StatusInspecao.Aprovada, inspecao.Status);
+            Assert.Equal(StatusServico.Concluída, Servico.GetServico(servico.Id).Status);
+            Assert.Equal("JJE2701", Portal.Csvs[inspecao.UgcCsvId].Emissao.CaracteristicaAtualPlaca);
+            Assert.Equal(StatusDocumentoDravolin.AguardandoPrazo, inspecao.VerificarStatusDocumentoDravolin());
+
+            inspecao = Inspecao.GetInspecao(inspecao.Id, true);
+            inspecao.CancelarCsv(0, Engenheiro, PortalConhece(), "Erro de digitação", Servico.GetServico(servico.Id));
+            Assert.Equal(StatusInspecao.Cancelada, Inspecao.GetInspecao(inspecao.Id, true).Status);
+            Assert.Equal(StatusDocumentoDravolin.CanceladaDesativada, inspecao.VerificarStatusDocumentoDravolin());
+            Assert.Equal(StatusServico.Ativa, Servico.GetServico(servico.Id).Status);
+        }
+
+        [Fact]
+        public void J27_EngenheiroDeOutroOrgaoNaoEmite()
+        {
+            Servico servico;
+            var inspecao = AbrirInspecao("JJE2702", out servico);
+            Portal.UsuariosDravolin["99988877766"] = new ConsultarUsuarioDravolinRespostaDados { Cpf = "99988877766", PerfilId = 4, Status = "A", OrgaoCodigo = 5, Nome = "Outro" };
+            var erro = Assert.Throws<Exception>(() => inspecao.ProcessarEmissaoCsv(0, new UsuarioAutenticado { Cpf = "99988877766" }, servico, Guid.Empty));
+            Assert.Contains("Outro", erro.Message);
+            Assert.Null(Portal.Csvs[inspecao.UgcCsvId].Emissao);
+        }
+
+        [Fact]
+        public void J28_CorrecaoEValidade()
+        {
+            Servico servico;
+            var inspecao = AbrirInspecao("JJE2801", out servico);
+            inspecao.ProcessarEmissaoCsv(0, Engenheiro, servico, Guid.Empty);
+            // An authority CSV is valid 30 days from the process opening.
+            Assert.Equal(DateTime.Today.AddDays(30), inspecao.InspecaoVencimentoData.Date);
+            Assert.True(inspecao.PermiteCorrecao);
+
+            servico = Servico.GetServico(servico.Id);
+            var correcao = Inspecao.NewInspecao(servico.Id, "1.0");
+            Inspecao.IniciarCorrecao(inspecao, correcao, servico.Id, TipoServicoEnum.LaudoDravolin);
+            Assert.Equal(StatusInspecao.EmCorrecao, Inspecao.GetInspecao(inspecao.Id, true).Status);
+            correcao = Inspecao.GetInspecao(correcao.Id, true);
+            Assert.True(correcao.CsvCorrecao);
+            Assert.Equal(inspecao.ProcessoId, correcao.ProcessoId);
+
+            correcao.CancelarCorrecao(Servico.GetServico(servico.Id));
+            Assert.Equal(StatusInspecao.Aprovada, Inspecao.GetInspecao(inspecao.Id, true).Status);
+        }
+
+        [Fact]
+        public void J28_InspecoesAbertasVencemEmLote()
+        {
+            Servico servico;
+            var inspecao = AbrirInspecao("JJE2802", out servico);
+            Sql("UPDATE Inspecoes SET AberturaDataHora = @p0 WHERE Id = @p1", DateTime.Today.AddDays(-2), inspecao.Id);
+            Inspecao.AtualizarStatusInspecoesVencidasDravolin();
+            Assert.Equal(StatusInspecao.Vencida, InspecaoViewListInfo.GetPorServicoId(servico.Id).Single().Status);
+        }
+
+        [Fact]
+        public void J29_ConsultaDetalhadaPorPlaca()
+        {
+            Servico servico;
+            AbrirInspecao("JJE2901", out servico);
+            var consulta = ConsultaDetalhada.NewConsultaDetalhada();
+            consulta.OsPlacaVeiculo = "JE2901";
+            var linha = consulta.Consultar(10).Single();
+            Assert.Equal(servico.ServicoNumero, linha.OsNumero);
+            Assert.Equal("Dono", linha.ProprietarioNomeRazaoSocial);
+            Assert.Equal("VW/GOL", linha.CaracteristicaMarcaModelo);
+        }
+
+        [Fact]
+        public void J30_ProcessoFotograficoNoPortal()
+        {
+            Servico servico;
+            var inspecao = AbrirInspecao("JJE3001", out servico);
+            var processo = Processo.GetProcesso(inspecao.ProcessoId);
+            processo.BeginEdit();
+            processo.EnviarParaUgc(0, Engenheiro, PortalConhece(), ref inspecao);
+            Assert.Equal("JJE3001", Portal.Csvs[inspecao.UgcCsvId].Processo.PlacaOCR);
+            Assert.Equal(Portal.Csvs[inspecao.UgcCsvId].AcessoLinkId, inspecao.AcessoLinkId);
+            Assert.True(Processo.GetProcesso(processo.Id).Confirmado);
+
+            processo = Processo.GetProcesso(processo.Id);
+            processo.RemoverDaUgc(0, Engenheiro, inspecao);
+            Assert.Null(Portal.Csvs[inspecao.UgcCsvId].Processo);
+            Assert.False(Processo.GetProcesso(processo.Id).Confirmado);
+            Assert.Equal(0, Inspecao.GetInspecao(inspecao.Id, true).ProcessoId);
+
+            // The process is no longer linked: the clean-up removes it once it is old enough.
+            Sql("UPDATE Processos SET AberturaDataHora = @p0 WHERE Id = @p1", DateTime.Now.AddDays(-1), processo.Id);
+            Assert.True(Processo.ExcluirProcessosNaoVinculados(DateTime.Now.AddHours(-3)) >= 1);
+            Assert.Empty(ProcessoViewListInfo.GetPorId(processo.Id));
+        }
+#endif
+    }
+}
