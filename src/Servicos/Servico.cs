@@ -11,7 +11,6 @@ namespace SIV.Library.Servicos
 
     using FinanceiroLibrary.Indicacoes;
     using NF.Library;
-    using NF.Library.Core.LocaisServico;
     using SIV.Library.SERPRO.ProcedimentosEscoposServicos;
     using SIV.Library.ProcedimentosEscoposServicos;
 
