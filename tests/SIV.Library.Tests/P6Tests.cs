@@ -199,3 +199,86 @@ namespace SIV.Library.Tests
         }
     }
 }
+
+#if P4
+// Compiled once part P4 is in the library build (define P4, e.g. -p:DefineConstants=P4).
+namespace SIV.Library.Tests
+{
+    using SIV.Library.Caracteristicas;
+    using SIV.Library.Contatos;
+    using SIV.Library.Servicos;
+
+    public partial class P6Tests
+    {
+        [Fact]
+        public void J32_CaracteristicasDaOrdemCopiaComparacaoECorrecao()
+        {
+            var servico = Servico.NewServico(TipoServicoEnum.LaudoAuditoria, 6, Guid.Empty);
+            servico.Placa = "ABC1D23"; servico.Chassi = "9BWZZZ377VT004251"; servico.Prisma = 3; servico.ValorServico = 100M;
+            Assert.True(Servico.TrySave(ref servico).Sucesso);
+
+            var c = Caracteristica.NewCaracteristica(TipoServicoEnum.LaudoAuditoria);
+            c.ServicoId = servico.Id; c.Placa = "ABC1D23"; c.Chassi = "9BWZZZ377VT004251"; c.MarcaModelo = "VW/GOL";
+            c.EspecieVeiculoCodigo = 1; c.TipoVeiculoCodigo = 6; c.CorCodigo = 4; c.CombustivelCodigo = 2; c.CarrocariaCodigo = 999;
+            c.Pbt = 1.5; c.Tara = 1.0; c.CapacidadePassageiros = 5;
+            c.CalcularCapacidadeCarga();
+            c = c.Save();
+            servico = Servico.GetServico(servico.Id);
+            servico.CaracteristicaAtualId = c.Id;
+            Assert.True(Servico.TrySave(ref servico).Sucesso);
+
+            var lida = Caracteristica.GetCaracteristica(c.Id);
+            Assert.Equal(TipoServicoEnum.LaudoAuditoria, lida.TipoServico);
+            Assert.Equal("BRANCA", lida.Cor);
+            Assert.Equal(0.15, lida.CapacidadeCarga, 2);
+            Assert.Equal(c.Id, CaracteristicaViewListInfo.GetPorPlacaOuChassi("ABC1D23", "")[0].Id);
+
+            var citv = CaracteristicaCITV.New(c.Id, Guid.Empty);
+            Assert.Equal("VW", citv.Marca); Assert.Equal("GOL", citv.Modelo);
+            citv.Altura = 1.45M;
+            citv = citv.Save();
+            Assert.Equal(1.45M, CaracteristicaCITV.Get(citv.Id).Altura);
+            var carroceria = CaracteristicaCarroceria.New();
+            carroceria.CaracteristicaId = c.Id; carroceria.Numero = 77;
+            carroceria.Save();
+            Assert.Equal(77, CaracteristicaCarroceria.Get(c.Id).Numero);
+
+            var copia = Caracteristica.CriarCaracteristicaAPartirDe(lida);
+            Assert.Equal("9BWZZZ377VT004251", copia.Chassi);
+            copia.CorCodigo = 11;
+            var comparador = CaracteristicasComparadorSinalizador.GetComparador(lida, copia);
+            Assert.Equal(System.Drawing.Color.White, comparador.Placa);
+            Assert.NotEqual(System.Drawing.Color.White, comparador.Cor);
+
+            var nova = Caracteristica.GerarCaracteristicaParaCorrecao(servico.Id);
+            Assert.NotEqual(c.Id, nova.Id);
+            Assert.Equal("VW/GOL", nova.MarcaModelo);
+            servico = Servico.GetServico(servico.Id);
+            Assert.Equal(c.Id, servico.CaracteristicaSubstituidaId);
+            Assert.Equal(nova.Id, servico.CaracteristicaAtualId);
+            Caracteristica.CancelarCaracteristicaCorrecao(servico, nova.Id);
+            Assert.Empty(CaracteristicaViewListInfo.GetPorId(nova.Id));
+
+            CaracteristicaCITV.Delete(citv.Id);
+            var ex = Assert.ThrowsAny<Exception>(() => Caracteristica.DeleteCaracteristica(c.Id));
+            Assert.Contains(MensagemRestricao.FK_CaracteristicasCarrocaria_Caracteristicas, ex.ToString());
+        }
+
+        [Fact]
+        public void J38_ProprietarioDoVeiculo()
+        {
+            var grupo = new Guid("22222222-2222-2222-2222-222222222222");
+            var proprietario = Proprietario.NewProprietario(grupo, TipoServicoEnum.LaudoAuditoria);
+            proprietario.NomeRazaoSocial = "Maria da Silva"; proprietario.CpfCnpj = "123.456.789-09";
+            proprietario.Municipio = "SALVADOR"; proprietario.UF = "BA"; proprietario.Logradouro = "Rua A";
+            Assert.False(proprietario.IsValid);
+            proprietario.Numero = "10";
+            proprietario.Save();
+
+            var achado = Proprietario.BuscarPorCpfCnpj("12345678909", grupo);
+            Assert.Equal("Maria da Silva", achado.NomeRazaoSocial);
+            Assert.Equal("SALVADOR", ((Proprietario)achado).Municipio);
+        }
+    }
+}
+#endif
