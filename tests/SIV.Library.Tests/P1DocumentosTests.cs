@@ -1,0 +1,34 @@
+#if P4
+// Compiled once ParametroDocumentoList is in the library build (with the P4 cluster: define P4).
+using System;
+using System.IO;
+using SIV.Library.Parametros.DocumentosRPT;
+using SIV.Library.Relatorios.Recibo;
+using Xunit;
+
+namespace SIV.Library.Tests
+{
+    /// <summary>P1 report templates (J05).</summary>
+    [Collection("Start")]
+    public class P1DocumentosTests
+    {
+        public P1DocumentosTests(StartFixture start) { }
+
+        [Fact]
+        public void J05_ModeloDeDocumentoExportadoParaTemp()
+        {
+            var rpt = new byte[] { 1, 2, 3, 4 };
+            var guid = new Guid(DadosRecibo.GuidRecibo);
+            var documentos = ParametroDocumentoList.Get();
+            documentos.AtualizarDocumentoPorGuid(guid, "Recibo", rpt);
+            documentos = documentos.Save();
+            Assert.NotEqual(DateTime.MinValue, ParametroDocumentoUltimaAlteracao.Get(guid));
+            Assert.Equal("Recibo", ParametroDocumentoList.Get().ObterDocumentoPorGuid(guid).Nome);
+
+            ParametroDocumentoList.CriarPastaRelatoriosTemp();
+            ParametroDocumentoList.ExportarDocumentosTemp();
+            Assert.Equal(rpt, File.ReadAllBytes(ParametroDocumentoList.PASTATEMPRELATORIOS + "\\" + DadosRecibo.GuidRecibo));
+        }
+    }
+}
+#endif
