@@ -153,12 +153,13 @@ CREATE TABLE InspecoesMecanizadas (
 CREATE VIEW ViewInspecoes AS
 SELECT i.*, s.TipoServico, s.ServicoNumero, s.Status AS StatusServico, s.Placa, s.TipoCsvNome, s.TipoCsvSerproNome, s.TipoLaudoNome,
        s.ProjetoSisLitIdentificacao, s.ProjetoRQAIdentificacao, s.CertificadoTipo, rt.Nome AS RTNome, rt.Crea AS RTCrea, rt.CPF AS RTCpf,
-       r.Nome AS InspetorNome, r.Crea AS InspetorCrea, r.CPF AS InspetorCpf, NULL AS NumeroRQA, NULL AS DigitoVerificadorRQA
+       r.Nome AS InspetorNome, r.Crea AS InspetorCrea, r.CPF AS InspetorCpf, q.LaudoNumero AS NumeroRQA, q.LaudoDigitoVerificador AS DigitoVerificadorRQA
 FROM Inspecoes i JOIN Servicos s ON s.Id = i.ServicoId
-  LEFT JOIN ResponsaveisInspecao rt ON rt.Id = i.RTLaudoGeralId LEFT JOIN ResponsaveisInspecao r ON r.Id = i.InspetorLaudoGeralId;
+  LEFT JOIN ResponsaveisInspecao rt ON rt.Id = i.RTLaudoGeralId LEFT JOIN ResponsaveisInspecao r ON r.Id = i.InspetorLaudoGeralId
+  LEFT JOIN RQA_Inspecoes q ON q.InspecaoId = i.Id;
 
 CREATE VIEW ViewProcessos AS
-SELECT p.*, i.Id AS InspecaoId, m.ProcessoId AS ProcessoIdMonitoramento
+SELECT p.*, i.Id AS InspecaoId, i.ProcessoId AS ProcessoUtilizado, m.ProcessoId AS ProcessoIdMonitoramento
 FROM Processos p LEFT JOIN Inspecoes i ON i.ProcessoId = p.Id LEFT JOIN Monitoramentos m ON m.ProcessoId = p.Id;
 
 CREATE VIEW ViewInspecoesMecanizadas AS
@@ -214,8 +215,8 @@ END$$
 -- The inspections of a service order, with the order's type and report sub-group.
 CREATE PROCEDURE GetInspecoes(IN ServicoId INT)
 BEGIN
-  SELECT i.*, s.TipoServico, s.SubGrupoId, NULL AS NumeroRQA, NULL AS DigitoVerificadorRQA
-  FROM Inspecoes i JOIN Servicos s ON s.Id = i.ServicoId WHERE i.ServicoId = ServicoId ORDER BY i.Id;
+  SELECT i.*, s.TipoServico, s.SubGrupoId, q.LaudoNumero AS NumeroRQA, q.LaudoDigitoVerificador AS DigitoVerificadorRQA
+  FROM Inspecoes i JOIN Servicos s ON s.Id = i.ServicoId LEFT JOIN RQA_Inspecoes q ON q.InspecaoId = i.Id WHERE i.ServicoId = ServicoId ORDER BY i.Id;
 END$$
 
 CREATE PROCEDURE AddInspecao(IN ServicoId INT, IN ProcessoId INT, IN InspecaoSubstituidaId INT, IN UgcCsvId CHAR(36), IN AcessoLinkId CHAR(36), IN FotosAcessibilidadeEnviadasUgc TINYINT(1), IN DravolinCsvNumero INT, IN DravolinCsvDigitoVerificador TINYINT UNSIGNED, IN AberturaDataHora DATETIME, IN InspecaoVencimentoData DATETIME, IN InspecaoEmissaoDataHora DATETIME, IN UsuarioId INT, IN UsuarioCpf VARCHAR(14), IN UsuarioNome VARCHAR(255), IN SituacaoVeiculo TINYINT UNSIGNED, IN Status TINYINT UNSIGNED, IN ConcluidoDataHora DATETIME, IN ConfirmadoDravolinId INT, IN ConfirmadoCpf VARCHAR(14), IN ConfirmadoNome VARCHAR(255), IN ConfirmadoCrea VARCHAR(255), IN CanceladoMotivo VARCHAR(500), IN CanceladoDataHora DATETIME, IN CanceladoDravolinId INT, IN CanceladoCpf VARCHAR(14), IN CanceladoNome VARCHAR(255), IN CanceladoCrea VARCHAR(255), IN SisLitDocumentoProjetoNumero INT, IN SisLitDocumentoProjetoDigitoVerificador INT, IN SisLItNumeroDocumentoSelo VARCHAR(255), IN SisLitNaoConformidadeCodigo VARCHAR(255), IN SisLitServidorOrigem VARCHAR(255), IN SisLitLaudoURLCaminhoRelativo VARCHAR(255), IN SisLitNomeArquivoLaudo VARCHAR(255), IN VideosValidados TINYINT(1), IN VideosValidadosDataHora DATETIME, IN VideosValidadosUsuarioId CHAR(36), IN EmitidoVersaoPonta VARCHAR(255), IN EmitidoVersaoBanco VARCHAR(255), IN RegistroId CHAR(36), IN CsvRegistradoSerpro TINYINT(1), IN CsvRegistradoSerproDataHora DATETIME, IN CsvAssinadoSerpro TINYINT(1), IN CsvAssinadoSerproDataHora DATETIME, IN EnviadoOtimiza TINYINT(1), IN EnviadoOtimizaDataHora DATETIME, IN RTLaudoGeralId CHAR(36), IN InspetorLaudoGeralId CHAR(36), IN NumeroCsvSerpro VARCHAR(255), IN StatusCsvSerpro VARCHAR(255), IN CsvPdfStorageId CHAR(36), IN CsvPdfArquivoNome VARCHAR(255), IN PdfCsvSerproBaixado TINYINT(1), IN SisLitLaudoPdfStorageId CHAR(36), IN SisLitLaudoPdfStorageNome VARCHAR(255), IN SislitCodigoInspecao VARCHAR(255), IN SislitNumeroCiv BIGINT, IN SislitNumeroCipp BIGINT, IN SislitNumeroCivAnterior BIGINT, IN SislitNumeroCippAnterior BIGINT, IN SislitNumeroSelo BIGINT, IN SislitNumeroPlacaInspecao BIGINT, IN SislitNumeroRelatorioInspecao VARCHAR(255), IN SislitBoletoEmitido TINYINT(1), IN CertificadoNumeroDetran BIGINT, IN CertificadoDigitoVerificador INT, IN CertificadoPdfStorageId CHAR(36), IN CertificadoPdfArquivoNome VARCHAR(255), IN CertificadoPdfBaixado TINYINT(1), IN CertificadoOtimizaId CHAR(36), IN SislitNumeroCertificadoAnterior BIGINT, IN PrimeiraInspecao TINYINT(1), IN SislitBoletoStorageId CHAR(36), IN SislitBoletoStorageNome VARCHAR(255), IN SislitBoletoNumero BIGINT, IN SislitAutenticadorStorageId CHAR(36), IN SislitAutenticadorNome VARCHAR(255), IN SisLitLaudoId VARCHAR(255), IN BiometriaPendente TINYINT(1), IN CsvCorrigido TINYINT(1), IN CsvCorrigidoQuantidade INT, IN CsvCorrigidoDataHora DATETIME, OUT NewId INT, OUT NewRegistroVersao BINARY(8))

@@ -113,6 +113,7 @@ namespace SIV.Library.Tests
             var vista = InspecaoViewListInfo.GetPorServicoId(servico.Id).Single();
             Assert.Equal("JJE2601", vista.Placa);
             Assert.Equal(inspecao.DravolinCsvNumero, vista.DravolinCsvNumero);
+            Assert.Equal(inspecao.Id, InspecaoViewListInfo.Get("ServicoId = " + servico.Id, "Id DESC", 1, 10).Single().Id);
 
             Inspecao.DeleteInspecao(inspecao.Id);
             Assert.Empty(InspecaoViewListInfo.GetPorServicoId(servico.Id));
@@ -150,6 +151,18 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
+        public void J27_CsvAceitoNaoSeCancela()
+        {
+            Servico servico;
+            var inspecao = AbrirInspecao("JJE2703", out servico);
+            inspecao.ProcessarEmissaoCsv(0, Engenheiro, servico, Guid.Empty);
+            Portal.Csvs[inspecao.UgcCsvId].Status = "A";
+            var erro = Assert.Throws<Exception>(() => inspecao.CancelarCsv(0, Engenheiro, PortalConhece(), "Desistência", Servico.GetServico(servico.Id)));
+            Assert.Equal(SIVWinMensagens.MensagemAlerta.CSVAceito, erro.Message);
+            Assert.Equal(StatusInspecao.Aprovada, Inspecao.GetInspecao(inspecao.Id, true).Status);
+        }
+
+        [Fact]
         public void J28_CorrecaoEValidade()
         {
             Servico servico;
@@ -177,6 +190,9 @@ namespace SIV.Library.Tests
             Servico servico;
             var inspecao = AbrirInspecao("JJE2802", out servico);
             Sql("UPDATE Inspecoes SET AberturaDataHora = @p0 WHERE Id = @p1", DateTime.Today.AddDays(-2), inspecao.Id);
+            // Read as an authority inspection it expires at once; stored, it expires in the bulk update.
+            Assert.Equal(StatusInspecao.Vencida, Inspecao.GetInspecao(inspecao.Id, true).Status);
+            Assert.Equal(StatusInspecao.Aberta, Inspecao.GetInspecao(inspecao.Id, false).Status);
             Inspecao.AtualizarStatusInspecoesVencidasDravolin();
             Assert.Equal(StatusInspecao.Vencida, InspecaoViewListInfo.GetPorServicoId(servico.Id).Single().Status);
         }
