@@ -4,7 +4,7 @@ using System.Linq;
 using MySqlConnector;
 using SIV.Library.InspecoesMecanizadas;
 using Xunit;
-#if P5
+#if P4
 using SIV.Library.Consultas;
 using SIV.Library.Inspecoes;
 using SIV.Library.Processos;
@@ -16,7 +16,7 @@ using UgcWebReference.Library.UgcWebService;
 
 namespace SIV.Library.Tests
 {
-    /// <summary>P5 inspections: jobs J26-J31 (all but J31 once parts P4, P6, P9 and P10 are in the build: define P5).</summary>
+    /// <summary>P5 inspections: jobs J26-J31 (all but J31 come with the P4 cluster: define P4, as P4Tests.cs).</summary>
     [Collection("Start")]
     public class P5Tests
     {
@@ -57,7 +57,7 @@ namespace SIV.Library.Tests
             InspecaoMecanizada.Delete(servicoId);
             Assert.Empty(InspecaoMecanizadaViewListInfo.ObterPorServicoId(servicoId));
         }
-#if P5
+#if P4
         private const string CpfEngenheiro = "11122233396";
 
         private static readonly UsuarioAutenticado Engenheiro = new UsuarioAutenticado { Cpf = CpfEngenheiro, NomeCompleto = "Engenheiro", Crea = "123" };
