@@ -24,7 +24,6 @@ using SIV.Library.Gnv;
 using SIV.Library.SERPRO.Caracteristicas;
 using PrincipalLibrary;
 using CoreLibrary;
-using AcessibilidadeWebServiceData.Library;
 
 namespace SIV.Library.Core
 {
@@ -392,7 +391,7 @@ namespace SIV.Library.Core
             CaracteristicaSerpro caracteristicaAtualSerpro,
             Caracteristica caracteristicaCRLV,
             CaracteristicaSerpro caracteristicaCRLVSerpro,
-            TabelaCertificado.CertificadoNumero certificado,
+            Tabelas.TabelaCertificado.CertificadoNumero certificado,
             GNV gnv
             )
         {

@@ -9,7 +9,6 @@ using System.ComponentModel;
 using System.Data.SqlClient;
 using OtimizaCoreSF;
 using PrincipalLibrary.Historicos;
-using AcessibilidadeWebServiceData.Library;
 
 
 namespace SIV.Library.Recebimentos
