@@ -166,8 +166,11 @@ namespace SIV.Library.Tests
         {
             string arquivo = Path.Combine(NovaPasta(), "p.avi");
             File.WriteAllText(arquivo, "abc");
+            var processo = SIV.Library.Processos.Processo.NewProcesso("12345678000195");
+            processo.PlacaOCR = "ABC4801";
+            processo = processo.Save();
             var video = Video.New();
-            video.ProcessoId = 4801;
+            video.ProcessoId = processo.Id;
             video.Nome = "p.avi";
             video.SubPasta = "2024-01\\";
             video.Canal = SIV.Library.MPI.Preferencias.Aquisicao.VideosLocalizacao.Nenhum;
@@ -175,10 +178,10 @@ namespace SIV.Library.Tests
             video.Hash = Video.CalcularHash(arquivo);
             video.Save();
 
-            var lista = VideosViewListInfo.GetPorProcessoId(4801);
+            var lista = VideosViewListInfo.GetPorProcessoId(processo.Id);
             Assert.Single(lista);
             Assert.Equal(0, lista[0].Canal);
-            Assert.Equal(video.Hash, VideoInfo.Get(4801).Hash);
+            Assert.Equal(video.Hash, VideoInfo.Get(processo.Id).Hash);
         }
 
         [Fact] // J49: process photos written by the line, read by location
