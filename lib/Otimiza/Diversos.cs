@@ -9,11 +9,11 @@ namespace Otimiza
     /// <summary>Validações de formato.</summary>
     public static partial class Validations
     {
-        /// <summary>Verdadeiro quando o texto é um único endereço de e-mail válido.</summary>
+        /// <summary>Verdadeiro quando o texto é um único endereço de e-mail válido, ou está vazio (nada a validar).</summary>
         public static bool EmailValid(string email)
         {
             if (string.IsNullOrWhiteSpace(email))
-                return false;
+                return true;
             try
             {
                 return new MailAddress(email).Address == email;
