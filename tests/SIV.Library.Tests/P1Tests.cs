@@ -67,6 +67,7 @@ namespace SIV.Library.Tests
         public void J04_EmailDataHoraEConfiguracao()
         {
             Ok(ParametrosEmail.TryNew(out var email));
+            Assert.True(email.IsValid);
             email.EnviarProprietario = true;
             Assert.False(email.IsValid);
             email.ServidorSMTP = "localhost";
@@ -77,6 +78,8 @@ namespace SIV.Library.Tests
             email.EnviarCopia = true;
             email.ListaEmailsCopia = "copia@localhost.local";
             email.EnviarCopiaOculta = true;
+            email.ListaEmailsCopiaOculta = "oculta";
+            Assert.False(email.IsValid);
             email.ListaEmailsCopiaOculta = "oculta@localhost.local";
             Ok(ParametrosEmail.TrySave(ref email));
             Ok(ParametrosEmail.TryGet(out var lido));
