@@ -62,12 +62,18 @@ namespace SIV.Library.Tests
 
         private static readonly UsuarioAutenticado Engenheiro = new UsuarioAutenticado { Cpf = CpfEngenheiro, NomeCompleto = "Engenheiro", Crea = "123" };
 
+        /// <summary>The inspection body's code with the authority, as the unit's additional data hold it now.</summary>
+        private static int Orgao
+        {
+            get { return SIV.Library.UnidadeOrganizacionalDados.UnidadeOrganizacionalDadosAdicionais.Get(SIV.Library.Parametros.ParametrosOperacionais.Instance.IdUnidadeOrganizacional).DravolinCodigo; }
+        }
+
         /// <summary>What the portal knows of this inspection body and of its engineer.</summary>
         private static ConsultarUsuarioDravolinRespostaDados PortalConhece()
         {
-            Portal.Orgaos[0] = new OrgaoPortal { Nome = "Unidade" };
+            Portal.Orgaos[Orgao] = new OrgaoPortal { Nome = "Unidade" };
             return Portal.UsuariosDravolin[CpfEngenheiro] = new ConsultarUsuarioDravolinRespostaDados
-            { UsuarioId = 77, Cpf = CpfEngenheiro, Nome = "Engenheiro", Crea = "123", PerfilId = 4, Status = "A", OrgaoCodigo = 0 };
+            { UsuarioId = 77, Cpf = CpfEngenheiro, Nome = "Engenheiro", Crea = "123", PerfilId = 4, Status = "A", OrgaoCodigo = Orgao };
         }
 
         /// <summary>An authority (Dravolin) service order with its owner and vehicle, and the inspection opened on it with its CSV.</summary>
@@ -126,14 +132,14 @@ namespace SIV.Library.Tests
             var inspecao = AbrirInspecao("JJE2701", out servico);
             Assert.Equal(StatusDocumentoDravolin.NaoEncontrado, inspecao.VerificarStatusDocumentoDravolin());
 
-            inspecao.ProcessarEmissaoCsv(0, Engenheiro, servico, Guid.Empty);
+            inspecao.ProcessarEmissaoCsv(Orgao, Engenheiro, servico, Guid.Empty);
             Assert.Equal(StatusInspecao.Aprovada, inspecao.Status);
             Assert.Equal(StatusServico.Concluída, Servico.GetServico(servico.Id).Status);
             Assert.Equal("JJE2701", Portal.Csvs[inspecao.UgcCsvId].Emissao.CaracteristicaAtualPlaca);
             Assert.Equal(StatusDocumentoDravolin.AguardandoPrazo, inspecao.VerificarStatusDocumentoDravolin());
 
             inspecao = Inspecao.GetInspecao(inspecao.Id, true);
-            inspecao.CancelarCsv(0, Engenheiro, PortalConhece(), "Erro de digitação", Servico.GetServico(servico.Id));
+            inspecao.CancelarCsv(Orgao, Engenheiro, PortalConhece(), "Erro de digitação", Servico.GetServico(servico.Id));
             Assert.Equal(StatusInspecao.Cancelada, Inspecao.GetInspecao(inspecao.Id, true).Status);
             Assert.Equal(StatusDocumentoDravolin.CanceladaDesativada, inspecao.VerificarStatusDocumentoDravolin());
             Assert.Equal(StatusServico.Ativa, Servico.GetServico(servico.Id).Status);
@@ -144,8 +150,8 @@ namespace SIV.Library.Tests
         {
             Servico servico;
             var inspecao = AbrirInspecao("JJE2702", out servico);
-            Portal.UsuariosDravolin["99988877766"] = new ConsultarUsuarioDravolinRespostaDados { Cpf = "99988877766", PerfilId = 4, Status = "A", OrgaoCodigo = 5, Nome = "Outro" };
-            var erro = Assert.Throws<Exception>(() => inspecao.ProcessarEmissaoCsv(0, new UsuarioAutenticado { Cpf = "99988877766" }, servico, Guid.Empty));
+            Portal.UsuariosDravolin["99988877766"] = new ConsultarUsuarioDravolinRespostaDados { Cpf = "99988877766", PerfilId = 4, Status = "A", OrgaoCodigo = Orgao + 1, Nome = "Outro" };
+            var erro = Assert.Throws<Exception>(() => inspecao.ProcessarEmissaoCsv(Orgao, new UsuarioAutenticado { Cpf = "99988877766" }, servico, Guid.Empty));
             Assert.Contains("Outro", erro.Message);
             Assert.Null(Portal.Csvs[inspecao.UgcCsvId].Emissao);
         }
@@ -155,9 +161,9 @@ namespace SIV.Library.Tests
         {
             Servico servico;
             var inspecao = AbrirInspecao("JJE2703", out servico);
-            inspecao.ProcessarEmissaoCsv(0, Engenheiro, servico, Guid.Empty);
+            inspecao.ProcessarEmissaoCsv(Orgao, Engenheiro, servico, Guid.Empty);
             Portal.Csvs[inspecao.UgcCsvId].Status = "A";
-            var erro = Assert.Throws<Exception>(() => inspecao.CancelarCsv(0, Engenheiro, PortalConhece(), "Desistência", Servico.GetServico(servico.Id)));
+            var erro = Assert.Throws<Exception>(() => inspecao.CancelarCsv(Orgao, Engenheiro, PortalConhece(), "Desistência", Servico.GetServico(servico.Id)));
             Assert.Equal(SIVWinMensagens.MensagemAlerta.CSVAceito, erro.Message);
             Assert.Equal(StatusInspecao.Aprovada, Inspecao.GetInspecao(inspecao.Id, true).Status);
         }
@@ -167,7 +173,7 @@ namespace SIV.Library.Tests
         {
             Servico servico;
             var inspecao = AbrirInspecao("JJE2801", out servico);
-            inspecao.ProcessarEmissaoCsv(0, Engenheiro, servico, Guid.Empty);
+            inspecao.ProcessarEmissaoCsv(Orgao, Engenheiro, servico, Guid.Empty);
             // An authority CSV is valid 30 days from the process opening.
             Assert.Equal(DateTime.Today.AddDays(30), inspecao.InspecaoVencimentoData.Date);
             Assert.True(inspecao.PermiteCorrecao);
@@ -217,13 +223,13 @@ namespace SIV.Library.Tests
             var inspecao = AbrirInspecao("JJE3001", out servico);
             var processo = Processo.GetProcesso(inspecao.ProcessoId);
             processo.BeginEdit();
-            processo.EnviarParaUgc(0, Engenheiro, PortalConhece(), ref inspecao);
+            processo.EnviarParaUgc(Orgao, Engenheiro, PortalConhece(), ref inspecao);
             Assert.Equal("JJE3001", Portal.Csvs[inspecao.UgcCsvId].Processo.PlacaOCR);
             Assert.Equal(Portal.Csvs[inspecao.UgcCsvId].AcessoLinkId, inspecao.AcessoLinkId);
             Assert.True(Processo.GetProcesso(processo.Id).Confirmado);
 
             processo = Processo.GetProcesso(processo.Id);
-            processo.RemoverDaUgc(0, Engenheiro, inspecao);
+            processo.RemoverDaUgc(Orgao, Engenheiro, inspecao);
             Assert.Null(Portal.Csvs[inspecao.UgcCsvId].Processo);
             Assert.False(Processo.GetProcesso(processo.Id).Confirmado);
             Assert.Equal(0, Inspecao.GetInspecao(inspecao.Id, true).ProcessoId);
