@@ -10,6 +10,7 @@ using SIV.Library.NotasFiscais;
 using SIV.Library.Recebimentos;
 using SIV.Library.Recebimentos.FormasPagamento;
 using SIV.Library.Relatorios.Lancamentos;
+using SIV.Library.Servicos;
 using Xunit;
 
 namespace SIV.Library.Tests
@@ -61,6 +62,57 @@ namespace SIV.Library.Tests
             var longo = RecebimentoItemChild.New(39001);
             longo.FormaPagamento = new string('X', 51);
             Assert.False(RecebimentoItemChild.TrySave(ref longo).Sucesso);
+        }
+
+        private static Servico NovaOrdem(string placa, decimal valor)
+        {
+            var servico = Servico.NewServico(TipoServicoEnum.LaudoAuditoria, 6, Guid.Empty);
+            servico.Placa = placa;
+            servico.Chassi = "9BWZZZ377VT0" + placa.Substring(3);
+            servico.Prisma = 7;
+            servico.ValorServico = valor;
+            return servico.Save();
+        }
+
+        [Fact]
+        public void J39_RecebeOrdemEmDuasParcelasELeTotais()
+        {
+            Sql("INSERT INTO Servicos (ServicoNumero, AberturaDataHora, ValorServico, RegistroVersao) VALUES (39101, NOW(), 100, 0x01), (39101, NOW(), 50, 0x01)");
+            int servicoId = ServicoViewListInfo.GetServicosPorServicoNumero(39101).Min(s => s.Id);
+            Assert.True(Recebimento.CanAddObject());
+            var recebimento = Recebimento.NewRecebimento(servicoId, 39101, DateTime.Today);
+            Assert.Equal(150M, recebimento.ValorServicos);
+            recebimento.ValorDinheiro = 30M;
+            foreach (var valor in new[] { 70M, 50M })
+            {
+                var parcela = RecebimentoItemChild.New(servicoId);
+                parcela.Valor = valor;
+                parcela.FormaPagamento = valor == 70M ? "CHEQUE" : "CARTAO";
+                recebimento.ServicoRecebimentosItens.Add(parcela);
+            }
+            recebimento.Save();
+
+            var lido = Recebimento.GetRecebimento(servicoId);
+            Assert.Equal(120M, lido.TotalPrazo);
+            Assert.Equal(150M, lido.TotalRecebido);
+            Assert.Equal(0M, lido.TotalAReceber);
+            Assert.Equal("DIVERSOS", lido.ObterFormaRecebimento());
+            Assert.Equal(2, RecebimentosItemViewListInfo.ObterPorServicoId(servicoId).Count);
+        }
+
+        [Fact]
+        public void J40_ContasAReceberDoLaudoPorOs()
+        {
+            int os = NovaOrdem("JJA4002", 100M).ServicoNumero;
+            Lancamento.GerarContasAReceberLaudo(os, 60M, 100M, Guid.Empty, CobrarDe.Contato, DateTime.Today.AddDays(30));
+            Lancamento.GerarContasAReceberLaudo(os, 40M, 100M, Guid.Empty, CobrarDe.Contato, DateTime.Today.AddDays(10));
+
+            var parcelas = LancamentoViewListInfo.GetReceberOs(os);
+            Assert.Equal(new[] { 40M, 60M }, parcelas.Select(p => p.Valor));
+            Assert.Equal(DateTime.Today.AddDays(30), parcelas[0].DataUltimoRecebivel);
+
+            Lancamento.CancelarLancamentosFinanceiros(os);
+            Assert.Empty(LancamentoViewListInfo.GetReceberOs(os));
         }
 
         [Fact]
@@ -155,6 +207,27 @@ namespace SIV.Library.Tests
             Assert.Equal(42001, nota.ServicosNotaFiscal.Single().ServicoId);
             Assert.Equal("000042", nota.NumeroString);
             Assert.Equal(0, nota.LinhasDiponiveis);
+        }
+
+        [Fact]
+        public void J42_UltimoNumeroEDescricoesDaNotaPeloModelo()
+        {
+            var servico = NovaOrdem("JJA4202", 150M);
+            Assert.Equal(string.Empty, NotaFiscalInfo.ObterUltimoNumero(servico.Id));
+            Sql("INSERT INTO NotasFiscaisModelos (Id, Nome) VALUES (42002, 'PADRAO')");
+            Sql("INSERT INTO NotasFiscaisModelosDescricoes (NotaFiscalModeloId, Ordem, Descricao, CondicionarFrase) VALUES " +
+                "(42002, 2, 'PLACA {Placa} NF {NotaFiscalServico}', 0), (42002, 1, 'AUTORIZACAO {AutorizacaoNumero}', 1), (42002, 3, 'OS {ServicoNumero}', 0), (42002, 4, 'SOBRA', 0)");
+            Sql("INSERT INTO NotasFiscais (Id, Numero, NotaFiscalModeloId, Documento, DataEmissao) VALUES (42002, 43, 42002, 'NF', NOW())");
+            Sql("INSERT INTO NotasFiscaisDescricoes (NotaFiscalId, Linha) VALUES (42002, 1), (42002, 2)");
+            Sql("INSERT INTO ServicosNotaFiscal (NotaFiscalId, ServicoId) VALUES (42002, @p0)", servico.Id);
+            Assert.Equal("000043", NotaFiscalInfo.ObterUltimoNumero(servico.Id));
+
+            // The conditional line without an authorisation is skipped; lines run out before the last template.
+            var nota = NF.Library.NotaFiscal.GetNotaFiscal(42002);
+            NotaFiscalInfo.MontarDescricoes(nota);
+            Assert.Equal(new[] { "PLACA JJA4202 NF 000043", "OS " + servico.ServicoNumero }, nota.Descricoes.Select(d => d.DescricaoServico));
+            Assert.Equal(150M, nota.Descricoes[0].PrecoUnitario);
+            Assert.Equal("SRV", nota.Descricoes[0].Unidade);
         }
     }
 }
