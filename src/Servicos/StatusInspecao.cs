@@ -9,7 +9,7 @@ namespace SIV.Library.Servicos
         /// Explicit codes. The members marked unused still hold their numbers, so keep them to
         /// avoid reuse.
         /// </summary>
-        Aberta = 0, //status nao utilizado
+        Aberta = 0,
         Aprovada = 1,
         Reprovada = 2,
         Cancelada = 3,
