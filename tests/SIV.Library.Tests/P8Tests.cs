@@ -200,6 +200,56 @@ namespace SIV.Library.Tests
             Assert.Empty(FotoViewListInfo.GetPorProcessoId(4902));
         }
 
+        [Fact] // J49: manual report photo compressed, banded, written to the photos folder and read back
+        public void J49_FotoManualTarjadaECompactada()
+        {
+            // TarjarFotoManual is not set in App.config, so the photo goes on a canvas with a band below it.
+            Assert.False(ParametrosConfig.TarjarFotoManual);
+            string pastaAnterior = ParametrosOperacionais.Instance.PastaFotosLaudo;
+            ParametrosOperacionais.Instance.PastaFotosLaudo = NovaPasta();
+            try
+            {
+                byte[] original;
+                var aleatorio = new Random(49);
+                using (var grande = new Bitmap(2000, 1500))
+                {
+                    for (int x = 0; x < grande.Width; x += 4)
+                        for (int y = 0; y < grande.Height; y += 4)
+                            grande.SetPixel(x, y, Color.FromArgb(aleatorio.Next(256), aleatorio.Next(256), aleatorio.Next(256)));
+                    original = Otimiza.Utils.ImageUtil.GetArrayFrom(grande);
+                }
+
+                FotoManual foto;
+                Assert.True(FotoManual.TryNew(out foto).Sucesso);
+                foto.InspecaoId = 4903;
+                foto.Descricao = "Frente";
+                foto.AtribuirImagem(original, string.Empty, "jpeg"); // stored as "jpg"
+                var salvo = foto.TrySalvarImagemArquivo("4903");
+                Assert.True(salvo.Sucesso, salvo.Descricao);
+                Assert.True(foto.ImagemTarjada);
+                salvo = FotoManual.TrySave(ref foto);
+                Assert.True(salvo.Sucesso, salvo.Descricao);
+
+                FotoManualViewListInfo lista;
+                Assert.True(FotoManualViewListInfo.TryGetFotosByInspecao(4903, out lista).Sucesso);
+                var lida = lista.FindBy(foto.Id);
+                Assert.StartsWith("4903_", lida.Nome);
+                using (Bitmap gravada = Otimiza.Utils.ImageUtil.GetBitmapFrom(lida.Imagem))
+                {
+                    var parametros = ParametrosOperacionais.Instance;
+                    Assert.True(gravada.Width <= parametros.FotoManualLarguraMaxima);
+                    Assert.Equal(foto.Altura + 50, gravada.Height); // 50-pixel band under the compacted photo
+                    Assert.True(gravada.GetPixel(gravada.Width - 2, gravada.Height - 2).GetBrightness() < 0.2f);
+                }
+                Assert.True(lida.Imagem.Length < original.Length);
+                Assert.NotNull(FotoManual.Get(foto.Id).Imagem);
+            }
+            finally
+            {
+                ParametrosOperacionais.Instance.PastaFotosLaudo = pastaAnterior;
+            }
+        }
+
         [Fact] // J50
         public void J50_AgendamentoDeCopiaGravadoELido()
         {

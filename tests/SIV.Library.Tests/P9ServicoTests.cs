@@ -4,7 +4,11 @@ using System.Linq;
 using MySqlConnector;
 using SIV.Library.Inspecoes;
 using SIV.Library.SERPRO.Caracteristicas;
+using SIV.Library.SERPRO.Defeitos;
 using SIV.Library.SERPRO.Relatorios.Csv;
+using SIV.Library.SERPRO.Relatorios.Defeitos;
+using SIV.Library.SERPRO.Relatorios.TempoCSV;
+using SIV.Library.SERPRO.Tabelas.DefeitosSerpro;
 using SIV.Library.Servicos;
 using Xunit;
 
@@ -79,6 +83,49 @@ namespace SIV.Library.Tests
             var dados = csv.GetDataSetRepresentation();
             Assert.NotEmpty(dados.Tables);
             Assert.Contains(dados.Tables.Cast<System.Data.DataTable>(), t => t.Rows.Count > 0);
+        }
+
+        [Fact]
+        public void J59_RelatorioNaoConformidade_DataSetComOsDefeitosDaInspecao()
+        {
+            var servico = NovaOrdemSerpro("SRP5902");
+            var inspecao = Inspecao.NewInspecao(servico.Id, "1.0");
+            inspecao.Status = StatusInspecao.Reprovada;
+            Assert.True(Inspecao.TrySave(ref inspecao).Sucesso);
+            foreach (var codigo in new[] { "8", "8.1", "8.1.1" })
+            {
+                var tabela = DefeitoSerpro.New();
+                tabela.Codigo = codigo;
+                tabela.Descricao = "NC " + codigo;
+                tabela.Grupo = codigo.Length == 1;
+                tabela.Elemento = codigo.Length == 3;
+                Assert.True(DefeitoSerpro.TrySave(ref tabela).Sucesso);
+            }
+            var defeitos = DefeitoList.New();
+            defeitos.IncluirDefeito("8.1.1", inspecao.Id);
+            defeitos.Save();
+
+            var dados = DadosDefeito.GetNaoConformidade(servico, inspecao).GetDataSetRepresentation();
+            var relatorio = dados.Tables["NaoConformidadeDataSet"].Rows[0];
+            Assert.Equal("SRP5902", relatorio["Placa"]);
+            Assert.Equal("Dono Serpro", relatorio["ProprietarioNome"]);
+            Assert.Equal("VW/GOL", relatorio["MarcaModelo"]);
+            var item = dados.Tables["NaoConformidadeItem"].Rows.Cast<System.Data.DataRow>().Single();
+            Assert.Equal("8.1.1", item["NaoConformidadeCodigo"]);
+            Assert.Equal("NC 8.1", item["ElementoDescricao"]);
+        }
+
+        [Fact]
+        public void J59_InspecoesPendentesSerpro_ListaAsAbertasSemCsv()
+        {
+            var servico = NovaOrdemSerpro("SRP5903");
+            var inspecao = Inspecao.NewInspecao(servico.Id, "1.0");
+            Assert.True(Inspecao.TrySave(ref inspecao).Sucesso);
+
+            var pendente = InspecoesPendentesSerproList.GetTempoSISCSV().Single(p => p.InspecaoId == inspecao.Id);
+            Assert.Equal("SRP5903", pendente.Placa);
+            Assert.Equal(servico.ServicoNumero, pendente.ServicoNumero);
+            Assert.Equal("PRATA", pendente.Cor);
         }
     }
 }

@@ -1124,7 +1124,9 @@ namespace SIV.Library.Fotos.Laudo
                 // existence check above inserts "\\". SubPasta from DataPortal_Create already ends
                 // in "\\", so the saved path matches the one FetchChildren and
                 // TryDeletarImagemArquivo use.
-                bitMapTratado.Save(subPasta + _nome, System.Drawing.Imaging.ImageFormat.Jpeg);
+                // Written through a file stream, so the path resolves as FetchChildren's read resolves it.
+                using (System.IO.FileStream arquivo = System.IO.File.Create(subPasta + _nome))
+                    bitMapTratado.Save(arquivo, System.Drawing.Imaging.ImageFormat.Jpeg);
 
                 // Atribui a imagem para o objeto de foto.
                 _imagem = ImageUtil.GetArrayFrom(bitMapTratado);
