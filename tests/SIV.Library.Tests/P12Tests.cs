@@ -8,6 +8,31 @@ using SIV.Library.Relatorios.TempoCSV;
 using UgcWebReference.Library;
 using UgcWebReference.Library.UgcWebService;
 using Xunit;
+#if P4
+using System.Data;
+using System.Linq;
+using OWSSivwin.Data;
+using SIV.Library.Gnv;
+using SIV.Library.Inspecoes;
+using SIV.Library.ProcedimentosEscopos;
+using SIV.Library.ProcedimentosEscoposServicos;
+using SIV.Library.Processos;
+using SIV.Library.Relatorios.ANTT;
+using SIV.Library.Relatorios.CITV;
+using SIV.Library.Relatorios.CSV;
+using SIV.Library.Relatorios.Certificado;
+using SIV.Library.Relatorios.Declaracoes;
+using SIV.Library.Relatorios.LIT;
+using SIV.Library.Relatorios.NaoConformidades;
+using SIV.Library.Relatorios.OrdemServico;
+using SIV.Library.Relatorios.RelatorioRnc;
+using SIV.Library.Relatorios.Selo;
+using SIV.Library.Relatorios.SeloAcessibilidade;
+using SIV.Library.Servicos;
+using SIV.Library.Usuarios;
+using Laudos = SIV.Library.Relatorios.LaudosPersonalizados.LaudosPersonalizados;
+using Realizados = SIV.Library.Relatorios.ServicosRealizados.ServicosRealizados;
+#endif
 
 namespace SIV.Library.Tests
 {
@@ -59,5 +84,210 @@ namespace SIV.Library.Tests
             Assert.Contains("72002", (string)linha["AutorizacaoDescricaoRetorno"]);
             Assert.Equal("", linha["CaracteristicaPlaca"]);
         }
+#if P4
+        private const string CpfEngenheiro = "11122233396";
+        private static readonly UsuarioAutenticado Engenheiro = new UsuarioAutenticado { Cpf = CpfEngenheiro, NomeCompleto = "Engenheiro", Crea = "123" };
+
+        private static int Novo(string sql, params object[] valores)
+        {
+            using (var cn = new MySqlConnection(ConfigurationManager.AppSettings["MELMELINConnectionString"]))
+            {
+                cn.Open();
+                var cm = new MySqlCommand(sql, cn);
+                for (int i = 0; i < valores.Length; i++)
+                    cm.Parameters.AddWithValue("@p" + i, valores[i]);
+                cm.ExecuteNonQuery();
+                return (int)cm.LastInsertedId;
+            }
+        }
+
+        /// <summary>
+        /// A finished authority (Dravolin) service order for a GNV installation: owner, vehicle, two scopes,
+        /// a GNV kit with two cylinders, and its inspection approved with the CSV emitted through the portal.
+        /// </summary>
+        private static Inspecao InspecaoAprovada(string placa, out Servico servico)
+        {
+            Portal.Orgaos[0] = new OrgaoPortal { Nome = "Unidade" };
+            Portal.UsuariosDravolin[CpfEngenheiro] = new ConsultarUsuarioDravolinRespostaDados
+            { UsuarioId = 77, Cpf = CpfEngenheiro, Nome = "Engenheiro", Crea = "123", PerfilId = 4, Status = "A", OrgaoCodigo = 0 };
+            Sql("INSERT IGNORE INTO TabelaPortarias (Id, Portaria, Regulamento, Descricao, RegistroId, RegistroVersao) VALUES (50, '50/2000', 'RTQ', 'Portaria 50', UUID(), 0)");
+            Guid proprietario = Guid.NewGuid();
+            Sql("INSERT INTO Principal_Contatos (Id, GrupoGerencialId, NomeRazaoSocial, CPF_CNPJ, UF) VALUES (@p0, '22222222-2222-2222-2222-222222222222', 'DONO DO CARRO', '12345678909', 'BA')", proprietario);
+            int caracteristica = Novo("INSERT INTO Caracteristicas (Placa, Chassi, EspecieVeiculo, TipoVeiculo, MarcaModelo, Cor, Combustivel, AnoFabricacao, Uf, RegistroId, RegistroVersao) " +
+                "VALUES (@p0, '9BWZZZ377VT004251', 'PASSAGEIRO', 'AUTOMOVEL', 'VW/GOL', 'PRATA', 'GASOLINA', 2015, 'BA', UUID(), 0)", placa);
+            servico = Servico.NewServico(TipoServicoEnum.LaudoDravolin, 6, Guid.Empty);
+            servico.Placa = placa;
+            servico.Chassi = "9BWZZZ377VT004251";
+            servico.ProprietarioId = proprietario;
+            servico.ClienteId = proprietario;
+            servico.CaracteristicaAnteriorId = caracteristica;
+            servico.CaracteristicaAtualId = caracteristica;
+            servico.CaracteristicaCrlvId = caracteristica;
+            servico.TipoCsvId = 2;
+            servico.PortariaId = 50;
+            servico.Prisma = 12;
+            servico.ValorServico = 150M;
+            servico.Escopos.AddEscopo(1, "Instalacao de sistema GNV");
+            servico.Escopos.AddEscopo(3, "Modificacao de carrocaria");
+            Sql("INSERT IGNORE INTO TabelaEscoposDravolin (Id, TipoCsvId, Descricao) VALUES (6701, 2, 'INSTALACAO GNV'), (6702, 1, 'MODIFICACAO')");
+            foreach (var escopoDravolin in new[] { 6701, 6702 })
+            {
+                var escopo = ProcedimentoEscopo.New();
+                escopo.TipoCsvId = 1; escopo.PortariaId = 50; escopo.TipoVeiculoId = 14;
+                escopo.EscopoDravolinId = escopoDravolin; escopo.EscopoInmetroId = 2;
+                escopo.EscopoMELMELINDescricao = escopoDravolin == 6701 ? "Instalacao de sistema GNV" : "Modificacao de carrocaria";
+                escopo.Procedimentos = "Inspecao visual"; escopo.Valor = 75M;
+                servico.ProcedimentoEscopoServico.Add(ProcedimentoEscopoServicoChild.New(0, escopo.Save().Id));
+            }
+            servico = servico.Save();
+
+            var gnv = GNV.NewGNV(servico.Id);
+            gnv.RedutorMarca = "LANDI"; gnv.RedutorNumeroSerie = "R123"; gnv.NumeroCertificacaoOutros = "OUT1";
+            gnv.CagnNomeEmpresa = "GAS CONVERSOES"; gnv.CagnNomeKit = "KIT 5G"; gnv.CagnNumero = "12345"; gnv.SeloNumero = "S0001";
+            gnv.CopiarDadosConsulta(new[] { "A100", "B200" }.Select(serie => new CilindroItem { CertificadoNumero = "CERT" + serie, Fabricante = "WHITE MARTINS",
+                NumeroSerie = serie, Capacidade = 60.5M, FabricacaoData = new DateTime(2019, 3, 1), UltimaRequalificacaoData = new DateTime(2024, 3, 1),
+                ProximaRequalificacaoData = new DateTime(2029, 3, 1) }).ToArray());
+            gnv.Save();
+
+            var processo = Processo.NewProcesso("12345678000195");
+            processo.PlacaOCR = placa;
+            processo = processo.Save();
+            // The line's photos of the process: the certificate's (CI) and the rear one of the same channel.
+            foreach (var foto in new[] { new { Local = 5, Nome = "CAM1_20200101_1200C.jpg" }, new { Local = 1, Nome = "CAM1_20200101_1200T.jpg" } })
+                Sql("INSERT INTO Fotos (ProcessoId, FotoLocalizacaoId, Canal, Nome, Imagem) VALUES (@p0, @p1, 1, @p2, @p3)", processo.Id, foto.Local, foto.Nome, new byte[] { 1, 2, 3 });
+            var inspecao = Inspecao.NewInspecao(servico.Id, "1.0");
+            inspecao.CriarCsvUgc();
+            inspecao.ProcessoId = processo.Id;
+            inspecao.SituacaoVeiculo = SituacaoVeiculoInspecao.Aprovado;
+            Assert.True(Inspecao.TrySave(ref inspecao).Sucesso);
+            inspecao.ProcessarEmissaoCsv(0, Engenheiro, servico, Guid.Empty);
+            servico = Servico.GetServico(servico.Id);
+            return Inspecao.GetInspecao(inspecao.Id, true);
+        }
+
+        private static DataRow Linha(DataSet ds, string tabela) { return ds.Tables[tabela].Rows[0]; }
+
+        [Fact]
+        public void J67_CertificadoDeInspecaoAprovadaComKitGnv()
+        {
+            Servico servico;
+            var inspecao = InspecaoAprovada("JJL6701", out servico);
+            string arquivo = Path.GetTempFileName();
+            var ds = DadosCertificado.GetCertificado(servico, inspecao).SaveXmlSchema(arquivo);
+            Assert.Equal("JJL6701", Linha(ds, "CI")["PlacaAtual"]);
+            Assert.Equal(new[] { "A100", "B200" }, ds.Tables["DadosCilindros"].Rows.Cast<DataRow>().Select(r => (string)r["CilindroSerie"]));
+            Assert.Contains("DadosCilindros", File.ReadAllText(arquivo));
+        }
+
+        [Fact]
+        public void J68_CsvDaInspecao()
+        {
+            Servico servico;
+            var inspecao = InspecaoAprovada("JJL6801", out servico);
+            var csv = Linha(CsvInfo.GetCsvInfo(false, servico, inspecao).GetDataSetRepresentation(), "Csv");
+            Assert.Equal("JJL6801", csv["AtuaisPlaca"]);
+            var detran = CertificadoDetranInfo.GetCertificadoDetranInfo(false, servico, inspecao).GetDataSetRepresentation();
+            Assert.Equal("JJL6801", Linha(detran, "Csv")["AtuaisPlaca"]);
+        }
+
+        [Fact]
+        public void J69_NaoConformidadeERnc()
+        {
+            Servico servico;
+            var inspecao = InspecaoAprovada("JJL6901", out servico);
+            var nc = DadosNaoConformidade.GetNaoConformidade(servico, inspecao).GetDataSetRepresentation();
+            Assert.Equal("JJL6901", Linha(nc, "NaoConformidadeDataSet")["Placa"]);
+            Assert.Empty(DadosNaoConformidadeList.GetDadosNaoConformidadeList(inspecao.Id));
+            var orgao = SIV.Library.SisLit.Orgaos.OrgaoSisLit.New();
+            orgao.NomeIdentificacaoRapida = "O69"; orgao.Nome = "ORGAO 69"; orgao.LoginWebService = "login"; orgao.SenhaWebService = "senha";
+            orgao.DiretorioPadraoLaudos = @"C:\Laudos"; orgao.DiretorioPadraoDocAnexo = @"C:\Anexos";
+            orgao.Save();
+            var projeto = SIV.Library.SisLit.Projetos.Projetos.New();
+            projeto.NomeIdentificacaoRapida = "P69"; projeto.NomeProjeto = "PROJETO 69"; projeto.OrgaoNomeIdentificacaoRapida = "O69";
+            projeto.AtivoSisLit = SIV.Library.SisLit.SituacaoProjetoEnum.Ativo; projeto.AtivoMELMELIN = true;
+            projeto.Save();
+            servico.ProjetoSisLitIdentificacao = "P69";
+            servico = servico.Save();
+            var rnc = DadosRelatorioRnc.GetNaoConformidades(servico, inspecao).GetDataSetRepresentation();
+            Assert.Equal("DONO DO CARRO", Linha(rnc, "OrdemServicoRel")["OsProprietarioNomeRazaoSocial"]);
+        }
+
+        [Fact]
+        public void J70_OrdemDeServicoComDoisEscopos()
+        {
+            Servico servico;
+            var inspecao = InspecaoAprovada("JJL7001", out servico);
+            var ds = DadosOrdemServico.GetOrdemServico(servico, inspecao).GetDataSetRepresentation();
+            Assert.Equal("VW/GOL", Linha(ds, "Servico")["MarcaModeloAtual"]);
+            Assert.Equal(new[] { "INSTALACAO DE SISTEMA GNV", "MODIFICACAO DE CARROCARIA" },
+                ds.Tables["ProcedimentosEscopo"].Rows.Cast<DataRow>().Select(r => ((string)r["EscopoMELMELINDescricao"]).ToUpper()).OrderBy(e => e));
+            Assert.Equal(2, ds.Tables["DadosCilindros"].Rows.Count);
+        }
+
+        [Fact]
+        public void J71_LaudosDeclaracaoCitvAnttLitESelos()
+        {
+            Servico servico;
+            var inspecao = InspecaoAprovada("JJL7101", out servico);
+            Assert.Equal("JJL7101", Linha(Laudos.GetLaudosPersonalizados(servico, inspecao).GetDataSetRepresentation(), "Laudo")["CaracteristicaPlacaAtual"]);
+            Assert.Equal("JJL7101", Linha(DadosDeclaracao.GetLaudosPersonalizados(servico, inspecao).GetDataSetRepresentation(), "Laudo")["CaracteristicaPlacaAtual"]);
+            Assert.Equal("JJL7101", Linha(DadosCitv.Get(servico, inspecao).GetDataSetRepresentation(), "CITV")["CaracteristicaPlaca"]);
+            Assert.Equal("JJL7101", Linha(AnttInfo.GetAnttInfo(servico, inspecao, "ART1").GetDataSetRepresentation(), "LIT")["Placa"]);
+            Assert.Equal("ART9", Linha(LITInfo.GetLITInfo(servico, inspecao, "ART9").GetDataSetRepresentation(), "Lit")["NumeroART"]);
+            Assert.Contains("B200", (string)Linha(DadosSelo.GetSelo(servico, inspecao).GetDataSetRepresentation(), "Selo")["NumeroSerieCilindro"]);
+            Assert.Equal("JJL7101", Linha(DadosSeloAcessibilidade.GetDadosSelo(servico, inspecao).GetDataSetRepresentation(), "Selo")["PlacaVeiculo"]);
+        }
+
+        [Fact]
+        public void J72_ServicosRealizadosEPendentes()
+        {
+            Servico servico;
+            InspecaoAprovada("JJL7201", out servico);
+            var ds = Realizados.GetServicosRealizados(DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1)).GetDataSetRepresentation();
+            Assert.Contains(ds.Tables["ServicosRealizadosItem"].Rows.Cast<DataRow>(), r => (string)r["Placa"] == "JJL7201");
+            Assert.Empty(Realizados.GetServicosRealizados(DateTime.Today.AddDays(-9), DateTime.Today.AddDays(-8)).GetDataSetRepresentation().Tables["ServicosRealizadosItem"].Rows);
+
+            // An order still waiting for its CSV four hours after the inspection opened; one opened an hour ago is not late yet.
+            int caracteristica = Novo("INSERT INTO Caracteristicas (Placa, MarcaModelo, Cor, RegistroId, RegistroVersao) VALUES ('JJL7202', 'FIAT/UNO', 'AZUL', UUID(), 0)");
+            foreach (var horas in new[] { 4, 1 })
+            {
+                int ordem = Novo("INSERT INTO Servicos (ServicoNumero, Placa, Prisma, Status, CaracteristicaAtualId, RegistroVersao) VALUES (@p0, @p1, 9, 0, @p2, 0)", 72020 + horas, "JJL720" + (horas + 1), caracteristica);
+                Sql("INSERT INTO Inspecoes (ServicoId, AberturaDataHora, RegistroVersao) VALUES (@p0, @p1, 0)", ordem, Otimiza.InternalDateTime.Now.AddHours(-horas));
+            }
+            var pendente = InspecoesPendentesList.GetTempoCSV().Single(p => p.Placa.StartsWith("JJL720"));
+            Assert.Equal("JJL7205", pendente.Placa);
+            Assert.Equal("FIAT/UNO", pendente.MarcaModelo);
+        }
+
+        [Fact]
+        public void J72_AutorizacaoSerproEModeloDoRelatorio()
+        {
+            Servico servico;
+            InspecaoAprovada("JJL7203", out servico);
+            Guid anterior = Guid.NewGuid();
+            Sql("INSERT INTO SivWin_CaracteristicasSerpro (Id, ServicoId, Placa, Cor, RegistroVersao) VALUES (@p0, @p1, 'JJL7203', 'PRATA', 0)", anterior.ToString(), servico.Id);
+            servico.CaracteristicaAnteriorSerproId = anterior;
+            servico = servico.Save();
+            var autorizacao = AutorizacaoPreviaSerpro.New();
+            autorizacao.ServicoId = servico.Id; autorizacao.NumeroAutorizacao = "AUT-7203"; autorizacao.UfOrigemTransacao = "SP";
+            autorizacao.TipoAlteracaoCodigo = "M"; autorizacao.AlteracaoDescricao = "Cor"; autorizacao.EscopoCodigo = 5401; autorizacao.AutorizacaoSelecionada = true;
+            // The changes SERPRO authorised, by its code tables' codes (the colour 7203 is in the table).
+            Sql("INSERT INTO SivWin_TabelaCorSerpro (Id, Codigo, Nome) VALUES (UUID(), '7203', 'Vermelha')");
+            autorizacao.ModificacaoAutorizadaCorCodigo = "7203"; autorizacao.ModificacaoAutorizadaCombustivelCodigo = "1"; autorizacao.ModificacaoAutorizadaEspecieCodigo = "1";
+            autorizacao.ModificacaoAutorizadaMarcaModeloCodigo = "1"; autorizacao.ModificacaoAutorizadaCarroceriaCodigo = "1"; autorizacao.ModificacaoAutorizadaTipoVeiculoCodigo = "1";
+            Assert.True(AutorizacaoPreviaSerpro.TrySave(ref autorizacao).Sucesso);
+            var linha = Linha(DadosAutorizacaoSerpro.GetAutorizacaoSerpro("AUT-7203", servico).GetDataSetRepresentation(), "Autorizacao");
+            Assert.Equal("AUT-7203", linha["AutorizacaoNumero"]);
+            Assert.Equal("COR", linha["AutorizacaoDescricao"]);
+            Assert.Equal("VERMELHA", linha["CaracteristicaCor"]);
+
+            // The report's template (RPT) is written to the reports' temporary folder.
+            Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "SIVWIn"));
+            Guid modelo = new Guid(DadosOrdemServico.GuidOrdemServico);
+            Sql("INSERT INTO ParametroDocumento (Id, Nome, RPT) VALUES (@p0, 'ORDEM DE SERVICO', @p1)", modelo.ToString(), new byte[] { 7, 2, 70 });
+            DadosOrdemServico.GetOrdemServico().ExportarDocumento(modelo);
+            Assert.Equal(new byte[] { 7, 2, 70 }, File.ReadAllBytes(Path.Combine(Path.GetTempPath(), "SIVWIn", modelo.ToString())));
+        }
+#endif
     }
 }
