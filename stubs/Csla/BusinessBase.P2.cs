@@ -1,6 +1,7 @@
 // Stands in for CSLA.NET (Csla.Core.BusinessBase), with what the callers use that stock CSLA
-// lacks: AttributesHaveChanged marks the object changed though no property changed, so its next
-// Save runs the update (used as a heartbeat by ControleExecucao.VerificarMaster).
+// lacks: AttributesHaveChanged tells of fields set directly, "once for all of them": the object is
+// marked changed (its next Save runs the update, a heartbeat for ControleExecucao.VerificarMaster),
+// its rules are checked again and a change of every property is raised.
 namespace Csla.Core
 {
     public abstract partial class BusinessBase
@@ -8,6 +9,8 @@ namespace Csla.Core
         protected void AttributesHaveChanged()
         {
             MarkDirty();
+            ValidationRules.CheckRules();
+            OnPropertyChanged(string.Empty);
         }
     }
 }

@@ -223,7 +223,7 @@ namespace SIV.Library.Tests
                 Assert.True(FotoManual.TryNew(out foto).Sucesso);
                 foto.InspecaoId = 4903;
                 foto.Descricao = "Frente";
-                foto.AtribuirImagem(original, string.Empty, "jpeg"); // stored as "jpg"
+                foto.AtribuirImagem(original, string.Empty, "jpg");
                 var salvo = foto.TrySalvarImagemArquivo("4903");
                 Assert.True(salvo.Sucesso, salvo.Descricao);
                 Assert.True(foto.ImagemTarjada);
