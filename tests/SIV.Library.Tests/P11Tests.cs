@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using MySqlConnector;
 using SIV.Library.RQA.Acessos;
 using SIV.Library.RQA.CadastrarLaudo;
 using SIV.Library.RQA.CheckListInspecoes;
@@ -28,17 +27,6 @@ namespace SIV.Library.Tests
         public P11Tests(StartFixture fixture) { }
 
         private static void Ok(OtimizaCoreSF.Mensagem mensagem) { Assert.True(mensagem.Sucesso, mensagem.Descricao); }
-
-        private static int Executar(string sql, params object[] valores)
-        {
-            using (var cn = new MySqlConnection(System.Configuration.ConfigurationManager.AppSettings["MELMELINConnectionString"]))
-            {
-                cn.Open();
-                var cm = new MySqlCommand(sql + "; SELECT LAST_INSERT_ID()", cn);
-                for (int i = 0; i < valores.Length; i++) cm.Parameters.AddWithValue("@p" + i, valores[i]);
-                return Convert.ToInt32(cm.ExecuteScalar());
-            }
-        }
 
         private static RQAAcesso Acesso(string nome, int prioridade)
         {
@@ -141,9 +129,9 @@ namespace SIV.Library.Tests
             RQAProjetoImagem imagem; RQAProjetoDocumentoAnexo tipoDocumento;
             string projeto = Projeto("J66", out imagem, out tipoDocumento);
             // The service order and inspection of parts P4/P5 the RQA record belongs to.
-            int servicoId = Executar("INSERT INTO Servicos (ServicoNumero, TipoServico, Placa, Chassi, ValorServico, ProjetoRQAIdentificacao, RegistroVersao) " +
+            int servicoId = Banco.Executar("INSERT INTO Servicos (ServicoNumero, TipoServico, Placa, Chassi, ValorServico, ProjetoRQAIdentificacao, RegistroVersao) " +
                 "VALUES (6601, 'RQ', 'ABC1234', '9BWZZZ377VT004251', 150, @p0, 0x01)", projeto);
-            int inspecaoId = Executar("INSERT INTO Inspecoes (ServicoId, UsuarioCpf, UsuarioNome, AberturaDataHora, SituacaoVeiculo, Status, RegistroVersao) " +
+            int inspecaoId = Banco.Executar("INSERT INTO Inspecoes (ServicoId, UsuarioCpf, UsuarioNome, AberturaDataHora, SituacaoVeiculo, Status, RegistroVersao) " +
                 "VALUES (@p0, '12345678901', 'Inspetor', NOW(), 1, 0, 0x01)", servicoId);
 
             RQAInspecoes registro;

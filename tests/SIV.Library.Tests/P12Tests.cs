@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.IO;
-using MySqlConnector;
 using SIV.Library.Relatorios.Autorizacao;
 using SIV.Library.Relatorios.TempoCSV;
 using UgcWebReference.Library;
 using UgcWebReference.Library.UgcWebService;
 using Xunit;
-#if P4
 using System.Data;
 using System.Linq;
 using OWSSivwin.Data;
@@ -32,7 +29,6 @@ using SIV.Library.Servicos;
 using SIV.Library.Usuarios;
 using Laudos = SIV.Library.Relatorios.LaudosPersonalizados.LaudosPersonalizados;
 using Realizados = SIV.Library.Relatorios.ServicosRealizados.ServicosRealizados;
-#endif
 
 namespace SIV.Library.Tests
 {
@@ -41,19 +37,6 @@ namespace SIV.Library.Tests
     public class P12Tests
     {
         public P12Tests(StartFixture start) { }
-
-        /// <summary>Test rows the parts of other jobs would have written.</summary>
-        private static void Sql(string sql, params object[] valores)
-        {
-            using (var cn = new MySqlConnection(ConfigurationManager.AppSettings["MELMELINConnectionString"]))
-            {
-                cn.Open();
-                var cm = new MySqlCommand(sql, cn);
-                for (int i = 0; i < valores.Length; i++)
-                    cm.Parameters.AddWithValue("@p" + i, valores[i]);
-                cm.ExecuteNonQuery();
-            }
-        }
 
         [Fact]
         public void J72_AutorizacaoDoPortalUgc()
@@ -84,22 +67,8 @@ namespace SIV.Library.Tests
             Assert.Contains("72002", (string)linha["AutorizacaoDescricaoRetorno"]);
             Assert.Equal("", linha["CaracteristicaPlaca"]);
         }
-#if P4
         private const string CpfEngenheiro = "11122233396";
         private static readonly UsuarioAutenticado Engenheiro = new UsuarioAutenticado { Cpf = CpfEngenheiro, NomeCompleto = "Engenheiro", Crea = "123" };
-
-        private static int Novo(string sql, params object[] valores)
-        {
-            using (var cn = new MySqlConnection(ConfigurationManager.AppSettings["MELMELINConnectionString"]))
-            {
-                cn.Open();
-                var cm = new MySqlCommand(sql, cn);
-                for (int i = 0; i < valores.Length; i++)
-                    cm.Parameters.AddWithValue("@p" + i, valores[i]);
-                cm.ExecuteNonQuery();
-                return (int)cm.LastInsertedId;
-            }
-        }
 
         /// <summary>
         /// A finished authority (Dravolin) service order for a GNV installation: owner, vehicle, two scopes,
@@ -107,13 +76,13 @@ namespace SIV.Library.Tests
         /// </summary>
         private static Inspecao InspecaoAprovada(string placa, out Servico servico)
         {
-            Portal.Orgaos[0] = new OrgaoPortal { Nome = "Unidade" };
+            Portal.Orgaos[StartFixture.Orgao] = new OrgaoPortal { Nome = "Unidade" };
             Portal.UsuariosDravolin[CpfEngenheiro] = new ConsultarUsuarioDravolinRespostaDados
-            { UsuarioId = 77, Cpf = CpfEngenheiro, Nome = "Engenheiro", Crea = "123", PerfilId = 4, Status = "A", OrgaoCodigo = 0 };
-            Sql("INSERT IGNORE INTO TabelaPortarias (Id, Portaria, Regulamento, Descricao, RegistroId, RegistroVersao) VALUES (50, '50/2000', 'RTQ', 'Portaria 50', UUID(), 0)");
+            { UsuarioId = 77, Cpf = CpfEngenheiro, Nome = "Engenheiro", Crea = "123", PerfilId = 4, Status = "A", OrgaoCodigo = StartFixture.Orgao };
+            Banco.Executar("INSERT IGNORE INTO TabelaPortarias (Id, Portaria, Regulamento, Descricao, RegistroId, RegistroVersao) VALUES (50, '50/2000', 'RTQ', 'Portaria 50', UUID(), 0)");
             Guid proprietario = Guid.NewGuid();
-            Sql("INSERT INTO Principal_Contatos (Id, GrupoGerencialId, NomeRazaoSocial, CPF_CNPJ, UF) VALUES (@p0, '22222222-2222-2222-2222-222222222222', 'DONO DO CARRO', '12345678909', 'BA')", proprietario);
-            int caracteristica = Novo("INSERT INTO Caracteristicas (Placa, Chassi, EspecieVeiculo, TipoVeiculo, MarcaModelo, Cor, Combustivel, AnoFabricacao, Uf, RegistroId, RegistroVersao) " +
+            Banco.Executar("INSERT INTO Principal_Contatos (Id, GrupoGerencialId, NomeRazaoSocial, CPF_CNPJ, UF) VALUES (@p0, '22222222-2222-2222-2222-222222222222', 'DONO DO CARRO', '12345678909', 'BA')", proprietario);
+            int caracteristica = Banco.Executar("INSERT INTO Caracteristicas (Placa, Chassi, EspecieVeiculo, TipoVeiculo, MarcaModelo, Cor, Combustivel, AnoFabricacao, Uf, RegistroId, RegistroVersao) " +
                 "VALUES (@p0, '9BWZZZ377VT004251', 'PASSAGEIRO', 'AUTOMOVEL', 'VW/GOL', 'PRATA', 'GASOLINA', 2015, 'BA', UUID(), 0)", placa);
             servico = Servico.NewServico(TipoServicoEnum.LaudoDravolin, 6, Guid.Empty);
             servico.Placa = placa;
@@ -129,7 +98,7 @@ namespace SIV.Library.Tests
             servico.ValorServico = 150M;
             servico.Escopos.AddEscopo(1, "Instalacao de sistema GNV");
             servico.Escopos.AddEscopo(3, "Modificacao de carrocaria");
-            Sql("INSERT IGNORE INTO TabelaEscoposDravolin (Id, TipoCsvId, Descricao) VALUES (6701, 2, 'INSTALACAO GNV'), (6702, 1, 'MODIFICACAO')");
+            Banco.Executar("INSERT IGNORE INTO TabelaEscoposDravolin (Id, TipoCsvId, Descricao) VALUES (6701, 2, 'INSTALACAO GNV'), (6702, 1, 'MODIFICACAO')");
             foreach (var escopoDravolin in new[] { 6701, 6702 })
             {
                 var escopo = ProcedimentoEscopo.New();
@@ -154,13 +123,13 @@ namespace SIV.Library.Tests
             processo = processo.Save();
             // The line's photos of the process: the certificate's (CI) and the rear one of the same channel.
             foreach (var foto in new[] { new { Local = 5, Nome = "CAM1_20200101_1200C.jpg" }, new { Local = 1, Nome = "CAM1_20200101_1200T.jpg" } })
-                Sql("INSERT INTO Fotos (ProcessoId, FotoLocalizacaoId, Canal, Nome, Imagem) VALUES (@p0, @p1, 1, @p2, @p3)", processo.Id, foto.Local, foto.Nome, new byte[] { 1, 2, 3 });
+                Banco.Executar("INSERT INTO Fotos (ProcessoId, FotoLocalizacaoId, Canal, Nome, Imagem) VALUES (@p0, @p1, 1, @p2, @p3)", processo.Id, foto.Local, foto.Nome, new byte[] { 1, 2, 3 });
             var inspecao = Inspecao.NewInspecao(servico.Id, "1.0");
             inspecao.CriarCsvUgc();
             inspecao.ProcessoId = processo.Id;
             inspecao.SituacaoVeiculo = SituacaoVeiculoInspecao.Aprovado;
             Assert.True(Inspecao.TrySave(ref inspecao).Sucesso);
-            inspecao.ProcessarEmissaoCsv(0, Engenheiro, servico, Guid.Empty);
+            inspecao.ProcessarEmissaoCsv(StartFixture.Orgao, Engenheiro, servico, Guid.Empty);
             servico = Servico.GetServico(servico.Id);
             return Inspecao.GetInspecao(inspecao.Id, true);
         }
@@ -248,11 +217,11 @@ namespace SIV.Library.Tests
             Assert.Empty(Realizados.GetServicosRealizados(DateTime.Today.AddDays(-9), DateTime.Today.AddDays(-8)).GetDataSetRepresentation().Tables["ServicosRealizadosItem"].Rows);
 
             // An order still waiting for its CSV four hours after the inspection opened; one opened an hour ago is not late yet.
-            int caracteristica = Novo("INSERT INTO Caracteristicas (Placa, MarcaModelo, Cor, RegistroId, RegistroVersao) VALUES ('JJL7202', 'FIAT/UNO', 'AZUL', UUID(), 0)");
+            int caracteristica = Banco.Executar("INSERT INTO Caracteristicas (Placa, MarcaModelo, Cor, RegistroId, RegistroVersao) VALUES ('JJL7202', 'FIAT/UNO', 'AZUL', UUID(), 0)");
             foreach (var horas in new[] { 4, 1 })
             {
-                int ordem = Novo("INSERT INTO Servicos (ServicoNumero, Placa, Prisma, Status, CaracteristicaAtualId, RegistroVersao) VALUES (@p0, @p1, 9, 0, @p2, 0)", 72020 + horas, "JJL720" + (horas + 1), caracteristica);
-                Sql("INSERT INTO Inspecoes (ServicoId, AberturaDataHora, RegistroVersao) VALUES (@p0, @p1, 0)", ordem, Otimiza.InternalDateTime.Now.AddHours(-horas));
+                int ordem = Banco.Executar("INSERT INTO Servicos (ServicoNumero, Placa, Prisma, Status, CaracteristicaAtualId, RegistroVersao) VALUES (@p0, @p1, 9, 0, @p2, 0)", 72020 + horas, "JJL720" + (horas + 1), caracteristica);
+                Banco.Executar("INSERT INTO Inspecoes (ServicoId, AberturaDataHora, RegistroVersao) VALUES (@p0, @p1, 0)", ordem, Otimiza.InternalDateTime.Now.AddHours(-horas));
             }
             var pendente = InspecoesPendentesList.GetTempoCSV().Single(p => p.Placa.StartsWith("JJL720"));
             Assert.Equal("JJL7205", pendente.Placa);
@@ -265,14 +234,14 @@ namespace SIV.Library.Tests
             Servico servico;
             InspecaoAprovada("JJL7203", out servico);
             Guid anterior = Guid.NewGuid();
-            Sql("INSERT INTO SivWin_CaracteristicasSerpro (Id, ServicoId, Placa, Cor, RegistroVersao) VALUES (@p0, @p1, 'JJL7203', 'PRATA', 0)", anterior.ToString(), servico.Id);
+            Banco.Executar("INSERT INTO SivWin_CaracteristicasSerpro (Id, ServicoId, Placa, Cor, RegistroVersao) VALUES (@p0, @p1, 'JJL7203', 'PRATA', 0)", anterior.ToString(), servico.Id);
             servico.CaracteristicaAnteriorSerproId = anterior;
             servico = servico.Save();
             var autorizacao = AutorizacaoPreviaSerpro.New();
             autorizacao.ServicoId = servico.Id; autorizacao.NumeroAutorizacao = "AUT-7203"; autorizacao.UfOrigemTransacao = "SP";
             autorizacao.TipoAlteracaoCodigo = "M"; autorizacao.AlteracaoDescricao = "Cor"; autorizacao.EscopoCodigo = 5401; autorizacao.AutorizacaoSelecionada = true;
             // The changes SERPRO authorised, by its code tables' codes (the colour 7203 is in the table).
-            Sql("INSERT INTO SivWin_TabelaCorSerpro (Id, Codigo, Nome) VALUES (UUID(), '7203', 'Vermelha')");
+            Banco.Executar("INSERT INTO SivWin_TabelaCorSerpro (Id, Codigo, Nome) VALUES (UUID(), '7203', 'Vermelha')");
             autorizacao.ModificacaoAutorizadaCorCodigo = "7203"; autorizacao.ModificacaoAutorizadaCombustivelCodigo = "1"; autorizacao.ModificacaoAutorizadaEspecieCodigo = "1";
             autorizacao.ModificacaoAutorizadaMarcaModeloCodigo = "1"; autorizacao.ModificacaoAutorizadaCarroceriaCodigo = "1"; autorizacao.ModificacaoAutorizadaTipoVeiculoCodigo = "1";
             Assert.True(AutorizacaoPreviaSerpro.TrySave(ref autorizacao).Sucesso);
@@ -284,10 +253,9 @@ namespace SIV.Library.Tests
             // The report's template (RPT) is written to the reports' temporary folder.
             Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "SIVWIn"));
             Guid modelo = new Guid(DadosOrdemServico.GuidOrdemServico);
-            Sql("INSERT INTO ParametroDocumento (Id, Nome, RPT) VALUES (@p0, 'ORDEM DE SERVICO', @p1)", modelo.ToString(), new byte[] { 7, 2, 70 });
+            Banco.Executar("INSERT INTO ParametroDocumento (Id, Nome, RPT) VALUES (@p0, 'ORDEM DE SERVICO', @p1)", modelo.ToString(), new byte[] { 7, 2, 70 });
             DadosOrdemServico.GetOrdemServico().ExportarDocumento(modelo);
             Assert.Equal(new byte[] { 7, 2, 70 }, File.ReadAllBytes(Path.Combine(Path.GetTempPath(), "SIVWIn", modelo.ToString())));
         }
-#endif
     }
 }

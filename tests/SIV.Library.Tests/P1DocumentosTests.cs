@@ -1,5 +1,3 @@
-#if P4
-// Compiled once ParametroDocumentoList is in the library build (with the P4 cluster: define P4).
 using System;
 using System.IO;
 using SIV.Library.Parametros.DocumentosRPT;
@@ -31,4 +29,3 @@ namespace SIV.Library.Tests
         }
     }
 }
-#endif

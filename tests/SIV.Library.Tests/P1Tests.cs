@@ -92,7 +92,9 @@ namespace SIV.Library.Tests
             Assert.Equal(StartFixture.Login, HistoricoDataHora.Get().UsuarioNome);
 
             var pasta = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "P1Videos")).FullName;
-            Ok(ParametrosVideos.TryNew(out var videos));
+            // The single row of video settings: the stored one, or a new one when none is stored.
+            if (!ParametrosVideos.TryGet(out var videos).Sucesso)
+                Ok(ParametrosVideos.TryNew(out videos));
             videos.PastaDestinoVideos = pasta;
             videos.ExcluirVideosAntigos = true;
             videos.DiasExclusaoVideos = 2;

@@ -1,5 +1,4 @@
 using System;
-using System.Configuration;
 using System.Data;
 using System.Diagnostics;
 using System.IO;
@@ -36,18 +35,6 @@ namespace SIV.Library.Tests
     {
         public P2Tests(StartFixture start) { }
 
-        private static object Valor(string banco, string sql, params object[] valores)
-        {
-            using (var cn = new MySqlConnection(ConfigurationManager.AppSettings[banco + "ConnectionString"]))
-            using (var cm = new MySqlCommand(sql, cn))
-            {
-                cn.Open();
-                for (int i = 0; i < valores.Length; i++)
-                    cm.Parameters.AddWithValue("@p" + i, valores[i]);
-                return cm.ExecuteScalar();
-            }
-        }
-
         private static Usuario NovoUsuario(string login)
         {
             Usuario usuario = Usuario.NewUsuario();
@@ -70,7 +57,7 @@ namespace SIV.Library.Tests
             UsuarioPermissaoList permissoes = UsuarioPermissaoList.GetUsuarioPermissaoList(usuario.Id);
             permissoes.AtualizarItem("ServicoGet", true, StartFixture.Login);
             permissoes = permissoes.Save();
-            Assert.Equal("Permissão Inserida", Valor("Historico", "SELECT ValorAtual FROM Historicos WHERE Identificador = @p0 AND CampoNome = 'ServicoGet'", usuario.RegistroId.ToString()));
+            Assert.Equal("Permissão Inserida", Banco.Valor("Historico", "SELECT ValorAtual FROM Historicos WHERE Identificador = @p0 AND CampoNome = 'ServicoGet'", usuario.RegistroId.ToString()));
             ModuloPermissao ordemServico = new ModuloPermissaoList(UsuarioPermissaoList.GetUsuarioPermissaoList(usuario.Id)).First(m => m.VisualizarPermissaoNome == "ServicoGet");
             Assert.True(ordemServico.Visualizar);
             Assert.False(ordemServico.Incluir);
@@ -178,7 +165,7 @@ namespace SIV.Library.Tests
         public void J11_ErrosEventosEArquivosDeLog()
         {
             LogErro.RegistrarErro("falha de teste", "em P2Tests", "admin", Environment.MachineName);
-            int id = Convert.ToInt32(Valor("MELMELIN", "SELECT MAX(Id) FROM LogErro"));
+            int id = Convert.ToInt32(Banco.Valor("MELMELIN", "SELECT MAX(Id) FROM LogErro"));
             Assert.Equal("STACKTRACE: em P2Tests - ERRO: falha de teste", LogErro.Get(id).Excecao);
             LogErro antigo = LogErro.New();
             antigo.Excecao = "antigo";
@@ -196,7 +183,7 @@ namespace SIV.Library.Tests
             Assert.True(EventoViewListInfo.TryGetPorOperacao(OperacaoEventoEnum.CopiarVideos, out eventos).Sucesso);
             Assert.Empty(eventos);
 
-            Valor("MELMELIN", "INSERT INTO SivWin_WebServiceLog (Id, AcessoLinkNome, MetodoWeb, TempoProcWebService, TempoProcInterno, XmlSolicitacao) VALUES (@p0, 'UGC', 'WsConsultarCep', 1.5, 0.5, '<cep/>')", Guid.NewGuid());
+            Banco.Valor("MELMELIN", "INSERT INTO SivWin_WebServiceLog (Id, AcessoLinkNome, MetodoWeb, TempoProcWebService, TempoProcInterno, XmlSolicitacao) VALUES (@p0, 'UGC', 'WsConsultarCep', 1.5, 0.5, '<cep/>')", Guid.NewGuid());
             Assert.True(WebServiceLogViewListInfo.TryGet("MetodoWeb = 'WsConsultarCep'", out var chamadas, out var mensagem));
             Assert.Equal(2.0, chamadas.Single().TempoTotal);
 

@@ -1,9 +1,5 @@
-#if P4
-// Compiled once part P4 is in the library build (define P4, e.g. -p:DefineConstants=P4).
 using System;
-using System.Configuration;
 using System.Linq;
-using MySqlConnector;
 using SIV.Library.ProcedimentosEscopos;
 using SIV.Library.ProcedimentosEscoposIndicacoes;
 using SIV.Library.ProcedimentosEscoposServicos;
@@ -19,19 +15,6 @@ namespace SIV.Library.Tests
     public class P4Tests
     {
         public P4Tests(StartFixture start) { }
-
-        /// <summary>Rows of other parts' tables the orders point at (portarias, invoices, referrers).</summary>
-        private static void Sql(string sql, params object[] valores)
-        {
-            using (var cn = new MySqlConnection(ConfigurationManager.AppSettings["MELMELINConnectionString"]))
-            {
-                cn.Open();
-                var cm = new MySqlCommand(sql, cn);
-                for (int i = 0; i < valores.Length; i++)
-                    cm.Parameters.AddWithValue("@p" + i, valores[i]);
-                cm.ExecuteNonQuery();
-            }
-        }
 
         private static Servico NovaOrdem(string placa, decimal valor)
         {
@@ -81,7 +64,7 @@ namespace SIV.Library.Tests
             Servico.AtualizarStatusServicosVencidos();
             Assert.Equal(StatusServico.Cancelada, ServicoViewListInfo.GetServicosPorId(servico.Id).Single().Status);
 
-            Sql("INSERT INTO NotasFiscais (Id, Numero, ValorServicos, ValorTotal) VALUES (22001, 501, 80, 80)");
+            Banco.Executar("INSERT INTO NotasFiscais (Id, Numero, ValorServicos, ValorTotal) VALUES (22001, 501, 80, 80)");
             servico = Servico.GetServico(servico.Id);
             servico.VincularNotaFiscal(22001);
             Assert.Equal(servico.Id, ServicoViewListInfo.GetServicosPorNotaFiscalId(22001).Single().Id);
@@ -131,8 +114,8 @@ namespace SIV.Library.Tests
         [Fact]
         public void J25_TabelaDePrecosDosEscopos()
         {
-            Sql("INSERT INTO TabelaPortarias (Id, Portaria, Regulamento, Descricao, RegistroId, RegistroVersao) VALUES (25, '25/2020', 'RTQ', 'Portaria 25', UUID(), 0)");
-            Sql("INSERT INTO TabelaEscoposDravolin (Id, TipoCsvId, Descricao) VALUES (2501, 1, 'MODIFICACAO')");
+            Banco.Executar("INSERT INTO TabelaPortarias (Id, Portaria, Regulamento, Descricao, RegistroId, RegistroVersao) VALUES (25, '25/2020', 'RTQ', 'Portaria 25', UUID(), 0)");
+            Banco.Executar("INSERT INTO TabelaEscoposDravolin (Id, TipoCsvId, Descricao) VALUES (2501, 1, 'MODIFICACAO')");
             var escopo = ProcedimentoEscopo.New();
             escopo.TipoCsvId = 1; escopo.PortariaId = 25; escopo.TipoVeiculoId = 14;
             escopo.EscopoDravolinId = 2501; escopo.EscopoInmetroId = 2;
@@ -145,7 +128,7 @@ namespace SIV.Library.Tests
             Assert.Contains(ProcedimentoEscopoListValue.Get("CAMINHAO"), p => p.Key == escopo.Id);
 
             var indicacaoId = Guid.NewGuid();
-            Sql("INSERT INTO Indicacoes (Id, Nome_RazaoSocial) VALUES (@p0, 'DESPACHANTE 25')", indicacaoId.ToString());
+            Banco.Executar("INSERT INTO Indicacoes (Id, Nome_RazaoSocial) VALUES (@p0, 'DESPACHANTE 25')", indicacaoId.ToString());
             var preco = ProcedimentoEscopoIndicacao.New();
             preco.IndicacaoId = indicacaoId; preco.ProcedimentoEscopoId = escopo.Id; preco.Valor = 80M; preco.ValorMinimo = 75M;
             Assert.True(ProcedimentoEscopoIndicacao.TrySave(ref preco).Sucesso);
@@ -164,4 +147,3 @@ namespace SIV.Library.Tests
         }
     }
 }
-#endif

@@ -1,10 +1,7 @@
 using System;
-using System.Configuration;
 using System.Linq;
-using MySqlConnector;
 using SIV.Library.InspecoesMecanizadas;
 using Xunit;
-#if P4
 using SIV.Library.Consultas;
 using SIV.Library.Inspecoes;
 using SIV.Library.Processos;
@@ -12,34 +9,19 @@ using SIV.Library.Servicos;
 using SIV.Library.Usuarios;
 using UgcWebReference.Library;
 using UgcWebReference.Library.UgcWebService;
-#endif
 
 namespace SIV.Library.Tests
 {
-    /// <summary>P5 inspections: jobs J26-J31 (all but J31 come with the P4 cluster: define P4, as P4Tests.cs).</summary>
+    /// <summary>P5 inspections: jobs J26-J31.</summary>
     [Collection("Start")]
     public class P5Tests
     {
         public P5Tests(StartFixture start) { }
 
-        /// <summary>Rows of other parts' tables the inspections point at; returns the new row's id.</summary>
-        private static int Sql(string sql, params object[] valores)
-        {
-            using (var cn = new MySqlConnection(ConfigurationManager.AppSettings["MELMELINConnectionString"]))
-            {
-                cn.Open();
-                var cm = new MySqlCommand(sql, cn);
-                for (int i = 0; i < valores.Length; i++)
-                    cm.Parameters.AddWithValue("@p" + i, valores[i]);
-                cm.ExecuteNonQuery();
-                return (int)cm.LastInsertedId;
-            }
-        }
-
         [Fact]
         public void J31_InspecaoMecanizada()
         {
-            int servicoId = Sql("INSERT INTO Servicos (ServicoNumero, Placa, RegistroVersao) VALUES (3101, 'JJE3101', 0)");
+            int servicoId = Banco.Executar("INSERT INTO Servicos (ServicoNumero, Placa, RegistroVersao) VALUES (3101, 'JJE3101', 0)");
             var mecanizada = InspecaoMecanizada.New(servicoId);
             mecanizada.NumeroEixos = 2;
             mecanizada.EficienciaFrenagemEixo1 = 80.5M;
@@ -57,33 +39,26 @@ namespace SIV.Library.Tests
             InspecaoMecanizada.Delete(servicoId);
             Assert.Empty(InspecaoMecanizadaViewListInfo.ObterPorServicoId(servicoId));
         }
-#if P4
         private const string CpfEngenheiro = "11122233396";
 
         private static readonly UsuarioAutenticado Engenheiro = new UsuarioAutenticado { Cpf = CpfEngenheiro, NomeCompleto = "Engenheiro", Crea = "123" };
 
-        /// <summary>The inspection body's code with the authority, as the unit's additional data hold it now.</summary>
-        private static int Orgao
-        {
-            get { return SIV.Library.UnidadeOrganizacionalDados.UnidadeOrganizacionalDadosAdicionais.Get(SIV.Library.Parametros.ParametrosOperacionais.Instance.IdUnidadeOrganizacional).DravolinCodigo; }
-        }
-
         /// <summary>What the portal knows of this inspection body and of its engineer.</summary>
         private static ConsultarUsuarioDravolinRespostaDados PortalConhece()
         {
-            Portal.Orgaos[Orgao] = new OrgaoPortal { Nome = "Unidade" };
+            Portal.Orgaos[StartFixture.Orgao] = new OrgaoPortal { Nome = "Unidade" };
             return Portal.UsuariosDravolin[CpfEngenheiro] = new ConsultarUsuarioDravolinRespostaDados
-            { UsuarioId = 77, Cpf = CpfEngenheiro, Nome = "Engenheiro", Crea = "123", PerfilId = 4, Status = "A", OrgaoCodigo = Orgao };
+            { UsuarioId = 77, Cpf = CpfEngenheiro, Nome = "Engenheiro", Crea = "123", PerfilId = 4, Status = "A", OrgaoCodigo = StartFixture.Orgao };
         }
 
         /// <summary>An authority (Dravolin) service order with its owner and vehicle, and the inspection opened on it with its CSV.</summary>
         private static Inspecao AbrirInspecao(string placa, out Servico servico)
         {
             PortalConhece();
-            Sql("INSERT IGNORE INTO TabelaPortarias (Id, Portaria, Regulamento, Descricao, RegistroId, RegistroVersao) VALUES (50, '50/2000', 'RTQ', 'Portaria 50', UUID(), 0)");
+            Banco.Executar("INSERT IGNORE INTO TabelaPortarias (Id, Portaria, Regulamento, Descricao, RegistroId, RegistroVersao) VALUES (50, '50/2000', 'RTQ', 'Portaria 50', UUID(), 0)");
             Guid proprietario = Guid.NewGuid();
-            Sql("INSERT INTO Principal_Contatos (Id, GrupoGerencialId, NomeRazaoSocial, CPF_CNPJ, UF) VALUES (@p0, '22222222-2222-2222-2222-222222222222', 'Dono', '12345678909', 'BA')", proprietario);
-            int caracteristica = Sql("INSERT INTO Caracteristicas (Placa, Chassi, EspecieVeiculo, TipoVeiculo, MarcaModelo, Cor, Combustivel, AnoFabricacao, Uf, RegistroId, RegistroVersao) " +
+            Banco.Executar("INSERT INTO Principal_Contatos (Id, GrupoGerencialId, NomeRazaoSocial, CPF_CNPJ, UF) VALUES (@p0, '22222222-2222-2222-2222-222222222222', 'Dono', '12345678909', 'BA')", proprietario);
+            int caracteristica = Banco.Executar("INSERT INTO Caracteristicas (Placa, Chassi, EspecieVeiculo, TipoVeiculo, MarcaModelo, Cor, Combustivel, AnoFabricacao, Uf, RegistroId, RegistroVersao) " +
                 "VALUES (@p0, '9BWZZZ377VT004251', 'PASSAGEIRO', 'AUTOMOVEL', 'VW/GOL', 'PRATA', 'GASOLINA', 2015, 'BA', UUID(), 0)", placa);
             servico = Servico.NewServico(TipoServicoEnum.LaudoDravolin, 6, Guid.Empty);
             servico.Placa = placa;
@@ -132,14 +107,14 @@ namespace SIV.Library.Tests
             var inspecao = AbrirInspecao("JJE2701", out servico);
             Assert.Equal(StatusDocumentoDravolin.NaoEncontrado, inspecao.VerificarStatusDocumentoDravolin());
 
-            inspecao.ProcessarEmissaoCsv(Orgao, Engenheiro, servico, Guid.Empty);
+            inspecao.ProcessarEmissaoCsv(StartFixture.Orgao, Engenheiro, servico, Guid.Empty);
             Assert.Equal(StatusInspecao.Aprovada, inspecao.Status);
             Assert.Equal(StatusServico.Concluída, Servico.GetServico(servico.Id).Status);
             Assert.Equal("JJE2701", Portal.Csvs[inspecao.UgcCsvId].Emissao.CaracteristicaAtualPlaca);
             Assert.Equal(StatusDocumentoDravolin.AguardandoPrazo, inspecao.VerificarStatusDocumentoDravolin());
 
             inspecao = Inspecao.GetInspecao(inspecao.Id, true);
-            inspecao.CancelarCsv(Orgao, Engenheiro, PortalConhece(), "Erro de digitação", Servico.GetServico(servico.Id));
+            inspecao.CancelarCsv(StartFixture.Orgao, Engenheiro, PortalConhece(), "Erro de digitação", Servico.GetServico(servico.Id));
             Assert.Equal(StatusInspecao.Cancelada, Inspecao.GetInspecao(inspecao.Id, true).Status);
             Assert.Equal(StatusDocumentoDravolin.CanceladaDesativada, inspecao.VerificarStatusDocumentoDravolin());
             Assert.Equal(StatusServico.Ativa, Servico.GetServico(servico.Id).Status);
@@ -150,8 +125,8 @@ namespace SIV.Library.Tests
         {
             Servico servico;
             var inspecao = AbrirInspecao("JJE2702", out servico);
-            Portal.UsuariosDravolin["99988877766"] = new ConsultarUsuarioDravolinRespostaDados { Cpf = "99988877766", PerfilId = 4, Status = "A", OrgaoCodigo = Orgao + 1, Nome = "Outro" };
-            var erro = Assert.Throws<Exception>(() => inspecao.ProcessarEmissaoCsv(Orgao, new UsuarioAutenticado { Cpf = "99988877766" }, servico, Guid.Empty));
+            Portal.UsuariosDravolin["99988877766"] = new ConsultarUsuarioDravolinRespostaDados { Cpf = "99988877766", PerfilId = 4, Status = "A", OrgaoCodigo = StartFixture.Orgao + 1, Nome = "Outro" };
+            var erro = Assert.Throws<Exception>(() => inspecao.ProcessarEmissaoCsv(StartFixture.Orgao, new UsuarioAutenticado { Cpf = "99988877766" }, servico, Guid.Empty));
             Assert.Contains("Outro", erro.Message);
             Assert.Null(Portal.Csvs[inspecao.UgcCsvId].Emissao);
         }
@@ -161,9 +136,9 @@ namespace SIV.Library.Tests
         {
             Servico servico;
             var inspecao = AbrirInspecao("JJE2703", out servico);
-            inspecao.ProcessarEmissaoCsv(Orgao, Engenheiro, servico, Guid.Empty);
+            inspecao.ProcessarEmissaoCsv(StartFixture.Orgao, Engenheiro, servico, Guid.Empty);
             Portal.Csvs[inspecao.UgcCsvId].Status = "A";
-            var erro = Assert.Throws<Exception>(() => inspecao.CancelarCsv(Orgao, Engenheiro, PortalConhece(), "Desistência", Servico.GetServico(servico.Id)));
+            var erro = Assert.Throws<Exception>(() => inspecao.CancelarCsv(StartFixture.Orgao, Engenheiro, PortalConhece(), "Desistência", Servico.GetServico(servico.Id)));
             Assert.Equal(SIVWinMensagens.MensagemAlerta.CSVAceito, erro.Message);
             Assert.Equal(StatusInspecao.Aprovada, Inspecao.GetInspecao(inspecao.Id, true).Status);
         }
@@ -173,7 +148,7 @@ namespace SIV.Library.Tests
         {
             Servico servico;
             var inspecao = AbrirInspecao("JJE2801", out servico);
-            inspecao.ProcessarEmissaoCsv(Orgao, Engenheiro, servico, Guid.Empty);
+            inspecao.ProcessarEmissaoCsv(StartFixture.Orgao, Engenheiro, servico, Guid.Empty);
             // An authority CSV is valid 30 days from the process opening.
             Assert.Equal(DateTime.Today.AddDays(30), inspecao.InspecaoVencimentoData.Date);
             Assert.True(inspecao.PermiteCorrecao);
@@ -195,7 +170,7 @@ namespace SIV.Library.Tests
         {
             Servico servico;
             var inspecao = AbrirInspecao("JJE2802", out servico);
-            Sql("UPDATE Inspecoes SET AberturaDataHora = @p0 WHERE Id = @p1", DateTime.Today.AddDays(-2), inspecao.Id);
+            Banco.Executar("UPDATE Inspecoes SET AberturaDataHora = @p0 WHERE Id = @p1", DateTime.Today.AddDays(-2), inspecao.Id);
             // Read as an authority inspection it expires at once; stored, it expires in the bulk update.
             Assert.Equal(StatusInspecao.Vencida, Inspecao.GetInspecao(inspecao.Id, true).Status);
             Assert.Equal(StatusInspecao.Aberta, Inspecao.GetInspecao(inspecao.Id, false).Status);
@@ -223,22 +198,21 @@ namespace SIV.Library.Tests
             var inspecao = AbrirInspecao("JJE3001", out servico);
             var processo = Processo.GetProcesso(inspecao.ProcessoId);
             processo.BeginEdit();
-            processo.EnviarParaUgc(Orgao, Engenheiro, PortalConhece(), ref inspecao);
+            processo.EnviarParaUgc(StartFixture.Orgao, Engenheiro, PortalConhece(), ref inspecao);
             Assert.Equal("JJE3001", Portal.Csvs[inspecao.UgcCsvId].Processo.PlacaOCR);
             Assert.Equal(Portal.Csvs[inspecao.UgcCsvId].AcessoLinkId, inspecao.AcessoLinkId);
             Assert.True(Processo.GetProcesso(processo.Id).Confirmado);
 
             processo = Processo.GetProcesso(processo.Id);
-            processo.RemoverDaUgc(Orgao, Engenheiro, inspecao);
+            processo.RemoverDaUgc(StartFixture.Orgao, Engenheiro, inspecao);
             Assert.Null(Portal.Csvs[inspecao.UgcCsvId].Processo);
             Assert.False(Processo.GetProcesso(processo.Id).Confirmado);
             Assert.Equal(0, Inspecao.GetInspecao(inspecao.Id, true).ProcessoId);
 
             // The process is no longer linked: the clean-up removes it once it is old enough.
-            Sql("UPDATE Processos SET AberturaDataHora = @p0 WHERE Id = @p1", DateTime.Now.AddDays(-1), processo.Id);
+            Banco.Executar("UPDATE Processos SET AberturaDataHora = @p0 WHERE Id = @p1", DateTime.Now.AddDays(-1), processo.Id);
             Assert.True(Processo.ExcluirProcessosNaoVinculados(DateTime.Now.AddHours(-3)) >= 1);
             Assert.Empty(ProcessoViewListInfo.GetPorId(processo.Id));
         }
-#endif
     }
 }

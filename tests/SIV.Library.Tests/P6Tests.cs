@@ -1,8 +1,6 @@
 using System;
-using System.Configuration;
 using System.IO;
 using System.Linq;
-using MySqlConnector;
 using OWSSivwin.Data;
 using SIV.Library.Acessibilidade;
 using SIV.Library.AnaliseGases;
@@ -16,7 +14,7 @@ using Xunit;
 
 namespace SIV.Library.Tests
 {
-    /// <summary>P6 vehicle data: jobs J32-J38 (J32 and the owner of J38 once part P4 is in the build).</summary>
+    /// <summary>P6 vehicle data: jobs J32-J38.</summary>
     [Collection("Start")]
     public partial class P6Tests
     {
@@ -25,12 +23,7 @@ namespace SIV.Library.Tests
         /// <summary>A service order row (part P4's table) for the data hung on it.</summary>
         private static int NovaOrdem()
         {
-            using (var cn = new MySqlConnection(ConfigurationManager.AppSettings["MELMELINConnectionString"]))
-            {
-                cn.Open();
-                var cm = new MySqlCommand("INSERT INTO Servicos (TipoServico, Status, RegistroId, RegistroVersao) VALUES ('LA', 1, UUID(), 0x01); SELECT LAST_INSERT_ID();", cn);
-                return Convert.ToInt32(cm.ExecuteScalar());
-            }
+            return Banco.Executar("INSERT INTO Servicos (TipoServico, Status, RegistroId, RegistroVersao) VALUES ('LA', 1, UUID(), 0x01)");
         }
 
         private static CilindroItem Cilindro(string serie)
@@ -200,8 +193,6 @@ namespace SIV.Library.Tests
     }
 }
 
-#if P4
-// Compiled once part P4 is in the library build (define P4, e.g. -p:DefineConstants=P4).
 namespace SIV.Library.Tests
 {
     using SIV.Library.Caracteristicas;
@@ -281,4 +272,3 @@ namespace SIV.Library.Tests
         }
     }
 }
-#endif

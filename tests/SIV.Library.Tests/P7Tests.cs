@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.Linq;
 using Csla;
-using MySqlConnector;
 using SIV.Library.IntegradorErp;
 using SIV.Library.Lancamentos;
 using SIV.Library.NotasFiscais;
@@ -20,19 +18,6 @@ namespace SIV.Library.Tests
     public class P7Tests
     {
         public P7Tests(StartFixture start) { }
-
-        /// <summary>Test data the parts of other jobs would have written (service orders, invoices).</summary>
-        private static void Sql(string sql, params object[] valores)
-        {
-            using (var cn = new MySqlConnection(ConfigurationManager.AppSettings["MELMELINConnectionString"]))
-            {
-                cn.Open();
-                var cm = new MySqlCommand(sql, cn);
-                for (int i = 0; i < valores.Length; i++)
-                    cm.Parameters.AddWithValue("@p" + i, valores[i]);
-                cm.ExecuteNonQuery();
-            }
-        }
 
         [Fact]
         public void J39_RecebimentoItensEFormasPagamento()
@@ -77,7 +62,7 @@ namespace SIV.Library.Tests
         [Fact]
         public void J39_RecebeOrdemEmDuasParcelasELeTotais()
         {
-            Sql("INSERT INTO Servicos (ServicoNumero, AberturaDataHora, ValorServico, RegistroVersao) VALUES (39101, NOW(), 100, 0x01), (39101, NOW(), 50, 0x01)");
+            Banco.Executar("INSERT INTO Servicos (ServicoNumero, AberturaDataHora, ValorServico, RegistroVersao) VALUES (39101, NOW(), 100, 0x01), (39101, NOW(), 50, 0x01)");
             int servicoId = ServicoViewListInfo.GetServicosPorServicoNumero(39101).Min(s => s.Id);
             Assert.True(Recebimento.CanAddObject());
             var recebimento = Recebimento.NewRecebimento(servicoId, 39101, DateTime.Today);
@@ -118,7 +103,7 @@ namespace SIV.Library.Tests
         [Fact]
         public void J40_GeraContasAReceberDoLaudoEListaPorValor()
         {
-            Sql("INSERT INTO Servicos (ServicoNumero, AberturaDataHora, ValorServico, Placa, RegistroVersao) VALUES (40001, NOW(), 100, 'ABC1234', 0x01)");
+            Banco.Executar("INSERT INTO Servicos (ServicoNumero, AberturaDataHora, ValorServico, Placa, RegistroVersao) VALUES (40001, NOW(), 100, 'ABC1234', 0x01)");
             Lancamento.GerarContasAReceberLaudo(40001, 80M, 100M, Guid.Empty, CobrarDe.Contato, DateTime.Today.AddDays(10));
 
             var lancamento = Lancamento.Get(40001L);
@@ -197,9 +182,9 @@ namespace SIV.Library.Tests
             Assert.Equal(TipoEmissaoNotaEnum.NP, TipoEmissaoNotaListValue.GetEnum("NP"));
             Assert.Throws<Exception>(() => TipoEmissaoNotaListValue.GetEnum("XX"));
 
-            Sql("INSERT INTO NotasFiscais (Id, Numero, DataEmissao, ValorServicos, ValorTotal) VALUES (42001, 42, NOW(), 100, 90)");
-            Sql("INSERT INTO ServicosNotaFiscal (NotaFiscalId, ServicoId, ValorServicos) VALUES (42001, 42001, 100)");
-            Sql("INSERT INTO NotasFiscaisDescricoes (NotaFiscalId, Linha, DescricaoServico) VALUES (42001, 1, 'LINHA')");
+            Banco.Executar("INSERT INTO NotasFiscais (Id, Numero, DataEmissao, ValorServicos, ValorTotal) VALUES (42001, 42, NOW(), 100, 90)");
+            Banco.Executar("INSERT INTO ServicosNotaFiscal (NotaFiscalId, ServicoId, ValorServicos) VALUES (42001, 42001, 100)");
+            Banco.Executar("INSERT INTO NotasFiscaisDescricoes (NotaFiscalId, Linha, DescricaoServico) VALUES (42001, 1, 'LINHA')");
             var notas = NFLibrary.NotasFiscais.NotaFiscalViewListInfo.GetNotaFiscalPorServicoId(42001);
             Assert.Equal(42, notas.Single().Numero);
 
@@ -214,12 +199,12 @@ namespace SIV.Library.Tests
         {
             var servico = NovaOrdem("JJA4202", 150M);
             Assert.Equal(string.Empty, NotaFiscalInfo.ObterUltimoNumero(servico.Id));
-            Sql("INSERT INTO NotasFiscaisModelos (Id, Nome) VALUES (42002, 'PADRAO')");
-            Sql("INSERT INTO NotasFiscaisModelosDescricoes (NotaFiscalModeloId, Ordem, Descricao, CondicionarFrase) VALUES " +
+            Banco.Executar("INSERT INTO NotasFiscaisModelos (Id, Nome) VALUES (42002, 'PADRAO')");
+            Banco.Executar("INSERT INTO NotasFiscaisModelosDescricoes (NotaFiscalModeloId, Ordem, Descricao, CondicionarFrase) VALUES " +
                 "(42002, 2, 'PLACA {Placa} NF {NotaFiscalServico}', 0), (42002, 1, 'AUTORIZACAO {AutorizacaoNumero}', 1), (42002, 3, 'OS {ServicoNumero}', 0), (42002, 4, 'SOBRA', 0)");
-            Sql("INSERT INTO NotasFiscais (Id, Numero, NotaFiscalModeloId, Documento, DataEmissao) VALUES (42002, 43, 42002, 'NF', NOW())");
-            Sql("INSERT INTO NotasFiscaisDescricoes (NotaFiscalId, Linha) VALUES (42002, 1), (42002, 2)");
-            Sql("INSERT INTO ServicosNotaFiscal (NotaFiscalId, ServicoId) VALUES (42002, @p0)", servico.Id);
+            Banco.Executar("INSERT INTO NotasFiscais (Id, Numero, NotaFiscalModeloId, Documento, DataEmissao) VALUES (42002, 43, 42002, 'NF', NOW())");
+            Banco.Executar("INSERT INTO NotasFiscaisDescricoes (NotaFiscalId, Linha) VALUES (42002, 1), (42002, 2)");
+            Banco.Executar("INSERT INTO ServicosNotaFiscal (NotaFiscalId, ServicoId) VALUES (42002, @p0)", servico.Id);
             Assert.Equal("000043", NotaFiscalInfo.ObterUltimoNumero(servico.Id));
 
             // The conditional line without an authorisation is skipped; lines run out before the last template.

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.IO;
-using MySqlConnector;
 using SIV.Library.AgendamentosCopiaVideos;
 using SIV.Library.CamerasGravacao;
 using SIV.Library.Fotos;
@@ -42,17 +41,6 @@ namespace SIV.Library.Tests
                 g.DrawString(texto, new Font(FontFamily.GenericMonospace, altura / 2, FontStyle.Bold, GraphicsUnit.Pixel), Brushes.Black, 10, altura / 5);
             }
             return imagem;
-        }
-
-        private static void Executar(string sql, params object[] valores)
-        {
-            using (var cn = new MySqlConnection(System.Configuration.ConfigurationManager.AppSettings["MELMELINConnectionString"]))
-            {
-                cn.Open();
-                var cm = new MySqlCommand(sql, cn);
-                for (int i = 0; i < valores.Length; i++) cm.Parameters.AddWithValue("@p" + i, valores[i]);
-                cm.ExecuteNonQuery();
-            }
         }
 
         [Fact] // J43
@@ -107,7 +95,7 @@ namespace SIV.Library.Tests
             monitoramento.Save();
             Assert.Equal("linha1.avi", Monitoramento.Get(4501).Nome);
 
-            Executar("INSERT INTO WatchDogMonitoramento (MonitoramentoDataHora, EspacoDisponivelEmDiscoLinha1, EspacoDisponivelEmDiscoLinha2) VALUES (NOW(), @p0, @p1)", 12.5, 30.0);
+            Banco.Executar("INSERT INTO WatchDogMonitoramento (MonitoramentoDataHora, EspacoDisponivelEmDiscoLinha1, EspacoDisponivelEmDiscoLinha2) VALUES (NOW(), @p0, @p1)", 12.5, 30.0);
             Assert.Equal(12.5, WatchDogMonitoramento.Get().EspacoDisponivelEmDiscoLinha1);
         }
 
@@ -189,7 +177,7 @@ namespace SIV.Library.Tests
         {
             byte[] imagem;
             using (Bitmap placa = Placa("ABC1234", 300, 90)) imagem = Otimiza.Utils.ImageUtil.GetArrayFrom(placa);
-            Executar("INSERT INTO Fotos (ProcessoId, FotoLocalizacaoId, Canal, Nome, ImagemTipo, Largura, Altura, InclusaoDataHora, Imagem) VALUES (4902, @p0, 1, 'foto_placa', 'png', 300, 90, NOW(), @p1)", (byte)FotosLocalizacao.Placa, imagem);
+            Banco.Executar("INSERT INTO Fotos (ProcessoId, FotoLocalizacaoId, Canal, Nome, ImagemTipo, Largura, Altura, InclusaoDataHora, Imagem) VALUES (4902, @p0, 1, 'foto_placa', 'png', 300, 90, NOW(), @p1)", (byte)FotosLocalizacao.Placa, imagem);
 
             FotoInfo foto = FotoInfo.GetFotoInfo(4902, FotosLocalizacao.Placa);
             Assert.Equal(imagem, foto.Imagem);
@@ -284,7 +272,7 @@ namespace SIV.Library.Tests
         public void J52_CameraDeGravacaoEMonitoramentoDeEspaco()
         {
             // The recording folder is checked against the videos' destination folder of the settings.
-            Executar("INSERT INTO ParametrosVideos (Id) SELECT UUID() FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM ParametrosVideos)");
+            Banco.Executar("INSERT INTO ParametrosVideos (Id) SELECT UUID() FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM ParametrosVideos)");
             var parametrosVideos = ParametrosVideos.Get();
             parametrosVideos.PastaDestinoVideos = NovaPasta();
             parametrosVideos.DiasNotificacaoGravacao = 1;

@@ -1,7 +1,5 @@
 using System;
-using System.Configuration;
 using System.Linq;
-using MySqlConnector;
 using SIV.Library.Inspecoes;
 using SIV.Library.SERPRO.Caracteristicas;
 using SIV.Library.SERPRO.Defeitos;
@@ -24,14 +22,8 @@ namespace SIV.Library.Tests
         private static Servico NovaOrdemSerpro(string placa)
         {
             Guid proprietario = Guid.NewGuid();
-            using (var cn = new MySqlConnection(ConfigurationManager.AppSettings["MELMELINConnectionString"]))
-            {
-                cn.Open();
-                var cm = new MySqlCommand("INSERT INTO Principal_Contatos (Id, GrupoGerencialId, NomeRazaoSocial, CPF_CNPJ, UF) VALUES (@p0, '22222222-2222-2222-2222-222222222222', 'Dono Serpro', '12345678909', 'SP')", cn);
-                cm.Parameters.AddWithValue("@p0", proprietario);
-                cm.ExecuteNonQuery();
-                new MySqlCommand("INSERT IGNORE INTO TabelaPortarias (Id, Portaria, Regulamento, Descricao, RegistroId, RegistroVersao) VALUES (50, '50/2000', 'RTQ', 'Portaria 50', UUID(), 0)", cn).ExecuteNonQuery();
-            }
+            Banco.Executar("INSERT INTO Principal_Contatos (Id, GrupoGerencialId, NomeRazaoSocial, CPF_CNPJ, UF) VALUES (@p0, '22222222-2222-2222-2222-222222222222', 'Dono Serpro', '12345678909', 'SP')", proprietario);
+            Banco.Executar("INSERT IGNORE INTO TabelaPortarias (Id, Portaria, Regulamento, Descricao, RegistroId, RegistroVersao) VALUES (50, '50/2000', 'RTQ', 'Portaria 50', UUID(), 0)");
             var servico = Servico.NewServico(TipoServicoEnum.LaudoSerpro, 6, Guid.Empty);
             servico.Placa = placa;
             servico.Chassi = "9BWZZZ377VT00" + placa.Substring(3);

@@ -2,6 +2,7 @@ using System;
 using System.Configuration;
 using System.Diagnostics;
 using System.IO;
+using MySqlConnector;
 using SIV.Library.Parametros;
 using SIV.Library.Security;
 using SIV.Library.UnidadeOrganizacionalDados;
@@ -50,10 +51,51 @@ namespace SIV.Library.Tests
                 throw new InvalidOperationException("Login refused");
         }
 
+        /// <summary>The inspection body's code with the authority, as the unit's additional data hold it now.</summary>
+        public static int Orgao
+        {
+            get { return SIV.Library.UnidadeOrganizacionalDados.UnidadeOrganizacionalDadosAdicionais.Get(ParametrosOperacionais.Instance.IdUnidadeOrganizacional).DravolinCodigo; }
+        }
+
         private static void Iniciar(OtimizaCoreSF.Mensagem mensagem)
         {
             if (!mensagem.Sucesso)
                 throw new InvalidOperationException(mensagem.Descricao, mensagem.Exception);
+        }
+    }
+
+    /// <summary>
+    /// Rows that other parts' jobs would have written, put straight into a database; the values
+    /// go as parameters @p0, @p1, ...
+    /// </summary>
+    public static class Banco
+    {
+        /// <summary>Runs the statement on MELMELIN; returns the id it inserted, if any.</summary>
+        public static int Executar(string sql, params object[] valores)
+        {
+            using (var cm = Comando("MELMELIN", sql, valores))
+            {
+                cm.ExecuteNonQuery();
+                return (int)cm.LastInsertedId;
+            }
+        }
+
+        /// <summary>The first column of the first row the query reads on the database named.</summary>
+        public static object Valor(string banco, string sql, params object[] valores)
+        {
+            using (var cm = Comando(banco, sql, valores))
+                return cm.ExecuteScalar();
+        }
+
+        private static MySqlCommand Comando(string banco, string sql, object[] valores)
+        {
+            var cn = new MySqlConnection(ConfigurationManager.AppSettings[banco + "ConnectionString"]);
+            cn.Open();
+            var cm = new MySqlCommand(sql, cn);
+            cm.Disposed += delegate { cn.Dispose(); };
+            for (int i = 0; i < valores.Length; i++)
+                cm.Parameters.AddWithValue("@p" + i, valores[i]);
+            return cm;
         }
     }
 

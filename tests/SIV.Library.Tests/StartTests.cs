@@ -1,5 +1,4 @@
 using Csla;
-using MySqlConnector;
 using SIV.Library.Security;
 using Xunit;
 
@@ -18,15 +17,9 @@ namespace SIV.Library.Tests
         [Fact]
         public void LoginGivesTheRolesTheDatabaseGrantsAndRefusesAWrongPassword()
         {
-            using (var cn = new MySqlConnection(Database.MELMELINConnection))
-            {
-                cn.Open();
-                var cm = new MySqlCommand(
-                    "INSERT IGNORE INTO Usuarios (Id, Nome, Login, Senha, RegistroId) VALUES (UUID(), 'Operador', 'operador', @Senha, UUID());" +
-                    "INSERT IGNORE INTO UsuariosPermissoes (UsuarioId, Permissao) SELECT Id, 'SivWin_AlertasGet' FROM Usuarios WHERE Login = 'operador';", cn);
-                cm.Parameters.AddWithValue("@Senha", Otimiza.Cryptography.EncodePassword("senha"));
-                cm.ExecuteNonQuery();
-            }
+            Banco.Executar("INSERT IGNORE INTO Usuarios (Id, Nome, Login, Senha, RegistroId) VALUES (UUID(), 'Operador', 'operador', @p0, UUID())",
+                Otimiza.Cryptography.EncodePassword("senha"));
+            Banco.Executar("INSERT IGNORE INTO UsuariosPermissoes (UsuarioId, Permissao) SELECT Id, 'SivWin_AlertasGet' FROM Usuarios WHERE Login = 'operador'");
             try
             {
                 Assert.False(SivPrincipal.Login("operador", "errada"));
