@@ -80,7 +80,7 @@ namespace SIV.Library.Servicos
 
             cm.Parameters.AddWithValue("@AprovouDivergenciasBin", _aprovouDivergenciasBin);
 
-            if (_aprovouDivergenciasUsuarioId == Guid.Empty)
+            if (_aprovouDivergenciasUsuarioId != Guid.Empty)
                 cm.Parameters.AddWithValue("@AprovouDivergenciasUsuarioid", _aprovouDivergenciasUsuarioId);
             else
                 cm.Parameters.AddWithValue("@AprovouDivergenciasUsuarioid", DBNull.Value);

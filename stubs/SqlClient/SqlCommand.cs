@@ -3,7 +3,8 @@
 // - CommandType.StoredProcedure: MySqlConnector's CALL with the procedure's parameters in their
 //   declared order (read from information_schema.PARAMETERS, cached); code parameter @X feeds
 //   procedure parameter X, parameters the code did not add go as NULL (T-SQL optional
-//   parameters), OUT parameters come back into the SqlParameter's Value.
+//   parameters), OUT parameters come back into the SqlParameter's Value; a code parameter the
+//   procedure does not declare is refused, as SQL Server refuses it (error 8145).
 // - CommandType.Text: the T-SQL given in the code, rewritten by TSql.Rewrite to MariaDB's forms.
 // MySqlException becomes SqlException.
 using System.Collections.Concurrent;
@@ -81,7 +82,11 @@ namespace System.Data.SqlClient
             {
                 command.CommandType = CommandType.StoredProcedure;
                 command.CommandText = TSql.ObjectName(CommandText);
-                foreach (string name in ProcedureParameters(command))
+                string[] declared = ProcedureParameters(command);
+                foreach (SqlParameter parameter in _parameters)
+                    if (Array.FindIndex(declared, d => string.Equals(d, SqlParameter.Bare(parameter.ParameterName), StringComparison.OrdinalIgnoreCase)) < 0)
+                        throw new SqlException(8145, string.Format("{0} is not a parameter for procedure {1}.", parameter.ParameterName, command.CommandText));
+                foreach (string name in declared)
                 {
                     SqlParameter parameter = _parameters.Find(name);
                     MySqlParameter inner = parameter != null ? parameter.Inner : new MySqlParameter { Value = DBNull.Value };

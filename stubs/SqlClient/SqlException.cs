@@ -15,6 +15,12 @@ namespace System.Data.SqlClient
             Number = inner.Number;
         }
 
+        internal SqlException(int number, string message)
+            : base(message)
+        {
+            Number = number;
+        }
+
         public int Number { get; private set; }
 
         internal static void Run(Action action)
