@@ -42,6 +42,14 @@ namespace SIV.Library.Tests
             Assert.Equal(StatusServico.Ativa, lida.Status);
             Assert.Contains("JJA2101", ServicosAbertosPlacaListValue.Get().Select(p => p.Value));
 
+            // Saved again, the order keeps the user who approved its divergences.
+            Guid aprovador = Guid.NewGuid();
+            lida.AprovouDivergenciasBin = true;
+            lida.AprovouDivergenciasUsuarioId = aprovador;
+            lida.AprovouDivergenciasUsuarioNome = "Aprovador";
+            Assert.True(Servico.TrySave(ref lida).Sucesso);
+            Assert.Equal(aprovador, Servico.GetServicoByNumero(servico.ServicoNumero).AprovouDivergenciasUsuarioId);
+
             lida.CancelarServico("Cliente desistiu");
             var cancelada = ServicoViewListInfo.GetServicosPorServicoNumero(servico.ServicoNumero).Single();
             Assert.Equal(StatusServico.Cancelada, cancelada.Status);
