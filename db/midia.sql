@@ -102,6 +102,8 @@ CREATE TABLE MPICameraIp (
   PortaPTZ INT NOT NULL DEFAULT 0,
   ObterImagemPorUrl TINYINT(1) NOT NULL DEFAULT 0,
   UrlObterImagem VARCHAR(255) NOT NULL DEFAULT '',
+  GravaVideo TINYINT(1) NOT NULL DEFAULT 0,
+  ComputadorNumeroGravacao INT NOT NULL DEFAULT 0,
   IdentificadorSequencial INT NOT NULL AUTO_INCREMENT,
   PRIMARY KEY (Id), UNIQUE KEY IX_MPICameraIp_IdentificadorSequencial (IdentificadorSequencial)
 );
@@ -159,6 +161,7 @@ CREATE TABLE MPITalberiaOCR (
   Id INT NOT NULL AUTO_INCREMENT,
   DistanciaEntreLinhas INT NOT NULL DEFAULT 0,
   AlturaMaximaCaracter INT NOT NULL DEFAULT 0,
+  Productkey VARBINARY(8000) NOT NULL DEFAULT '',
   PRIMARY KEY (Id)
 );
 
@@ -365,19 +368,19 @@ BEGIN
   SELECT t.* FROM MPIOCR t WHERE t.LinhaInspecao = LinhaInspecao;
 END$$
 
-CREATE PROCEDURE AddMPIOCR(IN LinhaInspecao INT, IN LicencaOCR VARCHAR(255), IN ImagemProcessarCanal TINYINT UNSIGNED, IN NumeroImagens INT, IN TempoEntreImagens INT, IN AtualizacaoPlacaOcr INT, IN PastaTemporaria VARCHAR(255), IN LimparTempAutomatico TINYINT(1), IN SomenteLinhasPares TINYINT(1), IN GirarImagem TINYINT(1), IN AnguloGirarImagem INT, IN ProcessarOCRNaPrimeiraFoto TINYINT(1), OUT NewId INT, OUT NewRegistroVersao BINARY(8))
+CREATE PROCEDURE AddMPIOCR(IN LinhaInspecao INT, IN LicencaOCR VARCHAR(255), IN ImagemProcessarCanal TINYINT UNSIGNED, IN NumeroImagens INT, IN TempoEntreImagens INT, IN AtualizacaoPlacaOcr INT, IN PastaTemporaria VARCHAR(255), IN LimparTempAutomatico TINYINT(1), IN SomenteLinhasPares TINYINT(1), IN GirarImagem TINYINT(1), IN AnguloGirarImagem INT, IN ProcessarOCRNaPrimeiraFoto TINYINT(1), IN ModoReconhecimentoPlaca VARCHAR(255), OUT NewId INT, OUT NewRegistroVersao BINARY(8))
 BEGIN
-  INSERT INTO MPIOCR (LinhaInspecao, LicencaOCR, ImagemProcessarCanal, NumeroImagens, TempoEntreImagens, AtualizacaoPlacaOcr, PastaTemporaria, LimparTempAutomatico, SomenteLinhasPares, GirarImagem, AnguloGirarImagem, ProcessarOCRNaPrimeiraFoto, RegistroVersao) VALUES (LinhaInspecao, LicencaOCR, ImagemProcessarCanal, NumeroImagens, TempoEntreImagens, AtualizacaoPlacaOcr, PastaTemporaria, LimparTempAutomatico, SomenteLinhasPares, GirarImagem, AnguloGirarImagem, ProcessarOCRNaPrimeiraFoto, UNHEX(LPAD(HEX(UUID_SHORT()),16,'0')));
+  INSERT INTO MPIOCR (LinhaInspecao, LicencaOCR, ImagemProcessarCanal, NumeroImagens, TempoEntreImagens, AtualizacaoPlacaOcr, PastaTemporaria, LimparTempAutomatico, SomenteLinhasPares, GirarImagem, AnguloGirarImagem, ProcessarOCRNaPrimeiraFoto, ModoReconhecimentoPlaca, RegistroVersao) VALUES (LinhaInspecao, LicencaOCR, ImagemProcessarCanal, NumeroImagens, TempoEntreImagens, AtualizacaoPlacaOcr, PastaTemporaria, LimparTempAutomatico, SomenteLinhasPares, GirarImagem, AnguloGirarImagem, ProcessarOCRNaPrimeiraFoto, ModoReconhecimentoPlaca, UNHEX(LPAD(HEX(UUID_SHORT()),16,'0')));
   SET NewId = LAST_INSERT_ID();
   SELECT t.RegistroVersao INTO NewRegistroVersao FROM MPIOCR t WHERE t.Id = LAST_INSERT_ID();
 END$$
 
-CREATE PROCEDURE UpdateMPIOCR(IN Id INT, IN LinhaInspecao INT, IN LicencaOCR VARCHAR(255), IN ImagemProcessarCanal TINYINT UNSIGNED, IN NumeroImagens INT, IN TempoEntreImagens INT, IN AtualizacaoPlacaOcr INT, IN PastaTemporaria VARCHAR(255), IN LimparTempAutomatico TINYINT(1), IN SomenteLinhasPares TINYINT(1), IN GirarImagem TINYINT(1), IN AnguloGirarImagem INT, IN ProcessarOCRNaPrimeiraFoto TINYINT(1), IN RegistroVersao BINARY(8), OUT NewRegistroVersao BINARY(8))
+CREATE PROCEDURE UpdateMPIOCR(IN Id INT, IN LinhaInspecao INT, IN LicencaOCR VARCHAR(255), IN ImagemProcessarCanal TINYINT UNSIGNED, IN NumeroImagens INT, IN TempoEntreImagens INT, IN AtualizacaoPlacaOcr INT, IN PastaTemporaria VARCHAR(255), IN LimparTempAutomatico TINYINT(1), IN SomenteLinhasPares TINYINT(1), IN GirarImagem TINYINT(1), IN AnguloGirarImagem INT, IN ProcessarOCRNaPrimeiraFoto TINYINT(1), IN ModoReconhecimentoPlaca VARCHAR(255), IN RegistroVersao BINARY(8), OUT NewRegistroVersao BINARY(8))
 BEGIN
   IF NOT EXISTS (SELECT 1 FROM MPIOCR t WHERE t.Id = Id AND t.RegistroVersao <=> RegistroVersao) THEN
     SIGNAL SQLSTATE '45000' SET MYSQL_ERRNO = 50000, MESSAGE_TEXT = 'Registro alterado por outro usuario';
   END IF;
-  UPDATE MPIOCR t SET t.LinhaInspecao = LinhaInspecao, t.LicencaOCR = LicencaOCR, t.ImagemProcessarCanal = ImagemProcessarCanal, t.NumeroImagens = NumeroImagens, t.TempoEntreImagens = TempoEntreImagens, t.AtualizacaoPlacaOcr = AtualizacaoPlacaOcr, t.PastaTemporaria = PastaTemporaria, t.LimparTempAutomatico = LimparTempAutomatico, t.SomenteLinhasPares = SomenteLinhasPares, t.GirarImagem = GirarImagem, t.AnguloGirarImagem = AnguloGirarImagem, t.ProcessarOCRNaPrimeiraFoto = ProcessarOCRNaPrimeiraFoto, t.RegistroVersao = UNHEX(LPAD(HEX(UUID_SHORT()),16,'0')) WHERE t.Id = Id;
+  UPDATE MPIOCR t SET t.LinhaInspecao = LinhaInspecao, t.LicencaOCR = LicencaOCR, t.ImagemProcessarCanal = ImagemProcessarCanal, t.NumeroImagens = NumeroImagens, t.TempoEntreImagens = TempoEntreImagens, t.AtualizacaoPlacaOcr = AtualizacaoPlacaOcr, t.PastaTemporaria = PastaTemporaria, t.LimparTempAutomatico = LimparTempAutomatico, t.SomenteLinhasPares = SomenteLinhasPares, t.GirarImagem = GirarImagem, t.AnguloGirarImagem = AnguloGirarImagem, t.ProcessarOCRNaPrimeiraFoto = ProcessarOCRNaPrimeiraFoto, t.ModoReconhecimentoPlaca = ModoReconhecimentoPlaca, t.RegistroVersao = UNHEX(LPAD(HEX(UUID_SHORT()),16,'0')) WHERE t.Id = Id;
   SELECT t.RegistroVersao INTO NewRegistroVersao FROM MPIOCR t WHERE t.Id = Id;
 END$$
 
