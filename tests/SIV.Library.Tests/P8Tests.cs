@@ -5,12 +5,14 @@ using SIV.Library.AgendamentosCopiaVideos;
 using SIV.Library.CamerasGravacao;
 using SIV.Library.Fotos;
 using SIV.Library.Fotos.Laudo;
+using SIV.Library.Listas.ModoReconhecimentoPlaca;
 using SIV.Library.MonitorarEspacoCameras.RegistroMonitoramentoCameras;
 using SIV.Library.MPI.Configuracoes;
 using SIV.Library.MPI.Configuracoes.CamerasIP;
 using SIV.Library.MPI.MonitoramentoVideo;
 using SIV.Library.MPI.OCR;
 using SIV.Library.MPI.Preferencias;
+using SIV.Library.MPI.Preferencias.TalberiaOCR;
 using SIV.Library.Parametros;
 using SIV.Library.RegistroExclusaoArquivo;
 using SIV.Library.Videos;
@@ -64,6 +66,16 @@ namespace SIV.Library.Tests
             lido.Save();
             outro.PlacaIndice = 5;
             Assert.ThrowsAny<Exception>(() => outro.Save());
+
+            // The plate recognition mode goes through AddMPIOCR and UpdateMPIOCR and comes back.
+            var ocr = MPIOCR.New(43);
+            ocr.ModoReconhecimentoPlaca = ModoReconhecimentoPlacaEnum.Votacao;
+            ocr.Save();
+            ocr = MPIOCR.Get(43);
+            Assert.Equal(ModoReconhecimentoPlacaEnum.Votacao, ocr.ModoReconhecimentoPlaca);
+            ocr.ModoReconhecimentoPlaca = ModoReconhecimentoPlacaEnum.Confianca;
+            ocr.Save();
+            Assert.Equal(ModoReconhecimentoPlacaEnum.Confianca, MPIOCR.Get(43).ModoReconhecimentoPlaca);
         }
 
         [Fact] // J44
@@ -81,6 +93,20 @@ namespace SIV.Library.Tests
             Assert.Equal("rtsp://localhost/p8", lida.UrlCamera);
             Assert.True(lida.IdentificadorSequencial > 0);
             Assert.Contains(MPICameraIPListValue.Get(Guid.Empty), p => p.Value == "Camera P8");
+
+            // The class does not write the recording columns: the camera is marked as recording on computer 7.
+            MPICameraIP outra;
+            MPICameraIP.TryNew(out outra);
+            outra.Nome = "Camera P8 sem gravacao";
+            outra.UrlCamera = "rtsp://localhost/p8b";
+            outra.Ativo = true;
+            Assert.True(MPICameraIP.TrySave(ref outra).Sucesso);
+            Banco.Executar("UPDATE MPICameraIp SET GravaVideo = 1, ComputadorNumeroGravacao = 7 WHERE Id = @p0", camera.Id.ToString());
+            var gravando = MPICameraIPViewListInfo.GetCamerasGravacao();
+            Assert.Contains(gravando, c => c.Id == camera.Id);
+            Assert.DoesNotContain(gravando, c => c.Id == outra.Id);
+            Assert.Contains(MPICameraIPViewListInfo.GetCamerasGravacaoPorComputador(7), c => c.Id == camera.Id);
+            Assert.DoesNotContain(MPICameraIPViewListInfo.GetCamerasGravacaoPorComputador(8), c => c.Id == camera.Id);
         }
 
         [Fact] // J45
@@ -112,6 +138,16 @@ namespace SIV.Library.Tests
                 imagem.Save(arquivo);
             leitor.SetImage(arquivo);
             Assert.Equal("XYZ9876", leitor.Read());
+
+            // The class never writes the product key: read back empty after a save, then as stored.
+            var talberia = MPITalberiaOCR.New();
+            talberia.DistanciaEntreLinhas = 12;
+            talberia = talberia.Save();
+            Assert.Empty(MPITalberiaOCR.Get(talberia.Id).ProductKey);
+            Banco.Executar("UPDATE MPITalberiaOCR SET Productkey = @p0 WHERE Id = @p1", new byte[] { 4, 6 }, talberia.Id);
+            var talberiaLida = MPITalberiaOCR.Get(talberia.Id);
+            Assert.Equal(12, talberiaLida.DistanciaEntreLinhas);
+            Assert.Equal(new byte[] { 4, 6 }, talberiaLida.ProductKey);
         }
 
         [Fact] // J46: a licence code nobody knows falls back to the first engine
