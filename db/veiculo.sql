@@ -16,7 +16,7 @@ CREATE TABLE Caracteristicas (
   TipoMontagem VARCHAR(50) NOT NULL DEFAULT '', NumeroEixos INT NOT NULL DEFAULT 0, NumeroEixosAuxiliar VARCHAR(50) NOT NULL DEFAULT '',
   NumeroEixosTraseiro VARCHAR(50) NOT NULL DEFAULT '', Carrocaria VARCHAR(72) NOT NULL DEFAULT '', CarrocariaCodigo INT NOT NULL DEFAULT 0,
   Uf VARCHAR(2) NOT NULL DEFAULT '', RegistroId CHAR(36) NOT NULL, RegistroVersao BINARY(8) NOT NULL, Comprimento DOUBLE NOT NULL DEFAULT 0,
-  CsvNumeroDetranBa INT NOT NULL DEFAULT 0, CsvDigitoVerificadorDetranBa INT NOT NULL DEFAULT 0, ConsultaBinCodigo INT NOT NULL DEFAULT 0,
+  CsvNumeroDetranBa INT NOT NULL DEFAULT 0, CsvDigitoVerificadorDetranBa INT NOT NULL DEFAULT 0, ConsultaBinCodigo INT NOT NULL DEFAULT 0, DataUltimaAtualizacao DATETIME(3) NULL,
   CONSTRAINT PK_Caracteristicas UNIQUE KEY (Id), CONSTRAINT IX_Caracteristicas_RegistroId UNIQUE KEY (RegistroId),
   KEY IX_Caracteristicas_Placa (Placa), KEY IX_Caracteristicas_Chassi (Chassi),
   CONSTRAINT FK_Caracteristicas_Servicos FOREIGN KEY (ServicoId) REFERENCES Servicos (Id));
@@ -104,7 +104,7 @@ CREATE VIEW ViewCaracteristicas AS
     c.MarcaModeloCodigo, c.MarcaModelo, c.Placa, c.NotaFiscalVeiculoNumero, c.Potencia, c.Cilindradas, c.CorCodigo, c.Cor, c.CombustivelCodigo,
     c.Combustivel, c.CapacidadePassageiros, c.CapacidadeCarga, c.Tara, c.Pbt, c.Cmt, c.AnoFabricacao, c.AnoModelo, c.Chassi, c.ChassiTipoRemarcacao,
     c.TipoMontagem, c.NumeroEixos, c.NumeroEixosAuxiliar, c.NumeroEixosTraseiro, c.Carrocaria, c.CarrocariaCodigo, c.Uf, c.RegistroId,
-    c.RegistroVersao, c.Comprimento, c.CsvNumeroDetranBa, c.CsvDigitoVerificadorDetranBa, c.ConsultaBinCodigo, IFNULL(s.TipoServico, '') AS TipoServico
+    c.RegistroVersao, c.Comprimento, c.CsvNumeroDetranBa, c.CsvDigitoVerificadorDetranBa, c.ConsultaBinCodigo, c.DataUltimaAtualizacao, IFNULL(s.TipoServico, '') AS TipoServico
   FROM Caracteristicas c LEFT JOIN Servicos s ON s.Id = c.ServicoId;
 CREATE VIEW ViewCaracteristicasCITV AS
   SELECT t.Id, IFNULL(t.CaracteristicaId, 0) AS CaracteristicaId, t.CaracteristicaSerproId, t.Altura, t.Largura, t.Comprimento, t.NRegistro,
@@ -148,11 +148,11 @@ BEGIN
   INSERT INTO Caracteristicas (ServicoId, ConsultouBin, Renavam, EspecieVeiculoCodigo, EspecieVeiculo, TipoVeiculoCodigo, TipoVeiculo, MarcaModeloCodigo,
     MarcaModelo, NotaFiscalVeiculoNumero, Placa, Potencia, Cilindradas, CorCodigo, Cor, CombustivelCodigo, Combustivel, CapacidadePassageiros,
     CapacidadeCarga, Tara, Pbt, Cmt, AnoFabricacao, AnoModelo, Chassi, ChassiTipoRemarcacao, TipoMontagem, NumeroEixos, NumeroEixosAuxiliar,
-    NumeroEixosTraseiro, Carrocaria, CarrocariaCodigo, Uf, RegistroId, RegistroVersao, Comprimento, CsvNumeroDetranBa, CsvDigitoVerificadorDetranBa, ConsultaBinCodigo)
+    NumeroEixosTraseiro, Carrocaria, CarrocariaCodigo, Uf, RegistroId, RegistroVersao, Comprimento, CsvNumeroDetranBa, CsvDigitoVerificadorDetranBa, ConsultaBinCodigo, DataUltimaAtualizacao)
   VALUES (NULLIF(ServicoId, 0), ConsultouBin, Renavam, EspecieVeiculoCodigo, EspecieVeiculo, TipoVeiculoCodigo, TipoVeiculo, MarcaModeloCodigo,
     MarcaModelo, NotaFiscalVeiculoNumero, Placa, Potencia, Cilindradas, CorCodigo, Cor, CombustivelCodigo, Combustivel, CapacidadePassageiros,
     CapacidadeCarga, Tara, Pbt, Cmt, AnoFabricacao, AnoModelo, Chassi, ChassiTipoRemarcacao, TipoMontagem, NumeroEixos, NumeroEixosAuxiliar,
-    NumeroEixosTraseiro, Carrocaria, CarrocariaCodigo, Uf, RegistroId, NewRegistroVersao, Comprimento, CsvNumeroDetranBa, CsvDigitoVerificadorDetranBa, ConsultaBinCodigo);
+    NumeroEixosTraseiro, Carrocaria, CarrocariaCodigo, Uf, RegistroId, NewRegistroVersao, Comprimento, CsvNumeroDetranBa, CsvDigitoVerificadorDetranBa, ConsultaBinCodigo, NOW(3));
   SET NewId = LAST_INSERT_ID();
 END$$
 CREATE PROCEDURE UpdateCaracteristica(IN Id INT, IN ServicoId INT, IN ConsultouBin TINYINT(1), IN Renavam VARCHAR(72), IN EspecieVeiculoCodigo INT,
@@ -175,7 +175,8 @@ BEGIN
     c.CapacidadeCarga = CapacidadeCarga, c.Tara = Tara, c.Pbt = Pbt, c.Cmt = Cmt, c.AnoFabricacao = AnoFabricacao, c.AnoModelo = AnoModelo, c.Chassi = Chassi,
     c.ChassiTipoRemarcacao = ChassiTipoRemarcacao, c.TipoMontagem = TipoMontagem, c.NumeroEixos = NumeroEixos, c.NumeroEixosAuxiliar = NumeroEixosAuxiliar,
     c.NumeroEixosTraseiro = NumeroEixosTraseiro, c.Carrocaria = Carrocaria, c.CarrocariaCodigo = CarrocariaCodigo, c.Uf = Uf, c.RegistroVersao = NewRegistroVersao,
-    c.Comprimento = Comprimento, c.CsvNumeroDetranBa = CsvNumeroDetranBa, c.CsvDigitoVerificadorDetranBa = CsvDigitoVerificadorDetranBa, c.ConsultaBinCodigo = ConsultaBinCodigo
+    c.Comprimento = Comprimento, c.CsvNumeroDetranBa = CsvNumeroDetranBa, c.CsvDigitoVerificadorDetranBa = CsvDigitoVerificadorDetranBa, c.ConsultaBinCodigo = ConsultaBinCodigo,
+    c.DataUltimaAtualizacao = NOW(3)
   WHERE c.Id = Id;
 END$$
 CREATE PROCEDURE DeleteCaracteristica(IN Id INT) BEGIN DELETE FROM Caracteristicas WHERE Caracteristicas.Id = Id; END$$

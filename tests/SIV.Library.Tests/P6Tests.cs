@@ -244,6 +244,7 @@ namespace SIV.Library.Tests
             var nova = Caracteristica.GerarCaracteristicaParaCorrecao(servico.Id);
             Assert.NotEqual(c.Id, nova.Id);
             Assert.Equal("VW/GOL", nova.MarcaModelo);
+            Assert.Equal(nova.Id, CaracteristicaViewListInfo.GetPorPlacaOuChassiConsultouBIN("ABC1D23", "")[0].Id);
             servico = Servico.GetServico(servico.Id);
             Assert.Equal(c.Id, servico.CaracteristicaSubstituidaId);
             Assert.Equal(nova.Id, servico.CaracteristicaAtualId);
