@@ -9,10 +9,10 @@ CREATE TABLE TabelaCores (Id INT NOT NULL, Descricao VARCHAR(50) NOT NULL, CONST
 CREATE TABLE TabelaEspecies (Id INT NOT NULL, Descricao VARCHAR(72) NOT NULL, CONSTRAINT PK_TabelaEspecies UNIQUE (Id));
 CREATE TABLE TabelaTipos (Id INT NOT NULL, Descricao VARCHAR(50) NOT NULL, CONSTRAINT PK_TabelaTipos UNIQUE (Id));
 CREATE TABLE TabelaMarcasModelosVersoes (Id INT NOT NULL, Descricao VARCHAR(72) NOT NULL, CONSTRAINT PK_TabelaMarcasModelosVersoes UNIQUE (Id));
-INSERT INTO TabelaCarrocarias VALUES (999, 'NAO APLICAVEL'), (101, 'ABERTA'), (107, 'FURGAO');
-INSERT INTO TabelaCombustiveis VALUES (1, 'ALCOOL'), (2, 'GASOLINA'), (3, 'DIESEL'), (15, 'ALCOOL/GAS NATURAL VEICULAR'), (99, 'N/A');
-INSERT INTO TabelaCores VALUES (1, 'AMARELA'), (2, 'AZUL'), (4, 'BRANCA'), (11, 'PRETA');
-INSERT INTO TabelaEspecies VALUES (1, 'PASSAGEIRO'), (2, 'CARGA'), (3, 'MISTO');
+INSERT INTO TabelaCarrocarias VALUES (0, 'N/I'), (999, 'NAO APLICAVEL'), (101, 'ABERTA'), (107, 'FURGAO');
+INSERT INTO TabelaCombustiveis VALUES (0, 'N/I'), (1, 'ALCOOL'), (2, 'GASOLINA'), (3, 'DIESEL'), (15, 'ALCOOL/GAS NATURAL VEICULAR'), (99, 'N/A');
+INSERT INTO TabelaCores VALUES (0, 'N/I'), (1, 'AMARELA'), (2, 'AZUL'), (4, 'BRANCA'), (11, 'PRETA');
+INSERT INTO TabelaEspecies VALUES (0, 'N/I'), (1, 'PASSAGEIRO'), (2, 'CARGA'), (3, 'MISTO');
 INSERT INTO TabelaTipos VALUES (0, 'N/I'), (6, 'AUTOMOVEL'), (14, 'CAMINHAO'), (17, 'REBOQUE'), (18, 'SEMI-REBOQUE');
 INSERT INTO TabelaMarcasModelosVersoes VALUES (0, 'N/I');
 

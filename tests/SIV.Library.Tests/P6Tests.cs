@@ -254,6 +254,11 @@ namespace SIV.Library.Tests
             CaracteristicaCITV.Delete(citv.Id);
             var ex = Assert.ThrowsAny<Exception>(() => Caracteristica.DeleteCaracteristica(c.Id));
             Assert.Contains(MensagemRestricao.FK_CaracteristicasCarrocaria_Caracteristicas, ex.ToString());
+
+            var vazia = Caracteristica.NewCaracteristica(TipoServicoEnum.LaudoAuditoria);
+            vazia.EspecieVeiculo = ""; vazia.Combustivel = "";
+            vazia.VerificarCamposVazios();
+            Assert.Equal(new[] { "N/I", "N/I", "N/I", "N/I" }, new[] { vazia.Carrocaria, vazia.EspecieVeiculo, vazia.Cor, vazia.Combustivel });
         }
 
         [Fact]
