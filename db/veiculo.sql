@@ -69,7 +69,7 @@ CREATE TABLE Declaracoes (
 CREATE TABLE SivWin_Equipamentos (
   Id CHAR(36) NOT NULL, ServicoId INT NOT NULL, FabricanteId CHAR(36) NOT NULL, EquipamentoTipoId CHAR(36) NOT NULL,
   DataFabricacao DATETIME NULL, QuantidadeInspecao INT NOT NULL DEFAULT 0, CarroceriaIntercambiavel TINYINT(1) NOT NULL DEFAULT 0,
-  IncluidoDataHora DATETIME NOT NULL, UltimaAlteracaoDataHora DATETIME NOT NULL,
+  IncluidoDataHora DATETIME NOT NULL, UltimaAlteracaoDataHora DATETIME NOT NULL, ReplicacaoPendente TINYINT(1) NOT NULL DEFAULT 1,
   CONSTRAINT PK_Sivwin_Equipamentos UNIQUE KEY (Id), CONSTRAINT IX_EquipamentosServicos UNIQUE KEY (ServicoId));
 
 CREATE TABLE NaoConformidades (
@@ -321,13 +321,13 @@ CREATE PROCEDURE DeleteDeclaracao(IN Id CHAR(36)) BEGIN DELETE FROM Declaracoes 
 CREATE PROCEDURE SivWin_Equipamentos_Get(IN Id CHAR(36)) BEGIN SELECT e.* FROM SivWin_Equipamentos e WHERE e.Id = Id; END$$
 CREATE PROCEDURE SivWin_Equipamentos_Add(IN Id CHAR(36), IN ServicoId INT, IN FabricanteId CHAR(36), IN EquipamentoTipoId CHAR(36),
   IN DataFabricacao DATETIME, IN QuantidadeInspecao INT, IN CarroceriaIntercambiavel TINYINT(1))
-BEGIN INSERT INTO SivWin_Equipamentos VALUES (Id, ServicoId, FabricanteId, EquipamentoTipoId, DataFabricacao, QuantidadeInspecao, CarroceriaIntercambiavel, NOW(), NOW()); END$$
+BEGIN INSERT INTO SivWin_Equipamentos VALUES (Id, ServicoId, FabricanteId, EquipamentoTipoId, DataFabricacao, QuantidadeInspecao, CarroceriaIntercambiavel, NOW(), NOW(), 1); END$$
 CREATE PROCEDURE SivWin_Equipamentos_Update(IN Id CHAR(36), IN ServicoId INT, IN FabricanteId CHAR(36), IN EquipamentoTipoId CHAR(36),
   IN DataFabricacao DATETIME, IN QuantidadeInspecao INT, IN CarroceriaIntercambiavel TINYINT(1))
 BEGIN
   UPDATE SivWin_Equipamentos e SET e.ServicoId = ServicoId, e.FabricanteId = FabricanteId, e.EquipamentoTipoId = EquipamentoTipoId,
     e.DataFabricacao = DataFabricacao, e.QuantidadeInspecao = QuantidadeInspecao, e.CarroceriaIntercambiavel = CarroceriaIntercambiavel,
-    e.UltimaAlteracaoDataHora = NOW()
+    e.UltimaAlteracaoDataHora = NOW(), e.ReplicacaoPendente = 1
   WHERE e.Id = Id;
 END$$
 CREATE PROCEDURE SivWin_Equipamentos_Delete(IN Id CHAR(36)) BEGIN DELETE FROM SivWin_Equipamentos WHERE SivWin_Equipamentos.Id = Id; END$$

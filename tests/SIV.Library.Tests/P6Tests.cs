@@ -132,6 +132,8 @@ namespace SIV.Library.Tests
             pesquisa.ServicoId = servicoId;
             pesquisa.DataFabricacaoDe = "01/01/2015";
             Assert.Equal(equipamento.Id, SivWinEquipamentoViewListInfo.Get(pesquisa.GetFilter()).Single().Id);
+            pesquisa.GenericFilter = "3"; pesquisa.ReplicacaoPendente = "1";
+            Assert.Equal(equipamento.Id, SivWinEquipamentoViewListInfo.Get(pesquisa.GetFilter()).Single().Id);
 
             var outro = SivWinEquipamento.New();
             outro.ServicoId = servicoId; outro.FabricanteId = Guid.NewGuid(); outro.EquipamentoTipoId = Guid.NewGuid();
