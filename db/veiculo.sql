@@ -16,7 +16,7 @@ CREATE TABLE Caracteristicas (
   TipoMontagem VARCHAR(50) NOT NULL DEFAULT '', NumeroEixos INT NOT NULL DEFAULT 0, NumeroEixosAuxiliar VARCHAR(50) NOT NULL DEFAULT '',
   NumeroEixosTraseiro VARCHAR(50) NOT NULL DEFAULT '', Carrocaria VARCHAR(72) NOT NULL DEFAULT '', CarrocariaCodigo INT NOT NULL DEFAULT 0,
   Uf VARCHAR(2) NOT NULL DEFAULT '', RegistroId CHAR(36) NOT NULL, RegistroVersao BINARY(8) NOT NULL, Comprimento DOUBLE NOT NULL DEFAULT 0,
-  CsvNumeroDetranBa INT NOT NULL DEFAULT 0, CsvDigitoVerificadorDetranBa INT NOT NULL DEFAULT 0, ConsultaBinCodigo INT NOT NULL DEFAULT 0,
+  CsvNumeroDetranBa INT NOT NULL DEFAULT 0, CsvDigitoVerificadorDetranBa INT NOT NULL DEFAULT 0, ConsultaBinCodigo INT NOT NULL DEFAULT 0, DataUltimaAtualizacao DATETIME(3) NULL,
   CONSTRAINT PK_Caracteristicas UNIQUE KEY (Id), CONSTRAINT IX_Caracteristicas_RegistroId UNIQUE KEY (RegistroId),
   KEY IX_Caracteristicas_Placa (Placa), KEY IX_Caracteristicas_Chassi (Chassi),
   CONSTRAINT FK_Caracteristicas_Servicos FOREIGN KEY (ServicoId) REFERENCES Servicos (Id));
@@ -69,7 +69,7 @@ CREATE TABLE Declaracoes (
 CREATE TABLE SivWin_Equipamentos (
   Id CHAR(36) NOT NULL, ServicoId INT NOT NULL, FabricanteId CHAR(36) NOT NULL, EquipamentoTipoId CHAR(36) NOT NULL,
   DataFabricacao DATETIME NULL, QuantidadeInspecao INT NOT NULL DEFAULT 0, CarroceriaIntercambiavel TINYINT(1) NOT NULL DEFAULT 0,
-  IncluidoDataHora DATETIME NOT NULL, UltimaAlteracaoDataHora DATETIME NOT NULL,
+  IncluidoDataHora DATETIME NOT NULL, UltimaAlteracaoDataHora DATETIME NOT NULL, ReplicacaoPendente TINYINT(1) NOT NULL DEFAULT 1,
   CONSTRAINT PK_Sivwin_Equipamentos UNIQUE KEY (Id), CONSTRAINT IX_EquipamentosServicos UNIQUE KEY (ServicoId));
 
 CREATE TABLE NaoConformidades (
@@ -104,7 +104,7 @@ CREATE VIEW ViewCaracteristicas AS
     c.MarcaModeloCodigo, c.MarcaModelo, c.Placa, c.NotaFiscalVeiculoNumero, c.Potencia, c.Cilindradas, c.CorCodigo, c.Cor, c.CombustivelCodigo,
     c.Combustivel, c.CapacidadePassageiros, c.CapacidadeCarga, c.Tara, c.Pbt, c.Cmt, c.AnoFabricacao, c.AnoModelo, c.Chassi, c.ChassiTipoRemarcacao,
     c.TipoMontagem, c.NumeroEixos, c.NumeroEixosAuxiliar, c.NumeroEixosTraseiro, c.Carrocaria, c.CarrocariaCodigo, c.Uf, c.RegistroId,
-    c.RegistroVersao, c.Comprimento, c.CsvNumeroDetranBa, c.CsvDigitoVerificadorDetranBa, c.ConsultaBinCodigo, IFNULL(s.TipoServico, '') AS TipoServico
+    c.RegistroVersao, c.Comprimento, c.CsvNumeroDetranBa, c.CsvDigitoVerificadorDetranBa, c.ConsultaBinCodigo, c.DataUltimaAtualizacao, IFNULL(s.TipoServico, '') AS TipoServico
   FROM Caracteristicas c LEFT JOIN Servicos s ON s.Id = c.ServicoId;
 CREATE VIEW ViewCaracteristicasCITV AS
   SELECT t.Id, IFNULL(t.CaracteristicaId, 0) AS CaracteristicaId, t.CaracteristicaSerproId, t.Altura, t.Largura, t.Comprimento, t.NRegistro,
@@ -148,11 +148,11 @@ BEGIN
   INSERT INTO Caracteristicas (ServicoId, ConsultouBin, Renavam, EspecieVeiculoCodigo, EspecieVeiculo, TipoVeiculoCodigo, TipoVeiculo, MarcaModeloCodigo,
     MarcaModelo, NotaFiscalVeiculoNumero, Placa, Potencia, Cilindradas, CorCodigo, Cor, CombustivelCodigo, Combustivel, CapacidadePassageiros,
     CapacidadeCarga, Tara, Pbt, Cmt, AnoFabricacao, AnoModelo, Chassi, ChassiTipoRemarcacao, TipoMontagem, NumeroEixos, NumeroEixosAuxiliar,
-    NumeroEixosTraseiro, Carrocaria, CarrocariaCodigo, Uf, RegistroId, RegistroVersao, Comprimento, CsvNumeroDetranBa, CsvDigitoVerificadorDetranBa, ConsultaBinCodigo)
+    NumeroEixosTraseiro, Carrocaria, CarrocariaCodigo, Uf, RegistroId, RegistroVersao, Comprimento, CsvNumeroDetranBa, CsvDigitoVerificadorDetranBa, ConsultaBinCodigo, DataUltimaAtualizacao)
   VALUES (NULLIF(ServicoId, 0), ConsultouBin, Renavam, EspecieVeiculoCodigo, EspecieVeiculo, TipoVeiculoCodigo, TipoVeiculo, MarcaModeloCodigo,
     MarcaModelo, NotaFiscalVeiculoNumero, Placa, Potencia, Cilindradas, CorCodigo, Cor, CombustivelCodigo, Combustivel, CapacidadePassageiros,
     CapacidadeCarga, Tara, Pbt, Cmt, AnoFabricacao, AnoModelo, Chassi, ChassiTipoRemarcacao, TipoMontagem, NumeroEixos, NumeroEixosAuxiliar,
-    NumeroEixosTraseiro, Carrocaria, CarrocariaCodigo, Uf, RegistroId, NewRegistroVersao, Comprimento, CsvNumeroDetranBa, CsvDigitoVerificadorDetranBa, ConsultaBinCodigo);
+    NumeroEixosTraseiro, Carrocaria, CarrocariaCodigo, Uf, RegistroId, NewRegistroVersao, Comprimento, CsvNumeroDetranBa, CsvDigitoVerificadorDetranBa, ConsultaBinCodigo, NOW(3));
   SET NewId = LAST_INSERT_ID();
 END$$
 CREATE PROCEDURE UpdateCaracteristica(IN Id INT, IN ServicoId INT, IN ConsultouBin TINYINT(1), IN Renavam VARCHAR(72), IN EspecieVeiculoCodigo INT,
@@ -175,7 +175,8 @@ BEGIN
     c.CapacidadeCarga = CapacidadeCarga, c.Tara = Tara, c.Pbt = Pbt, c.Cmt = Cmt, c.AnoFabricacao = AnoFabricacao, c.AnoModelo = AnoModelo, c.Chassi = Chassi,
     c.ChassiTipoRemarcacao = ChassiTipoRemarcacao, c.TipoMontagem = TipoMontagem, c.NumeroEixos = NumeroEixos, c.NumeroEixosAuxiliar = NumeroEixosAuxiliar,
     c.NumeroEixosTraseiro = NumeroEixosTraseiro, c.Carrocaria = Carrocaria, c.CarrocariaCodigo = CarrocariaCodigo, c.Uf = Uf, c.RegistroVersao = NewRegistroVersao,
-    c.Comprimento = Comprimento, c.CsvNumeroDetranBa = CsvNumeroDetranBa, c.CsvDigitoVerificadorDetranBa = CsvDigitoVerificadorDetranBa, c.ConsultaBinCodigo = ConsultaBinCodigo
+    c.Comprimento = Comprimento, c.CsvNumeroDetranBa = CsvNumeroDetranBa, c.CsvDigitoVerificadorDetranBa = CsvDigitoVerificadorDetranBa, c.ConsultaBinCodigo = ConsultaBinCodigo,
+    c.DataUltimaAtualizacao = NOW(3)
   WHERE c.Id = Id;
 END$$
 CREATE PROCEDURE DeleteCaracteristica(IN Id INT) BEGIN DELETE FROM Caracteristicas WHERE Caracteristicas.Id = Id; END$$
@@ -320,13 +321,13 @@ CREATE PROCEDURE DeleteDeclaracao(IN Id CHAR(36)) BEGIN DELETE FROM Declaracoes 
 CREATE PROCEDURE SivWin_Equipamentos_Get(IN Id CHAR(36)) BEGIN SELECT e.* FROM SivWin_Equipamentos e WHERE e.Id = Id; END$$
 CREATE PROCEDURE SivWin_Equipamentos_Add(IN Id CHAR(36), IN ServicoId INT, IN FabricanteId CHAR(36), IN EquipamentoTipoId CHAR(36),
   IN DataFabricacao DATETIME, IN QuantidadeInspecao INT, IN CarroceriaIntercambiavel TINYINT(1))
-BEGIN INSERT INTO SivWin_Equipamentos VALUES (Id, ServicoId, FabricanteId, EquipamentoTipoId, DataFabricacao, QuantidadeInspecao, CarroceriaIntercambiavel, NOW(), NOW()); END$$
+BEGIN INSERT INTO SivWin_Equipamentos VALUES (Id, ServicoId, FabricanteId, EquipamentoTipoId, DataFabricacao, QuantidadeInspecao, CarroceriaIntercambiavel, NOW(), NOW(), 1); END$$
 CREATE PROCEDURE SivWin_Equipamentos_Update(IN Id CHAR(36), IN ServicoId INT, IN FabricanteId CHAR(36), IN EquipamentoTipoId CHAR(36),
   IN DataFabricacao DATETIME, IN QuantidadeInspecao INT, IN CarroceriaIntercambiavel TINYINT(1))
 BEGIN
   UPDATE SivWin_Equipamentos e SET e.ServicoId = ServicoId, e.FabricanteId = FabricanteId, e.EquipamentoTipoId = EquipamentoTipoId,
     e.DataFabricacao = DataFabricacao, e.QuantidadeInspecao = QuantidadeInspecao, e.CarroceriaIntercambiavel = CarroceriaIntercambiavel,
-    e.UltimaAlteracaoDataHora = NOW()
+    e.UltimaAlteracaoDataHora = NOW(), e.ReplicacaoPendente = 1
   WHERE e.Id = Id;
 END$$
 CREATE PROCEDURE SivWin_Equipamentos_Delete(IN Id CHAR(36)) BEGIN DELETE FROM SivWin_Equipamentos WHERE SivWin_Equipamentos.Id = Id; END$$

@@ -132,6 +132,8 @@ namespace SIV.Library.Tests
             pesquisa.ServicoId = servicoId;
             pesquisa.DataFabricacaoDe = "01/01/2015";
             Assert.Equal(equipamento.Id, SivWinEquipamentoViewListInfo.Get(pesquisa.GetFilter()).Single().Id);
+            pesquisa.GenericFilter = "3"; pesquisa.ReplicacaoPendente = "1";
+            Assert.Equal(equipamento.Id, SivWinEquipamentoViewListInfo.Get(pesquisa.GetFilter()).Single().Id);
 
             var outro = SivWinEquipamento.New();
             outro.ServicoId = servicoId; outro.FabricanteId = Guid.NewGuid(); outro.EquipamentoTipoId = Guid.NewGuid();
@@ -244,6 +246,7 @@ namespace SIV.Library.Tests
             var nova = Caracteristica.GerarCaracteristicaParaCorrecao(servico.Id);
             Assert.NotEqual(c.Id, nova.Id);
             Assert.Equal("VW/GOL", nova.MarcaModelo);
+            Assert.Equal(nova.Id, CaracteristicaViewListInfo.GetPorPlacaOuChassiConsultouBIN("ABC1D23", "")[0].Id);
             servico = Servico.GetServico(servico.Id);
             Assert.Equal(c.Id, servico.CaracteristicaSubstituidaId);
             Assert.Equal(nova.Id, servico.CaracteristicaAtualId);
@@ -253,6 +256,11 @@ namespace SIV.Library.Tests
             CaracteristicaCITV.Delete(citv.Id);
             var ex = Assert.ThrowsAny<Exception>(() => Caracteristica.DeleteCaracteristica(c.Id));
             Assert.Contains(MensagemRestricao.FK_CaracteristicasCarrocaria_Caracteristicas, ex.ToString());
+
+            var vazia = Caracteristica.NewCaracteristica(TipoServicoEnum.LaudoAuditoria);
+            vazia.EspecieVeiculo = ""; vazia.Combustivel = "";
+            vazia.VerificarCamposVazios();
+            Assert.Equal(new[] { "N/I", "N/I", "N/I", "N/I" }, new[] { vazia.Carrocaria, vazia.EspecieVeiculo, vazia.Cor, vazia.Combustivel });
         }
 
         [Fact]
