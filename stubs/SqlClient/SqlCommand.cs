@@ -5,7 +5,10 @@
 //   procedure parameter X, parameters the code did not add go as NULL (T-SQL optional
 //   parameters), OUT parameters come back into the SqlParameter's Value; a code parameter the
 //   procedure does not declare is refused, as SQL Server refuses it (error 8145).
-// - CommandType.Text: the T-SQL given in the code, rewritten by TSql.Rewrite to MariaDB's forms.
+// - CommandType.Text: the T-SQL given in the code, rewritten by TSql.Rewrite to MariaDB's forms
+//   (CREATE/DROP TABLE as TEMPORARY when a transaction is open).
+// An error of any statement of a multi-statement command is thrown: ExecuteNonQuery and
+// ExecuteScalar read every result (MySqlConnector does), SqlDataReader does at Close.
 // MySqlException becomes SqlException.
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -96,7 +99,7 @@ namespace System.Data.SqlClient
             }
             else
             {
-                command.CommandText = TSql.Rewrite(CommandText);
+                command.CommandText = TSql.Rewrite(CommandText, transaction != null);
                 foreach (SqlParameter parameter in _parameters)
                 {
                     parameter.Inner.ParameterName = parameter.ParameterName;

@@ -2,7 +2,9 @@
 // (so an IDataReader, as Csla's SafeDataReader wants) over MySqlConnector's MySqlDataReader
 // (MariaDB). The typed getters accept the column types MariaDB gives for SQL Server's
 // (BIGINT for COUNT, TINYINT(1)/BIT for bit, CHAR(36) for uniqueidentifier, DECIMAL for money...)
-// by converting the value when MySqlConnector's own getter refuses it.
+// by converting the value when MySqlConnector's own getter refuses it. Closing reads the
+// results left and throws the error of any later statement, as SQL Server's reader does
+// (MySqlConnector's Close ignores it).
 using System.Collections;
 using System.Data.Common;
 using System.Globalization;
@@ -22,8 +24,13 @@ namespace System.Data.SqlClient
         public override bool Read() { return SqlException.Run(_reader.Read); }
         public override bool NextResult() { return SqlException.Run(_reader.NextResult); }
 
-        // Closing reads what is left, so a procedure's OUT parameters are set afterwards.
-        public override void Close() { SqlException.Run(_reader.Close); }
+        // Closing reads what is left, so a procedure's OUT parameters are set afterwards and a later
+        // statement's error is thrown.
+        public override void Close()
+        {
+            try { if (!_reader.IsClosed) while (NextResult()) { } }
+            finally { SqlException.Run(_reader.Close); }
+        }
 
         protected override void Dispose(bool disposing)
         {

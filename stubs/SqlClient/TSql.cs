@@ -8,6 +8,9 @@
 //   CONVERT(varchar(n), x, 120)          -> LEFT(DATE_FORMAT(x, '%Y-%m-%d %H:%i:%s'), n)
 //   CAST(x AS VARCHAR)                   -> CAST(x AS CHAR)
 //   UPDATE t SET s FROM a JOIN b ... WHERE w -> UPDATE a JOIN b ... SET s WHERE w
+//   CREATE TABLE / DROP TABLE in a transaction -> CREATE / DROP TEMPORARY TABLE (MariaDB commits
+//     the transaction at a plain CREATE/DROP TABLE, SQL Server keeps them in it; the table is
+//     then the connection's own, where the code's bulk copy, merge and drop also run)
 // Word rewrites never touch the inside of '...' literals.
 using System.Text;
 using System.Text.RegularExpressions;
@@ -19,6 +22,7 @@ namespace System.Data.SqlClient
         private const RegexOptions I = RegexOptions.IgnoreCase;
         private static readonly Regex _literal = new Regex(@"'(?:[^']|'')*'");
         private static readonly Regex _top = new Regex(@"^\s*SELECT\s+TOP\s*\(?\s*(\d+|@\w+)\s*\)?", I);
+        private static readonly Regex _tableDdl = new Regex(@"^\s*(CREATE|DROP)\s+TABLE\b", I);
         private static readonly Regex _updateFrom = new Regex(@"^\s*UPDATE\s+\S+\s+SET\s+(.+?)\s+FROM\s+(.+?)(\s+WHERE\s.*)?$", I | RegexOptions.Singleline);
 
         // Procedure or table name without the dbo schema and brackets.
@@ -27,8 +31,11 @@ namespace System.Data.SqlClient
             return Regex.Replace(name.Trim(), @"^\[?dbo\]?\.|[\[\]]", string.Empty, I);
         }
 
-        internal static string Rewrite(string sql)
+        internal static string Rewrite(string sql, bool inTransaction)
         {
+            if (inTransaction)
+                sql = _tableDdl.Replace(sql, "$1 TEMPORARY TABLE");
+
             StringBuilder text = new StringBuilder();
             int last = 0;
             foreach (Match literal in _literal.Matches(sql))
