@@ -219,6 +219,15 @@ namespace SIV.Library.Tests
             Assert.Equal(new[] { 0, 1 }, new[] { novos, alterados });
             Assert.Equal("Ana Mesclada", ResponsavelTecnico.Get(9101, PerfisUsuarios.Engenheiro).NomeCompleto);
 
+            // A failure anywhere rolls the whole call back: a later table that is missing, or a later statement (INSERT with a NULL key).
+            tabela.Rows[0]["NomeCompleto"] = "Ana Desfeita";
+            var ausente = new MergeTableConfig { TableName = "TabelaQueNaoExiste", Table = tabela, MergeSql = merge };
+            Assert.False(ProcessamentoLotes.TryApplyTargetInsertUpdateDelete(new System.Collections.Generic.List<MergeTableConfig> { config, ausente }, out novos, out alterados, out excluidos).Sucesso);
+            Assert.Equal("Ana Mesclada", ResponsavelTecnico.Get(9101, PerfisUsuarios.Engenheiro).NomeCompleto);
+            tabela.Rows.Add(DBNull.Value, "99988877766", "Sem Servico", "E", "CREA3");
+            Assert.False(ProcessamentoLotes.TryApplyTargetInsertUpdateDelete(config, out novos, out alterados, out excluidos).Sucesso);
+            Assert.Equal("Ana Mesclada", ResponsavelTecnico.Get(9101, PerfisUsuarios.Engenheiro).NomeCompleto);
+
             config.TableName = "TabelaQueNaoExiste";
             Assert.False(ProcessamentoLotes.TryApplyTargetInsertUpdateDelete(config, out novos, out alterados, out excluidos).Sucesso);
         }
