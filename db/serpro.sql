@@ -284,7 +284,9 @@ BEGIN
 END $$
 DELIMITER ;
 CREATE VIEW SivWin_TabelaDadoEspecificoSerpro_View AS
-SELECT t.Id, t.Codigo, t.Nome, t.Descricao FROM SivWin_TabelaDadoEspecificoSerpro t;
+SELECT t.Id, t.Codigo, t.Nome, t.Descricao, l.EscopoCodigo, e.Id AS EscopoId FROM SivWin_TabelaDadoEspecificoSerpro t
+  LEFT JOIN SivWin_TabelaEscopoDadoEspecificoSerpro l ON l.DadoEspecificoCodigo = t.Codigo
+  LEFT JOIN SivWin_TabelaEscopoSerpro e ON e.Codigo = l.EscopoCodigo;
 DELIMITER $$
 CREATE PROCEDURE SivWin_TabelaDadoEspecificoSerpro_Get(IN Id CHAR(36))
 BEGIN

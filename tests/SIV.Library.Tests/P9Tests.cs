@@ -10,6 +10,7 @@ using SIV.Library.SERPRO.Tabelas.CoresSerpro;
 using SIV.Library.SERPRO.Tabelas.DefeitosSerpro;
 using SIV.Library.SERPRO.Tabelas.EscoposMELMELINSerpro;
 using SIV.Library.SERPRO.Tabelas.EscoposMELMELINSerpro.DadosEspecificosSerpro;
+using SIV.Library.SERPRO.Tabelas.EscoposMELMELINSerpro.EscoposDadosEspecificosSerpro;
 using SIV.Library.SERPRO.Tabelas.MunicipiosSerpro;
 using SIV.Library.SERPRO.Tabelas.TiposVeiculosSerpro;
 using Xunit;
@@ -63,6 +64,21 @@ namespace SIV.Library.Tests
             municipio.Uf = "SP";
             Salvo(municipio, m => MunicipioSerpro.TrySave(ref m));
             Assert.Equal(3550308L, MunicipiosSerproViewListInfo.GetByMunicipioUf("SAO PAULO", "SP").Single().Codigo);
+
+            // The specific data of a scope come through the link table, by the scope's code or id.
+            var escopo = NovoEscopo(5810, "NORMAL");
+            var dado = DadoEspecificoSerpro.New();
+            dado.Codigo = 5801;
+            dado.Nome = "DADO 5801";
+            Salvo(dado, d => DadoEspecificoSerpro.TrySave(ref d));
+            var elo = EscopoDadoEspecificoSerpro.New();
+            elo.EscopoCodigo = 5810;
+            elo.DadoEspecificoCodigo = 5801;
+            Salvo(elo, e => EscopoDadoEspecificoSerpro.TrySave(ref e));
+            Assert.True(DadoEspecificoSerproViewListInfo.TryGetByEscopoCodigo(5810, out var porCodigo).Sucesso);
+            Assert.True(DadoEspecificoSerproViewListInfo.TryGetByEscopoId(escopo.Id, out var porId).Sucesso);
+            Assert.Equal(5801L, porCodigo.Single().Codigo);
+            Assert.Equal(5801L, porId.Single().Codigo);
         }
 
         [Fact]
