@@ -101,7 +101,7 @@ BEGIN
 END $$
 CREATE PROCEDURE SivWin_TabelaCombustivelSerpro_Delete(IN Id CHAR(36))
 BEGIN
-  DELETE t FROM SivWin_TabelaCombustivelSerpro t WHERE t.Id = Id;
+  DELETE t FROM SivWin_TabelaCombustivelSerpro t WHERE t.Id = Id OR Id = '00000000-0000-0000-0000-000000000000';
 END $$
 CREATE PROCEDURE SivWin_TabelaCombustivelSerpro_GetListValue()
 BEGIN
@@ -125,7 +125,7 @@ BEGIN
 END $$
 CREATE PROCEDURE SivWin_TabelaCorSerpro_Delete(IN Id CHAR(36))
 BEGIN
-  DELETE t FROM SivWin_TabelaCorSerpro t WHERE t.Id = Id;
+  DELETE t FROM SivWin_TabelaCorSerpro t WHERE t.Id = Id OR Id = '00000000-0000-0000-0000-000000000000';
 END $$
 CREATE PROCEDURE SivWin_TabelaCorSerpro_GetListValue()
 BEGIN
@@ -149,7 +149,7 @@ BEGIN
 END $$
 CREATE PROCEDURE SivWin_TabelaEspecieSerpro_Delete(IN Id CHAR(36))
 BEGIN
-  DELETE t FROM SivWin_TabelaEspecieSerpro t WHERE t.Id = Id;
+  DELETE t FROM SivWin_TabelaEspecieSerpro t WHERE t.Id = Id OR Id = '00000000-0000-0000-0000-000000000000';
 END $$
 CREATE PROCEDURE SivWin_TabelaEspecieSerpro_GetListValue()
 BEGIN
@@ -173,7 +173,7 @@ BEGIN
 END $$
 CREATE PROCEDURE SivWin_TabelaMarcaModeloSerpro_Delete(IN Id CHAR(36))
 BEGIN
-  DELETE t FROM SivWin_TabelaMarcaModeloSerpro t WHERE t.Id = Id;
+  DELETE t FROM SivWin_TabelaMarcaModeloSerpro t WHERE t.Id = Id OR Id = '00000000-0000-0000-0000-000000000000';
 END $$
 CREATE PROCEDURE SivWin_TabelaMarcaModeloSerpro_GetListValue()
 BEGIN
@@ -197,7 +197,7 @@ BEGIN
 END $$
 CREATE PROCEDURE SivWin_TabelaTipoCarroceriaSerpro_Delete(IN Id CHAR(36))
 BEGIN
-  DELETE t FROM SivWin_TabelaTipoCarroceriaSerpro t WHERE t.Id = Id;
+  DELETE t FROM SivWin_TabelaTipoCarroceriaSerpro t WHERE t.Id = Id OR Id = '00000000-0000-0000-0000-000000000000';
 END $$
 CREATE PROCEDURE SivWin_TabelaTipoCarroceriaSerpro_GetListValue()
 BEGIN
@@ -227,12 +227,12 @@ DELIMITER ;
 DELIMITER $$
 CREATE PROCEDURE SivWin_TabelaTipoVeiculoSerpro_Delete(IN Id CHAR(36))
 BEGIN
-  IF EXISTS (SELECT 1 FROM SivWin_CaracteristicasSerpro c WHERE c.TipoVeiculoId = Id)
-     OR EXISTS (SELECT 1 FROM SivWin_ProcedimentosEscoposSerpro p WHERE p.TipoVeiculoId = Id)
-     OR EXISTS (SELECT 1 FROM SivWin_TabelaEscoposInmetroSerpro e WHERE e.TipoVeiculoId = Id) THEN
+  IF EXISTS (SELECT 1 FROM SivWin_CaracteristicasSerpro c WHERE c.TipoVeiculoId = Id OR (Id = '00000000-0000-0000-0000-000000000000' AND c.TipoVeiculoId IS NOT NULL))
+     OR EXISTS (SELECT 1 FROM SivWin_ProcedimentosEscoposSerpro p WHERE p.TipoVeiculoId = Id OR Id = '00000000-0000-0000-0000-000000000000')
+     OR EXISTS (SELECT 1 FROM SivWin_TabelaEscoposInmetroSerpro e WHERE e.TipoVeiculoId = Id OR Id = '00000000-0000-0000-0000-000000000000') THEN
     SIGNAL SQLSTATE '23000' SET MYSQL_ERRNO = 1451, MESSAGE_TEXT = 'Cannot delete or update a parent row: a foreign key constraint fails (FK_TabelaTiposVeiculosSerpro_CaracteristicasSerpro_TabelaEscoposTipoVeiculosSerpro)';
   END IF;
-  DELETE t FROM SivWin_TabelaTipoVeiculoSerpro t WHERE t.Id = Id;
+  DELETE t FROM SivWin_TabelaTipoVeiculoSerpro t WHERE t.Id = Id OR Id = '00000000-0000-0000-0000-000000000000';
 END $$
 DELIMITER ;
 CREATE VIEW SivWin_TabelaMunicipioSerpro_View AS
@@ -252,7 +252,7 @@ BEGIN
 END $$
 CREATE PROCEDURE SivWin_TabelaMunicipioSerpro_Delete(IN Id CHAR(36))
 BEGIN
-  DELETE t FROM SivWin_TabelaMunicipioSerpro t WHERE t.Id = Id;
+  DELETE t FROM SivWin_TabelaMunicipioSerpro t WHERE t.Id = Id OR Id = '00000000-0000-0000-0000-000000000000';
 END $$
 DELIMITER ;
 CREATE VIEW SivWin_TabelaEscopoSerpro_View AS
@@ -272,7 +272,7 @@ BEGIN
 END $$
 CREATE PROCEDURE SivWin_TabelaEscopoSerpro_Delete(IN Id CHAR(36))
 BEGIN
-  DELETE t FROM SivWin_TabelaEscopoSerpro t WHERE t.Id = Id;
+  DELETE t FROM SivWin_TabelaEscopoSerpro t WHERE t.Id = Id OR Id = '00000000-0000-0000-0000-000000000000';
 END $$
 CREATE PROCEDURE SivWin_TabelaEscopoSerpro_GetListValue()
 BEGIN
@@ -326,7 +326,7 @@ BEGIN
 END $$
 CREATE PROCEDURE SivWin_TabelaEscopoDadoEspecificoSerpro_Delete(IN Id CHAR(36))
 BEGIN
-  DELETE t FROM SivWin_TabelaEscopoDadoEspecificoSerpro t WHERE t.Id = Id;
+  DELETE t FROM SivWin_TabelaEscopoDadoEspecificoSerpro t WHERE t.Id = Id OR Id = '00000000-0000-0000-0000-000000000000';
 END $$
 DELIMITER ;
 CREATE VIEW SivWin_TabelaDefeitoSerpro_View AS
@@ -346,7 +346,7 @@ BEGIN
 END $$
 CREATE PROCEDURE SivWin_TabelaDefeitoSerpro_Delete(IN Id CHAR(36))
 BEGIN
-  DELETE t FROM SivWin_TabelaDefeitoSerpro t WHERE t.Id = Id;
+  DELETE t FROM SivWin_TabelaDefeitoSerpro t WHERE t.Id = Id OR Id = '00000000-0000-0000-0000-000000000000';
 END $$
 CREATE PROCEDURE SivWin_TabelaDefeitosSerpro_Get()
 BEGIN

@@ -6,12 +6,16 @@ using SIV.Library.SERPRO.Defeitos;
 using SIV.Library.SERPRO.EmissaoRuidos;
 using SIV.Library.SERPRO.ProcedimentosEscopos;
 using SIV.Library.SERPRO.ProcedimentosEscoposIndicacoes;
+using SIV.Library.SERPRO.Tabelas.CombustiveisSerpro;
 using SIV.Library.SERPRO.Tabelas.CoresSerpro;
 using SIV.Library.SERPRO.Tabelas.DefeitosSerpro;
 using SIV.Library.SERPRO.Tabelas.EscoposMELMELINSerpro;
 using SIV.Library.SERPRO.Tabelas.EscoposMELMELINSerpro.DadosEspecificosSerpro;
 using SIV.Library.SERPRO.Tabelas.EscoposMELMELINSerpro.EscoposDadosEspecificosSerpro;
+using SIV.Library.SERPRO.Tabelas.EspeciesSerpro;
+using SIV.Library.SERPRO.Tabelas.MarcasModelosSerpro;
 using SIV.Library.SERPRO.Tabelas.MunicipiosSerpro;
+using SIV.Library.SERPRO.Tabelas.TiposCarroceriasSerpro;
 using SIV.Library.SERPRO.Tabelas.TiposVeiculosSerpro;
 using Xunit;
 
@@ -79,6 +83,19 @@ namespace SIV.Library.Tests
             Assert.True(DadoEspecificoSerproViewListInfo.TryGetByEscopoId(escopo.Id, out var porId).Sucesso);
             Assert.Equal(5801L, porCodigo.Single().Codigo);
             Assert.Equal(5801L, porId.Single().Codigo);
+
+            // The code tables are reloaded whole from SERPRO: delete-all empties each table, or is refused
+            // while one of its rows is in use (as the seeded vehicle type is, by an Inmetro scope).
+            foreach (var tabela in new[] { "Combustivel", "Especie", "MarcaModelo", "TipoCarroceria", "Defeito" })
+                Banco.Executar("INSERT INTO SivWin_Tabela" + tabela + "Serpro (Id, Codigo, " + (tabela == "Defeito" ? "Descricao" : "Nome") + ") VALUES (UUID(), '58', 'J58')");
+            var apagarTudo = new (string Tabela, Func<OtimizaCoreSF.Mensagem> Apagar)[] {
+                ("Combustivel", CombustivelSerpro.TryDeleteAll), ("Cor", CorSerpro.TryDeleteAll), ("Especie", EspecieSerpro.TryDeleteAll),
+                ("MarcaModelo", MarcaModeloSerpro.TryDeleteAll), ("TipoCarroceria", TipoCarroceriaSerpro.TryDeleteAll),
+                ("Municipio", MunicipioSerpro.TryDeleteAll), ("Defeito", DefeitoSerpro.TryDeleteAll),
+                ("Escopo", EscopoMELMELINSerpro.TryDeleteAll), ("EscopoDadoEspecifico", EscopoDadoEspecificoSerpro.TryDeleteAll) };
+            foreach (var (tabela, apagar) in apagarTudo)
+                Assert.True(apagar().Sucesso == ((long)Banco.Valor("MELMELIN", "SELECT COUNT(*) FROM SivWin_Tabela" + tabela + "Serpro") == 0), tabela);
+            Assert.False(TipoVeiculoSerpro.TryDeleteAll().Sucesso);
         }
 
         [Fact]
