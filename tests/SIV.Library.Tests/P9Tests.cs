@@ -137,6 +137,7 @@ namespace SIV.Library.Tests
 
             var defeitos = DefeitoList.New();
             defeitos.IncluirDefeito("1.2.3", 5601);
+            defeitos.IncluirDefeito("9.9.9", 5601); // not in the table: passes without an item
             defeitos.IncluirDefeito("1.2.4", 5601);
             defeitos.Save();
 

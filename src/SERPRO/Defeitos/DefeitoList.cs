@@ -180,17 +180,10 @@ namespace SIV.Library.SERPRO.Defeitos
             DefeitoSerpro mDefeitoElementoInfo = null;
             DefeitoSerpro mDefeitoItemInfo = null;
 
-            try
+            if (!DefeitoSerpro.Get(codigo).HasData)
             {
-                mDefeitoGrupoInfo = DefeitoSerpro.Get(codigo);
-            }
-            catch (DataPortalException dpex)
-            {
-                if (dpex.BusinessException is RowNotFoundException)
-                {
-                    //deixamos passar o defeito sem inserir o mesmo se ele não for encontrado na suite homologada.
-                    return;
-                }
+                //deixamos passar o defeito sem inserir o mesmo se ele não for encontrado na suite homologada.
+                return;
             }
 
             string[] defeito = codigo.Split('.');
