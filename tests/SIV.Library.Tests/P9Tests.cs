@@ -6,11 +6,16 @@ using SIV.Library.SERPRO.Defeitos;
 using SIV.Library.SERPRO.EmissaoRuidos;
 using SIV.Library.SERPRO.ProcedimentosEscopos;
 using SIV.Library.SERPRO.ProcedimentosEscoposIndicacoes;
+using SIV.Library.SERPRO.Tabelas.CombustiveisSerpro;
 using SIV.Library.SERPRO.Tabelas.CoresSerpro;
 using SIV.Library.SERPRO.Tabelas.DefeitosSerpro;
 using SIV.Library.SERPRO.Tabelas.EscoposMELMELINSerpro;
 using SIV.Library.SERPRO.Tabelas.EscoposMELMELINSerpro.DadosEspecificosSerpro;
+using SIV.Library.SERPRO.Tabelas.EscoposMELMELINSerpro.EscoposDadosEspecificosSerpro;
+using SIV.Library.SERPRO.Tabelas.EspeciesSerpro;
+using SIV.Library.SERPRO.Tabelas.MarcasModelosSerpro;
 using SIV.Library.SERPRO.Tabelas.MunicipiosSerpro;
+using SIV.Library.SERPRO.Tabelas.TiposCarroceriasSerpro;
 using SIV.Library.SERPRO.Tabelas.TiposVeiculosSerpro;
 using Xunit;
 
@@ -63,6 +68,34 @@ namespace SIV.Library.Tests
             municipio.Uf = "SP";
             Salvo(municipio, m => MunicipioSerpro.TrySave(ref m));
             Assert.Equal(3550308L, MunicipiosSerproViewListInfo.GetByMunicipioUf("SAO PAULO", "SP").Single().Codigo);
+
+            // The specific data of a scope come through the link table, by the scope's code or id.
+            var escopo = NovoEscopo(5810, "NORMAL");
+            var dado = DadoEspecificoSerpro.New();
+            dado.Codigo = 5801;
+            dado.Nome = "DADO 5801";
+            Salvo(dado, d => DadoEspecificoSerpro.TrySave(ref d));
+            var elo = EscopoDadoEspecificoSerpro.New();
+            elo.EscopoCodigo = 5810;
+            elo.DadoEspecificoCodigo = 5801;
+            Salvo(elo, e => EscopoDadoEspecificoSerpro.TrySave(ref e));
+            Assert.True(DadoEspecificoSerproViewListInfo.TryGetByEscopoCodigo(5810, out var porCodigo).Sucesso);
+            Assert.True(DadoEspecificoSerproViewListInfo.TryGetByEscopoId(escopo.Id, out var porId).Sucesso);
+            Assert.Equal(5801L, porCodigo.Single().Codigo);
+            Assert.Equal(5801L, porId.Single().Codigo);
+
+            // The code tables are reloaded whole from SERPRO: delete-all empties each table, or is refused
+            // while one of its rows is in use (as the seeded vehicle type is, by an Inmetro scope).
+            foreach (var tabela in new[] { "Combustivel", "Especie", "MarcaModelo", "TipoCarroceria", "Defeito" })
+                Banco.Executar("INSERT INTO SivWin_Tabela" + tabela + "Serpro (Id, Codigo, " + (tabela == "Defeito" ? "Descricao" : "Nome") + ") VALUES (UUID(), '58', 'J58')");
+            var apagarTudo = new (string Tabela, Func<OtimizaCoreSF.Mensagem> Apagar)[] {
+                ("Combustivel", CombustivelSerpro.TryDeleteAll), ("Cor", CorSerpro.TryDeleteAll), ("Especie", EspecieSerpro.TryDeleteAll),
+                ("MarcaModelo", MarcaModeloSerpro.TryDeleteAll), ("TipoCarroceria", TipoCarroceriaSerpro.TryDeleteAll),
+                ("Municipio", MunicipioSerpro.TryDeleteAll), ("Defeito", DefeitoSerpro.TryDeleteAll),
+                ("Escopo", EscopoMELMELINSerpro.TryDeleteAll), ("EscopoDadoEspecifico", EscopoDadoEspecificoSerpro.TryDeleteAll) };
+            foreach (var (tabela, apagar) in apagarTudo)
+                Assert.True(apagar().Sucesso == ((long)Banco.Valor("MELMELIN", "SELECT COUNT(*) FROM SivWin_Tabela" + tabela + "Serpro") == 0), tabela);
+            Assert.False(TipoVeiculoSerpro.TryDeleteAll().Sucesso);
         }
 
         [Fact]
@@ -104,6 +137,7 @@ namespace SIV.Library.Tests
 
             var defeitos = DefeitoList.New();
             defeitos.IncluirDefeito("1.2.3", 5601);
+            defeitos.IncluirDefeito("9.9.9", 5601); // not in the table: passes without an item
             defeitos.IncluirDefeito("1.2.4", 5601);
             defeitos.Save();
 
