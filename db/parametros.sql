@@ -146,7 +146,7 @@ CREATE TABLE ParametrosFinanceiro (
   PlanoContaPadrao CHAR(36) NULL,
   NotaFiscalTipoEmissao VARCHAR(50) NULL,
   UtilizaSistemaFinanceiro TINYINT(1) NOT NULL DEFAULT 0,
-  DescricaoPadraoNfse VARCHAR(1000) NULL,
+  DescricaoPadraoNfse VARCHAR(2000) NULL,
   CONSTRAINT PK_ParametrosFinanceiro PRIMARY KEY (Id)
 );
 
@@ -579,7 +579,7 @@ END $$
 
 CREATE PROCEDURE ParametrosFinanceiro_Add(IN Id CHAR(36), IN EmitirNfse TINYINT(1), IN ConsultarNfComum TINYINT(1),
   IN ContaRecebimentoPadrao CHAR(36), IN CentroCustoPadrao CHAR(36), IN PlanoContaPadrao CHAR(36), IN NotaFiscalTipoEmissao VARCHAR(50),
-  IN UtilizaSistemaFinanceiro TINYINT(1), IN DescricaoPadraoNfse VARCHAR(1000))
+  IN UtilizaSistemaFinanceiro TINYINT(1), IN DescricaoPadraoNfse VARCHAR(2000))
 BEGIN
   INSERT INTO ParametrosFinanceiro (Id, EmitirNfse, ConsultarNfComum, ContaRecebimentoPadrao, CentroCustoPadrao, PlanoContaPadrao,
     NotaFiscalTipoEmissao, UtilizaSistemaFinanceiro, DescricaoPadraoNfse)
@@ -589,7 +589,7 @@ END $$
 
 CREATE PROCEDURE ParametrosFinanceiro_Update(IN Id CHAR(36), IN EmitirNfse TINYINT(1), IN ConsultarNfComum TINYINT(1),
   IN ContaRecebimentoPadrao CHAR(36), IN CentroCustoPadrao CHAR(36), IN PlanoContaPadrao CHAR(36), IN NotaFiscalTipoEmissao VARCHAR(50),
-  IN UtilizaSistemaFinanceiro TINYINT(1), IN DescricaoPadraoNfse VARCHAR(1000))
+  IN UtilizaSistemaFinanceiro TINYINT(1), IN DescricaoPadraoNfse VARCHAR(2000))
 BEGIN
   UPDATE ParametrosFinanceiro f SET f.EmitirNfse = EmitirNfse, f.ConsultarNfComum = ConsultarNfComum,
     f.ContaRecebimentoPadrao = ContaRecebimentoPadrao, f.CentroCustoPadrao = CentroCustoPadrao, f.PlanoContaPadrao = PlanoContaPadrao,

@@ -43,10 +43,12 @@ namespace SIV.Library.Tests
         {
             var financeiro = ParametrosFinanceiro.Instance;
             financeiro.UtilizaSistemaFinanceiro = true;
+            financeiro.DescricaoPadraoNfse = financeiro.DescricaoPadraoNfse.PadRight(1500, '.');
             Ok(ParametrosFinanceiro.TrySave(ref financeiro));
             ParametrosFinanceiro.Instance = null;
             Assert.True(ParametrosFinanceiro.Instance.UtilizaSistemaFinanceiro);
             Assert.StartsWith("01 Inspecao {OS.TipoServico}", ParametrosFinanceiro.Instance.DescricaoPadraoNfse);
+            Assert.Equal(1500, ParametrosFinanceiro.Instance.DescricaoPadraoNfse.Length);
 
             Ok(ParametrosAcesso.TryGet(out var acesso));
             Assert.Equal("http://localhost/ugcws", acesso.UGCWSAtual);
