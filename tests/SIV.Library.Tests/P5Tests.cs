@@ -4,6 +4,7 @@ using SIV.Library.InspecoesMecanizadas;
 using Xunit;
 using SIV.Library.Consultas;
 using SIV.Library.Inspecoes;
+using SIV.Library.Listas.ModoReconhecimentoPlaca;
 using SIV.Library.Processos;
 using SIV.Library.Servicos;
 using SIV.Library.Usuarios;
@@ -74,6 +75,7 @@ namespace SIV.Library.Tests
 
             var processo = Processo.NewProcesso("12345678000195");
             processo.PlacaOCR = placa;
+            processo.PlacaModoReconhecimento = ModoReconhecimentoPlacaEnum.Votacao;
             processo = processo.Save();
 
             var inspecao = Inspecao.NewInspecao(servico.Id, "1.0");
@@ -96,6 +98,14 @@ namespace SIV.Library.Tests
             Assert.Equal(inspecao.DravolinCsvNumero, vista.DravolinCsvNumero);
             Assert.Equal(inspecao.Id, InspecaoViewListInfo.Get("ServicoId = " + servico.Id, "Id DESC", 1, 10).Single().Id);
 
+            // A second inspection of the order is its newest one.
+            var nova = Inspecao.NewInspecao(servico.Id, "1.0");
+            Assert.True(Inspecao.TrySave(ref nova).Sucesso);
+            var inspecoes = InspecaoListInfo.GetInspecaoListInfo(servico.Id);
+            Assert.True(inspecoes.UltimaInspecaoRealizada(nova.Id));
+            Assert.False(inspecoes.UltimaInspecaoRealizada(inspecao.Id));
+
+            Inspecao.DeleteInspecao(nova.Id);
             Inspecao.DeleteInspecao(inspecao.Id);
             Assert.Empty(InspecaoViewListInfo.GetPorServicoId(servico.Id));
         }
@@ -182,13 +192,26 @@ namespace SIV.Library.Tests
         public void J29_ConsultaDetalhadaPorPlaca()
         {
             Servico servico;
-            AbrirInspecao("JJE2901", out servico);
+            var inspecao = AbrirInspecao("JJE2901", out servico);
             var consulta = ConsultaDetalhada.NewConsultaDetalhada();
             consulta.OsPlacaVeiculo = "JE2901";
             var linha = consulta.Consultar(10).Single();
             Assert.Equal(servico.ServicoNumero, linha.OsNumero);
             Assert.Equal("Dono", linha.ProprietarioNomeRazaoSocial);
             Assert.Equal("VW/GOL", linha.CaracteristicaMarcaModelo);
+
+            Banco.Executar("UPDATE Inspecoes SET NumeroCsvSerpro = '290129012901' WHERE Id = @p0", inspecao.Id);
+            Assert.Equal(servico.ServicoNumero, ConsultaDetalhadaViewListInfo.GetByNumeroCsvSerpro("29012901", 10).Single().OsNumero);
+            // A SERPRO procedure scope on the order, for the authority scope searched by.
+            Guid escopo = Guid.NewGuid();
+            Banco.Executar("INSERT INTO SivWin_TabelaEscopoSerpro (Id, Codigo, Nome) VALUES (@p0, 2901, 'Escopo J29'); " +
+                "INSERT INTO SivWin_ProcedimentosEscoposSerpro (Id, TipoCsvId, PortariaId, TipoVeiculoId, EscopoDravolinId) VALUES (@p1, 'INICIAL', 50, UUID(), @p0); " +
+                "INSERT INTO SivWin_ProcedimentosEscopoServicoSerpro (Id, ServicoId, ProcedimentoEscopoId) VALUES (UUID(), @p2, @p1)", escopo, Guid.NewGuid(), servico.Id);
+            // Read from the view first: a failing Consultar opens a modal message box.
+            Assert.Equal(escopo.ToString(), Banco.Valor("MELMELIN", "SELECT EscopoDravolinId FROM ViewConsultaDetalhada WHERE ServicoId = @p0", servico.Id));
+            consulta = ConsultaDetalhada.NewConsultaDetalhada();
+            consulta.EscopoDravolinId = escopo;
+            Assert.Equal(servico.ServicoNumero, consulta.Consultar(10).Single().OsNumero);
         }
 
         [Fact]
@@ -197,11 +220,14 @@ namespace SIV.Library.Tests
             Servico servico;
             var inspecao = AbrirInspecao("JJE3001", out servico);
             var processo = Processo.GetProcesso(inspecao.ProcessoId);
+            Assert.Equal(ModoReconhecimentoPlacaEnum.Votacao, processo.PlacaModoReconhecimento);
             processo.BeginEdit();
+            processo.PlacaModoReconhecimento = ModoReconhecimentoPlacaEnum.Confianca;
             processo.EnviarParaUgc(StartFixture.Orgao, Engenheiro, PortalConhece(), ref inspecao);
             Assert.Equal("JJE3001", Portal.Csvs[inspecao.UgcCsvId].Processo.PlacaOCR);
             Assert.Equal(Portal.Csvs[inspecao.UgcCsvId].AcessoLinkId, inspecao.AcessoLinkId);
             Assert.True(Processo.GetProcesso(processo.Id).Confirmado);
+            Assert.Equal(ModoReconhecimentoPlacaEnum.Confianca, Processo.GetProcesso(processo.Id).PlacaModoReconhecimento);
 
             processo = Processo.GetProcesso(processo.Id);
             processo.RemoverDaUgc(StartFixture.Orgao, Engenheiro, inspecao);
