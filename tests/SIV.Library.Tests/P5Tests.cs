@@ -208,7 +208,7 @@ namespace SIV.Library.Tests
                 "INSERT INTO SivWin_ProcedimentosEscoposSerpro (Id, TipoCsvId, PortariaId, TipoVeiculoId, EscopoDravolinId) VALUES (@p1, 'INICIAL', 50, UUID(), @p0); " +
                 "INSERT INTO SivWin_ProcedimentosEscopoServicoSerpro (Id, ServicoId, ProcedimentoEscopoId) VALUES (UUID(), @p2, @p1)", escopo, Guid.NewGuid(), servico.Id);
             // Read from the view first: a failing Consultar opens a modal message box.
-            Assert.Equal(escopo.ToString(), Banco.Valor("MELMELIN", "SELECT EscopoDravolinId FROM ViewConsultaDetalhada WHERE ServicoId = @p0", servico.Id));
+            Assert.Equal(escopo.ToString(), Banco.Valor("MELMELIN", "SELECT EscopoDravolinId FROM ViewConsultaDetalhada WHERE ServicoId = @p0", servico.Id).ToString());
             consulta = ConsultaDetalhada.NewConsultaDetalhada();
             consulta.EscopoDravolinId = escopo;
             Assert.Equal(servico.ServicoNumero, consulta.Consultar(10).Single().OsNumero);
