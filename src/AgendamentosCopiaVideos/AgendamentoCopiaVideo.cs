@@ -341,7 +341,7 @@ namespace SIV.Library.AgendamentosCopiaVideos
 
         /// <summary>
         /// Starts empty even though _horaInicio has a default. It is only filled once HoraInicio is
-        /// set, and FetchObject writes the field directly, so the string stays empty after a fetch.
+        /// set or the object is fetched.
         /// </summary>
         private String _horaInicioString = String.Empty;
 
@@ -530,7 +530,7 @@ namespace SIV.Library.AgendamentosCopiaVideos
         {
             // An empty date passes this rule. Only a date after today (using InternalDateTime) is
             // rejected, and today itself is allowed.
-            if (_copiarVideoAPartirDataHora.Text != String.Empty && _copiarVideoAPartirDataHora.Date > InternalDateTime.Today)
+            if (_copiarVideoAPartirDataHora.Text != String.Empty && _copiarVideoAPartirDataHora.Date.Date > InternalDateTime.Today)
             {
                 e.Description = "A data não pode ser superior a data do dia atual.";
                 return false;
@@ -621,8 +621,8 @@ namespace SIV.Library.AgendamentosCopiaVideos
         }
 	
         /// <summary>
-        /// Writes fields directly, so it raises no PropertyHasChanged and does not rebuild the hour
-        /// strings.
+        /// Writes fields directly, so it raises no PropertyHasChanged; the hour strings are filled
+        /// from the loaded times.
         /// </summary>
         private void FetchObject(SafeDataReader dr)
         {
@@ -644,6 +644,8 @@ namespace SIV.Library.AgendamentosCopiaVideos
                 // the same empty marker used elsewhere.
                 this._horaInicio  = dr.GetSmartDate("HoraInicio", this._horaInicio.EmptyIsMin, DateTimeKind.Local);
                 this._horaFim = dr.GetSmartDate("HoraFim", this._horaFim.EmptyIsMin, DateTimeKind.Local);
+                this._horaInicioString = String.Format("{0:d2}:{1:d2}", this._horaInicio.Date.Hour, this._horaInicio.Date.Minute);
+                this._horaFimString = String.Format("{0:d2}:{1:d2}", this._horaFim.Date.Hour, this._horaFim.Date.Minute);
                 this._copiarVideoAPartirDataHora = dr.GetSmartDate("CopiarVideoAPartirDataHora", this._copiarVideoAPartirDataHora.EmptyIsMin, DateTimeKind.Local);
 				
     		}
