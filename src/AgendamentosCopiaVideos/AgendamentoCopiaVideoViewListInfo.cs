@@ -138,7 +138,7 @@ namespace SIV.Library.AgendamentosCopiaVideos
                         "FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * " +
                               "FROM dbo.SivWin_AgendamentoCopiaVideo_View WITH (NOLOCK) {1}) as Result " +
                         "WHERE Row >= {2} AND Row <= {3}",
-                        _sortOrder, _filter, criteria.RowStart, criteria.RowEnd);
+                        _sortOrder != string.Empty ? _sortOrder : " ORDER BY Id", _filter, criteria.RowStart, criteria.RowEnd);
             }
             else
             {
