@@ -21,6 +21,8 @@ namespace SIV.Library
             if (_atualizacaoEmAndamento) return;
             if (owner == null) owner = new Form { TopMost = true, StartPosition = FormStartPosition.CenterScreen };
             _atualizacaoEmAndamento = true;
+            try
+            {
 
             string sivWinVersion = String.Empty,
                    histVersion = String.Empty,
@@ -88,7 +90,11 @@ namespace SIV.Library
 
             var deployment = new DeploymentForm(Logs.LogEventViewer.SIVWinApplicationName, nomeEmpresa, cpfCnpj, pathExecutaveis, databasesInfo.ToArray(), atualizarAplicacao, sTimeOutExecucaoScript, sTimeOutExecucaoBackup);
             deployment.ShowDialog(owner);
-            _atualizacaoEmAndamento = false;
+            }
+            finally
+            {
+                _atualizacaoEmAndamento = false;
+            }
         }
     }
 }
