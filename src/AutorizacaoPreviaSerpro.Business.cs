@@ -1217,8 +1217,8 @@ namespace SIV.Library
             cm.Parameters.AddWithValue("@EscopoCodigo", _escopoCodigo);
             cm.Parameters.AddWithValue("@AutorizacaoSelecionada", _autorizacaoSelecionada);
             cm.Parameters.AddWithValue("@AutorizacaoUtilizada", _autorizacaoUtilizada);
-            cm.Parameters.AddWithValue("@CsvNumeroDesistido", _csvNumeroDesistido);
-            cm.Parameters.AddWithValue("@CsvNumeroReavaliado", _csvNumeroReavaliado);
+            cm.Parameters.AddWithValue("@CsvNumeroDesistido", Otimiza.MaskedString.RemoveMask(_csvNumeroDesistido));
+            cm.Parameters.AddWithValue("@CsvNumeroReavaliado", Otimiza.MaskedString.RemoveMask(_csvNumeroReavaliado));
         }
 
         private void UpdateChildren(SqlConnection cn)
