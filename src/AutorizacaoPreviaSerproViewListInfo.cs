@@ -246,7 +246,7 @@ namespace SIV.Library
 				if (criteria.RowStart == 1)
 					cnText = string.Format("SELECT TOP {0} * FROM dbo.SivWin_AutorizacoesPreviasSerpro_View WITH (NOLOCK) {1}{2}", criteria.RowEnd.ToString(), filter, sortOrder);
 				else
-					cnText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_AutorizacoesPreviasSerpro_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sortOrder, filter, criteria.RowStart.ToString(), criteria.RowEnd.ToString());
+					cnText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_AutorizacoesPreviasSerpro_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sortOrder != string.Empty ? sortOrder : " ORDER BY (SELECT NULL)", filter, criteria.RowStart.ToString(), criteria.RowEnd.ToString());
 			}
 			else
 			{
