@@ -101,14 +101,14 @@ namespace SIV.Library.CamerasGravacao
       }
       set
       {
-        // Null becomes empty, but the trailing backslash is still added below, so a null or empty
-        // value is stored as "\" and passes StringRequired.
+        // Null becomes empty; an empty value gets no trailing backslash, so StringRequired
+        // reports it.
         if (value == null) value = String.Empty;
         else value = value.Trim();
 
-        // Always ends with a backslash, so "C:\Videos" and "C:\Videos\" compare equal and the same
-        // folder does not mark the object dirty.
-        if (!value.EndsWith("\\")) value += "\\";
+        // A non-empty value always ends with a backslash, so "C:\Videos" and "C:\Videos\" compare
+        // equal and the same folder does not mark the object dirty.
+        if (value.Length > 0 && !value.EndsWith("\\")) value += "\\";
 
         if (!(_pastaPadrao.Equals(value)))
         {
@@ -415,8 +415,8 @@ namespace SIV.Library.CamerasGravacao
         DirectoryInfo pastaDestino = new DirectoryInfo(_pastaDestinoVideos);
         DirectoryInfo pastaPadrao = new DirectoryInfo(_pastaPadrao);
 
-        // Compares only the last folder names, so "D:\A\Videos" and "E:\Videos" count as equal.
-        if (pastaDestino.Name == pastaPadrao.Name)
+        // Compares the full absolute paths, ignoring case and a trailing backslash.
+        if (String.Equals(pastaDestino.FullName.TrimEnd('\\'), pastaPadrao.FullName.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase))
         {
           e.Description = "A pasta padrão não pode ser igual a pasta de destino dos vídeos configurada nos parâmetros do sistema";
           return false;
