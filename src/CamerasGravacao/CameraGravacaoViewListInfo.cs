@@ -140,7 +140,8 @@ namespace SIV.Library.CamerasGravacao
                 else
                 {
                     sqlCommand = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * " +
-                        "FROM dbo.ViewCameraGravacao WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", strOrderBy, strWhere,
+                        "FROM dbo.ViewCameraGravacao WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
+                        strOrderBy != string.Empty ? strOrderBy : " ORDER BY Id", strWhere,
                         criteria.RowStart, criteria.RowEnd);
                 }
             }
