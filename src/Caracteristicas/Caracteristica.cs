@@ -110,6 +110,7 @@ namespace SIV.Library.Caracteristicas
 				{
 					this._consultouBin = value;
 					this.PropertyHasChanged("ConsultouBin");
+					ValidationRules.CheckRules();
 				}
 			}
 		}
@@ -963,55 +964,62 @@ namespace SIV.Library.Caracteristicas
 
 		}
 
+		private static bool StringRequiredLaudoDravolinBin(object target, RuleArgs e)
+		{
+			Caracteristica c = (Caracteristica)target;
+			if (c._tipoServico == SIV.Library.Servicos.TipoServicoEnum.LaudoDravolin && c._consultouBin)
+				return CommonRules.StringRequired(target, e);
+			return true;
+		}
+
+		private static bool StringRequiredLaudoDravolin(object target, RuleArgs e)
+		{
+			Caracteristica c = (Caracteristica)target;
+			if (c._tipoServico == SIV.Library.Servicos.TipoServicoEnum.LaudoDravolin)
+				return CommonRules.StringRequired(target, e);
+			return true;
+		}
+
+		private static bool StringMaxLengthLaudoDravolin(object target, RuleArgs e)
+		{
+			Caracteristica c = (Caracteristica)target;
+			if (c._tipoServico == SIV.Library.Servicos.TipoServicoEnum.LaudoDravolin)
+				return CommonRules.StringMaxLength(target, e);
+			return true;
+		}
+
+		private static bool StringRequiredExcetoCertificado(object target, RuleArgs e)
+		{
+			Caracteristica c = (Caracteristica)target;
+			if (c._tipoServico == SIV.Library.Servicos.TipoServicoEnum.Certificado)
+				return true;
+			return CommonRules.StringRequired(target, e);
+		}
+
 		private void AddCommonRules()
 		{
 			#region ValidationRules
 
 			ValidationRules.AddRule(CommonRules.StringMaxLength, new CommonRules.MaxLengthRuleArgs("RenavamFormatado", 72));
 			ValidationRules.AddRule(CommonRules.StringMaxLength, new CommonRules.MaxLengthRuleArgs("Renavam", 11));
-			// These rules are added once per type by CSLA's AddBusinessRules, yet they read
-			// instance fields. The _tipoServico and _consultouBin values seen at that moment
-			// decide the rules for every later instance.
-			if (this._tipoServico == SIV.Library.Servicos.TipoServicoEnum.LaudoDravolin && this._consultouBin)
-			{
-				ValidationRules.AddRule(CommonRules.StringRequired, "EspecieVeiculo");
-			}
+			// These rules are added once per type by CSLA's AddBusinessRules; the service-specific
+			// ones read _tipoServico and _consultouBin from the target each time they run.
+			ValidationRules.AddRule(StringRequiredLaudoDravolinBin, "EspecieVeiculo");
 			ValidationRules.AddRule(CommonRules.StringMaxLength, new CommonRules.MaxLengthRuleArgs("EspecieVeiculo", 50));
-			if (this._tipoServico == SIV.Library.Servicos.TipoServicoEnum.LaudoDravolin && this._consultouBin)
-			{
-				ValidationRules.AddRule(CommonRules.StringRequired, "TipoVeiculo");
-			}
+			ValidationRules.AddRule(StringRequiredLaudoDravolinBin, "TipoVeiculo");
 			ValidationRules.AddRule(CommonRules.StringMaxLength, new CommonRules.MaxLengthRuleArgs("TipoVeiculo", 50));
 			ValidationRules.AddRule(CommonRules.StringRequired, "MarcaModelo");
 			ValidationRules.AddRule(CommonRules.StringMaxLength, new CommonRules.MaxLengthRuleArgs("MarcaModelo", 50));
-			if (this._tipoServico == SIV.Library.Servicos.TipoServicoEnum.LaudoDravolin)
-			{
-				ValidationRules.AddRule(CommonRules.StringMaxLength, new CommonRules.MaxLengthRuleArgs("Placa", 7));
-			}
-			if (this._tipoServico == SIV.Library.Servicos.TipoServicoEnum.LaudoDravolin && this._consultouBin)
-			{
-				ValidationRules.AddRule(CommonRules.StringRequired, "Cor");
-			}
+			ValidationRules.AddRule(StringMaxLengthLaudoDravolin, new CommonRules.MaxLengthRuleArgs("Placa", 7));
+			ValidationRules.AddRule(StringRequiredLaudoDravolinBin, "Cor");
 			ValidationRules.AddRule(CommonRules.StringMaxLength, new CommonRules.MaxLengthRuleArgs("Cor", 50));
-			if (this._tipoServico == SIV.Library.Servicos.TipoServicoEnum.LaudoDravolin)
-			{
-				ValidationRules.AddRule(CommonRules.StringRequired, "Combustivel");
-			}
+			ValidationRules.AddRule(StringRequiredLaudoDravolin, "Combustivel");
 			ValidationRules.AddRule(CommonRules.StringMaxLength, new CommonRules.MaxLengthRuleArgs("Combustivel", 50));
-			ValidationRules.AddRule(CommonRules.StringRequired, "Chassi");
+			ValidationRules.AddRule(StringRequiredExcetoCertificado, "Chassi");
 			ValidationRules.AddRule(CommonRules.StringMaxLength, new CommonRules.MaxLengthRuleArgs("Chassi", 40));
-			if (this._tipoServico == SIV.Library.Servicos.TipoServicoEnum.LaudoDravolin)
-			{
-				ValidationRules.AddRule(CommonRules.StringMaxLength, new CommonRules.MaxLengthRuleArgs("TipoMontagem", 50));
-			}
-			if (this._tipoServico == SIV.Library.Servicos.TipoServicoEnum.LaudoDravolin)
-			{
-				ValidationRules.AddRule(CommonRules.StringMaxLength, new CommonRules.MaxLengthRuleArgs("Carrocaria", 50));
-			}
-			if (this._tipoServico == SIV.Library.Servicos.TipoServicoEnum.LaudoDravolin && this._consultouBin)
-			{
-				ValidationRules.AddRule(CommonRules.StringRequired, "Uf");
-			}
+			ValidationRules.AddRule(StringMaxLengthLaudoDravolin, new CommonRules.MaxLengthRuleArgs("TipoMontagem", 50));
+			ValidationRules.AddRule(StringMaxLengthLaudoDravolin, new CommonRules.MaxLengthRuleArgs("Carrocaria", 50));
+			ValidationRules.AddRule(StringRequiredLaudoDravolinBin, "Uf");
 			ValidationRules.AddRule(CommonRules.StringMaxLength, new CommonRules.MaxLengthRuleArgs("Uf", 2));
 
 			#endregion
