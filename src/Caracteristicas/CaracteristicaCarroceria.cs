@@ -188,6 +188,11 @@ namespace SIV.Library.Caracteristicas
             }
             set
             {
+                if (value == string.Empty)
+                {
+                    value = "0";
+                }
+
                 if (!_numero.ToString().Equals(value))
                 {
                     // Convert.ToInt32 returns 0 for null but throws on empty or non-numeric text
