@@ -45,6 +45,7 @@ namespace SIV.Library.Caracteristicas
 
         private Color _camposIguais = Color.White;
         private Color _camposDiferentes = Color.Yellow;
+        private Boolean _contandoAlteracoes;
 
         /// <summary>
         /// Renavam.
@@ -362,7 +363,8 @@ namespace SIV.Library.Caracteristicas
                 return this._camposIguais;
             else
             {
-                this._numeroAlteracoes++;
+                if (this._contandoAlteracoes)
+                    this._numeroAlteracoes++;
 
                 return this._camposDiferentes;
             }
@@ -372,6 +374,17 @@ namespace SIV.Library.Caracteristicas
         {
             this._numeroAlteracoesOld = _numeroAlteracoes;
             this._numeroAlteracoes = 0;
+
+            this._contandoAlteracoes = true;
+            try
+            {
+                foreach (var propriedade in this.GetType().GetProperties().Where(p => p.PropertyType == typeof(Color)))
+                    propriedade.GetValue(this, null);
+            }
+            finally
+            {
+                this._contandoAlteracoes = false;
+            }
 
             this.AttributesHaveChanged();
         }
