@@ -73,6 +73,11 @@ namespace SIV.Library.Contatos
 
         protected override void AddAuthorizationRules()
         {
+        }
+
+        protected override void AddInstanceBusinessRules()
+        {
+            base.AddInstanceBusinessRules();
             ValidationRules.AddInstanceRule(LogradouroRule, "Logradouro");
             ValidationRules.AddInstanceRule(NumeroRule, "Numero");
         }
