@@ -217,11 +217,11 @@ namespace SIV.Library.Core
                 }
                 else if (smtpException.Message.Contains("Recipient not accepted"))
                 {
-                    // Keeps the text from "Recipient not accepted..." onward and removes the fixed
+                    // Keeps the text from "Recipient not accepted" onward and removes the fixed
                     // phrases, leaving the rejected address in the message.
-                    int indexStart = smtpException.Message.IndexOf("Recipient not accepted...");
+                    int indexStart = smtpException.Message.IndexOf("Recipient not accepted");
                     string email = smtpException.Message.Substring(indexStart);
-                    email = email.Replace("Recipient not accepted...", "").Replace("Domain of recipient address", "").Replace("does not exist", "");
+                    email = email.Replace("Recipient not accepted...", "").Replace("Recipient not accepted", "").Replace("Domain of recipient address", "").Replace("does not exist", "");
                     ret = new Mensagem(string.Format(MensagemErro.ErroGenericoEmail, "Email " + email.Trim() + " não existe."));
                 }
                 else
