@@ -7,7 +7,7 @@ namespace SIV.Library
     {
         public static byte[] Criptografar (string senha)
         {
-            ASCIIEncoding textConverter = new ASCIIEncoding();
+            UTF8Encoding textConverter = new UTF8Encoding();
 
             Rijndael myRijndael = Rijndael.Create();
 
@@ -19,7 +19,7 @@ namespace SIV.Library
 
         public static string Decriptografar (byte[] senha)
         {
-            ASCIIEncoding textConverter = new ASCIIEncoding();
+            UTF8Encoding textConverter = new UTF8Encoding();
 
             Rijndael myRijndael = Rijndael.Create();
 
