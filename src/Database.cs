@@ -10,12 +10,13 @@ namespace SIV.Library
     /// </summary>
     public static class Database
     {
+        private static string _melmelinConnection;
         public static string MELMELINConnection
         {
-            get { return ConfigurationManager.AppSettings["MELMELINConnectionString"]; }
+            get { return _melmelinConnection ?? ConfigurationManager.AppSettings["MELMELINConnectionString"]; }
             set
             {
-                ConfigurationManager.AppSettings["MELMELINConnectionString"] = value;
+                _melmelinConnection = value;
                 CoreDatabase.PrincipalConnections = new[] { value };
             }
         }
