@@ -213,7 +213,7 @@ namespace SIV.Library.Equipamentos
                     commandText = string.Format(
                         "SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_Equipamentos_View WITH (NOLOCK) {1}) as Result " +
                         "WHERE Row >= {2} AND Row <= {3}",
-                        tempSortOrder, tempFilter, criteria.RowStart, criteria.RowEnd);
+                        tempSortOrder != string.Empty ? tempSortOrder : " ORDER BY (SELECT NULL)", tempFilter, criteria.RowStart, criteria.RowEnd);
             }
             else
                 commandText = string.Format("SELECT * FROM dbo.SivWin_Equipamentos_View WITH (NOLOCK) {0}{1}",
