@@ -137,7 +137,7 @@ namespace SIV.Library
                 }
                 else
                 {
-                    strCmd = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_TabelaEscopoSerpro_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", strSortOrder, strFilter, criteria.RowStart, criteria.RowEnd);
+                    strCmd = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_TabelaEscopoSerpro_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", strSortOrder == String.Empty ? " ORDER BY (SELECT NULL)" : strSortOrder, strFilter, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else
