@@ -395,21 +395,21 @@ namespace SIV.Library.Eventos
 
             if (_genericFilter != string.Empty)
             {
-                _genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
+                string genericFilter = OtimizaCsla.FilterParser.Parse(_genericFilter);
                 filter.Append("(");
-                filter.Append(string.Format("ComputadorOrigem LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("Descricao LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("Exception LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("Metodo LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("Operacao LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("StackTrace LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("Tela LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("Tipo LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("UsuarioLogado LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("VersaoAplicacao LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("NomeAplicacao LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("VersaoMELMELIN LIKE '%{0}%' OR ", _genericFilter));
-                filter.Append(string.Format("VersaoMELMELINHistoricos LIKE '%{0}%' OR ", _genericFilter));
+                filter.Append(string.Format("ComputadorOrigem LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("Descricao LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("Exception LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("Metodo LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("Operacao LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("StackTrace LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("Tela LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("Tipo LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("UsuarioLogado LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("VersaoAplicacao LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("NomeAplicacao LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("VersaoMELMELIN LIKE '%{0}%' OR ", genericFilter));
+                filter.Append(string.Format("VersaoMELMELINHistoricos LIKE '%{0}%' OR ", genericFilter));
                 filter.Append(")");
             }
 
