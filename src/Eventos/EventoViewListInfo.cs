@@ -332,7 +332,7 @@ namespace SIV.Library.Eventos
                 {
                     query = String.Format(
                         "SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_Eventos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                        sortClause, filterClause, criteria.RowStart, criteria.RowEnd);
+                        sortClause != string.Empty ? sortClause : " ORDER BY (SELECT NULL)", filterClause, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else
