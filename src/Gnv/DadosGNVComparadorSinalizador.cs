@@ -200,8 +200,6 @@ namespace SIV.Library.Gnv
             if ( valoresIguais )
                 return _camposIguais;
 
-            _numeroAlteracoes++;
-
             return _camposDiferentes;
         }
 
@@ -212,6 +210,13 @@ namespace SIV.Library.Gnv
         {
             _numeroAlteracoesOld = _numeroAlteracoes;
             _numeroAlteracoes = 0;
+
+            System.Drawing.Color[] cores = { NumeroSerie, FabricanteMarca, Capacidade, CertificacaoNumero, DataFabricacao, UltimaRequalificacao, ProximaRequalificacao };
+            foreach ( System.Drawing.Color cor in cores )
+            {
+                if ( cor == _camposDiferentes )
+                    _numeroAlteracoes++;
+            }
 
             base.AttributesHaveChanged();
         }
