@@ -229,11 +229,13 @@ namespace SIV.Library.Impressoras
         /// </summary>
         private ImpressoraChild()
         {
+            MarkAsChild();
             ValidationRules.CheckRules();
         }
 
         private ImpressoraChild(SafeDataReader dr)
         {
+            MarkAsChild();
             Fetch(dr);
         }
 
