@@ -245,7 +245,7 @@ namespace SIV.Library.Inspecoes
 
         public static InspecaoViewListInfo GetAbertaPorServicoId(int servicoId)
         {
-            string commandText = string.Format("ProcessoId IS NOT NULL And Status = 1 And ServicoId= {0}", servicoId);
+            string commandText = string.Format("ProcessoId IS NOT NULL And Status = 0 And ServicoId= {0}", servicoId);
 
             return InspecaoViewListInfo.Get(commandText);
         }
