@@ -162,7 +162,7 @@ namespace SIV.Library.IntegradorErp
           sql =
             String.Format(
               "SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.IntegradorErp_Servicos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-              sortOrder, filter, criteria.RowStart, criteria.RowEnd);
+              sortOrder != String.Empty ? sortOrder : " ORDER BY Id", filter, criteria.RowStart, criteria.RowEnd);
       }
       else
       {
