@@ -18,6 +18,7 @@ namespace SIV.Library.Lancamentos
         private string _banco = string.Empty;
         private int _id;
         private bool _confirmado;
+        private bool _confirmadoGravado;
         private string _conta = string.Empty;
         private Guid _contatoId = System.Guid.Empty;
         private Guid _indicacaoId = System.Guid.Empty;
@@ -547,13 +548,14 @@ namespace SIV.Library.Lancamentos
             // Ties ContatoNome and IndicacaoNome so that checking rules for one also rechecks the
             // other.
             ValidationRules.AddDependantProperty("ContatoNome", "IndicacaoNome", true);
+            ValidationRules.AddDependantProperty("IndicacaoId", "ContatoId", true);
 		}
 
         protected override void AddInstanceBusinessRules()
         {
             // This is an instance rule, so it can read this object's fields directly. It is
-            // attached only to ContatoId, so it is rechecked when ContatoId changes; a change to
-            // IndicacaoId alone does not trigger it.
+            // attached only to ContatoId; IndicacaoId is a dependant property of ContatoId, so a
+            // change to either one rechecks it.
             ValidationRules.AddInstanceRule(CobrarDeContratanteOuIndicacao, "ContatoId");
         }       
         protected override void AddBusinessRules()
@@ -695,6 +697,7 @@ namespace SIV.Library.Lancamentos
             _agencia = dr.GetString("Agencia");
             _banco = dr.GetString("Banco");
             _confirmado = dr.GetBoolean("Confirmado");
+            _confirmadoGravado = _confirmado;
             _conta = dr.GetString("Conta");
             _contatoId = dr.GetGuid("ContatoId");
             _indicacaoId = dr.GetGuid("IndicacaoId");
@@ -747,6 +750,7 @@ namespace SIV.Library.Lancamentos
 				// parameter declared in AddInsertParameters. Without it, Id would stay 0 after an
 				// insert.
 				_id = (int)cm.Parameters["@NewId"].Value;
+				_confirmadoGravado = _confirmado;
 			}
 		}
 
@@ -760,12 +764,11 @@ namespace SIV.Library.Lancamentos
             cm.Parameters.AddWithValue("@IndicacaoId", _indicacaoId);
             cm.Parameters.AddWithValue("@Data", _data.DBValue);
 
-            // While Confirmado is true, every save stamps DataConfirmado with the current time.
+            // While Confirmado is true, the insert stamps DataConfirmado with the current time.
             // Any value set through the DataConfirmado properties is then ignored.
             if (_confirmado)
-                cm.Parameters.AddWithValue("@DataConfirmado", InternalDateTime.Now);
-            else
-                cm.Parameters.AddWithValue("@DataConfirmado", _dataConfirmado.DBValue);
+                _dataConfirmado = new SmartDate(InternalDateTime.Now);
+            cm.Parameters.AddWithValue("@DataConfirmado", _dataConfirmado.DBValue);
 
             cm.Parameters.AddWithValue("@DocumentoTipo", _documentoTipo);
             // Sent as text to match how FetchObject reads the column, which is as a string
@@ -800,6 +803,7 @@ namespace SIV.Library.Lancamentos
 				if (IsDirty)
 				{
 					ExecuteUpdate(cn);
+					_confirmadoGravado = _confirmado;
 				}
 				UpdateChildren(cn);
 			}
@@ -829,12 +833,11 @@ namespace SIV.Library.Lancamentos
             cm.Parameters.AddWithValue("@IndicacaoId", _indicacaoId);
             cm.Parameters.AddWithValue("@Data", _data.DBValue);
 
-            // Same confirmation stamp as on insert, so re-saving a confirmed entry moves
-            // DataConfirmado to the time of that save.
-            if (_confirmado)
-                cm.Parameters.AddWithValue("@DataConfirmado", InternalDateTime.Now);
-            else
-                cm.Parameters.AddWithValue("@DataConfirmado", _dataConfirmado.DBValue);
+            // The stamp is taken only when the entry becomes confirmed, so re-saving a confirmed
+            // entry keeps its DataConfirmado.
+            if (_confirmado && !_confirmadoGravado)
+                _dataConfirmado = new SmartDate(InternalDateTime.Now);
+            cm.Parameters.AddWithValue("@DataConfirmado", _dataConfirmado.DBValue);
 
             cm.Parameters.AddWithValue("@DocumentoTipo", _documentoTipo);
             cm.Parameters.AddWithValue("@DocumentoNumero", _documentoNumero.ToString());
@@ -992,7 +995,7 @@ namespace SIV.Library.Lancamentos
             lancamento.DocumentoNumero = servicoNumero;
             lancamento.OsVinculada = servicoNumero;
             lancamento.StatusLancamentoId = "A";
-            // Ends confirmed, so saving restamps DataConfirmado with the time of this update.
+            // Ends confirmed; DataConfirmado is stamped on save only if the stored entry was not yet confirmed.
             lancamento.Confirmado = true;
             lancamento.Save();
         }
