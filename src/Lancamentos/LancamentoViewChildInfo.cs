@@ -439,7 +439,10 @@ namespace SIV.Library.Lancamentos
             get
             {
                 DateTime dataRetorno = this._data.Date;
-                SIV.Library.Servicos.ServicoViewListInfo servicoPai = SIV.Library.Servicos.ServicoViewListInfo.GetServicosPorServicoNumero(Convert.ToInt32(this._documentoNumero));
+                int servicoNumero;
+                if (!int.TryParse(this._documentoNumero, out servicoNumero))
+                { return dataRetorno; }
+                SIV.Library.Servicos.ServicoViewListInfo servicoPai = SIV.Library.Servicos.ServicoViewListInfo.GetServicosPorServicoNumero(servicoNumero);
 
                 if (servicoPai.Count > 0)
                 {
