@@ -35,31 +35,32 @@ namespace SIV.Library.Listas.Horarios {
             Add(new NameValuePair(2, "01:00 às 02:00"));
             Add(new NameValuePair(3, "02:00 às 03:00"));
             Add(new NameValuePair(4, "03:00 às 04:00"));
+            Add(new NameValuePair(5, "04:00 às 05:00"));
 
-            Add(new NameValuePair(5, "05:00 às 06:00"));
-            Add(new NameValuePair(6, "06:00 às 07:00"));
-            Add(new NameValuePair(7, "07:00 às 08:00"));
-            Add(new NameValuePair(8, "08:00 às 09:00"));
+            Add(new NameValuePair(6, "05:00 às 06:00"));
+            Add(new NameValuePair(7, "06:00 às 07:00"));
+            Add(new NameValuePair(8, "07:00 às 08:00"));
+            Add(new NameValuePair(9, "08:00 às 09:00"));
 
-            Add(new NameValuePair(9, "09:00 às 10:00"));
-            Add(new NameValuePair(10, "10:00 às 11:00"));
-            Add(new NameValuePair(11, "11:00 às 12:00"));
+            Add(new NameValuePair(10, "09:00 às 10:00"));
+            Add(new NameValuePair(11, "10:00 às 11:00"));
+            Add(new NameValuePair(12, "11:00 às 12:00"));
 
-            Add(new NameValuePair(12, "12:00 às 13:00"));
-            Add(new NameValuePair(13, "13:00 às 14:00"));
-            Add(new NameValuePair(14, "14:00 às 15:00"));
+            Add(new NameValuePair(13, "12:00 às 13:00"));
+            Add(new NameValuePair(14, "13:00 às 14:00"));
+            Add(new NameValuePair(15, "14:00 às 15:00"));
 
-            Add(new NameValuePair(15, "15:00 às 16:00"));
-            Add(new NameValuePair(16, "16:00 às 17:00"));
-            Add(new NameValuePair(17, "17:00 às 18:00"));
+            Add(new NameValuePair(16, "15:00 às 16:00"));
+            Add(new NameValuePair(17, "16:00 às 17:00"));
+            Add(new NameValuePair(18, "17:00 às 18:00"));
 
-            Add(new NameValuePair(18, "18:00 às 19:00"));
-            Add(new NameValuePair(19, "19:00 às 20:00"));
-            Add(new NameValuePair(20, "20:00 às 21:00"));
+            Add(new NameValuePair(19, "18:00 às 19:00"));
+            Add(new NameValuePair(20, "19:00 às 20:00"));
+            Add(new NameValuePair(21, "20:00 às 21:00"));
 
-            Add(new NameValuePair(21, "21:00 às 22:00"));
-            Add(new NameValuePair(22, "22:00 às 23:00"));
-            Add(new NameValuePair(23, "23:00 às 00:00"));            
+            Add(new NameValuePair(22, "21:00 às 22:00"));
+            Add(new NameValuePair(23, "22:00 às 23:00"));
+            Add(new NameValuePair(24, "23:00 às 00:00"));            
 
             this.IsReadOnly = true;
             this.RaiseListChangedEvents = true;
