@@ -175,7 +175,7 @@ namespace SIV.Library.MPI.Configuracoes.CamerasIP
                 }
                 else
                 {
-                    sqlComand = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.MPICameraIp_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sortOrder, whereFilter, criteria.RowStart, criteria.RowEnd);
+                    sqlComand = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.MPICameraIp_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sortOrder != string.Empty ? sortOrder : " ORDER BY (SELECT NULL)", whereFilter, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else
