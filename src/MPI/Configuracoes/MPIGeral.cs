@@ -46,13 +46,17 @@ namespace SIV.Library.MPI.Configuracoes
 					}
 					catch (DataPortalException ex)
 					{
-						// Only a missing row is handled here; any other portal failure leaves
-						// _instance null, and null is returned without an exception.
+						// Only a missing row is handled here; any other portal failure is
+						// rethrown to the caller.
 						if (ex.BusinessException is RowNotFoundException)
 						{
 							// The new object is not saved; the row is written only when Save is
 							// called on it.
 							_instance = MPIGeral.New(linhaInspecao);
+						}
+						else
+						{
+							throw;
 						}
 					}
 				}
