@@ -41,11 +41,14 @@ namespace SIV.Library.MPI.Configuracoes
 					}
 					catch (DataPortalException ex)
 					{
-						// Any portal failure other than a missing row leaves _instance null, and
-						// null is returned.
+						// Any portal failure other than a missing row is passed on to the caller.
 						if (ex.BusinessException is RowNotFoundException)
 						{
 							_instance = MPIOCR.New(linhaInspecao);
+						}
+						else
+						{
+							throw;
 						}
 					}
 				}
