@@ -50,13 +50,16 @@ namespace SIV.Library.MPI.Configuracoes
                         // A missing row arrives as a RowNotFoundException wrapped in a
                         // DataPortalException, and only then is an unsaved object with default
                         // settings created under the same Id. Any other data portal failure is
-                        // swallowed: the field stays null, the getter returns null, and the next
-                        // call tries again.
+                        // rethrown: the field stays null, and the next call tries again.
                         if (e.BusinessException is RowNotFoundException)
                         {
                             // New does not touch the database. The row appears only when this
                             // object is saved, which goes through DataPortal_Insert.
                             _motoInstance = New((iLinhaInspecao * 2) - 1, iLinhaInspecao); 
+                        }
+                        else
+                        {
+                            throw;
                         }
                     }
                 }
@@ -99,6 +102,10 @@ namespace SIV.Library.MPI.Configuracoes
                         if (e.BusinessException is RowNotFoundException)
                         {
                             _carroinstance = New(iLinhaInspecao * 2, iLinhaInspecao);
+                        }
+                        else
+                        {
+                            throw;
                         }
                     }
                 }
@@ -672,11 +679,11 @@ namespace SIV.Library.MPI.Configuracoes
 
                 _recogMethod = dr.GetString("RecogMethod");
 
-                _hobj = dr.GetInt32("Hobj");
+                _hobj = dr.GetFloat("Hobj");
 
-                _opct = dr.GetInt32("Opct");
+                _opct = dr.GetFloat("Opct");
 
-                _otol = dr.GetInt32("Otol");
+                _otol = dr.GetFloat("Otol");
 
                 _volume = dr.GetInt32("Volume");
 
