@@ -39,7 +39,7 @@ namespace SIV.Library.MPI.Configuracoes
                     {
                         // Fetched by line number, not by Id. A missing row yields an unsaved
                         // sensor with default settings, while any other data portal failure leaves
-                        // the cache null and returns null.
+                        // the cache null and is rethrown.
                         _instance = Get(Convert.ToInt32(linhaInspecao));
                     }
                     catch (Csla.DataPortalException e)
@@ -47,6 +47,10 @@ namespace SIV.Library.MPI.Configuracoes
                         if (e.BusinessException is RowNotFoundException)
                         {
                             _instance = New(Convert.ToInt32(linhaInspecao));
+                        }
+                        else
+                        {
+                            throw;
                         }
                     }
                 }
