@@ -74,13 +74,17 @@ namespace SIV.Library.MPI.Configuracoes
                     }
                     catch (DataPortalException ex)
                     {
-                        // Any other data portal failure is swallowed here, leaving _instance null,
-                        // so the property returns null and the next call tries again.
+                        // Any other data portal failure is rethrown, leaving _instance null,
+                        // so the next call tries again.
                         if (ex.BusinessException is RowNotFoundException)
                         {
                             // The new object is not saved; it keeps its field defaults until
                             // something calls Save on it.
                             _instance = MPIVideoGrabber.New(Convert.ToInt32(linhaInspecaoNumero));
+                        }
+                        else
+                        {
+                            throw;
                         }
                     }
                 }
@@ -555,7 +559,8 @@ namespace SIV.Library.MPI.Configuracoes
                 cm.CommandType = CommandType.StoredProcedure;
                 cm.CommandText = "DeleteMPIVideoGrabber";
 
-                // The command is sent with no parameters added here.
+                // The id travels in Criteria.LinhaInspecao.
+                cm.Parameters.AddWithValue("@Id", criteria.LinhaInspecao);
                 cm.ExecuteNonQuery();
             }
         }
