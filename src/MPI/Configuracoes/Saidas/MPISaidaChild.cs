@@ -41,13 +41,14 @@ namespace SIV.Library.MPI.Configuracoes.Saidas
             set
             {
                 // Rejects zero and negative lines right away instead of through a validation rule;
-                // it is not marked dirty either.
+                // an accepted value marks the object dirty.
                 if (value <= 0)
                 {
                     throw new Exception(MensagemAlerta.LinhaInspecaoNaoInformada);
                 }
 
                 _linhaInspecao = value;
+                PropertyHasChanged("LinhaInspecao");
             }
         }
         private int _linhaInspecao = 0;
@@ -132,6 +133,7 @@ namespace SIV.Library.MPI.Configuracoes.Saidas
                     _ligaAtraso = value;
 
                     PropertyHasChanged("LigaAtraso");
+                    ValidationRules.CheckRules("DesligaAtraso");
                 }
             }
         }
@@ -153,6 +155,7 @@ namespace SIV.Library.MPI.Configuracoes.Saidas
                     _desligaAtraso = value;
 
                     PropertyHasChanged("DesligaAtraso");
+                    ValidationRules.CheckRules("LigaAtraso");
                 }
             }
         }
@@ -177,8 +180,8 @@ namespace SIV.Library.MPI.Configuracoes.Saidas
         protected override void AddInstanceBusinessRules()
         {
             // Both rules check the same condition from each side; each is tied to its own
-            // property, so both names show the error. Changing one property rechecks only its own
-            // rule, so the other message may remain stale until the next full check.
+            // property, so both names show the error. Changing either property rechecks both
+            // rules, so neither message remains stale.
             ValidationRules.AddInstanceRule(LigaAtrasoRule, "LigaAtraso");
             ValidationRules.AddInstanceRule(DesligaAtrasoRule, "DesligaAtraso");
         }
@@ -237,6 +240,7 @@ namespace SIV.Library.MPI.Configuracoes.Saidas
         /// </summary>
         private MPISaidaChild(int id)
         {
+            MarkAsChild();
             _id = id;
 
             ValidationRules.CheckRules();
@@ -244,6 +248,7 @@ namespace SIV.Library.MPI.Configuracoes.Saidas
 
         private MPISaidaChild(SafeDataReader dr)
         {
+            MarkAsChild();
             Fetch(dr);
         }
         #endregion
