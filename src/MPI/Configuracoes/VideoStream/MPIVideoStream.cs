@@ -45,11 +45,14 @@ namespace SIV.Library.MPI.Configuracoes.VideoStream
                     catch (DataPortalException ex)
                     {
                         // Only a missing row falls back to a new unsaved object built with
-                        // defaults; any other portal failure leaves _instance null and the getter
-                        // returns null.
+                        // defaults; any other portal failure is rethrown to the caller.
                         if (ex.BusinessException is RowNotFoundException)
                         {
                             _instance = MPIVideoStream.New(Convert.ToInt32(linhaInspecao));
+                        }
+                        else
+                        {
+                            throw;
                         }
                     }
 
@@ -542,9 +545,9 @@ namespace SIV.Library.MPI.Configuracoes.VideoStream
 
         protected override void DataPortal_DeleteSelf()
         {
-            // Passes _id into a Criteria whose field is the line number, and ExecuteDelete sends
-            // that as @LinhaInspecao.
-            DataPortal_Delete(new Criteria(_id));
+            // Passes the line number into the Criteria, and ExecuteDelete sends that as
+            // @LinhaInspecao.
+            DataPortal_Delete(new Criteria(_linhaInspecao));
         }
 
         private void DataPortal_Delete(Criteria criteria)
