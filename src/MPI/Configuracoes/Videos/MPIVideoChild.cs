@@ -385,6 +385,7 @@ namespace SIV.Library.MPI.Configuracoes.Videos
         /// </summary>
         private MPIVideoChild(int id, int linhaInspecao)
         {
+            this.MarkAsChild();
             _id = id;
             _linhaInspecao = linhaInspecao;
 
@@ -397,6 +398,7 @@ namespace SIV.Library.MPI.Configuracoes.Videos
         /// </summary>
         private MPIVideoChild(SafeDataReader dr)
         {
+            this.MarkAsChild();
             this.Fetch(dr);
         }
 
