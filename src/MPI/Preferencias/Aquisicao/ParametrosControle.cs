@@ -110,14 +110,33 @@ namespace SIV.Library.MPI.Preferencias.Aquisicao
         }
 
         /// <summary>
-        /// The login is kept in a field before saving so the save path can use it; the saved object
-        /// returned by base.Save is discarded.
+        /// The login is kept in a field before saving so the save path can use it; the state of the
+        /// saved object returned by base.Save is copied back into this instance.
         /// </summary>
         public void Save(string usuarioLogin)
         {
             _usuarioLogin = usuarioLogin;
 
-            base.Save();
+            ParametrosControle salvo = base.Save();
+            if (!ReferenceEquals(salvo, this))
+            {
+                _id = salvo._id;
+                _placaNumero = salvo._placaNumero;
+                _placaIndice = salvo._placaIndice;
+                _atualizacaoPlacaOcr = salvo._atualizacaoPlacaOcr;
+                _iniciarCaptura = salvo._iniciarCaptura;
+                _placaSomenteLinhasPares = salvo._placaSomenteLinhasPares;
+                _placaControleTipoCodigo = salvo._placaControleTipoCodigo;
+                _ocrCanal = salvo._ocrCanal;
+                _ocrNumeroImagens = salvo._ocrNumeroImagens;
+                _ocrTempoEntreImagens = salvo._ocrTempoEntreImagens;
+                _ocrPastaTemp = salvo._ocrPastaTemp;
+                _ocrLimparTempAutomaticamente = salvo._ocrLimparTempAutomaticamente;
+                _entrada = salvo._entrada;
+                _saidas = salvo._saidas;
+                _videos = salvo._videos;
+                MarkOld();
+            }
         }
 
         #endregion
