@@ -430,6 +430,7 @@ namespace SIV.Library.NaoConformidades
         /// </summary>
         private NaoConformidadeChild()
         {
+            MarkAsChild();
             // Rules are checked at once, so a new item starts invalid until its required codes and
             // descriptions are filled.
             ValidationRules.CheckRules();
@@ -440,6 +441,7 @@ namespace SIV.Library.NaoConformidades
         /// </summary>
         private NaoConformidadeChild(SafeDataReader dr)
         {
+            MarkAsChild();
             Fetch(dr);
         }
 
