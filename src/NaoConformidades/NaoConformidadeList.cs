@@ -290,7 +290,7 @@ namespace SIV.Library.NaoConformidades
         {
             foreach (NaoConformidadeChild child in this)
             {
-                if ((child.GrupoCodigo.StartsWith(codigoGrupo + ".")) && (child.ElementoCodigo.Split('.').Length > 1))
+                if ((child.GrupoCodigo == codigoGrupo) && (child.ElementoCodigo.Split('.').Length > 1))
                     return true;
             }
 
