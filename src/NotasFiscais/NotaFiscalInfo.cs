@@ -137,6 +137,7 @@ namespace SIV.Library.NotasFiscais
             }
             catch
             {
+                throw;
             }
         }
 
