@@ -212,6 +212,7 @@ namespace SIV.Library.Parametros.DocumentosRPT
                 _id = dr.GetGuid("Id");
                 _nome = dr.GetString("Nome");
                 _rPT = (byte[])dr["RPT"];
+                _ultimaAlteracaoDataHora = dr.GetDateTime("UltimaAlteracaoDataHora");
             }
             catch (Exception ex)
             {
