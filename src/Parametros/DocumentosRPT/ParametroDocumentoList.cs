@@ -424,6 +424,9 @@ namespace SIV.Library.Parametros.DocumentosRPT
 	{
 		get
 		{
+			if (this.DeletedList.Count > 0)
+				return true;
+
 			foreach (ParametroDocumentoChild obj in this)
 				if (obj.IsDirty)
 					return true;
