@@ -281,7 +281,7 @@ namespace SIV.Library.Parametros
             try
             {
                 _id = dr.GetInt32("Id");
-                _dataHoraAjustada = new SmartDate(InternalDateTime.Now);
+                _dataHoraAjustada = dr.GetSmartDate("DataHoraAjustada");
                 _dataHoraAjustadaString = _dataHoraAjustada.ToString("dd/MM/yyyy HH:mm:ss");
 
                 _usuarioNome = dr.GetString("UsuarioNome");
