@@ -196,8 +196,19 @@ namespace SIV.Library.Parametros
             try
             {
                 // Save returns the saved list, which replaces the field. The ImpressoraModelo
-                // fields keep the children they were built with.
+                // fields are rebuilt to wrap the children of the saved list.
                 _impressoras = _impressoras.Save();
+                _ordemServico                 = new ImpressoraModelo(_impressoras["OrdemServico"]);
+                _certificadoInspecao          = new ImpressoraModelo(_impressoras["CertificadoInspecao"]);
+                _certificadoAcessibilidade    = new ImpressoraModelo(_impressoras["CertificadoAcessibilidade"]);
+                _selo                         = new ImpressoraModelo(_impressoras["Selo"]);
+                _seloAcessibilidadeUrbano     = new ImpressoraModelo(_impressoras["SeloAcessibilidadeUrbano"]);
+                _seloAcessibilidadeRodoviario = new ImpressoraModelo(_impressoras["SeloAcessibilidadeRodoviario"]);
+                _recibo                       = new ImpressoraModelo(_impressoras["Recibo"]);
+                _servicosRealizados           = new ImpressoraModelo(_impressoras["ServicosRealizados"]);
+                _naoConformidade              = new ImpressoraModelo(_impressoras["NaoConformidade"]);
+                _antt                         = new ImpressoraModelo(_impressoras["ANTT"]);
+                _citv                         = new ImpressoraModelo(_impressoras["CITV"]);
             }					
             catch (ValidationException)
             {
