@@ -539,7 +539,7 @@ namespace SIV.Library.Parametros
                 return false;
 
             }
-            foreach (var email in _listaEmailsCopia.Split(';'))
+            foreach (var email in String.IsNullOrEmpty(_listaEmailsCopia) ? new string[0] : _listaEmailsCopia.Split(';'))
             {
                 if (!Otimiza.Validations.EmailValid(email.ToLower()))
                 {
@@ -561,7 +561,7 @@ namespace SIV.Library.Parametros
             }
             // This follows the same split and validation as the copy list, with the same handling
             // of empty entries and spaces.
-            foreach (var email in _listaEmailsCopiaOculta.Split(';'))
+            foreach (var email in String.IsNullOrEmpty(_listaEmailsCopiaOculta) ? new string[0] : _listaEmailsCopiaOculta.Split(';'))
             {
                 if (!Otimiza.Validations.EmailValid(email.ToLower()))
                 {
