@@ -1731,14 +1731,22 @@ namespace SIV.Library.Parametros
             ValidationRules.AddRule(CommonRules.StringMaxLength, new CommonRules.MaxLengthRuleArgs("RazaoSocialCustom", 100, "Razão Social do Selo não pode execeder 50 caracteres!"));
 
             // This condition reads EmitirCsvSerpro once, when the rules are registered, and not on
-            // every check. The field defaults to true, so these rules are normally added. Later
-            // changes to the flag are handled by PastaPdfCsvSeproRule, which reads the field on
-            // each check.
+            // every check. The field defaults to true, so these rules are normally added. The
+            // required rule reads the flag on each check, so it does not apply while CSV emission
+            // is off.
             if (EmitirCsvSerpro)
             {
-                ValidationRules.AddRule(CommonRules.StringRequired, "PastaPdfCsvSepro");
+                ValidationRules.AddRule(PastaPdfCsvSeproRequired, "PastaPdfCsvSepro");
                 ValidationRules.AddRule(CommonRules.StringMaxLength, new CommonRules.MaxLengthRuleArgs("PastaPdfCsvSepro", 255));
             }
+        }
+
+        private static bool PastaPdfCsvSeproRequired(object target, RuleArgs e)
+        {
+            if (!((ParametrosOperacionais)target)._emitirCsvSerpro)
+                return true;
+
+            return CommonRules.StringRequired(target, e);
         }
 
         private bool PercentualAcrescimoValorEscopoRule(object target, RuleArgs e)
@@ -1799,8 +1807,7 @@ namespace SIV.Library.Parametros
 
         private bool PastaPdfCsvSeproRule(object target, RuleArgs e)
         {
-            // This rule runs on every check. The StringRequired rule in AddCommonRules depends on
-            // the flag's value at registration time.
+            // This rule runs on every check.
             if (_emitirCsvSerpro && string.IsNullOrEmpty(_pastaPdfCsvSepro))
             {
                 e.Description = "Informe a pasta para salvar os CSV's do SISCSV";
