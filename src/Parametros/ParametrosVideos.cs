@@ -32,7 +32,8 @@ namespace SIV.Library.Parametros
         private int _minutosAntesAbertura = 15;
         private int _minutosAposAbertura = 200;
         /// <summary>
-        /// MaxValue remains until a fetch. Insert does not send this field; only update sends it.
+        /// MaxValue remains until a fetch. Insert does not send this field; only update sends it,
+        /// as the current time while MaxValue remains.
         /// </summary>
         private DateTime _dataAtualizacao = DateTime.MaxValue;
         private Boolean _verificarTamanhoPastaGravacao = true;
@@ -761,7 +762,7 @@ namespace SIV.Library.Parametros
             cm.Parameters.AddWithValue("@DiasExclusaoVideos", _diasExclusaoVideos);
             cm.Parameters.AddWithValue("@MinutosAntesAbertura", _minutosAntesAbertura);
             cm.Parameters.AddWithValue("@MinutosAposAbertura", _minutosAposAbertura);
-            cm.Parameters.AddWithValue("@DataAtualizacao", _dataAtualizacao);
+            cm.Parameters.AddWithValue("@DataAtualizacao", _dataAtualizacao == DateTime.MaxValue ? DateTime.Now : _dataAtualizacao);
             cm.Parameters.AddWithValue("@ValidarDravolin", _validarDravolin);
             cm.Parameters.AddWithValue("@VerificarTamanhoPastaGravacao", _verificarTamanhoPastaGravacao);
             cm.Parameters.AddWithValue("@DiasNotificacaoGravacao", _diasNotificacaoGravacao);
