@@ -360,6 +360,9 @@ namespace SIV.Library.ProcedimentosEscopos
             // rule reads both of them.
             ValidationRules.AddDependantProperty("TipoCsvId", "PortariaId", true);
             ValidationRules.AddDependantProperty("TipoCsvId", "TipoVeiculoId", true);
+
+            // A change of Valor rechecks ValorMinimo, whose rule compares the two values.
+            ValidationRules.AddDependantProperty("Valor", "ValorMinimo");
         }
 
         protected override void AddInstanceBusinessRules()
@@ -370,8 +373,8 @@ namespace SIV.Library.ProcedimentosEscopos
             ValidationRules.AddInstanceRule(TipoVeiculoIdRule, "TipoVeiculoId");
             ValidationRules.AddInstanceRule(EscopoDravolinIdRule, "EscopoDravolinId");
             ValidationRules.AddInstanceRule(EscopoInmetroIdRule, "EscopoInmetroId");
-            // This rule is attached only to ValorMinimo, so changing Valor alone does not recheck
-            // it until ValorMinimo changes or CheckRules runs.
+            // This rule is attached to ValorMinimo, and a change of Valor rechecks it through the
+            // dependency added in AddCommonRules.
             ValidationRules.AddInstanceRule(ValorMinimoRule, "ValorMinimo");
 
         }
