@@ -95,6 +95,7 @@ namespace SIV.Library.ProcedimentosEscoposIndicacoes
                 {
                     _valor = value;
                     PropertyHasChanged("Valor");
+                    ValidationRules.CheckRules("ValorMinimo");
                 }
             }
         }
@@ -111,6 +112,7 @@ namespace SIV.Library.ProcedimentosEscoposIndicacoes
                 {
                     _valorMinimo = value;
                     PropertyHasChanged("ValorMinimo");
+                    ValidationRules.CheckRules("Valor");
                 }
             }
         }
@@ -265,6 +267,8 @@ namespace SIV.Library.ProcedimentosEscoposIndicacoes
 
         public static void Delete(Guid id)
         {
+            if (!CanDeleteObject())
+                throw new System.Security.SecurityException("Usuário não autorizado a excluir o objeto.");
             DataPortal.Delete(new Criteria(id));
         }
         #endregion
@@ -581,6 +585,12 @@ namespace SIV.Library.ProcedimentosEscoposIndicacoes
 
         public override ProcedimentoEscopoIndicacao Save()
         {
+            if (IsDeleted && !CanDeleteObject())
+                throw new System.Security.SecurityException("Usuário não autorizado a excluir o objeto.");
+            else if (!IsDeleted && IsNew && !CanAddObject())
+                throw new System.Security.SecurityException("Usuário não autorizado a incluir o objeto.");
+            else if (!IsDeleted && !IsNew && !CanUpdateObject())
+                throw new System.Security.SecurityException("Usuário não autorizado a alterar o objeto.");
             return base.Save();
         }
         #endregion
