@@ -153,7 +153,7 @@ namespace SIV.Library.ProcedimentosEscoposIndicacoes
                 else
                 {
                     commandText = string.Format(@"SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.ProcedimentosEscoposIndicacoes_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                        sortOrder,
+                        sortOrder != string.Empty ? sortOrder : " ORDER BY (SELECT NULL)",
                         filter,
                         criteria.RowStart,
                         criteria.RowEnd);
