@@ -98,6 +98,7 @@ namespace SIV.Library.ProcedimentosEscoposServicos
         {
             _servicoId = servicoId;
             _procedimentoEscopoId = procedimentoEscopoId;
+            MarkAsChild();
             ValidationRules.CheckRules();
         }
 
@@ -106,6 +107,7 @@ namespace SIV.Library.ProcedimentosEscoposServicos
         /// </summary>
         private ProcedimentoEscopoServicoChild(SafeDataReader dr)
         {
+            MarkAsChild();
             Fetch(dr);
         }
 
