@@ -1105,9 +1105,13 @@ namespace SIV.Library.Processos
 
             Guid acessoId = inspecaoInstance.AcessoLinkId;
 
-            // The service's return value is ignored; the local record is cleared regardless of the
-            // outcome, unless the call throws.
-            Portal.WsRemoverProcesso(credencial, inspecaoInstance.UgcCsvId, ref acessoId);
+            // The local record is cleared only when the service reports success.
+            var response = Portal.WsRemoverProcesso(credencial, inspecaoInstance.UgcCsvId, ref acessoId);
+
+            if (response.Retorno.CodigoRetorno > 0)
+            {
+                throw new Exception("Falha na UGC - " + response.Retorno.DescricaoRetorno);
+            }
 
             // The access id returned by the removal is stored in the operational parameters, not
             // on the inspection.
