@@ -83,6 +83,7 @@ namespace SIV.Library.Processos
                         catch
                         {
                             _count = 0;
+                            throw;
                         }
                     }
                 }
