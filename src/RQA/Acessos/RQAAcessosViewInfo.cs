@@ -259,7 +259,7 @@ namespace SIV.Library.RQA.Acessos
             	}
             	else
             	{
-            		cmd = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.RQA_Acessos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sortOrder, filter, criteria.RowStart, criteria.RowEnd);
+            		cmd = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.RQA_Acessos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", (sortOrder != String.Empty ? sortOrder : " ORDER BY Id"), filter, criteria.RowStart, criteria.RowEnd);
             	}
 			}
 			else
