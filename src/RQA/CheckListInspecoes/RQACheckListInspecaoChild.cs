@@ -313,6 +313,7 @@ namespace SIV.Library.RQA.CheckListInspecoes
 
                 cm.CommandText = "RQA_CheckListInspecao_Add";
                 AddInsertParameters(cm);
+                cm.Parameters.AddWithValue("@InspecaoId", _inspecaoId);
 
                 try
                 {
