@@ -147,7 +147,7 @@ namespace SIV.Library.RQA.CheckListInspecoes
                 else
                 {
                     commandText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.RQA_CheckListInspecoes_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                                sortOrder, filter, criteria.RowStart, criteria.RowEnd);
+                                sortOrder != string.Empty ? sortOrder : " ORDER BY (SELECT NULL)", filter, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else
