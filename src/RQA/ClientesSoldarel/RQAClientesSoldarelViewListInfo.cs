@@ -160,7 +160,8 @@ namespace SIV.Library.RQA.ClientesSoldarel
                         "SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * " +
                         "FROM dbo.RQA_ClientesSoldarel_View WITH (NOLOCK) {1}) as Result " +
                         "WHERE Row >= {2} AND Row <= {3}",
-                        sortOrder, filter, criteria.RowStart, criteria.RowEnd);
+                        sortOrder != String.Empty ? sortOrder : " ORDER BY (SELECT NULL)",
+                        filter, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else
