@@ -115,15 +115,18 @@ namespace SIV.Library.RQA.DocumentosInspecao
                 // removed all deleted objects
                 base.DeletedList.Clear();
 
-                foreach (RQADocumentoInspecao item in this)
+                for (int i = 0; i < this.Count; i++)
                 {
+                    RQADocumentoInspecao item = this[i];
                     RQADocumentoInspecao newItem;
                     // New items normally have a non-empty Id, so this branch only runs for items
                     // whose Id was read as Guid.Empty.
                     if (item.Id == Guid.Empty)
                     {
-                        // When TryNew fails, newItem is null and the next line throws.
-                        RQADocumentoInspecao.TryNew(item.ProjetoDocumentoAnexoId, this._inspecaoId, out newItem);
+                        // When TryNew fails, its message is thrown instead of saving the item.
+                        Mensagem mensagem = RQADocumentoInspecao.TryNew(item.ProjetoDocumentoAnexoId, this._inspecaoId, out newItem);
+                        if (!mensagem.Sucesso)
+                            throw new Exception(mensagem.Descricao, mensagem.Exception);
                         newItem.ArquivoEnviadoWS = item.ArquivoEnviadoWS;
                         newItem.NomeArquivo = item.NomeArquivo;
                         newItem.TipoArquivo = item.TipoArquivo;
@@ -136,11 +139,12 @@ namespace SIV.Library.RQA.DocumentosInspecao
                     {
                         newItem.ApplyEdit();
                         // Each item saves itself on its own connection through its data portal,
-                        // not on cn, and the returned copy is thrown away, so the list keeps the
-                        // pre-save instances.
-                        newItem.Save();
+                        // not on cn, and the returned copy replaces it in the list.
+                        this[i] = newItem.Save();
                     }
                 }
+                // replaced instances are not removals
+                base.DeletedList.Clear();
             }
             RaiseListChangedEvents = true;
         }
