@@ -118,7 +118,7 @@ namespace SIV.Library.RQA.DocumentosInspecao
         /// </summary>
         public byte[] ObterDocumento(string diretorioPadrao)
         {
-            using (var fs = new System.IO.FileStream(string.Format("{0}\\{1}\\{2}", diretorioPadrao, this._subPasta, this._nomeArquivo), System.IO.FileMode.Open))
+            using (var fs = new System.IO.FileStream(string.Format("{0}\\{1}\\{2}", diretorioPadrao, this._subPasta, this._nomeArquivo), System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
             using (var br = new System.IO.BinaryReader(fs))
             {
                 br.BaseStream.Seek(0, System.IO.SeekOrigin.Begin);
