@@ -197,7 +197,7 @@ namespace SIV.Library.RQA.FotosInspecoes
 				}
 				else
 				{
-					selectString = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.RQA_FotosInspecoes_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", orderByString, whereString, criteria.RowStart, criteria.RowEnd);
+					selectString = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.RQA_FotosInspecoes_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", orderByString != string.Empty ? orderByString : " ORDER BY Id", whereString, criteria.RowStart, criteria.RowEnd);
 				}
 			}
 			else
