@@ -138,7 +138,7 @@ namespace SIV.Library.RQA.Inspecoes
                 {
                     statement = string.Format(
                         "SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.RQA_Inspecoes_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                        orderByStatement, filterStatement, criteria.RowStart, criteria.RowEnd
+                        orderByStatement != string.Empty ? orderByStatement : " ORDER BY (SELECT NULL)", filterStatement, criteria.RowStart, criteria.RowEnd
                     );
                 }
             }
