@@ -128,7 +128,7 @@ namespace SIV.Library.RQA.Parametros
                 else
                 {
                     sql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.RQA_Parametros_View WITH (NOLOCK) {1}) as Result "
-                                       + "WHERE Row >= {2} AND Row <= {3}", order, filter, criteria.RowStart, criteria.RowEnd);
+                                       + "WHERE Row >= {2} AND Row <= {3}", order != string.Empty ? order : " ORDER BY (SELECT NULL)", filter, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else
