@@ -241,8 +241,8 @@ namespace SIV.Library.RQA.ProjetosImagens
         }
         else
         {
-          cmdText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.RQA_ProjetosImagens_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-            sortOrder, 
+          cmdText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.RQA_ProjetosImagens_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3} ORDER BY Row",
+            sortOrder != string.Empty ? sortOrder : " ORDER BY Id", 
             filter,
             criteria.RowStart,
             criteria.RowEnd);
