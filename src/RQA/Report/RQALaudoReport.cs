@@ -585,7 +585,7 @@ namespace SIV.Library.RQA.Report
                 }
                 // Plate layout is three characters, a dash, then four, for example "ABC1234"
                 // becomes "ABC-1234".
-                return Otimiza.MaskedString.RenderMask(_veiculoPlaca, "###-####"); 
+                return Otimiza.MaskedString.RenderMask(_placa, "###-####"); 
             }
         }
 
