@@ -150,7 +150,7 @@ namespace SIV.Library
 	                else
 	                {
 		                commandText = String.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.RQA_DocumentosInspecoes_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                            strOrdenacao, strFiltro, criteria.RowStart, criteria.RowEnd);
+                            strOrdenacao != string.Empty ? strOrdenacao : " ORDER BY Id", strFiltro, criteria.RowStart, criteria.RowEnd);
 	                }
                 }
                 else
