@@ -126,6 +126,7 @@ namespace SIV.Library.Recebimentos.FormasPagamento
 			{
 				_id = dr.GetInt32("Id");
 				_nome = dr.GetString("Nome");
+				_situacao = dr.GetBoolean("Situacao");
 			}
 			catch (Exception ex)
 			{
