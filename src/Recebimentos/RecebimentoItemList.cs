@@ -227,18 +227,21 @@ namespace SIV.Library.Recebimentos {
                 DeletedList.Clear();
 
                 //New / Changed                
-                foreach (RecebimentoItemChild rec in this)
+                for (int i = 0; i < this.Count; i++)
                 {
+                    RecebimentoItemChild rec = this[i];
                     // IsSavable skips entries that are clean or invalid, so an invalid entry is
                     // silently not saved.
                     if (rec.IsSavable)
                     {
                         rec.ApplyEdit();
                         // Each item is saved through its own DataPortal with its own connection;
-                        // the Save result is not stored back in the list.
-                        rec.Save();
+                        // the Save result replaces the entry in the list.
+                        this[i] = rec.Save();
                     }
                 }
+                // Replacing an entry moves the old copy to DeletedList, so it is cleared again.
+                DeletedList.Clear();
             }
             RaiseListChangedEvents = true;
         }
