@@ -121,7 +121,7 @@ namespace SIV.Library.RegistroExclusaoArquivo
                 }
                 else
                 {
-                    queryString = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.{4} WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", querySortOrder, queryWhere, criteria.RowStart, criteria.RowEnd, "ViewRegistroExclusaoArquivo");
+                    queryString = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.{4} WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", querySortOrder != String.Empty ? querySortOrder : " ORDER BY (SELECT NULL)", queryWhere, criteria.RowStart, criteria.RowEnd, "ViewRegistroExclusaoArquivo");
                 }
             }
             else
