@@ -369,11 +369,10 @@ namespace SIV.Library.Relatorios.ANTT
             {
                 // carregar caracteristicaSerpro
                 SIV.Library.SERPRO.Caracteristicas.CaracteristicaSerpro caracteristicaSerpro;
-                // When the government registry record cannot be read, the constructor stops here.
-                // Vehicle data, observations, expiry, photos and confirmations all stay at their
-                // empty defaults, and no exception is raised.
+                // When the government registry record cannot be read, the constructor raises an
+                // exception and no certificate data is built.
                 if (!SIV.Library.SERPRO.Caracteristicas.CaracteristicaSerpro.TryGet(servicoInstance.CaracteristicaAtualSerproId, out caracteristicaSerpro).Sucesso)
-                    return;
+                    throw new InvalidOperationException("Não foi possível carregar a característica SERPRO do serviço.");
 
                 _especieTipo = string.Empty;
                 if (caracteristicaSerpro.EspecieVeiculo.Trim() != string.Empty)
@@ -408,6 +407,9 @@ namespace SIV.Library.Relatorios.ANTT
                 // non-empty, so "N/I" never gets the suffix.
                 if ((caracteristicaSerpro.Chassi != string.Empty) && (caracteristicaSerpro.ChassiTipoRemarcacao == 1))
                     _chassi += "REM";
+
+                if (!_isServicoDravolin)
+                    _observacoesCsv += "ESTE DOCUMENTO FOI EMITIDO UTILIZANDO O FLUXO DE AUDITORIA/TREINAMENTO E NÃO É VÁLIDO";
             }
             else
             {
@@ -438,7 +440,7 @@ namespace SIV.Library.Relatorios.ANTT
                 if ((caracteristica.Chassi != string.Empty) && (caracteristica.ChassiTipoRemarcacao == 1))
                     _chassi += "REM";
 
-                // Only the local registry branch can add this notice. Observation lines are
+                // Both registry branches add this notice. Observation lines are
                 // appended right after it with no separator in between.
                 if (!_isServicoDravolin) 
                     _observacoesCsv += "ESTE DOCUMENTO FOI EMITIDO UTILIZANDO O FLUXO DE AUDITORIA/TREINAMENTO E NÃO É VÁLIDO";
@@ -458,9 +460,8 @@ namespace SIV.Library.Relatorios.ANTT
                 throw new Csla.Validation.ValidationException(SIVWinMensagens.MensagemAlerta.ProcessoFotograficoNaoSelecionado);
             
             processo = processos[0];
-            // Any failure in here, such as no registry record or a photo read error, is swallowed.
-            // The constructor then goes on with whatever was set before the failure, which can
-            // leave the expiry date empty or the photos null.
+            // Any exception in here, such as a photo read error, is passed on to the caller,
+            // so no certificate is built with an empty expiry date or missing photos.
             try
             {
                 DateTime vencimentoLaudo;
@@ -526,6 +527,7 @@ namespace SIV.Library.Relatorios.ANTT
             }
             catch (Exception)
             {
+                throw;
             }
 
             _engenheiroNome = inspecaoInstance.ConfirmadoNome;
