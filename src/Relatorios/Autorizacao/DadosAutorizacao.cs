@@ -191,6 +191,10 @@ namespace SIV.Library.Relatorios.Autorizacao
             }
             // The scopes are requested even when Dados was null above.
             UgcWebReference.Library.UgcWebService.ListarEscoposAutorizacaoResposta response2 = UgcWebReference.Library.Portal.WsListarEscoposAutorizacao(_cslaCredentials, autorizacaoNumero, acessoLinkId);
+            if (response2 == null)
+            {
+                return;
+            }
             // When no scopes come back, the scope call's return message replaces the one from the
             // first call.
             if (response2.Dados != null)
