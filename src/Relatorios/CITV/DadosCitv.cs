@@ -900,12 +900,10 @@ namespace SIV.Library.Relatorios.CITV
             if (servicoInstance.TipoServico == TipoServicoEnum.LaudoSerpro || servicoInstance.TipoServico == TipoServicoEnum.LaudoAuditoriaSerpro)
             {
                 CaracteristicaSerproViewListInfo caracteristicaViewListInfo;
-                // If the lookup fails, the constructor returns right here. The organ, invoice,
-                // inspection, remarks, photos and earliest-inspection steps below never run, so
-                // those fields keep their initial empty strings, zeros, nulls or MinValue. Only
-                // the owner, driver, client and chassis fields are filled at that point.
+                // If the lookup fails, construction stops here with an exception, so no
+                // certificate with missing organ, inspection, remarks or photos is returned.
                 if (!CaracteristicaSerproViewListInfo.TryGetById(servicoInstance.CaracteristicaAtualSerproId, out caracteristicaViewListInfo).Sucesso)
-                    return;
+                    throw new InvalidOperationException("Não foi possível obter a característica SERPRO do serviço.");
 
                 if (caracteristicaViewListInfo.Count > 0)
                 {
@@ -971,11 +969,10 @@ namespace SIV.Library.Relatorios.CITV
                 }
 
                 CaracteristicaSerproViewListInfo caracteristicaCrlvViewListInfo;
-                // A failed CRLV lookup returns from the constructor as well, after the
-                // characteristics are filled but before the organ, invoice, inspection and photo
-                // sections. The same gap applies as with the lookup above.
+                // A failed CRLV lookup stops construction with an exception as well, the same way
+                // as the lookup above.
                 if (!CaracteristicaSerproViewListInfo.TryGetById(servicoInstance.CaracteristicaCrlvSerproId, out caracteristicaCrlvViewListInfo).Sucesso)
-                    return;
+                    throw new InvalidOperationException("Não foi possível obter a característica SERPRO do CRLV do serviço.");
 
                 if (caracteristicaCrlvViewListInfo.Count > 0)
                 {
