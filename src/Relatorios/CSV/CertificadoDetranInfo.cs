@@ -660,8 +660,8 @@ namespace SIV.Library.Relatorios.CSV
                 Processo _processo = null;
                 _processo = Processo.GetProcesso(inspecaoInstance.ProcessoId);
                 FotoInfo _foto = null;
-                // A failure to load the process, for example a null, jumps to the catch below. No
-                // photo, inspector or emission date is set in that case.
+                // A missing process jumps to the catch below and leaves no photo, inspector or
+                // emission date; any other error is passed on to the caller.
                 _foto = FotoInfo.GetFotoInfo(_processo.Id, FotosLocalizacao.Dianteira);
                 if (_foto != null)
                 {
@@ -688,13 +688,15 @@ namespace SIV.Library.Relatorios.CSV
                 _inspetorNome = _processo.ConfirmadoNome;
                 _inspetorCrea = _processo.ConfirmadoCrea;
                 // This overwrites the date taken from the front photo, so the process opening date
-                // wins whenever the process loads. The photo date only remains if a later line in
-                // this block throws.
+                // wins whenever the process loads. An error in this block is passed on to the
+                // caller, so the photo date alone never reaches the print.
                 _dataInspecao = _processo.AberturaDataHoraString;
                 _dataEmissao = inspecaoInstance.InspecaoEmissaoDataHora.Date.ToString("dd/MM/yyyy");
             }
-            catch (Exception)
+            catch (DataPortalException ex)
             {
+                if (!(ex.BusinessException is RowNotFoundException))
+                    throw;
             }
             #endregion
             #endregion
