@@ -4255,10 +4255,9 @@ namespace SIV.Library.Relatorios.Certificado
                         return;
                     }
 
-                    // The MELMELIN list is indexed by this item's position in the service list, not by
-                    // position 0. An entry with code 1007 marks the service as having the initial
-                    // GNV scope.
-                    if (escopoMELMELINViewListInfo[procedimentoEscopoServicoSerproViewListInfo.IndexOf(item)].Codigo == 1007)
+                    // The MELMELIN list is looked up by this item's scope id, so its first entry is
+                    // used. An entry with code 1007 marks the service as having the initial GNV scope.
+                    if (escopoMELMELINViewListInfo[0].Codigo == 1007)
                     {
                         this._possuiEscopoGnvInicial = true;
                     }
@@ -4284,7 +4283,7 @@ namespace SIV.Library.Relatorios.Certificado
                 if (this._tipoCsvSerproId == TipoCsvSerproEnum.NORMAL.ToString() && this._possuiEscopoGnvInicial)
                 {
                     this._inspecaoPeriodicaInicial = "INSPEÇÃO INICIAL";
-                    this.TipoGnv = "INICIAL";
+                    this.TipoGnv = (servico.PortariaId == 7 || servico.PortariaId == 10) ? "INICIAL" : "RETIRADA";
                     this._inspecaoGnv = true;
                     this._contemDadosEspecificos = true;
                 }
@@ -5004,9 +5003,9 @@ namespace SIV.Library.Relatorios.Certificado
         /// <param name="dataFinal">Data Final</param>
         private static int ObterDiferencaDatasEmDias(DateTime dataInicial, DateTime dataFinal)
         {
-            // This subtracts only the day-of-month values, for example the 10th to the 25th gives
-            // 15.
-            return dataFinal.Date.Day - dataInicial.Date.Day;
+            // This counts whole calendar days between the dates, for example the 10th to the 25th
+            // of the same month gives 15. An earlier final date gives a negative value.
+            return (dataFinal.Date - dataInicial.Date).Days;
         }
 
         private void PreencherTipoCsv()
@@ -5028,7 +5027,7 @@ namespace SIV.Library.Relatorios.Certificado
                         return;
                     }
 
-                    if (escopoMELMELINViewListInfo[procedimentoEscopoServicoSerproViewListInfo.IndexOf(item)].Codigo == 1007)
+                    if (escopoMELMELINViewListInfo[0].Codigo == 1007)
                     {
                         this._possuiEscopoGnvInicial = true;
                     }
@@ -5255,8 +5254,7 @@ namespace SIV.Library.Relatorios.Certificado
                 isRebocado = true;
             }
 
-            // NORMAL without GNV is the modified case. The later NORMAL branch has the same
-            // condition.
+            // NORMAL without GNV is the modified case. The later NORMAL branch covers GNV.
             if (this._tipoCsvSerproId == TipoCsvSerproEnum.NORMAL.ToString() && !_inspecaoGnv)
             {
                 if (isRebocado)
@@ -5287,7 +5285,7 @@ namespace SIV.Library.Relatorios.Certificado
                     this._escopoNome += string.Format("{0} FABRICADO ARTESANALMENTE", tipoVeiculoOriginalTemp);
                 }
             }
-            else if (this._tipoCsvSerproId == TipoCsvSerproEnum.NORMAL.ToString() && !_inspecaoGnv)
+            else if (this._tipoCsvSerproId == TipoCsvSerproEnum.NORMAL.ToString() && _inspecaoGnv)
             {
                 if (this.servicoInstance.PortariaId == 10)
                 {
