@@ -486,7 +486,7 @@ namespace SIV.Library.Relatorios.Declaracoes
 
         public string ServicoAberturaDataHoraString
         {
-            get { return _servicoAberturaDataHora.ToString("dd/MM/yyyy hh:mm:ss"); }
+            get { return _servicoAberturaDataHora.ToString("dd/MM/yyyy HH:mm:ss"); }
         }
 
 
@@ -578,7 +578,7 @@ namespace SIV.Library.Relatorios.Declaracoes
 
         public string ServicoEmitidoDataHoraString
         {
-            get { return _servicoEmitidoDataHora.ToString("dd/MM/yyyy hh:mm:ss"); }
+            get { return _servicoEmitidoDataHora.ToString("dd/MM/yyyy HH:mm:ss"); }
         }
 
 
@@ -590,7 +590,7 @@ namespace SIV.Library.Relatorios.Declaracoes
 
         public string ServicoLaudoEmitidoDataHoraString
         {
-            get { return _servicoLaudoEmitidoDataHora.ToString("dd/MM/yyyy hh:mm:ss"); }
+            get { return _servicoLaudoEmitidoDataHora.ToString("dd/MM/yyyy HH:mm:ss"); }
         }
 
 
@@ -1794,7 +1794,7 @@ namespace SIV.Library.Relatorios.Declaracoes
 
         public string CIEmitidoDataHoraString
         {
-            get { return _cIEmitidoDataHora.ToString("dd/MM/yyyy hh:mm:ss"); }
+            get { return _cIEmitidoDataHora.ToString("dd/MM/yyyy HH:mm:ss"); }
         }
 
         #endregion
@@ -2316,7 +2316,7 @@ namespace SIV.Library.Relatorios.Declaracoes
             // the service above.
             PortariaInfo portaria = PortariaInfo.GetPortariaListInfo(servico.PortariaId);
             _servicoPortariaInmetro = portaria.Descricao;
-            _servicoPortariaRegulamento = portaria.Regulamento;
+            _servicoRegulamento = portaria.Regulamento;
 	        #endregion
 
             #region PROCEDIMENTO ESCOPO
@@ -2519,9 +2519,8 @@ namespace SIV.Library.Relatorios.Declaracoes
             //***** ANALISE GASES ******//
 
             AnaliseGasesViewListInfo procedimentoAnaliseGases = AnaliseGasesViewListInfo.GetPorServicoId(this._servicoId);
-            // Only the first gas-analysis row is used. The accelerated-idle DL value for the fuel
-            // run is not assigned below, so it stays string.Empty while the other fields receive
-            // values.
+            // Only the first gas-analysis row is used. Every fuel and GNV reading is copied from
+            // it.
             if (procedimentoAnaliseGases.Count > 0)
             {
 
@@ -2533,6 +2532,7 @@ namespace SIV.Library.Relatorios.Declaracoes
 
                 //COMBUSTIVEL MARCHA ACELERADA
                 _analiseGasesCombustivelMarchaAceleradaCO = procedimentoAnaliseGases[0].CombustivelMarchaAceleradaCO.ToString();
+                _analiseGasesCombustivelMarchaAceleradaDL = procedimentoAnaliseGases[0].CombustivelMarchaAceleradaDL.ToString();
                 _analiseGasesCombustivelMarchaAceleradaHC = procedimentoAnaliseGases[0].CombustivelMarchaAceleradaHC.ToString();
                 _analiseGasesCombustivelMarchaAceleradaRPM = procedimentoAnaliseGases[0].CombustivelMarchaAceleradaRPM.ToString();
 
