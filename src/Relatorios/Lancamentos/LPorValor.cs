@@ -81,7 +81,7 @@ namespace SIV.Library.Relatorios.Lancamentos
                 if (_indicacaoId > 0)
                     return _indicacao;
                 else
-                    return _contratante;
+                    return _contato;
             }
         }
         #endregion
@@ -427,7 +427,7 @@ namespace SIV.Library.Relatorios.Lancamentos
             _documentoNumero = dr.GetString("DocumentoNumero");
             _status = dr.GetString("Status");
             _lancamentoTipo = dr.GetString("LancamentoTipo");
-            if (_lancamentoTipo.Equals("CONFIRMADO"))
+            if (_status.Equals("CONFIRMADO"))
                 _data = dr.GetSmartDate("DataConfirmado", _data.EmptyIsMin);
             else
                 _data = dr.GetSmartDate("VencimentoData", _data.EmptyIsMin);
