@@ -443,8 +443,8 @@ namespace SIV.Library.Relatorios.LaudosPersonalizados
 
         public string ServicoAberturaDataHoraString
         {
-            // "hh" is a 12-hour clock without an AM/PM marker, so 14:05 prints as 02:05.
-            get { return this._servicoAberturaDataHora.ToString("dd/MM/yyyy hh:mm:ss"); }
+            // "HH" is a 24-hour clock, so 14:05 prints as 14:05.
+            get { return this._servicoAberturaDataHora.ToString("dd/MM/yyyy HH:mm:ss"); }
         }
 
         public string ServicoDataLimiteRetorno
