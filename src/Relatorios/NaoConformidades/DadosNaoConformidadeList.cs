@@ -5,6 +5,7 @@ using SIV.Library.SERPRO.Defeitos;
 
 namespace SIV.Library.Relatorios.NaoConformidades
 {
+    [Serializable()]
     public class DadosNaoConformidadeChild : ReadOnlyBase<DadosNaoConformidadeChild>
     {
         #region Declaration
