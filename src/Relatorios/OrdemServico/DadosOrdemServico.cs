@@ -2349,12 +2349,9 @@ namespace SIV.Library.Relatorios.OrdemServico
                         }
                         else
                         {
-                            // A failed lookup for any non-desisted scope returns from the
-                            // constructor at once, so the description, notes, invoice number, CSV
-                            // number, GNV data, vehicle data, contacts, payment methods, project
-                            // data, inspector and authorization list below all keep their defaults
-                            // for this printout.
-                            return;
+                            // A failed lookup for a non-desisted scope skips only that scope, and
+                            // construction goes on with the remaining scopes and data.
+                            continue;
                         }
                     }
                 }
@@ -2509,18 +2506,16 @@ namespace SIV.Library.Relatorios.OrdemServico
                     }
                     else
                     {
-                        // A failed lookup of the current SERPRO characteristics returns from the
-                        // constructor at once, so the agency, contacts, payment methods, contract
-                        // text, projects, responsible and inspector names and the authorization
-                        // list all stay at their defaults.
-                        return;
+                        // A failed lookup of the current SERPRO characteristics leaves the current
+                        // vehicle data at its defaults, and the masked plate is still used.
+                        ValidateIsEmpty(servicoInstance.Placa, ref this._placaNotaFiscalVeiculo);
                     }
                 }
                 else
                 {
-                    // A failed lookup of the previous SERPRO characteristics also ends
-                    // construction here, with everything after this block left at its defaults.
-                    return;
+                    // A failed lookup of the previous SERPRO characteristics leaves the vehicle
+                    // data at its defaults, and construction continues with the masked plate.
+                    ValidateIsEmpty(servicoInstance.Placa, ref this._placaNotaFiscalVeiculo);
                 }
             }
             else
