@@ -3875,7 +3875,7 @@ namespace SIV.Library.Relatorios.RelatorioRnc
             _osEmpresaInscricaoMunicipal = UnidadeOrganizacionalInfo.Instance.InscricaoMunicipal;
             _osEmpresaLogradouro = UnidadeOrganizacionalInfo.Instance.Logradouro;
             _osEmpresaMunicipio = UnidadeOrganizacionalInfo.Instance.Municipio;
-            _osEmpresaMunicipioCodigo = fiscal.MunicipioCodigoIBGE; 
+            _osEmpresaMunicipioCodigo = fiscal != null ? fiscal.MunicipioCodigoIBGE : 0; 
             _osEmpresaNomeFantasia = UnidadeOrganizacionalInfo.Instance.NomeFantasia;
             _osEmpresaNomeIdentificacaoRapida = UnidadeOrganizacionalInfo.Instance.NomeIdentificacaoRapida;
             _osEmpresaNumero = UnidadeOrganizacionalInfo.Instance.Numero;
@@ -4597,7 +4597,7 @@ namespace SIV.Library.Relatorios.RelatorioRnc
             string numeroNfse = string.Format("{0}", servico.NotaFiscalId);
 
             var lancamentos = new List<Lancamento>();
-            Lancamento.GetByNumeroOS(servico.ServicoNumero.ToString(), out lancamentos, LancamentoSistemasEnum.SIV, true);
+            Lancamento.GetByNumeroOS(servico.ServicoNumero.ToString(), out lancamentos, LancamentoSistemasEnum.SisLit, true);
 
             //Verifica se o lançamento referente a OS possuí NF.
             Guid lancamentoNfseId = Guid.Empty;
