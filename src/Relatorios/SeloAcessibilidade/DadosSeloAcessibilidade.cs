@@ -165,12 +165,14 @@ namespace SIV.Library.Relatorios.SeloAcessibilidade
             }catch(DataPortalException ex)
             {
                 // A missing InformacoesAdicionais row leaves seal number and adaptation type
-                // empty. Any other DataPortalException is also swallowed here and leaves them
-                // empty too. If either InnerException is null, this line throws
-                // NullReferenceException instead.
-                if (ex.InnerException.InnerException as RowNotFoundException != null)
+                // empty. Any other DataPortalException is rethrown.
+                if (ex.BusinessException is RowNotFoundException)
                 {
                     //do nothing
+                }
+                else
+                {
+                    throw;
                 }
             }
 		}
