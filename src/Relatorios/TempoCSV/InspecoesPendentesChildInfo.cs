@@ -105,7 +105,7 @@ public class InspecoesPendentesChildInfo : Csla.ReadOnlyBase<InspecoesPendentesC
         _aberturaDataHora = dr.GetDateTime("AberturaDataHora");
         TimeSpan tempo = InternalDateTime.Now.Subtract(_aberturaDataHora);
         _tempoAberturaString = string.Format("{0:00}:{1:00}:{2:00}", 
-            tempo.Hours, 
+            (int)tempo.TotalHours, 
             tempo.Minutes, 
             tempo.Seconds
             );
