@@ -280,7 +280,7 @@ namespace SIV.Library.SERPRO.Caracteristicas
                 {
                     strCommand = string.Format(
                         "SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_CaracteristicasCarroceriaSerpro_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                        orderCriteria, commandCriteria, criteria.RowStart, criteria.RowEnd);
+                        orderCriteria != string.Empty ? orderCriteria : " ORDER BY (SELECT NULL)", commandCriteria, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else
