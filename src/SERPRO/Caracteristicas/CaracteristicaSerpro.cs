@@ -166,6 +166,7 @@ namespace SIV.Library.SERPRO.Caracteristicas {
                 {
                     _consultouBin = value;
                     PropertyHasChanged("ConsultouBin");
+                    ValidationRules.CheckRules();
                 }
             }
         }
@@ -975,6 +976,14 @@ namespace SIV.Library.SERPRO.Caracteristicas {
     
         #region Métodos de Validação
 
+        private static bool StringRequiredLaudoSerpro(object target, RuleArgs e)
+        {
+            CaracteristicaSerpro obj = (CaracteristicaSerpro)target;
+            if (obj._tipoServico != SIV.Library.Servicos.TipoServicoEnum.LaudoSerpro || !obj._consultouBin)
+                return true;
+            return CommonRules.StringRequired(target, e);
+        }
+
         private void AddCustomRules()
         {
             //Aqui podem ser adicionadas regras de validação específicas deste objeto
@@ -991,19 +1000,17 @@ namespace SIV.Library.SERPRO.Caracteristicas {
             ValidationRules.AddRule(CommonRules.StringMaxLength,
 				new CommonRules.MaxLengthRuleArgs("Renavam", 11));
 
-            // The conditions in this method read _tipoServico and _consultouBin at the time the
-            // rules are registered. They require the fields below only for LaudoSerpro records
+            // The required rules below read _tipoServico and _consultouBin from the object each
+            // time they run. They require the fields below only for LaudoSerpro records
             // already filled from the registry lookup.
-            if (_tipoServico == SIV.Library.Servicos.TipoServicoEnum.LaudoSerpro && _consultouBin)
-			    ValidationRules.AddRule(CommonRules.StringRequired,
-                    "EspecieVeiculo");
+			ValidationRules.AddRule(StringRequiredLaudoSerpro,
+                "EspecieVeiculo");
 
 			ValidationRules.AddRule(CommonRules.StringMaxLength,
 				new CommonRules.MaxLengthRuleArgs("EspecieVeiculo", 50));
 
-            if (_tipoServico == SIV.Library.Servicos.TipoServicoEnum.LaudoSerpro && _consultouBin)
-			    ValidationRules.AddRule(CommonRules.StringRequired,
-                    "TipoVeiculo");
+			ValidationRules.AddRule(StringRequiredLaudoSerpro,
+                "TipoVeiculo");
 
 			ValidationRules.AddRule(CommonRules.StringMaxLength,
 				new CommonRules.MaxLengthRuleArgs("TipoVeiculo", 50));
@@ -1019,23 +1026,20 @@ namespace SIV.Library.SERPRO.Caracteristicas {
 			ValidationRules.AddRule(CommonRules.StringMaxLength,
 				new CommonRules.MaxLengthRuleArgs("Placa", 7));
 
-            if (_tipoServico == SIV.Library.Servicos.TipoServicoEnum.LaudoSerpro && _consultouBin)
-			    ValidationRules.AddRule(CommonRules.StringRequired,
-                    "Cor");
+			ValidationRules.AddRule(StringRequiredLaudoSerpro,
+                "Cor");
 
 			ValidationRules.AddRule(CommonRules.StringMaxLength,
 				new CommonRules.MaxLengthRuleArgs("Cor", 50));
 
-            if (_tipoServico == SIV.Library.Servicos.TipoServicoEnum.LaudoSerpro && _consultouBin)
-			    ValidationRules.AddRule(CommonRules.StringRequired,
-                    "Combustivel");
+			ValidationRules.AddRule(StringRequiredLaudoSerpro,
+                "Combustivel");
 
 			ValidationRules.AddRule(CommonRules.StringMaxLength,
 				new CommonRules.MaxLengthRuleArgs("Combustivel", 50));
 
-            if (_tipoServico == SIV.Library.Servicos.TipoServicoEnum.LaudoSerpro && _consultouBin)
-			    ValidationRules.AddRule(CommonRules.StringRequired,
-                    "Chassi");
+			ValidationRules.AddRule(StringRequiredLaudoSerpro,
+                "Chassi");
 				
 			ValidationRules.AddRule(CommonRules.StringMaxLength,
 				new CommonRules.MaxLengthRuleArgs("Chassi", 40));
@@ -1050,9 +1054,8 @@ namespace SIV.Library.SERPRO.Caracteristicas {
 			ValidationRules.AddRule(CommonRules.StringMaxLength,
 				new CommonRules.MaxLengthRuleArgs("NumeroEixosTraseiro", 20));
 
-            if (_tipoServico == SIV.Library.Servicos.TipoServicoEnum.LaudoSerpro && _consultouBin)
-			    ValidationRules.AddRule(CommonRules.StringRequired,
-                    "Carrocaria");
+			ValidationRules.AddRule(StringRequiredLaudoSerpro,
+                "Carrocaria");
 
 			ValidationRules.AddRule(CommonRules.StringMaxLength,
 				new CommonRules.MaxLengthRuleArgs("Carrocaria", 50));
