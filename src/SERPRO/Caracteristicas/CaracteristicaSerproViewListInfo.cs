@@ -123,7 +123,7 @@ public class CaracteristicaSerproViewListInfo : Csla.ReadOnlyListBase<Caracteris
             } else {
                 commandText = string.Format(
                     "SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_CaracteristicasSerpro_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", 
-                    strOrderBy, 
+                    strOrderBy != string.Empty ? strOrderBy : " ORDER BY (SELECT NULL)", 
                     strWhere, 
                     criteria.RowStart, 
                     criteria.RowEnd
