@@ -160,14 +160,14 @@ namespace SIV.Library.SERPRO.Caracteristicas
                 return _camposIguais;
             else
             {
-                this._numeroAlteracoes++;
                 return _camposDiferentes;
             }
         }
         private void AtualizarInterface()
         {
             this._numeroAlteracoesOld = this._numeroAlteracoes;
-            this._numeroAlteracoes = 0;
+            this._numeroAlteracoes = this.GetType().GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly)
+                .Count(p => p.PropertyType == typeof(Color) && _camposDiferentes.Equals(p.GetValue(this, null)));
             this.AttributesHaveChanged();
         }
 
