@@ -158,7 +158,7 @@ namespace SIV.Library.SERPRO.DadosEspecificos
                 }
                 else
                 {
-                    selectCommand = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_DadosEspecificosSerpro_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sortOrder, filter, criteria.RowStart, criteria.RowEnd);
+                    selectCommand = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_DadosEspecificosSerpro_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sortOrder == string.Empty ? " ORDER BY (SELECT NULL)" : sortOrder, filter, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else
