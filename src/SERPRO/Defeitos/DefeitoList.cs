@@ -292,7 +292,7 @@ namespace SIV.Library.SERPRO.Defeitos
         {
             foreach (var item in this)
             {
-                if ((item.GrupoCodigo.StartsWith(codigoGrupo + ".")) && (item.ElementoCodigo.Split('.').Length > 1))
+                if ((item.GrupoCodigo == codigoGrupo) && (item.ElementoCodigo.Split('.').Length > 1))
                 {
                     return true;
                 }
