@@ -141,8 +141,8 @@ namespace SIV.Library.SERPRO.Defeitos
                 else
                 {
                     vSqlCommand = String.Format(
-                        "SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_Defeitos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                        vOrderBy, vFilter, criteria.RowStart, criteria.RowEnd);
+                        "SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_Defeitos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3} ORDER BY Row",
+                        vOrderBy == String.Empty ? " ORDER BY (SELECT NULL)" : vOrderBy, vFilter, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else
