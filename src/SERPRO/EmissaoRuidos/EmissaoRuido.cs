@@ -150,8 +150,8 @@ namespace SIV.Library.SERPRO.EmissaoRuidos
 
         public static bool CanUpdateObject()
         { 
-            //edit permission check intentionally ommited
-            return true;
+            //edit permission check
+            return Csla.ApplicationContext.User.IsInRole("EmissaoRuidoUpdate");
         }
 
         public static bool CanDeleteObject()
