@@ -155,7 +155,7 @@ namespace SIV.Library.SERPRO.EmissaoRuidos
                 }
                 else
                 {
-                    sql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_EmissaoRuidos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", order, filter, criteria.RowStart, criteria.RowEnd);
+                    sql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_EmissaoRuidos_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", order != string.Empty ? order : " ORDER BY Id", filter, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else
