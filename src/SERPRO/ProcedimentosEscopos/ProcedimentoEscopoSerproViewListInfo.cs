@@ -222,7 +222,7 @@ namespace SIV.Library.SERPRO.ProcedimentosEscopos
 				}
 				else
 				{
-					procedure = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_ProcedimentosEscoposSerpro_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", orderBy, filter, criteria.RowStart, criteria.RowEnd);
+					procedure = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_ProcedimentosEscoposSerpro_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", orderBy == string.Empty ? " ORDER BY (SELECT NULL)" : orderBy, filter, criteria.RowStart, criteria.RowEnd);
 				}
 			}
 			else
