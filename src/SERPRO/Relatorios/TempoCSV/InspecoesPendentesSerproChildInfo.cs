@@ -183,7 +183,7 @@ namespace SIV.Library.SERPRO.Relatorios.TempoCSV
             _aberturaDataHora = dr.GetDateTime("AberturaDataHora");
 
             TimeSpan ts = Otimiza.InternalDateTime.Now.Subtract(_aberturaDataHora);
-            _tempoAberturaString = string.Format("{0:00}:{1:00}:{2:00}", ts.Hours, ts.Minutes, ts.Seconds);
+            _tempoAberturaString = string.Format("{0:00}:{1:00}:{2:00}", (int)ts.TotalHours, ts.Minutes, ts.Seconds);
             _statusCsvSerpro = dr.GetString("StatusCsvSerpro");
             _status = dr.GetByte("StatusInspecao");
 
