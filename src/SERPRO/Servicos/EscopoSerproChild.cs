@@ -110,6 +110,7 @@ namespace SIV.Library.SERPRO.Servicos
                 return;
 
             ExecuteInsert(cn, parent);
+            _servicoId = parent.Id;
             MarkOld();
         }
         private void ExecuteInsert(OtmSqlConnection cn, Servico parent)
