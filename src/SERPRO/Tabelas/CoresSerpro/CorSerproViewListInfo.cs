@@ -74,7 +74,7 @@ namespace SIV.Library.SERPRO.Tabelas.CoresSerpro {
 		/// </returns>	
 		public static CorSerproViewListInfo GetByCodigo(string codigo) 
 		{
-			return Get(FilterParser.Format("Codigo = {0}", codigo));
+			return Get(FilterParser.Format("Codigo = '{0}'", codigo));
 		}
 
         /// <summary>
@@ -169,7 +169,7 @@ namespace SIV.Library.SERPRO.Tabelas.CoresSerpro {
                 }
                 else // Versão que recupera páginas (início nas demais linhas)
                 {
-                    query = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_TabelaCorSerpro_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", order, clausula, criteria.RowStart, criteria.RowEnd);
+                    query = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_TabelaCorSerpro_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", order != string.Empty ? order : " ORDER BY Id", clausula, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else
