@@ -237,7 +237,7 @@ namespace SIV.Library.SERPRO.Tabelas.DefeitosSerpro
                         "SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, " +
                         "* FROM dbo.SivWin_TabelaDefeitoSerpro_View WITH (NOLOCK) {1}) as Result " +
                         "WHERE Row >= {2} AND Row <= {3}",
-                        orderBy, filter, criteria.RowStart, criteria.RowEnd);
+                        orderBy != string.Empty ? orderBy : " ORDER BY Id", filter, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else
