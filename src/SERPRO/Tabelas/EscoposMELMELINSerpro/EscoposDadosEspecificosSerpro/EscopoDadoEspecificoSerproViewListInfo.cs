@@ -86,7 +86,7 @@ namespace SIV.Library.SERPRO.Tabelas.EscoposMELMELINSerpro.EscoposDadosEspecific
 
             string sortOrder = "DadoEspecificoCodigo ASC";
 
-            filter = filter.Remove(filter.Length - 3, 2);
+            filter = filter.Length > 0 ? filter.Remove(filter.Length - 3, 2) : "1 = 0";
 
             return Get(filter, sortOrder);
         }
@@ -162,7 +162,7 @@ namespace SIV.Library.SERPRO.Tabelas.EscoposMELMELINSerpro.EscoposDadosEspecific
                 else
                 {
                     sql = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_TabelaEscopoDadoEspecificoSerpro_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                            sortOrder,
+                            sortOrder != string.Empty ? sortOrder : " ORDER BY (SELECT NULL)",
                             filter,
                             criteria.RowStart,
                             criteria.RowEnd);
