@@ -38,7 +38,7 @@ namespace SIV.Library.SERPRO.Tabelas.EspeciesSerpro
 
         public static EspecieSerproViewListInfo GetByCodigo(string codigo)
         {
-            return Get(OtimizaCsla.FilterParser.Format("Codigo = {0}", codigo));
+            return Get(OtimizaCsla.FilterParser.Format("Codigo = '{0}'", codigo));
         }
 
         public static Guid GetId(string filter)
