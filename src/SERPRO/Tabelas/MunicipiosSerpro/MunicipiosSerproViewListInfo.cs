@@ -172,7 +172,7 @@ namespace SIV.Library.SERPRO.Tabelas.MunicipiosSerpro
                 else
                 {
                     sqlCommand = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_TabelaMunicipioSerpro_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                        sortOrder, filterWhere, criteria.RowStart, criteria.RowEnd);
+                        sortOrder != String.Empty ? sortOrder : " ORDER BY (SELECT NULL)", filterWhere, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else
