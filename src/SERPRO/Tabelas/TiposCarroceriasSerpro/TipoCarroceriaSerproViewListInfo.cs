@@ -47,7 +47,7 @@ namespace SIV.Library.SERPRO.Tabelas.TiposCarroceriasSerpro
 
         public static TipoCarroceriaSerproViewListInfo GetByCodigo(string codigo)
         {
-            return Get(FilterParser.Format("Codigo = {0}", codigo));
+            return Get(FilterParser.Format("Codigo = '{0}'", codigo));
         }
 
         public static Guid GetId(string filter)
@@ -141,7 +141,7 @@ namespace SIV.Library.SERPRO.Tabelas.TiposCarroceriasSerpro
                 else
                 {
                     query2 = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_TabelaTipoCarroceriaSerpro_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                        orderBy, whereClause2, criteria.RowStart, criteria.RowEnd);
+                        (orderBy != string.Empty ? orderBy : " ORDER BY (SELECT NULL)"), whereClause2, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else
