@@ -273,7 +273,7 @@ namespace SIV.Library.SERPRO.Tabelas.TiposVeiculosSerpro
                 else
                 {
                     query = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_TabelaTipoVeiculoSerpro_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", 
-                                            order, where, criteria.RowStart, criteria.RowEnd);
+                                            (order != string.Empty ? order : " ORDER BY Id"), where, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else
