@@ -116,9 +116,8 @@ namespace SIV.Library.Servicos
             get { return _ordemServicoVinculadaUsuarioNome; }
             set
             {
-                // This calls Equals on the current field, so a null name here throws instead of
-                // being treated as a change.
-                if (!_ordemServicoVinculadaUsuarioNome.Equals(value))
+                // The comparison is null-safe, so a null current name is treated as a change.
+                if (_ordemServicoVinculadaUsuarioNome != value)
                 {
                     _ordemServicoVinculadaUsuarioNome = value;
                     PropertyHasChanged("OrdemServicoVinculadaUsuarioNome");
@@ -394,8 +393,8 @@ namespace SIV.Library.Servicos
             get { return _ciEmitidoUsuarioNome; }
             set
             {
-                // As with the work order user name, a null current name makes Equals throw.
-                if (!_ciEmitidoUsuarioNome.Equals(value))
+                // As with the work order user name, a null current name is treated as a change.
+                if (_ciEmitidoUsuarioNome != value)
                 {
                     _ciEmitidoUsuarioNome = value;
                     PropertyHasChanged("CiEmitidoUsuarioNome");
