@@ -335,11 +335,11 @@ namespace SIV.Library.Servicos
                     {
                         var caracteristicas = CaracteristicaViewListInfo.GetPorPlacaOuChassi(_placa, _chassi);
                         // The vehicle type is overwritten only when the latest characteristics
-                        // entry, the last in the list, has consulted BIN. However, the type itself
-                        // is read from the first entry.
+                        // entry, the last in the list, has consulted BIN. The type itself is read
+                        // from that same entry.
                         if (caracteristicas.Count > 0 && caracteristicas[caracteristicas.Count - 1].ConsultouBin)
                         {
-                            _tipoVeiculoId = caracteristicas[0].TipoVeiculoCodigo;
+                            _tipoVeiculoId = caracteristicas[caracteristicas.Count - 1].TipoVeiculoCodigo;
                         }
                     }
 
