@@ -238,7 +238,7 @@ namespace SIV.Library.Servicos
             // The plate wins only when it has exactly 7 characters after trimming; otherwise the
             // chassis is used. A null plate or chassis throws.
             if (placa.Trim().Length == 7)
-                where = string.Format("Placa = '{0}'", placa.Replace("'", "''"));
+                where = string.Format("Placa = '{0}'", placa.Trim().Replace("'", "''"));
             else if (chassi.Length > 0)
                 where = string.Format("Chassi = '{0}'", chassi.Replace("'", "''"));
             else
