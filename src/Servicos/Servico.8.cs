@@ -143,13 +143,15 @@ namespace SIV.Library.Servicos
                         cm.CommandType = CommandType.StoredProcedure;
                         cm.CommandText = "GetProximoPrisma";
 
-                        try
-                        {
-                            this._proximoPrisma = (int)cm.ExecuteScalar();
-                        }
-                        catch // Caso a consulta não retorne nada, ele atribui 0 à variável _proximoPrisma
+                        object resultado = cm.ExecuteScalar();
+                        // Caso a consulta não retorne nada, ele atribui 0 à variável _proximoPrisma
+                        if (resultado == null || resultado is DBNull)
                         {
                             this._proximoPrisma = 0;
+                        }
+                        else
+                        {
+                            this._proximoPrisma = (int)resultado;
                         }
                     }
                 }
