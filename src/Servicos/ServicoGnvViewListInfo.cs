@@ -129,6 +129,12 @@ namespace SIV.Library.Servicos
                         this.Add(ServicoGnvViewChildInfo.GetServicoGnvViewChildInfo(dr));
                     }
                 }
+
+                if (criteria.RetrieveTotalRowCount)
+                {
+                    cm.CommandText = String.Format("SELECT count(*) FROM dbo.ViewServicoGnv{0}", filter);
+                    _totalRowCount = (int)cm.ExecuteScalar();
+                }
             }
         }
 
