@@ -470,7 +470,7 @@ namespace SIV.Library.Servicos
                         }
                         catch
                         {
-                            _count = 0;
+                            throw;
                         }
                     }
                 }
