@@ -186,7 +186,7 @@ namespace SIV.Library.SisLit.AcessoOrgao
                     commandText = string.Format("SELECT TOP {3} * " +
                                                 "FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SISLIT_AcessoOrgao_View WITH (NOLOCK) {1}) as Result " +
                                                 "WHERE Row >= {2} AND Row <= {3}",
-                                                orderString,
+                                                orderString != string.Empty ? orderString : " ORDER BY Id",
                                                 filterString,
                                                 criteria.RowStart,
                                                 criteria.RowEnd);
