@@ -311,6 +311,8 @@ namespace SIV.Library.SisLit.CheckListInspecoes
                 AddInsertParameters(cm);
 
                 cm.ExecuteNonQuery();
+
+                _id = (int)cm.Parameters["@NewId"].Value;
             }
         }
 
