@@ -152,8 +152,8 @@ namespace SIV.Library.SisLit.CheckListInspecoes
                 }
                 else
                 {
-                    utilizaPaginacao = String.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SISLIT_CheckListInspecao_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                        orderClauseString, whereClauseString, criteria.RowStart, criteria.RowEnd);
+                    utilizaPaginacao = String.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SISLIT_CheckListInspecao_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3} ORDER BY Row",
+                        orderClauseString != String.Empty ? orderClauseString : " ORDER BY Id", whereClauseString, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else
