@@ -170,7 +170,7 @@ namespace SIV.Library.SisLit.Controles.ControlesCIPP
                 else
                 {
                     selectClause = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SISLIT_ControleCIPP_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}",
-                                                 sortOrderString, filterString, criteria.RowStart, criteria.RowEnd);
+                                                 sortOrderString != string.Empty ? sortOrderString : " ORDER BY (SELECT NULL)", filterString, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else
