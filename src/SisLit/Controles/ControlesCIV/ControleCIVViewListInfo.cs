@@ -118,7 +118,7 @@ namespace SIV.Library.SisLit.Controles.ControlesCIV
       if (criteria.RowEnd > 0)
       {
         if (criteria.RowStart == 1) queryComando = string.Format(@"SELECT TOP {0} * FROM dbo.SISLIT_ControleCIV_View WITH (NOLOCK) {1}{2}", criteria.RowEnd, criteriaFilter, criteriaSortOrder);
-        else queryComando = string.Format(@"SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SISLIT_ControleCIV_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", criteriaSortOrder, criteriaFilter, criteria.RowStart, criteria.RowEnd);
+        else queryComando = string.Format(@"SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SISLIT_ControleCIV_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", criteriaSortOrder != String.Empty ? criteriaSortOrder : " ORDER BY (SELECT NULL)", criteriaFilter, criteria.RowStart, criteria.RowEnd);
       }
       else queryComando = string.Format(@"SELECT * FROM dbo.SISLIT_ControleCIV_View WITH (NOLOCK) {0}{1}", criteriaFilter, criteriaSortOrder);
 
