@@ -113,7 +113,7 @@ namespace SIV.Library.SisLit.Controles.ControlesPlacaInspecao
                 }
                 else
                 {
-                    cSELECT = string.Format(@"SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SISLIT_ControlePlacaInspecao_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", cORDERBY, cWHERE, criteria.RowStart, criteria.RowEnd);
+                    cSELECT = string.Format(@"SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SISLIT_ControlePlacaInspecao_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", cORDERBY != string.Empty ? cORDERBY : " ORDER BY (SELECT NULL)", cWHERE, criteria.RowStart, criteria.RowEnd);
                 }
 
             }
