@@ -300,7 +300,7 @@ namespace SIV.Library.SisLit.Controles.ControlesSelo
                     sql = string.Format(
                         "SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SISLIT_ControleSelo_View WITH (NOLOCK) {1}) as Result " +
                         "WHERE Row >= {2} AND Row <= {3}",
-                        orderBy, where, criteria.RowStart, criteria.RowEnd);
+                        orderBy != string.Empty ? orderBy : " ORDER BY (SELECT NULL)", where, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else // Busca sem paginação.
