@@ -119,8 +119,9 @@ namespace SIV.Library.SisLit.DocumentosInspecoes
                 }
                 DeletedList.Clear();
 
-                foreach (var item in this)
+                for (int i = 0; i < Count; i++)
                 {
+                    var item = this[i];
                     DocumentoInspecao child;
                     if (item.Id == Guid.Empty)
                     {
@@ -138,7 +139,8 @@ namespace SIV.Library.SisLit.DocumentosInspecoes
                     if (child.IsSavable)
                     {
                         child.ApplyEdit();
-                        child.Save();
+                        this[i] = child.Save();
+                        DeletedList.Remove(item);
                     }
                 }
             }
