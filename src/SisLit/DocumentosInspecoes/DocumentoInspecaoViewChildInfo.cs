@@ -141,7 +141,7 @@ namespace SIV.Library.SisLit.DocumentosInspecoes
         {
             string nome = diretorioPadrao + @"\" + _subPasta + @"\" + _nomeArquivo;
             byte[] buffer = null;
-            using (FileStream fs = new FileStream(nome, FileMode.Open))
+            using (FileStream fs = new FileStream(nome, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
                 BinaryReader br = new BinaryReader(fs);
                 br.BaseStream.Seek(0, SeekOrigin.Begin);
