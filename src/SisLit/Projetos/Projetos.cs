@@ -23,6 +23,8 @@ namespace SIV.Library.SisLit.Projetos
 
         private string _nomeIdentificacaoRapida = string.Empty;
 
+        private string _nomeIdentificacaoRapidaOriginal = string.Empty;
+
         private string _nomeProjeto = string.Empty;
 
         private string _tituloLaudoProjeto = string.Empty;
@@ -590,7 +592,7 @@ namespace SIV.Library.SisLit.Projetos
             {
                 // Unlike the other string setters, this one does not trim or convert null. A null
                 // value reaches Equals and is stored as it is.
-                if (!_acreditacaoNumero.Equals(value))
+                if (!string.Equals(_acreditacaoNumero, value))
                 {
                     _acreditacaoNumero = value;
                     PropertyHasChanged("AcreditacaoNumero");
@@ -939,6 +941,7 @@ namespace SIV.Library.SisLit.Projetos
                 _relatorioId = dr.GetGuid("RelatorioId");
 
                 _nomeIdentificacaoRapida = dr.GetString("NomeIdentificacaoRapida");
+                _nomeIdentificacaoRapidaOriginal = _nomeIdentificacaoRapida;
 
                 _nomeProjeto = dr.GetString("NomeProjeto");
 
@@ -1036,6 +1039,7 @@ namespace SIV.Library.SisLit.Projetos
                     throw new DatabaseConnectionException(cn, ex);
                 }
                 ExecuteInsert(cn);
+                _nomeIdentificacaoRapidaOriginal = _nomeIdentificacaoRapida;
                 UpdateChildren(cn);
             }
         }
@@ -1124,6 +1128,7 @@ namespace SIV.Library.SisLit.Projetos
                 if (base.IsDirty)
                 {
                     ExecuteUpdate(cn);
+                    _nomeIdentificacaoRapidaOriginal = _nomeIdentificacaoRapida;
                 }
                 UpdateChildren(cn);
             }
@@ -1198,9 +1203,9 @@ namespace SIV.Library.SisLit.Projetos
         }
         protected override void DataPortal_DeleteSelf()
         {
-            // Deletion is keyed by the current quick-identification name. If that name was edited
-            // since the fetch, a different row, or none, is targeted.
-            DataPortal_Delete(new Criteria(_nomeIdentificacaoRapida));
+            // Deletion is keyed by the quick-identification name last loaded or saved, so an edit
+            // made since then does not change the row targeted.
+            DataPortal_Delete(new Criteria(_nomeIdentificacaoRapidaOriginal));
         }
         private void DataPortal_Delete(Criteria criteria)
         {
