@@ -120,7 +120,7 @@ namespace SIV.Library.SisLit.Projetos
               if (criteria.RowStart == 1)
                 query = String.Format(@"SELECT TOP {0} * FROM dbo.SISLIT_ViewProjetoSisLit WITH (NOLOCK) {1}{2}", criteria.RowEnd, filter, sortOrder);
               else
-                query = String.Format(@"SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SISLIT_ViewProjetoSisLit WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sortOrder, filter, criteria.RowStart, criteria.RowEnd);
+                query = String.Format(@"SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SISLIT_ViewProjetoSisLit WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3} ORDER BY Row", sortOrder == String.Empty ? " ORDER BY (SELECT NULL)" : sortOrder, filter, criteria.RowStart, criteria.RowEnd);
             }
             else
               query = String.Format(@"SELECT * FROM dbo.SISLIT_ViewProjetoSisLit WITH (NOLOCK) {0}{1}", filter, sortOrder);
