@@ -127,7 +127,7 @@ namespace SIV.Library.SisLit.ProjetosCheckList
 				if (criteria.RowStart == 1)
 					cmdText = string.Format("SELECT TOP {0} * FROM dbo.SISLIT_ProjetosCheckList_View WITH (NOLOCK) {1}{2}", criteria.RowEnd, filter, sortOrder);
 				else
-					cmdText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SISLIT_ProjetosCheckList_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sortOrder, filter, criteria.RowStart, criteria.RowEnd);
+					cmdText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SISLIT_ProjetosCheckList_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", sortOrder != string.Empty ? sortOrder : " ORDER BY (SELECT NULL)", filter, criteria.RowStart, criteria.RowEnd);
 			}
 			else
 				cmdText = string.Format("SELECT * FROM dbo.SISLIT_ProjetosCheckList_View WITH (NOLOCK) {0}{1}", filter, sortOrder);
