@@ -253,7 +253,7 @@ namespace SIV.Library.SisLit.ProjetosDocumentosAnexo
                             "FROM dbo.SISLIT_ProjetosDocumentosAnexos_View WITH (NOLOCK) " +
                             "{1}) as Result " +
                             "WHERE Row >= {2} AND Row <= {3}",
-                            orderBy, whereCondition,
+                            (orderBy != string.Empty ? orderBy : " ORDER BY (SELECT NULL)"), whereCondition,
                             criteria.RowStart, criteria.RowEnd);
             }
             else
