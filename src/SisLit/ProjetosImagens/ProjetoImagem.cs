@@ -44,8 +44,8 @@ namespace SIV.Library.SisLit.ProjetosImagens
             set
             {
                 // Unlike Titulo and Tipo, a null value is not turned into an empty string here, so
-                // it is stored as given and a later assignment calls Equals on null.
-                if (!_sISLIT_ProjetoIdentificacao.Equals(value))
+                // it is stored as given.
+                if (!string.Equals(_sISLIT_ProjetoIdentificacao, value))
                 {
                     _sISLIT_ProjetoIdentificacao = value;
                     PropertyHasChanged("SISLIT_ProjetoIdentificacao");
