@@ -4,6 +4,7 @@ namespace SIV.Library.SisLit.Report
   /// Holds the identifiers and authentication bytes printed on an inspection report. Autenticador
   /// starts as null, unlike the string fields, so readers must handle a missing value.
   /// </summary>
+  [System.Serializable]
   public class DadosIpemSislit
   {
     private string _numeroRelatorioInspecao = string.Empty;
