@@ -62,13 +62,13 @@ namespace SIV.Library.SisLit.Report
     }
 
     /// <summary>
-    /// Joins the item and the description with " - ". For example, item "3" and description
+    /// Joins the item and the disposition with " - ". For example, item "3" and disposition
     /// "Vazamento" give "3 - Vazamento". When a part is empty the separator still appears, as in "3
     /// - ".
     /// </summary>
     public string ItemDisposicao
     {
-      get { return String.Format("{0} - {1}", _item, _descricao); }
+      get { return String.Format("{0} - {1}", _item, _disposicao); }
     }
 
     /// <summary>
