@@ -226,7 +226,11 @@ namespace SIV.Library.Tabelas.TabelaCarrocarias
                 {
                     carrocaria = Carrocaria.NewCarrocaria(id);
                     carrocaria.Descricao = descricao;
-                    carrocaria.Save();
+                    carrocaria = carrocaria.Save();
+                }
+                else
+                {
+                    throw;
                 }
             }
 
