@@ -226,8 +226,10 @@ namespace SIV.Library.Tabelas.TabelaEscopos
                 {
                     especie = Especie.NewEspecie(id);
                     especie.Descricao = descricao;
-                    especie.Save();
+                    especie = especie.Save();
                 }
+                else
+                    throw;
             }
 
             return especie;
