@@ -262,6 +262,7 @@ namespace SIV.Library.Tabelas.TabelaLaudoGrupos.LaudoSubGrupos
                 if (!TipoConclusaoLaudoListValue.GetEnum(_tipoConclusaoLaudo).Equals(value))
                 {
                     _tipoConclusaoLaudo = TipoConclusaoLaudoListValue.GetCodigo(value);
+                    PropertyHasChanged("TipoConclusaoLaudoCodigo");
                     PropertyHasChanged("TipoConclusaoLaudo");
                 }
             }
@@ -277,8 +278,8 @@ namespace SIV.Library.Tabelas.TabelaLaudoGrupos.LaudoSubGrupos
 
             set
             {
-                // No null guard here, so assigning null stores null. The next call to this setter,
-                // or to the TipoConclusaoLaudo setter, would then throw on Equals.
+                // A null value is stored as an empty string, so later calls can compare with Equals.
+                if (value == null) value = string.Empty;
                 if (!_tipoConclusaoLaudo.Equals(value))
                 {
                     _tipoConclusaoLaudo = value;
