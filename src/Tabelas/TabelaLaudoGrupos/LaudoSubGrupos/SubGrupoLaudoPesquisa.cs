@@ -106,11 +106,11 @@ namespace SIV.Library.Tabelas.TabelaLaudoGrupos.LaudoSubGrupos
                 strFilter.Append(string.Format("Validade LIKE '%{0}%' AND\r\n", _validade));
 
             if (_valor > 0)
-                strFilter.Append(string.Format("Valor LIKE '%{0}%' AND\r\n", _valor));
+                strFilter.Append(string.Format(culture, "Valor LIKE '%{0}%' AND\r\n", _valor));
 
             if (_descontoMaximo > 0)
             {
-                strFilter.Append(string.Format("DescontoMaximo LIKE '%{0}%' AND\r\n", _descontoMaximo));
+                strFilter.Append(string.Format(culture, "DescontoMaximo LIKE '%{0}%' AND\r\n", _descontoMaximo));
             }
             #endregion
 
