@@ -111,6 +111,7 @@ namespace SIV.Library.Tabelas.TabelaPortarias
                 {
                     if (dr.Read())
                     {
+                        _id = criteria.PortariaId;
                         FetchObject(dr);
                         FetchChildren(dr);
                     }
