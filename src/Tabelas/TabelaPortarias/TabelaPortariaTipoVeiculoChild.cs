@@ -170,6 +170,7 @@ namespace SIV.Library.Tabelas.TabelaPortarias
 		    _portariaId = portariaId;
 			_tipoVeiculoId = tipoVeiculoId;
 			_tipoVeiculoNome = tipoVeiculoNome;
+			MarkAsChild();
 			// New rows start at 0.00 for both amounts and so pass every rule.
 			ValidationRules.CheckRules();           
         }		
@@ -194,6 +195,7 @@ namespace SIV.Library.Tabelas.TabelaPortarias
 
         private TabelaPortariaTipoVeiculoChild(SafeDataReader dr)
         {
+            MarkAsChild();
             Fetch(dr);
         }
 
