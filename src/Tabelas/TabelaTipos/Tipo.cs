@@ -247,9 +247,9 @@ namespace SIV.Library.Tabelas.TabelaTipos
                 {
                     tipo = Tipo.NewTipo(id);
                     tipo.Descricao = descricao;
-                    // Save returns a new instance that this method discards, so the object
-                    // returned is the pre-save one.
-                    tipo.Save();
+                    // Save returns a new instance, which replaces the pre-save one and is the
+                    // object returned.
+                    tipo = tipo.Save();
                 }
             }
             return tipo;
