@@ -40,14 +40,12 @@ namespace SIV.Library.Usuarios.Permissoes
 			}
 		}
 
-		[NonSerialized()]
 		private List<ModuloAcao> _listaAcoes = new List<ModuloAcao>();
 		public List<ModuloAcao> ListaAcoes
 		{
 			get { return _listaAcoes; }
 		}		
 
-		[NonSerialized()]
 		private ModuloAcao _visualizacao = new ModuloAcao();
 		public ModuloAcao Visualizacao
 		{
@@ -94,7 +92,6 @@ namespace SIV.Library.Usuarios.Permissoes
 		}
 		
 		
-		[NonSerialized()]
 		private ModuloAcao _inclusao = new ModuloAcao();
 		public ModuloAcao Inclusao
 		{
@@ -141,7 +138,6 @@ namespace SIV.Library.Usuarios.Permissoes
 		}
 		
 
-		[NonSerialized()]
 		private ModuloAcao _edicao = new ModuloAcao();
 		public ModuloAcao Edicao
 		{
@@ -188,7 +184,6 @@ namespace SIV.Library.Usuarios.Permissoes
 		}
 
 
-		[NonSerialized()]
 		private ModuloAcao _exclusao = new ModuloAcao();
 		public ModuloAcao Exclusao
 		{
@@ -234,7 +229,6 @@ namespace SIV.Library.Usuarios.Permissoes
 			}
 		}
 
-		[NonSerialized()]
 		private ModuloAcao _execucao = new ModuloAcao();
 		public bool Executar
 		{
