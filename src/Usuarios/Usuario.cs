@@ -146,6 +146,7 @@ namespace SIV.Library.Usuarios
                 {
                     _dataNascimento = new SmartDate(value);
                     PropertyHasChanged("DataNascimento");
+                    PropertyHasChanged("DataNascimentoString");
                 }
             }
         }
