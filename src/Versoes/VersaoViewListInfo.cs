@@ -159,7 +159,7 @@ namespace SIV.Library.Versoes
                         "SELECT TOP {3} * FROM " +
                         "(SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.ViewVersao WITH (NOLOCK) {1}) as Result " +
                         "WHERE Row >= {2} AND Row <= {3}"
-                        , SQLOrderBy, SQLWhere, criteria.RowStart, criteria.RowEnd);
+                        , SQLOrderBy != string.Empty ? SQLOrderBy : " ORDER BY (SELECT NULL)", SQLWhere, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else
