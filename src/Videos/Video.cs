@@ -579,7 +579,7 @@ namespace SIV.Library.Videos
         /// </summary> 
         public void DesvincularProcesso()
         {
-            _processoId = 0;
+            ProcessoId = 0;
             base.ApplyEdit();
             base.Save();
         }
