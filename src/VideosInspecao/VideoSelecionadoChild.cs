@@ -251,7 +251,7 @@ namespace SIV.Library.VideosInspecao
                 }
 
                 string caminhoArquivoOrigem = string.Format(@"{0}\{1}", this._caminhoArquivoOrigem, this._nomeArquivo);
-                string caminhoArquivoDestino = string.Format(@"{0}\{1}", this._caminhoArquivoDestino, this._nomeArquivo);
+                string caminhoArquivoDestino = this.CaminhoDestinoCompleto;
 
                 if (!File.Exists(caminhoArquivoOrigem))
                 {
