@@ -128,7 +128,7 @@ namespace SIV.Library.WebServiceLog
                 else
                     select = string.Format(@"SELECT TOP {3} * FROM (
                         SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_WebServiceLog_View WITH (NOLOCK) {1}) as Result
-                        WHERE Row >= {2} AND Row <= {3}", sortOrder, filter, criteria.RowStart, criteria.RowEnd);
+                        WHERE Row >= {2} AND Row <= {3}", sortOrder == string.Empty ? " ORDER BY (SELECT NULL)" : sortOrder, filter, criteria.RowStart, criteria.RowEnd);
             }
             else
             {
