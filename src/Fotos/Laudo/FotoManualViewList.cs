@@ -395,7 +395,7 @@ namespace SIV.Library.Fotos.Laudo
                                       "FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * " +
                                       "FROM dbo.ViewFotoManual WITH (NOLOCK) {1}) as Result " +
                                       "WHERE Row >= {2} AND Row <= {3}",
-                                      sortSql, filterSql, criteria.RowStart, criteria.RowEnd);
+                                      sortSql != string.Empty ? sortSql : " ORDER BY (SELECT NULL)", filterSql, criteria.RowStart, criteria.RowEnd);
 
         }
       }
