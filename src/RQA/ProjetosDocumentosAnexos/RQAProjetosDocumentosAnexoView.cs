@@ -258,7 +258,7 @@ namespace SIV.Library.RQA.ProjetosDocumentosAnexos
         if (criteria.RowStart == 1)
           dml = string.Format("SELECT TOP {0} * FROM dbo.RQA_ProjetoDocumentoAnexo_View WITH (NOLOCK) {1}{2}", criteria.RowEnd, where, orderBy);
         else
-          dml = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.RQA_ProjetoDocumentoAnexo_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", orderBy, where, criteria.RowStart, criteria.RowEnd);
+          dml = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.RQA_ProjetoDocumentoAnexo_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", orderBy != string.Empty ? orderBy : " ORDER BY (SELECT NULL)", where, criteria.RowStart, criteria.RowEnd);
       }
       else
         dml = string.Format("SELECT * FROM dbo.RQA_ProjetoDocumentoAnexo_View WITH (NOLOCK) {0}{1}", where, orderBy);
