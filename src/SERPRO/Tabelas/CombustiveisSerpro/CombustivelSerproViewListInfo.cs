@@ -158,7 +158,7 @@ namespace SIV.Library.SERPRO.Tabelas.CombustiveisSerpro
                                             "FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * " +
                                             "FROM dbo.SivWin_TabelaCombustivelSerpro_View WITH (NOLOCK) {1}) as Result " +
                                             "WHERE Row >= {2} AND Row <= {3}",
-                                            order, where, criteria.RowStart, criteria.RowEnd);
+                                            order != string.Empty ? order : " ORDER BY (SELECT NULL)", where, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else
