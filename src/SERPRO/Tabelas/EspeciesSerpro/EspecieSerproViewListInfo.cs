@@ -93,7 +93,7 @@ namespace SIV.Library.SERPRO.Tabelas.EspeciesSerpro
                 if (criteria.RowStart == 1)
                     commandText = string.Format("SELECT TOP {0} * FROM dbo.SivWin_TabelaEspecieSerpro_View WITH (NOLOCK) {1}{2}", criteria.RowEnd, whereClause, orderByClause);
                 else
-                    commandText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_TabelaEspecieSerpro_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", orderByClause, whereClause, criteria.RowStart, criteria.RowEnd);
+                    commandText = string.Format("SELECT TOP {3} * FROM (SELECT ROW_NUMBER() OVER ({0}) AS Row, * FROM dbo.SivWin_TabelaEspecieSerpro_View WITH (NOLOCK) {1}) as Result WHERE Row >= {2} AND Row <= {3}", orderByClause != string.Empty ? orderByClause : " ORDER BY (SELECT NULL)", whereClause, criteria.RowStart, criteria.RowEnd);
             }
             else
             {
