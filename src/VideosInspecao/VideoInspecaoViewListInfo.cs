@@ -366,7 +366,7 @@ namespace SIV.Library.VideosInspecao
                                            "OVER ({0}) AS Row, * FROM dbo.ViewVideoInspecao WITH (NOLOCK) {1}) as Result " +
                                            "WHERE Row >= {2} " +
                                            "AND Row <= {3}",
-                                           sortOrder, filter, criteria.RowStart, criteria.RowEnd);
+                                           sortOrder != string.Empty ? sortOrder : " ORDER BY (SELECT NULL)", filter, criteria.RowStart, criteria.RowEnd);
                 }
             }
             else
