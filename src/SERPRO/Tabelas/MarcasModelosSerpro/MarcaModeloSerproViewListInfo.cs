@@ -71,7 +71,7 @@ namespace SIV.Library.SERPRO.Tabelas.MarcasModelosSerpro
         /// <param name="codigo">Codigo used to retrieve this Business Object.</param>
         public static MarcaModeloSerproViewListInfo GetByCodigo(string codigo)
         {
-            string filter = FilterParser.Format("Codigo = {0}", codigo);
+            string filter = FilterParser.Format("Codigo = '{0}'", codigo);
             return Get(filter);
         }
         /// <summary>
