@@ -249,6 +249,13 @@ namespace SIV.Library.Tests
             Assert.Equal("AUT-7203", linha["AutorizacaoNumero"]);
             Assert.Equal("COR", linha["AutorizacaoDescricao"]);
             Assert.Equal("VERMELHA", linha["CaracteristicaCor"]);
+            // An authorisation that changes only the fuel leaves the colour, body and make/model codes empty.
+            var combustivel = AutorizacaoPreviaSerpro.New();
+            combustivel.ServicoId = servico.Id; combustivel.NumeroAutorizacao = "AUT-7204"; combustivel.UfOrigemTransacao = "SP";
+            combustivel.TipoAlteracaoCodigo = "M"; combustivel.AlteracaoDescricao = "Combustivel"; combustivel.EscopoCodigo = 5401;
+            combustivel.ModificacaoAutorizadaCombustivelCodigo = "1";
+            Assert.True(AutorizacaoPreviaSerpro.TrySave(ref combustivel).Sucesso);
+            Assert.Equal("AUT-7204", Linha(DadosAutorizacaoSerpro.GetAutorizacaoSerpro("AUT-7204", servico).GetDataSetRepresentation(), "Autorizacao")["AutorizacaoNumero"]);
 
             // The report's template (RPT) is written to the reports' temporary folder.
             Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "SIVWIn"));

@@ -83,6 +83,9 @@ namespace SIV.Library.Tests
             Assert.True(DadoEspecificoSerproViewListInfo.TryGetByEscopoId(escopo.Id, out var porId).Sucesso);
             Assert.Equal(5801L, porCodigo.Single().Codigo);
             Assert.Equal(5801L, porId.Single().Codigo);
+            // By a list of scope codes; an empty list finds none.
+            Assert.Equal(5801L, EscopoDadoEspecificoSerproViewListInfo.GetByCodigoEscopoList(new System.Collections.Generic.List<long> { 5810 }).Single().DadoEspecificoCodigo);
+            Assert.Empty(EscopoDadoEspecificoSerproViewListInfo.GetByCodigoEscopoList(new System.Collections.Generic.List<long>()));
 
             // The code tables are reloaded whole from SERPRO: delete-all empties each table, or is refused
             // while one of its rows is in use (as the seeded vehicle type is, by an Inmetro scope).
