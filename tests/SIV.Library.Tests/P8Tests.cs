@@ -76,6 +76,25 @@ namespace SIV.Library.Tests
             ocr.ModoReconhecimentoPlaca = ModoReconhecimentoPlacaEnum.Confianca;
             ocr.Save();
             Assert.Equal(ModoReconhecimentoPlacaEnum.Confianca, MPIOCR.Get(43).ModoReconhecimentoPlaca);
+
+            // An output moved to another line alone is saved.
+            var saidas = SIV.Library.MPI.Configuracoes.Saidas.MPISaidaList.New();
+            saidas.AdicionarSaidas(4301);
+            saidas.Save();
+            saidas = SIV.Library.MPI.Configuracoes.Saidas.MPISaidaList.Get(4301);
+            saidas[0].LinhaInspecao = 4302;
+            saidas.Save();
+            Assert.Single(SIV.Library.MPI.Configuracoes.Saidas.MPISaidaList.Get(4302));
+
+            // Deleting the line's video stream removes that line's row.
+            var stream = SIV.Library.MPI.Configuracoes.VideoStream.MPIVideoStream.New(4303);
+            stream.Camera = "Camera 4303";
+            stream.UrlPublicacao = "rtsp://localhost/4303";
+            stream.Save();
+            stream = SIV.Library.MPI.Configuracoes.VideoStream.MPIVideoStream.Get(4303);
+            stream.Delete();
+            stream.Save();
+            Assert.ThrowsAny<Exception>(() => SIV.Library.MPI.Configuracoes.VideoStream.MPIVideoStream.Get(4303));
         }
 
         [Fact] // J44
@@ -181,8 +200,9 @@ namespace SIV.Library.Tests
             foreach (var item in lista.ListaItens)
                 if (item.VideoSelecionado)
                     Assert.True(item.MoverArquivoParaDestino().Sucesso);
-            Assert.True(File.Exists(Path.Combine(destino, "video1.mp4")));
-            Assert.False(File.Exists(Path.Combine(destino, "video2.mp4")));
+            string prefixo = cameraId.ToString().Split('-')[0];
+            Assert.True(File.Exists(Path.Combine(destino, prefixo + "video1.mp4")));
+            Assert.False(File.Exists(Path.Combine(destino, prefixo + "video2.mp4")));
         }
 
         [Fact] // J48
@@ -284,12 +304,16 @@ namespace SIV.Library.Tests
             agendamento.UploadMaximo = 100;
             agendamento.HoraInicio = DateTime.Today.AddHours(22);
             agendamento.HoraFim = DateTime.Today.AddHours(23);
+            // Copying from today at a time of day is allowed.
+            agendamento.CopiarVideoAPartirDataHora = DateTime.Today.AddHours(1);
             Assert.True(AgendamentoCopiaVideo.TrySave(ref agendamento).Sucesso);
 
             AgendamentoCopiaVideo lido;
             Assert.True(AgendamentoCopiaVideo.TryGet(agendamento.Id, out lido, true).Sucesso);
             Assert.Equal("Noturno", lido.Nome);
             Assert.True(lido.Segunda);
+            Assert.Equal("22:00", lido.HoraInicioString);
+            Assert.Equal("23:00", lido.HoraFimString);
         }
 
         [Fact] // J51
@@ -330,6 +354,19 @@ namespace SIV.Library.Tests
             repetida.Descricao = "Camera linha 1";
             repetida.PastaPadrao = NovaPasta();
             Assert.False(CameraGravacao.TrySave(ref repetida).Sucesso);
+
+            // A folder elsewhere with the same last name as the videos' destination folder is another folder.
+            string destinoVideos = Path.Combine(NovaPasta(), "Videos"), pastaVideos = Path.Combine(NovaPasta(), "Videos");
+            Directory.CreateDirectory(destinoVideos);
+            Directory.CreateDirectory(pastaVideos);
+            parametrosVideos = ParametrosVideos.Get();
+            parametrosVideos.PastaDestinoVideos = destinoVideos;
+            parametrosVideos.Save();
+            CameraGravacao outraPasta;
+            Assert.True(CameraGravacao.TryNew(out outraPasta).Sucesso);
+            outraPasta.Descricao = "Camera pasta Videos";
+            outraPasta.PastaPadrao = pastaVideos;
+            Assert.True(CameraGravacao.TrySave(ref outraPasta).Sucesso);
 
             RegistroMonitoramentoCamera execucao;
             Assert.True(RegistroMonitoramentoCamera.TryNew(out execucao).Sucesso);
