@@ -32,12 +32,13 @@ namespace SIV.Library
             }
         }
 
+        private static string _historicoConnection;
         public static string HistoricoConnection
         {
-            get { return ConfigurationManager.AppSettings["HistoricoConnectionString"]; }
+            get { return _historicoConnection ?? ConfigurationManager.AppSettings["HistoricoConnectionString"]; }
             set
             {
-                ConfigurationManager.AppSettings["HistoricoConnectionString"] = value;
+                _historicoConnection = value;
                 CoreDatabase.HistoricoConnections = new[] { value };
                 CoreDatabase.SqlLogConnections = new[] { value };
             }
