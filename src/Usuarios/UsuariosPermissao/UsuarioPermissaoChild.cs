@@ -58,6 +58,7 @@ namespace SIV.Library.Usuarios.UsuariosPermissao
 
 		private UsuarioPermissaoChild(Guid usuarioId, string permissao)
 		{
+			MarkAsChild();
 			_usuarioId = usuarioId;
 			_permissao = permissao;
 			ValidationRules.CheckRules();
@@ -65,12 +66,14 @@ namespace SIV.Library.Usuarios.UsuariosPermissao
 
 		private UsuarioPermissaoChild(Guid usuarioId)
 		{
+			MarkAsChild();
 			_usuarioId = usuarioId;
 			ValidationRules.CheckRules();
 		}
 
 		private UsuarioPermissaoChild(SafeDataReader dr)
 		{
+			MarkAsChild();
 			this.Fetch(dr);
 		}
 		#endregion
