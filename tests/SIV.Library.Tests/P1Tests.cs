@@ -36,6 +36,15 @@ namespace SIV.Library.Tests
             parametros.PastaFotos = "";
             Assert.False(ParametrosOperacionais.TrySave(ref parametros).Sucesso);
             ParametrosOperacionais.TryGet(out _);
+
+            // With CSV emission off, the SISCSV PDF folder may stay empty.
+            Ok(ParametrosOperacionais.TryGet(out parametros));
+            parametros.EmitirCsvSerpro = false;
+            parametros.PastaPdfCsvSepro = "";
+            Ok(ParametrosOperacionais.TrySave(ref parametros));
+            parametros.EmitirCsvSerpro = true;
+            parametros.PastaPdfCsvSepro = "PdfCsvSerpro";
+            Ok(ParametrosOperacionais.TrySave(ref parametros));
         }
 
         [Fact]
@@ -87,11 +96,19 @@ namespace SIV.Library.Tests
             Ok(ParametrosEmail.TryGet(out var lido));
             Assert.Equal("smtp-senha", lido.Senha);
             Assert.Equal("copia@localhost.local", lido.ListaEmailsCopia);
+            lido.Senha = "senha-\u00e7\u00e3o";
+            Ok(ParametrosEmail.TrySave(ref lido));
+            Ok(ParametrosEmail.TryGet(out lido));
+            Assert.Equal("senha-\u00e7\u00e3o", lido.Senha);
 
             var historico = HistoricoDataHora.New();
             historico.UsuarioNome = StartFixture.Login;
             historico.Save();
             Assert.Equal(StartFixture.Login, HistoricoDataHora.Get().UsuarioNome);
+            historico = HistoricoDataHora.Get();
+            historico.DataHoraAjustada = new DateTime(2020, 1, 2, 3, 4, 5);
+            historico.Save();
+            Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5), HistoricoDataHora.Get().DataHoraAjustada);
 
             var pasta = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "P1Videos")).FullName;
             // The single row of video settings: the stored one, or a new one when none is stored.

@@ -49,6 +49,12 @@ namespace SIV.Library.Tests
         [Fact]
         public void J06_J07_UsuarioComPermissaoHistoricoELogin()
         {
+            Usuario semData = NovoUsuario("joao.teste");
+            semData.DataNascimentoString = "";
+            Assert.False(semData.IsValid);
+            semData.DataNascimento = new DateTime(1990, 5, 10);
+            Assert.True(semData.IsValid);
+
             Usuario usuario = NovoUsuario(" Maria.Teste ").Save();
             Assert.Equal("maria.teste", UsuarioInfo.GetUsuarioInfo("maria.teste").Login);
             Assert.Contains(UsuarioListValue.GetUsuarioListValue(), p => p.Key == usuario.Id && p.Value == "MARIA.TESTE");
