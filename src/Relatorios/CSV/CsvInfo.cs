@@ -270,9 +270,8 @@ namespace SIV.Library.Relatorios.CSV
 
             var inspecao = inspecaoInstance;
 
-            // Any exception while loading the process or photos is ignored. Fields assigned before
-            // the failing call keep their values; the rest keep their defaults: empty strings, and
-            // null photo arrays. Building then continues.
+            // A missing process leaves the photos, inspector and dates at their defaults: empty
+            // strings and null photo arrays. Building then continues. Any other error is passed on.
             try
             {
                 var processo = Processo.GetProcesso(inspecaoInstance.ProcessoId);
@@ -298,14 +297,15 @@ namespace SIV.Library.Relatorios.CSV
                 _inspetorNome = processo.ConfirmadoNome;
                 _inspetorCrea = processo.ConfirmadoCrea;
 
-                // This overwrites the date taken from the front photo. The photo time is kept only
-                // if the process lookup fails after the photo was read.
+                // This overwrites the date taken from the front photo.
                 _dataInspecao = processo.AberturaDataHoraString;
                 // Only the date part is printed, as dd/MM/yyyy, for example "05/03/2018".
                 _dataEmissao = inspecaoInstance.InspecaoEmissaoDataHora.Date.ToString("dd/MM/yyyy");
             }
-            catch (Exception)
+            catch (DataPortalException ex)
             {
+                if (!(ex.BusinessException is RowNotFoundException))
+                    throw;
             }
 
             // A positive replaced-inspection id marks this document as a correction. The
