@@ -750,9 +750,8 @@ namespace SIV.Library.SERPRO.Relatorios.Csv
             // Holds the same reference as inspecaoInstance, not a copy; the fields below read the
             // same object.
             Inspecao inspecaoInstanceCopy = inspecaoInstance;
-            // Any failure while loading the process, photos or dates is swallowed, leaving photos,
-            // inspector and inspection/issue dates at their defaults while the document is still
-            // built.
+            // A missing process leaves photos, inspector and inspection/issue dates at their
+            // defaults while the document is still built. Any other error is passed on.
             try
             {
                 Processo processo = null;
@@ -787,8 +786,10 @@ namespace SIV.Library.SERPRO.Relatorios.Csv
                 _dataInspecao = inspecaoInstance.CsvRegistradoSerpro ? inspecaoInstance.CsvRegistradoSerproDataHora.ToString("dd/MM/yyyy") : processo.AberturaDataHoraString;
                 _dataEmissao = inspecaoInstance.InspecaoEmissaoDataHora.Date.ToString("dd/MM/yyyy");
             }
-            catch (Exception)
+            catch (DataPortalException ex)
             {
+                if (!(ex.BusinessException is RowNotFoundException))
+                    throw;
             }
             _responsavelNome = inspecaoInstanceCopy.ConfirmadoNome;
             _responsavelCrea = inspecaoInstanceCopy.ConfirmadoCrea;
