@@ -517,7 +517,7 @@ namespace SIV.Library.Relatorios.LaudosPersonalizados
 
         public string ServicoEmitidoDataHoraString
         {
-            get { return this._servicoEmitidoDataHora.ToString("dd/MM/yyyy hh:mm:ss"); }
+            get { return this._servicoEmitidoDataHora.ToString("dd/MM/yyyy HH:mm:ss"); }
         }
 
         public DateTime ServicoLaudoEmitidoDataHora
@@ -527,7 +527,7 @@ namespace SIV.Library.Relatorios.LaudosPersonalizados
 
         public string ServicoLaudoEmitidoDataHoraString
         {
-            get { return this._servicoLaudoEmitidoDataHora.ToString("dd/MM/yyyy hh:mm:ss"); }
+            get { return this._servicoLaudoEmitidoDataHora.ToString("dd/MM/yyyy HH:mm:ss"); }
         }
 
         public decimal ServicoValor
@@ -1514,9 +1514,7 @@ namespace SIV.Library.Relatorios.LaudosPersonalizados
 
         public string CIEmitidoDataHoraString
         {
-            // Same 12-hour "hh" format as the other timestamps, so afternoon times print without a
-            // marker.
-            get { return this._cIEmitidoDataHora.ToString("dd/MM/yyyy hh:mm:ss"); }
+            get { return this._cIEmitidoDataHora.ToString("dd/MM/yyyy HH:mm:ss"); }
         }
 
         public string SeloNumeroString
@@ -2118,13 +2116,10 @@ namespace SIV.Library.Relatorios.LaudosPersonalizados
                 this._notaFiscalNumeroString = nfse.RpsNumero.ToString();
             }
 
-            // The portaria lookup overwrites the description set earlier from the service. Its
-            // regulation text goes into _servicoPortariaRegulamento, while
-            // ServicoPortariaRegulamento is composed from _servicoPortariaInmetro and
-            // _servicoRegulamento instead.
+            // The portaria lookup overwrites the description set earlier from the service.
             PortariaInfo portaria = PortariaInfo.GetPortariaListInfo(servico.PortariaId);
             this._servicoPortariaInmetro = portaria.Descricao;
-            this._servicoPortariaRegulamento = portaria.Regulamento;
+            this._servicoRegulamento = portaria.Regulamento;
 
 
             // Scopes and procedures for Serpro types come from the Serpro tables. Scopes marked as
