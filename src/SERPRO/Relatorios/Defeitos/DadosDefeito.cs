@@ -1198,10 +1198,10 @@ namespace SIV.Library.SERPRO.Relatorios.Defeitos
             //CARACTERÍSTICAS ATUAL
             CaracteristicaSerpro SerproInstance;
 
-            // Only the service number, type, plate, chassis and CSV number are set before this
-            // check. If it fails, the report carries those fields and nothing else.
+            // If this check fails, construction stops with an exception, so no report is built
+            // with only the service number, type, plate, chassis and CSV number.
             if (!CaracteristicaSerpro.TryGet(servicoInstance.CaracteristicaAtualSerproId, out SerproInstance).Sucesso)
-                return;
+                throw new InvalidOperationException("Não foi possível obter a característica SERPRO do serviço.");
 
             _combustivel = SerproInstance.Combustivel;
             _anoFabricacao = SerproInstance.AnoFabricacao.ToString();
@@ -1266,12 +1266,10 @@ namespace SIV.Library.SERPRO.Relatorios.Defeitos
                 if (!procedimentoEscopoServico.EscopoDesistido)
                 {
                     ProcedimentoEscopoSerproViewListInfo PEListInfo;
-                    // This return leaves the constructor entirely, not just the loop. A single
-                    // scope whose lookup fails drops every later section (contacts,
-                    // characteristics, gases, GNV, observations, stamp, mechanized inspection),
-                    // and the scopes already added stay in the list.
+                    // A scope whose lookup fails is skipped, and construction goes on with the
+                    // remaining scopes and data.
                     if (!ProcedimentoEscopoSerproViewListInfo.TryGetById(procedimentoEscopoServico.ProcedimentoEscopoId, out PEListInfo).Sucesso)
-                        return;
+                        continue;
 
                     foreach (ProcedimentoEscopoSerproViewChildInfo procedimentoEscopo in PEListInfo)
                     {
@@ -1374,10 +1372,9 @@ namespace SIV.Library.SERPRO.Relatorios.Defeitos
             //CARACTERISTICAS
             CaracteristicaSerproViewListInfo CaracteristicaSerproViewListInfoAtual;
             // This is the second lookup of the same characteristic id, after the one at the
-            // marca/modelo step. A failure here returns with the contacts already filled in but
-            // leaves gases, GNV, observations, unit data and brake results at their defaults.
+            // marca/modelo step. A failure here stops construction with an exception.
             if (!CaracteristicaSerproViewListInfo.TryGetById(servicoInstance.CaracteristicaAtualSerproId, out CaracteristicaSerproViewListInfoAtual).Sucesso)
-                return;
+                throw new InvalidOperationException("Não foi possível obter a característica SERPRO do serviço.");
 
             if (CaracteristicaSerproViewListInfoAtual.Count > 0)
             {
@@ -1477,7 +1474,7 @@ namespace SIV.Library.SERPRO.Relatorios.Defeitos
 
             // The audit notice goes first, with no trailing newline, so the first observation is
             // appended directly after it on the same line.
-            if (servicoInstance.TipoServico == TipoServicoEnum.LaudoAuditoria)
+            if (servicoInstance.TipoServico == TipoServicoEnum.LaudoAuditoria || servicoInstance.TipoServico == TipoServicoEnum.LaudoAuditoriaSerpro)
             {
                 _observacoesCsv += "ESTE DOCUMENTO FOI EMITIDO UTILIZANDO O FLUXO DE AUDITORIA/TREINAMENTO E NÃO É VÁLIDO";
             }
