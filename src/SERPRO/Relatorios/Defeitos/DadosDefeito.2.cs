@@ -9,6 +9,7 @@ namespace SIV.Library.SERPRO.Relatorios.Defeitos
     /// <summary>
     /// One read-only report line for a defect, filled only through the internal constructor.
     /// </summary>
+    [Serializable()]
     public class DadosDefeitoChild : ReadOnlyBase<DadosDefeitoChild>
     {
         #region Propriedades
