@@ -3,6 +3,7 @@ using Otimiza;
 
 namespace SIV.Library.Relatorios.TempoCSV {
 
+[Serializable()]
 public class InspecoesPendentesChildInfo : Csla.ReadOnlyBase<InspecoesPendentesChildInfo> {
 
     #region Atributos
