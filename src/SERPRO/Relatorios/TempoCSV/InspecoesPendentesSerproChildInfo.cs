@@ -6,6 +6,7 @@ using OtimizaCoreSF;
 
 namespace SIV.Library.SERPRO.Relatorios.TempoCSV
 {
+    [Serializable()]
     public class InspecoesPendentesSerproChildInfo : ReadOnlyBase<InspecoesPendentesSerproChildInfo>
     {
         #region Business Propertys
