@@ -4,6 +4,7 @@ namespace SIV.Library.SisLit.Report
   /// Exhaust gas readings for a fuel set and a natural gas set. Each set has two groups with CO,
   /// DL, HC and RPM values. PossuiDados is an independent flag, and every reading defaults to zero.
   /// </summary>
+  [System.Serializable]
   public class AnaliseGases
   {
     private bool _possuiDados;
