@@ -6,6 +6,7 @@ namespace SIV.Library.SisLit.Report
   /// strings and the two array fields start as empty arrays, so a freshly built instance yields no
   /// nulls for a report to format.
   /// </summary>
+  [System.Serializable]
   public class DadosEquipamentoSisLit
   {
     private string _fabricanteNome = string.Empty;
