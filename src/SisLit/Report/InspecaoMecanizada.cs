@@ -1,9 +1,9 @@
 namespace SIV.Library.SisLit.Report
 {
     /// <summary>
-    /// Mechanized test results. This class is not marked Serializable, unlike DadosLaudoSisLit,
-    /// which holds one.
+    /// Mechanized test results, held by DadosLaudoSisLit.
     /// </summary>
+    [System.Serializable]
     public class InspecaoMecanizada
     {
         /// <summary>
