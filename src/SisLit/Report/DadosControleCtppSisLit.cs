@@ -1,5 +1,6 @@
 namespace SIV.Library.SisLit.Report
 {
+    [System.Serializable]
     public class DadosControleCtppSisLit
     {
         private long _numero = 0;
