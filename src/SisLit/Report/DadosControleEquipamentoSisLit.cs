@@ -1,5 +1,6 @@
 namespace SIV.Library.SisLit.Report
 {
+    [System.Serializable]
     public class DadosControleEquipamentoSisLit
     {
         private long _numero = 0;
