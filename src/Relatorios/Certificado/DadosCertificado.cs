@@ -3971,8 +3971,7 @@ namespace SIV.Library.Relatorios.Certificado
             this._tipoCsvId = this.servicoInstance.TipoCsvId;
             this._tipoCsvSerproId = this.servicoInstance.TipoCsvSerproId;
 
-            // The "hh" format gives a 12-hour clock with no AM/PM marker.
-            ValidateIsEmpty(this.servicoInstance.AberturaDataHora.ToString("dd/MM/yyyy hh:mm:ss"), out this._servicoAberturaDataHoraString);
+            ValidateIsEmpty(this.servicoInstance.AberturaDataHora.ToString("dd/MM/yyyy HH:mm:ss"), out this._servicoAberturaDataHoraString);
             ValidateIsEmpty(this.servicoInstance.Chassi, out this._servicoChassi);
 
             // "REM" is appended only to a non-empty chassis that is flagged as remarked.
@@ -4201,10 +4200,10 @@ namespace SIV.Library.Relatorios.Certificado
 
                     ProcedimentoEscopoSerproViewListInfo procedimentoEscopoSerproViewListInfo = null;
 
-                    // A failed lookup ends the whole constructor, not only this loop.
+                    // A failed lookup skips only this scope; construction goes on.
                     if (!ProcedimentoEscopoSerproViewListInfo.TryGetById(item.ProcedimentoEscopoId, out procedimentoEscopoSerproViewListInfo).Sucesso)
                     {
-                        return;
+                        continue;
                     }
 
                     foreach (ProcedimentoEscopoSerproViewChildInfo item2 in procedimentoEscopoSerproViewListInfo)
@@ -4372,7 +4371,7 @@ namespace SIV.Library.Relatorios.Certificado
                 CaracteristicaSerproViewListInfo caracteristicaSerproViewListInfo;
                 if (!CaracteristicaSerproViewListInfo.TryGetById(this.servicoInstance.CaracteristicaCrlvSerproId, out caracteristicaSerproViewListInfo).Sucesso)
                 {
-                    return;
+                    throw new InvalidOperationException("Não foi possível obter a característica SERPRO do CRLV do serviço.");
                 }
 
                 if (caracteristicaSerproViewListInfo.Count > 0)
@@ -4469,7 +4468,7 @@ namespace SIV.Library.Relatorios.Certificado
                 CaracteristicaSerproViewListInfo caracteristicaSerproViewListInfo;
                 if (!CaracteristicaSerproViewListInfo.TryGetById(this.servicoInstance.CaracteristicaAtualSerproId, out caracteristicaSerproViewListInfo).Sucesso)
                 {
-                    return;
+                    throw new InvalidOperationException("Não foi possível obter a característica SERPRO do serviço.");
                 }
 
                 if (caracteristicaSerproViewListInfo.Count > 0)
