@@ -1254,13 +1254,10 @@ namespace SIV.Library.Relatorios.NaoConformidades
             {
                 CaracteristicaSerpro caracteristicaInstancia;
 
-                // If the characteristic lookup fails, the constructor returns at once. Every field
-                // assigned after this point keeps its declared default: empty strings, zero
-                // measurements, a null nonconformity list, null cylinders.
-                // GetDataSetRepresentation fills those nulls before building the data set.
+                // If the characteristic lookup fails, construction stops with an exception.
                 if (!CaracteristicaSerpro.TryGet(servicoInstance.CaracteristicaAtualSerproId, out caracteristicaInstancia).Sucesso)
                 {
-                    return;
+                    throw new InvalidOperationException("Não foi possível obter a característica SERPRO do serviço.");
                 }
 
                 _combustivel = caracteristicaInstancia.Combustivel;
@@ -1310,12 +1307,10 @@ namespace SIV.Library.Relatorios.NaoConformidades
             {
                 CaracteristicaSerproViewListInfo caracteristicaListaInstance;
                 
-                // A failed lookup here also ends construction early. Contacts, gas analysis,
-                // natural-gas data, observations, authorizations and brake tests are then never
-                // loaded.
+                // A failed lookup here also stops construction with an exception.
                 if (!CaracteristicaSerproViewListInfo.TryGetById(servicoInstance.CaracteristicaAtualSerproId, out caracteristicaListaInstance).Sucesso)
                 {
-                    return;
+                    throw new InvalidOperationException("Não foi possível obter a característica SERPRO do serviço.");
                 }
 
                 // Only the first characteristic row is used for the brand and model.
@@ -1492,11 +1487,10 @@ namespace SIV.Library.Relatorios.NaoConformidades
             {
                 CaracteristicaSerproViewListInfo caracteristicaListaInstance;
 
-                // A failed lookup at this point skips everything after it, including the stamp,
-                // logo, authorization and brake-test data. Contacts were already filled above.
+                // A failed lookup at this point stops construction with an exception.
                 if (!CaracteristicaSerproViewListInfo.TryGetById(servicoInstance.CaracteristicaAtualSerproId, out caracteristicaListaInstance).Sucesso)
                 {
-                    return;
+                    throw new InvalidOperationException("Não foi possível obter a característica SERPRO do serviço.");
                 }
 
                 if (caracteristicaListaInstance.Count > 0)
@@ -1642,7 +1636,7 @@ namespace SIV.Library.Relatorios.NaoConformidades
 
             // The audit notice is placed first in the observations text, ahead of the service
             // observations appended below.
-            if (servicoInstance.TipoServico == TipoServicoEnum.LaudoAuditoria)
+            if (servicoInstance.TipoServico == TipoServicoEnum.LaudoAuditoria || servicoInstance.TipoServico == TipoServicoEnum.LaudoAuditoriaSerpro)
             {
                 _observacoesCsv += "ESTE DOCUMENTO FOI EMITIDO UTILIZANDO O FLUXO DE AUDITORIA/TREINAMENTO E NÃO É VÁLIDO";
             }
