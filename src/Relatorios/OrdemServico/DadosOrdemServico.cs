@@ -2394,7 +2394,7 @@ namespace SIV.Library.Relatorios.OrdemServico
                 this._servicoGNV = servicoInstance.IsEscopoGnv;
             }
 
-            if (servicoInstance.TipoServico == TipoServicoEnum.LaudoAuditoria)
+            if (servicoInstance.TipoServico == TipoServicoEnum.LaudoAuditoria || servicoInstance.TipoServico == TipoServicoEnum.LaudoAuditoriaSerpro)
             {
                 // The audit warning is appended after ValidateIsEmpty has run, so an empty
                 // observation becomes "ND" followed by the warning line.
