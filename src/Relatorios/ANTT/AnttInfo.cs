@@ -469,7 +469,7 @@ namespace SIV.Library.Relatorios.ANTT
                 {
                     SIV.Library.SERPRO.Caracteristicas.CaracteristicaSerpro caracteristicaSerpro;
                     if (!SIV.Library.SERPRO.Caracteristicas.CaracteristicaSerpro.TryGet(servicoInstance.CaracteristicaAtualSerproId, out caracteristicaSerpro).Sucesso)
-                        return;
+                        throw new InvalidOperationException("Não foi possível carregar a característica SERPRO do serviço.");
 
                     // Age is the current calendar year minus the manufacture year, so only whole
                     // years count. A vehicle made in 2009 and checked in 2024 is 15 and gets one
