@@ -310,6 +310,8 @@ namespace SIV.Library.Relatorios.LIT
             catch (DataPortalException ex)
             {
                 RowNotFoundException erro = ex.BusinessException as RowNotFoundException;
+                if (erro == null)
+                    throw;
             }
 
             // Only the date part of the opening timestamp is kept, so the expiry computed below
