@@ -4643,14 +4643,14 @@ namespace SIV.Library.Relatorios.Certificado
                 this._gnvInstaladorIdentificacaoNome = string.Format("{0} / {1}", this._gnvInstaladorIdentificacao, this._gnvInstaladorNome);
             }
 
-            // A failure while loading the cylinders is ignored. _dadosCilindros stays null until
-            // GetDataSetRepresentation creates an empty list.
+            // A missing GNV record gives an empty list; any other failure is passed on.
             try
             {
                 this._dadosCilindros = DadosCertificadoCilindrosListInfo.GetDadosCertificadoCilindrosListInfo(servico);
             }
             catch (Exception)
             {
+                throw;
             }
 
             #endregion
