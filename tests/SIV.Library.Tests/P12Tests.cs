@@ -205,6 +205,14 @@ namespace SIV.Library.Tests
             Assert.Equal("ART9", Linha(LITInfo.GetLITInfo(servico, inspecao, "ART9").GetDataSetRepresentation(), "Lit")["NumeroART"]);
             Assert.Contains("B200", (string)Linha(DadosSelo.GetSelo(servico, inspecao).GetDataSetRepresentation(), "Selo")["NumeroSerieCilindro"]);
             Assert.Equal("JJL7101", Linha(DadosSeloAcessibilidade.GetDadosSelo(servico, inspecao).GetDataSetRepresentation(), "Selo")["PlacaVeiculo"]);
+
+            // An afternoon opening prints on the 24-hour clock, and the portaria's regulation is printed.
+            servico.AberturaDataHora = DateTime.Today.AddHours(14).AddMinutes(5);
+            foreach (var laudo in new[] { Laudos.GetLaudosPersonalizados(servico, inspecao).GetDataSetRepresentation(), DadosDeclaracao.GetLaudosPersonalizados(servico, inspecao).GetDataSetRepresentation() })
+            {
+                Assert.EndsWith(" 14:05:00", (string)Linha(laudo, "Laudo")["ServicoAberturaDataHoraString"]);
+                Assert.Equal("RTQ", Linha(laudo, "Laudo")["ServicoRegulamento"]);
+            }
         }
 
         [Fact]
@@ -226,6 +234,11 @@ namespace SIV.Library.Tests
             var pendente = InspecoesPendentesList.GetTempoCSV().Single(p => p.Placa.StartsWith("JJL720"));
             Assert.Equal("JJL7205", pendente.Placa);
             Assert.Equal("FIAT/UNO", pendente.MarcaModelo);
+
+            // An order waiting since yesterday shows all the hours it has been open.
+            int antiga = Banco.Executar("INSERT INTO Servicos (ServicoNumero, Placa, Prisma, Status, CaracteristicaAtualId, RegistroVersao) VALUES (72026, 'JJL7226', 9, 0, @p0, 0)", caracteristica);
+            Banco.Executar("INSERT INTO Inspecoes (ServicoId, AberturaDataHora, RegistroVersao) VALUES (@p0, @p1, 0)", antiga, Otimiza.InternalDateTime.Now.AddHours(-26));
+            Assert.StartsWith("26:", InspecoesPendentesList.GetTempoCSV().Single(p => p.Placa == "JJL7226").TempoAberturaString);
         }
 
         [Fact]

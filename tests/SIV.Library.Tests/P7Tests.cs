@@ -120,6 +120,7 @@ namespace SIV.Library.Tests
             var porValor = PorValor.Get(DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1), "CONFIRMADO", "RECEBER", string.Empty);
             var item = porValor.ConfirmadosList.Single(i => i.Id == lancamento.Id);
             Assert.Equal("ABC1234", item.Placa);
+            Assert.Equal(DateTime.Today, item.Data.Date);
             Assert.Equal(porValor.ConfirmadosList.Sum(i => i.Valor), porValor.Saldo);
             Assert.NotNull(porValor.GetDataSetRepresentation().Tables["ConfirmadosItens"]);
             Assert.NotEmpty(LancamentosPorContatoViewListInfo.Get());
