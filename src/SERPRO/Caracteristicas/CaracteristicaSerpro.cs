@@ -984,6 +984,14 @@ namespace SIV.Library.SERPRO.Caracteristicas {
             return CommonRules.StringRequired(target, e);
         }
 
+        private static bool StringMaxLengthLaudoSerpro(object target, RuleArgs e)
+        {
+            CaracteristicaSerpro obj = (CaracteristicaSerpro)target;
+            if (obj._tipoServico != SIV.Library.Servicos.TipoServicoEnum.LaudoSerpro || !obj._consultouBin)
+                return true;
+            return CommonRules.StringMaxLength(target, e);
+        }
+
         private void AddCustomRules()
         {
             //Aqui podem ser adicionadas regras de validação específicas deste objeto
@@ -1044,9 +1052,8 @@ namespace SIV.Library.SERPRO.Caracteristicas {
 			ValidationRules.AddRule(CommonRules.StringMaxLength,
 				new CommonRules.MaxLengthRuleArgs("Chassi", 40));
 
-            if (_tipoServico == SIV.Library.Servicos.TipoServicoEnum.LaudoSerpro && _consultouBin)
-			    ValidationRules.AddRule(CommonRules.StringMaxLength,
-				    new CommonRules.MaxLengthRuleArgs("TipoMontagem", 50));
+			ValidationRules.AddRule(StringMaxLengthLaudoSerpro,
+				new CommonRules.MaxLengthRuleArgs("TipoMontagem", 50));
 
 			ValidationRules.AddRule(CommonRules.StringMaxLength,
 				new CommonRules.MaxLengthRuleArgs("NumeroEixosAuxiliar", 20));
