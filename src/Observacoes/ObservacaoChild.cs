@@ -124,12 +124,14 @@ namespace SIV.Library.Observacoes
         private ObservacaoChild(int servicoId)
         {
             _servicoId = servicoId;
+            MarkAsChild();
 
             ValidationRules.CheckRules();
         }
 
         private ObservacaoChild(SafeDataReader dr)
         {
+            MarkAsChild();
             Fetch(dr);
         }
         #endregion
