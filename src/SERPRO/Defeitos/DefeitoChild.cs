@@ -306,12 +306,14 @@ namespace SIV.Library.SERPRO.Defeitos
         private DefeitoChild()
         {
             //por meio da factory new
+            MarkAsChild();
             ValidationRules.CheckRules();
         }
 
         private DefeitoChild(SafeDataReader dr)
         {
             //por meio da factory get
+            MarkAsChild();
             Fetch(dr);
         }
 
