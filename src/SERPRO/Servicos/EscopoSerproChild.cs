@@ -74,10 +74,12 @@ namespace SIV.Library.SERPRO.Servicos
         private EscopoSerproChild(Guid escopoId)
         {
             _escopoId = escopoId;
+            MarkAsChild();
             ValidationRules.CheckRules();
         }
         private EscopoSerproChild(SafeDataReader dr)
         {
+            MarkAsChild();
             Fetch(dr);
         }
         private void Fetch(SafeDataReader dr)
