@@ -132,11 +132,13 @@ namespace SIV.Library.SERPRO.ProcedimentosEscoposServicos
             _procedimentoEscopoId = procedimentoEscopoId;
             _escopoDesistido = escopoDesistido;
             _escopoReavaliado = escopoReavaliado;
+            MarkAsChild();
             this.ValidationRules.CheckRules();
         }
 
         private ProcedimentoEscopoServicoSerproChild(SafeDataReader dr)
         {
+            MarkAsChild();
             Fetch(dr);
         }
         #endregion
@@ -178,6 +180,7 @@ namespace SIV.Library.SERPRO.ProcedimentosEscoposServicos
                 return;
 
             ExecuteInsert(cn, parent);
+            _servicoId = parent.Id;
 
             MarkOld();
 
