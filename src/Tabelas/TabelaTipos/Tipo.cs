@@ -231,8 +231,7 @@ namespace SIV.Library.Tabelas.TabelaTipos
 
         /// <summary>
         /// Looks the row up by id and creates it only when the fetch fails with
-        /// RowNotFoundException. Any other DataPortalException is swallowed and null is returned,
-        /// so callers must handle a null result.
+        /// RowNotFoundException. Any other DataPortalException is passed on to the caller.
         /// </summary>
         public static Tipo InsertIfNotExists(int id, string descricao)
         {
@@ -251,6 +250,8 @@ namespace SIV.Library.Tabelas.TabelaTipos
                     // object returned.
                     tipo = tipo.Save();
                 }
+                else
+                    throw;
             }
             return tipo;
         }
