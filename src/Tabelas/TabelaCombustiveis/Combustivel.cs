@@ -229,8 +229,8 @@ namespace SIV.Library.Tabelas.TabelaCombustiveis
 
         /// <summary>
         /// Returns the stored fuel when the id exists and leaves its description unchanged even if
-        /// descricao differs. Otherwise it inserts a new fuel. Other fetch failures are caught and
-        /// null is returned, while errors from the save itself propagate.
+        /// descricao differs. Otherwise it inserts a new fuel. Other fetch failures and errors from
+        /// the save itself propagate.
         /// </summary>
         public static Combustivel InsertIfNotExists(int id, string descricao)
         {
@@ -249,6 +249,8 @@ namespace SIV.Library.Tabelas.TabelaCombustiveis
                     // Save returns a new instance, so the result must replace the local reference.
                     combustivel = combustivel.Save();
                 }                
+                else
+                    throw;
             }
 
             return combustivel;
