@@ -227,8 +227,8 @@ namespace SIV.Library.Tabelas.TabelaCores
 
         /// <summary>
         /// Returns the stored colour when the id exists and leaves its description unchanged even
-        /// if descricao differs. Otherwise it inserts a new colour. Other fetch failures are caught
-        /// and null is returned, while errors from the save itself propagate.
+        /// if descricao differs. Otherwise it inserts a new colour. Other fetch failures and errors
+        /// from the save itself propagate.
         /// </summary>
         public static Cor InsertIfNotExists(int id, string descricao)
         {
@@ -246,6 +246,8 @@ namespace SIV.Library.Tabelas.TabelaCores
                     // Save returns a new instance, so the result must replace the local reference.
                     cor = cor.Save();
                 }
+                else
+                    throw;
             }
 
             return cor;
