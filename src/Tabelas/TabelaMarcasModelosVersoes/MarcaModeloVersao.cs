@@ -86,8 +86,10 @@ namespace SIV.Library.Tabelas.TabelaMarcasModelosVersoes
 				{
 					marcaModeloVersao = MarcaModeloVersao.NewMarcaModeloVersao(id);
 					marcaModeloVersao.Descricao = descricao;
-					marcaModeloVersao.Save();
+					marcaModeloVersao = marcaModeloVersao.Save();
 				}
+				else
+					throw;
 			}
 
 			return marcaModeloVersao;
