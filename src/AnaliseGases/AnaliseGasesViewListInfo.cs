@@ -167,6 +167,7 @@ namespace SIV.Library.AnaliseGases
                         catch
                         {
                             _count = 0;
+                            throw;
                         }
                     }
                 }
