@@ -262,6 +262,7 @@ namespace SIV.Library.Caracteristicas
                         catch(Exception)
                         {
                             _count = 0;
+                            throw;
                         }
 
                     }
