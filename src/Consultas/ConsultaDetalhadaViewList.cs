@@ -697,6 +697,7 @@ namespace SIV.Library.Consultas
                         catch
                         {
                             _count = 0;
+                            throw;
                         }
                     }
                 }
