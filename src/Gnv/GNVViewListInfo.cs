@@ -75,6 +75,7 @@ namespace SIV.Library.Gnv
                         catch
                         {
                             _count = 0;
+                            throw;
                         }
                     }
                 }
