@@ -194,6 +194,7 @@ namespace SIV.Library.Inspecoes
                         catch
                         {
                             _count = 0;
+                            throw;
                         }
                     }
                 }
