@@ -198,6 +198,7 @@ namespace SIV.Library.Tabelas.Bancos
                         catch
                         {
                             _count = 0;
+                            throw;
                         }
 					}
 				}
