@@ -166,6 +166,7 @@ namespace SIV.Library.Tabelas.TabelaCertificado
                         catch
                         {
                             _count = 0;
+                            throw;
                         }
                     }
                 }
