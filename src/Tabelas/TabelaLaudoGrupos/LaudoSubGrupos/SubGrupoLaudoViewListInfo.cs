@@ -124,6 +124,7 @@ namespace SIV.Library.Tabelas.TabelaLaudoGrupos.LaudoSubGrupos
                     catch
                     {
                         _count = 0;
+                        throw;
                     }
                     
                 }
