@@ -132,6 +132,7 @@ namespace SIV.Library.Tabelas.TabelaRelatorios
           catch
           {
             _count = 0;
+            throw;
           }
         }
       }
