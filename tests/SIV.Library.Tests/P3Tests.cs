@@ -170,6 +170,15 @@ namespace SIV.Library.Tests
             var ex = Assert.ThrowsAny<DataPortalException>(() => repetido.Save());
             Assert.IsType<DatabaseValidationException>(ex.BusinessException);
 
+            // The conclusion type chosen through the enum property also satisfies its rule.
+            var porEnum = SubGrupoLaudo.NewSubGrupoLaudo();
+            porEnum.TipoLaudoId = 1;
+            porEnum.Descricao = "Inspeção semestral";
+            porEnum.Validade = 6;
+            porEnum.LaudoId = laudo.Id;
+            porEnum.TipoConclusaoLaudo = TipoConclusaoLaudoEnum.ResultadoLaudo;
+            Assert.True(porEnum.Save().Id > 0);
+
             var observacao = Observacao.NewObservacao();
             observacao.Descricao = "Veículo apresentado sujo";
             observacao = observacao.Save();

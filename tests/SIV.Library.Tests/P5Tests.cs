@@ -97,6 +97,7 @@ namespace SIV.Library.Tests
             Assert.Equal("JJE2601", vista.Placa);
             Assert.Equal(inspecao.DravolinCsvNumero, vista.DravolinCsvNumero);
             Assert.Equal(inspecao.Id, InspecaoViewListInfo.Get("ServicoId = " + servico.Id, "Id DESC", 1, 10).Single().Id);
+            Assert.Equal(inspecao.Id, InspecaoViewListInfo.GetAbertaPorServicoId(servico.Id).Single().Id);
 
             // A second inspection of the order is its newest one.
             var nova = Inspecao.NewInspecao(servico.Id, "1.0");

@@ -242,6 +242,9 @@ namespace SIV.Library.Tests
             var comparador = CaracteristicasComparadorSinalizador.GetComparador(lida, copia);
             Assert.Equal(System.Drawing.Color.White, comparador.Placa);
             Assert.NotEqual(System.Drawing.Color.White, comparador.Cor);
+            int diferencas = comparador.NumeroAlteracoes;
+            Assert.NotEqual(System.Drawing.Color.White, comparador.Cor);
+            Assert.Equal(diferencas, comparador.NumeroAlteracoes);
 
             var nova = Caracteristica.GerarCaracteristicaParaCorrecao(servico.Id);
             Assert.NotEqual(c.Id, nova.Id);
@@ -261,6 +264,11 @@ namespace SIV.Library.Tests
             vazia.EspecieVeiculo = ""; vazia.Combustivel = "";
             vazia.VerificarCamposVazios();
             Assert.Equal(new[] { "N/I", "N/I", "N/I", "N/I" }, new[] { vazia.Carrocaria, vazia.EspecieVeiculo, vazia.Cor, vazia.Combustivel });
+
+            // A certificate's characteristics may be saved without a chassis.
+            var certificado = Caracteristica.NewCaracteristica(TipoServicoEnum.Certificado);
+            certificado.ServicoId = servico.Id; certificado.MarcaModelo = "VW/GOL";
+            Assert.True(certificado.Save().Id > 0);
         }
 
         [Fact]

@@ -147,6 +147,7 @@ namespace SIV.Library.Tests
             var lidos = DefeitoList.Get(5601);
             Assert.Equal(new[] { "1.2.3", "1.2.4" }, lidos.Select(d => d.DefeitoCodigo).OrderBy(c => c));
             Assert.All(lidos, d => Assert.Equal("DEFEITO 1.2", d.ElementoDescricao));
+            Assert.True(lidos.GrupoPossuiDefeito("1"));
         }
 
         [Fact]
