@@ -125,7 +125,9 @@ namespace SIV.Library.SisLit.DocumentosInspecoes
                     DocumentoInspecao child;
                     if (item.Id == Guid.Empty)
                     {
-                         DocumentoInspecao.TryNew(item.ProjetoDocumentoAnexoId, _inspecaoId, item.DiretorioPadraoDocAnexo, out child);
+                         var mensagem = DocumentoInspecao.TryNew(item.ProjetoDocumentoAnexoId, _inspecaoId, item.DiretorioPadraoDocAnexo, out child);
+                         if (!mensagem.Sucesso)
+                             throw new Exception(mensagem.Descricao, mensagem.Exception);
                          child.ArquivoEnviadoWS = item.ArquivoEnviadoWS;
                          child.NomeArquivo = item.NomeArquivo;
                          child.TipoArquivo = item.TipoArquivo;
