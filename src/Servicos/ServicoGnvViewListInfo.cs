@@ -210,7 +210,7 @@ namespace SIV.Library.Servicos
                     }
                     catch
                     {
-                        this._count = 0;
+                        throw;
                     }
                 }
             }
