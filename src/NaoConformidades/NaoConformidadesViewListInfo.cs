@@ -139,7 +139,7 @@ namespace SIV.Library.NaoConformidades
           }
           catch
           {
-            _count = 0;
+            throw;
           }
         }
       }
