@@ -299,7 +299,7 @@ namespace SIV.Library.Recebimentos
                     }
                     catch
                     {
-                        _count = 0;
+                        throw;
                     }
                 }
             }
