@@ -220,7 +220,7 @@ namespace SIV.Library.Servicos
             string filtro = string.Empty;
             if (placa.Trim().Length == 7)
             {
-                filtro = string.Format("Placa = '{0}'", EscaparTexto(placa));
+                filtro = string.Format("Placa = '{0}'", EscaparTexto(placa.Trim()));
             }
             else if (chassi.Length > 0)
             {
@@ -248,7 +248,7 @@ namespace SIV.Library.Servicos
             string filtro = string.Empty;
             if (placa.Trim().Length == 7)
             {
-                filtro = string.Format("Placa = '{0}'", EscaparTexto(placa));
+                filtro = string.Format("Placa = '{0}'", EscaparTexto(placa.Trim()));
             }
             else if (chassi.Length > 0)
             {
@@ -307,7 +307,7 @@ namespace SIV.Library.Servicos
             string filtro = string.Empty;
             if (placa.Trim().Length == 7)
             {
-                filtro = string.Format("Placa = '{0}'", EscaparTexto(placa));
+                filtro = string.Format("Placa = '{0}'", EscaparTexto(placa.Trim()));
             }
             else if (chassi.Length > 0)
             {
