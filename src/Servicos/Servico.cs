@@ -489,9 +489,9 @@ namespace SIV.Library.Servicos
             get { return _aprovouDivergenciasUsuarioNome; }
             set
             {
-                // Unlike most string setters here, null is not normalised. A null field would
-                // throw on Equals, and a null value would be stored as is.
-                if (!_aprovouDivergenciasUsuarioNome.Equals(value))
+                // Unlike most string setters here, null is not normalised. The comparison is
+                // null-safe, and a null value would be stored as is.
+                if (_aprovouDivergenciasUsuarioNome != value)
                 {
                     _aprovouDivergenciasUsuarioNome = value;
                     PropertyHasChanged("AprovouDivergenciasUsuarioNome");
@@ -841,7 +841,7 @@ namespace SIV.Library.Servicos
             get { return _indicacaoNome; }
             set
             {
-                if (!_indicacaoNome.Equals(value))
+                if (_indicacaoNome != value)
                 {
                     _indicacaoNome = value;
                     PropertyHasChanged("IndicacaoNome");
@@ -930,7 +930,7 @@ namespace SIV.Library.Servicos
             get { return _ordemServicoEmitidoUsuarioNome; }
             set
             {
-                if (!_ordemServicoEmitidoUsuarioNome.Equals(value))
+                if (_ordemServicoEmitidoUsuarioNome != value)
                 {
                     // Only the field is updated, so the issuer's display name never marks the
                     // object dirty and never raises a notification.
@@ -973,7 +973,7 @@ namespace SIV.Library.Servicos
             get { return _csvEmitidoUsuarioNome; }
             set
             {
-                if (!_csvEmitidoUsuarioNome.Equals(value))
+                if (_csvEmitidoUsuarioNome != value)
                 {
                     _csvEmitidoUsuarioNome = value;
                     //Não Altera o Status dirty do objeto
@@ -1010,7 +1010,7 @@ namespace SIV.Library.Servicos
             get { return _ncEmitidoUsuarioNome; }
             set
             {
-                if (!_ncEmitidoUsuarioNome.Equals(value))
+                if (_ncEmitidoUsuarioNome != value)
                 {
                     _ncEmitidoUsuarioNome = value;
                     // Unlike the other issuer names, this name does raise a change notification
@@ -1050,7 +1050,7 @@ namespace SIV.Library.Servicos
             get { return _seloEmitidoUsuarioNome; }
             set
             {
-                if (!_seloEmitidoUsuarioNome.Equals(value))
+                if (_seloEmitidoUsuarioNome != value)
                 {
                     _seloEmitidoUsuarioNome = value;
                     //Não Altera o Status dirty do objeto
@@ -1088,7 +1088,7 @@ namespace SIV.Library.Servicos
             get { return _laudoEmitidoUsuarioNome; }
             set
             {
-                if (!_laudoEmitidoUsuarioNome.Equals(value))
+                if (_laudoEmitidoUsuarioNome != value)
                 {
                     _laudoEmitidoUsuarioNome = value;
                     //Não Altera o Status dirty do objeto
@@ -1302,7 +1302,7 @@ namespace SIV.Library.Servicos
             get { return _aNTTEmitidoUsuarioNome; }
             set
             {
-                if (!_aNTTEmitidoUsuarioNome.Equals(value))
+                if (_aNTTEmitidoUsuarioNome != value)
                 {
                     _aNTTEmitidoUsuarioNome = value;
                     //Não Altera o Status dirty do objeto
