@@ -41,6 +41,7 @@ namespace SIV.Library.Servicos
         {
            _escopoId = escopoId;
            _escopoNome = escopoNome.ToUpper();
+            MarkAsChild();
 
             ValidationRules.CheckRules();
         }
@@ -51,6 +52,7 @@ namespace SIV.Library.Servicos
 
         private EscopoChild(SafeDataReader dr)
         {
+            MarkAsChild();
             Fetch(dr);
         }
 
