@@ -125,6 +125,7 @@ namespace SIV.Library.SisLit.Orgaos.OrgaosAcessos
         /// </summary>
         public OrgaoAcessoSisLitChild()
         {
+            MarkAsChild();
             ValidationRules.CheckRules();
         }
 
@@ -148,6 +149,7 @@ namespace SIV.Library.SisLit.Orgaos.OrgaosAcessos
             _acessoLinkServicoId = acessoLinkServicoId;
             _acessoNome = acessoNome;
             _situacao = acessoLinkServicoViewListInfo[0].AcessoLinkAtivo;
+            MarkAsChild();
 
 
             ValidationRules.CheckRules();
@@ -164,6 +166,7 @@ namespace SIV.Library.SisLit.Orgaos.OrgaosAcessos
         //*****************************************************
         private OrgaoAcessoSisLitChild(SafeDataReader dr)
         {
+            MarkAsChild();
             Fetch(dr);
         }
 
