@@ -209,7 +209,7 @@ namespace SIV.Library.RQA.FotosInspecoes
 
 		public byte[] ObterImagem(string caminhoRelativo)
         {
-			FileStream fs = new FileStream($"{caminhoRelativo}\\{_subPasta}", FileMode.Open);
+			FileStream fs = new FileStream($"{caminhoRelativo}\\{_subPasta}", FileMode.Open, FileAccess.Read, FileShare.Read);
 			Byte[] byte2 = ImageUtil.GetArrayFrom(ImageUtil.FromStream(fs));
 			fs.Flush();
 			fs.Close();
