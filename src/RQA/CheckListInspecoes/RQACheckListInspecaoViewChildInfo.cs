@@ -103,10 +103,9 @@ namespace SIV.Library.RQA.CheckListInspecoes
             get { return _descricaoAdicional; }
             set
             {
-                // Equals is called on the stored value, which the fetch fills from SafeDataReader
-                // as empty rather than null, so a null from the caller compares as different and
-                // is stored.
-                if (!_descricaoAdicional.Equals(value))
+                // The comparison is null-safe, so a null from the caller compares as different
+                // and is stored.
+                if (!string.Equals(_descricaoAdicional, value))
                 {
                     _descricaoAdicional = value;
                     _registroAlterado = true;
