@@ -162,7 +162,7 @@ namespace SIV.Library.SisLit.ProjetosDocumentosAnexo
 
             set
             {
-                if (!_padraoNomeShortGuid.Equals(value))
+                if (!string.Equals(_padraoNomeShortGuid, value))
                 {
                     _padraoNomeShortGuid = value;
                     PropertyHasChanged(nameof(PadraoNomeShortGuid));
