@@ -147,6 +147,7 @@ namespace SIV.Library.Tests
             const int inspecaoId = 3701;
             var lista = NaoConformidadeList.New();
             lista.IncluirNaoConformidade("1.1.1", inspecaoId, "INMETRO");
+            Assert.True(lista.GrupoPossuiNaoConformidade("1"));
             var ex = Assert.ThrowsAny<Exception>(() => lista.IncluirNaoConformidade("1.1.1", inspecaoId, "INMETRO"));
             Assert.Equal(SIVWinMensagens.MensagemAlerta.ItemNaoConformidadeJaIncluido, ex.Message);
             lista.Save();

@@ -125,6 +125,13 @@ namespace SIV.Library.Tests
             Assert.NotNull(porValor.GetDataSetRepresentation().Tables["ConfirmadosItens"]);
             Assert.NotEmpty(LancamentosPorContatoViewListInfo.Get());
 
+            // Editing a confirmed entry keeps the date it was confirmed on.
+            Banco.Executar("UPDATE Lancamentos SET DataConfirmado = '2020-01-02' WHERE Id = @p0", lancamento.Id);
+            var editado = Lancamento.Get(lancamento.Id);
+            editado.Historico = "LAUDO REVISTO";
+            editado.Save();
+            Assert.Equal(new DateTime(2020, 1, 2), Lancamento.Get(lancamento.Id).DataConfirmado);
+
             // Cancelling the service order's entries takes them out of the report and of the active list.
             Lancamento.CancelarLancamentosFinanceiros(40001);
             Assert.DoesNotContain(PorValor.Get(DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1), "TODOS", "TODOS", string.Empty).ConfirmadosList,
@@ -141,6 +148,12 @@ namespace SIV.Library.Tests
             lancamento.IndicacaoId = Guid.NewGuid();
             lancamento.ContatoId = Guid.NewGuid();
             Assert.False(lancamento.IsValid);
+
+            // A referral set after the contact breaks the rule too.
+            var indicado = Lancamento.New();
+            indicado.ContatoId = Guid.NewGuid();
+            indicado.IndicacaoId = Guid.NewGuid();
+            Assert.Contains(indicado.BrokenRulesCollection, r => r.Property == "ContatoId");
         }
 
         [Fact]
