@@ -45,9 +45,9 @@ CREATE TABLE MPIOCRParametros (
   TimeOut INT NOT NULL DEFAULT 0,
   Syntax VARCHAR(255) NOT NULL DEFAULT '',
   RecogMethod VARCHAR(255) NOT NULL DEFAULT '',
-  Hobj INT NOT NULL DEFAULT 0,
-  Opct INT NOT NULL DEFAULT 0,
-  Otol INT NOT NULL DEFAULT 0,
+  Hobj FLOAT NOT NULL DEFAULT 0,
+  Opct FLOAT NOT NULL DEFAULT 0,
+  Otol FLOAT NOT NULL DEFAULT 0,
   Volume INT NOT NULL DEFAULT 0,
   Bbw INT NOT NULL DEFAULT 0,
   Bbh INT NOT NULL DEFAULT 0,
@@ -185,7 +185,7 @@ CREATE TABLE Monitoramentos (
 
 CREATE TABLE Videos (
   Id INT NOT NULL AUTO_INCREMENT,
-  ProcessoId INT NOT NULL,
+  ProcessoId INT NULL,
   Nome VARCHAR(255) NOT NULL DEFAULT '',
   Canal TINYINT UNSIGNED NULL,
   SubPasta VARCHAR(255) NOT NULL DEFAULT '',
@@ -394,12 +394,12 @@ BEGIN
   SELECT t.* FROM MPIOCRParametros t WHERE t.Id = Id;
 END$$
 
-CREATE PROCEDURE AddMPIOCRParametros(IN Id INT, IN LinhaInspecao INT, IN ImageWidth INT, IN ImageHeight INT, IN InvertImage INT, IN RisizeImage INT, IN TopLines INT, IN BottomLines INT, IN KeepAspect INT, IN TimeOut INT, IN Syntax VARCHAR(255), IN RecogMethod VARCHAR(255), IN Hobj INT, IN Opct INT, IN Otol INT, IN Volume INT, IN Bbw INT, IN Bbh INT, IN Bbt INT, IN NMinObj INT, IN NMaxObj INT)
+CREATE PROCEDURE AddMPIOCRParametros(IN Id INT, IN LinhaInspecao INT, IN ImageWidth INT, IN ImageHeight INT, IN InvertImage INT, IN RisizeImage INT, IN TopLines INT, IN BottomLines INT, IN KeepAspect INT, IN TimeOut INT, IN Syntax VARCHAR(255), IN RecogMethod VARCHAR(255), IN Hobj FLOAT, IN Opct FLOAT, IN Otol FLOAT, IN Volume INT, IN Bbw INT, IN Bbh INT, IN Bbt INT, IN NMinObj INT, IN NMaxObj INT)
 BEGIN
   INSERT INTO MPIOCRParametros (Id, LinhaInspecao, ImageWidth, ImageHeight, InvertImage, RisizeImage, TopLines, BottomLines, KeepAspect, TimeOut, Syntax, RecogMethod, Hobj, Opct, Otol, Volume, Bbw, Bbh, Bbt, NMinObj, NMaxObj) VALUES (Id, LinhaInspecao, ImageWidth, ImageHeight, InvertImage, RisizeImage, TopLines, BottomLines, KeepAspect, TimeOut, Syntax, RecogMethod, Hobj, Opct, Otol, Volume, Bbw, Bbh, Bbt, NMinObj, NMaxObj);
 END$$
 
-CREATE PROCEDURE UpdateMPIOCRParametros(IN Id INT, IN LinhaInspecao INT, IN ImageWidth INT, IN ImageHeight INT, IN InvertImage INT, IN RisizeImage INT, IN TopLines INT, IN BottomLines INT, IN KeepAspect INT, IN TimeOut INT, IN Syntax VARCHAR(255), IN RecogMethod VARCHAR(255), IN Hobj INT, IN Opct INT, IN Otol INT, IN Volume INT, IN Bbw INT, IN Bbh INT, IN Bbt INT, IN NMinObj INT, IN NMaxObj INT)
+CREATE PROCEDURE UpdateMPIOCRParametros(IN Id INT, IN LinhaInspecao INT, IN ImageWidth INT, IN ImageHeight INT, IN InvertImage INT, IN RisizeImage INT, IN TopLines INT, IN BottomLines INT, IN KeepAspect INT, IN TimeOut INT, IN Syntax VARCHAR(255), IN RecogMethod VARCHAR(255), IN Hobj FLOAT, IN Opct FLOAT, IN Otol FLOAT, IN Volume INT, IN Bbw INT, IN Bbh INT, IN Bbt INT, IN NMinObj INT, IN NMaxObj INT)
 BEGIN
   UPDATE MPIOCRParametros t SET t.LinhaInspecao = LinhaInspecao, t.ImageWidth = ImageWidth, t.ImageHeight = ImageHeight, t.InvertImage = InvertImage, t.RisizeImage = RisizeImage, t.TopLines = TopLines, t.BottomLines = BottomLines, t.KeepAspect = KeepAspect, t.TimeOut = TimeOut, t.Syntax = Syntax, t.RecogMethod = RecogMethod, t.Hobj = Hobj, t.Opct = Opct, t.Otol = Otol, t.Volume = Volume, t.Bbw = Bbw, t.Bbh = Bbh, t.Bbt = Bbt, t.NMinObj = NMinObj, t.NMaxObj = NMaxObj WHERE t.Id = Id;
 END$$
@@ -456,9 +456,9 @@ BEGIN
   SELECT t.RegistroVersao INTO NewRegistroVersao FROM MPIVideoGrabber t WHERE t.Id = Id;
 END$$
 
-CREATE PROCEDURE DeleteMPIVideoGrabber(IN LinhaInspecao INT)
+CREATE PROCEDURE DeleteMPIVideoGrabber(IN Id INT)
 BEGIN
-  DELETE t FROM MPIVideoGrabber t WHERE t.LinhaInspecao = LinhaInspecao;
+  DELETE t FROM MPIVideoGrabber t WHERE t.Id = Id;
 END$$
 
 CREATE PROCEDURE MPICameraip_Get(IN Id CHAR(36))
@@ -626,13 +626,13 @@ END$$
 
 CREATE PROCEDURE AddVideo(IN ProcessoId INT, IN Nome VARCHAR(255), IN Canal TINYINT UNSIGNED, IN SubPasta VARCHAR(255), IN InicioDataHora DATETIME, IN TerminoDataHora DATETIME, IN Hash VARCHAR(255), IN CameraIpId CHAR(36), OUT NewId INT)
 BEGIN
-  INSERT INTO Videos (ProcessoId, Nome, Canal, SubPasta, InicioDataHora, TerminoDataHora, Hash, CameraIpId) VALUES (ProcessoId, Nome, Canal, SubPasta, InicioDataHora, TerminoDataHora, Hash, CameraIpId);
+  INSERT INTO Videos (ProcessoId, Nome, Canal, SubPasta, InicioDataHora, TerminoDataHora, Hash, CameraIpId) VALUES (NULLIF(ProcessoId, 0), Nome, Canal, SubPasta, InicioDataHora, TerminoDataHora, Hash, CameraIpId);
   SET NewId = LAST_INSERT_ID();
 END$$
 
 CREATE PROCEDURE UpdateVideo(IN Id INT, IN ProcessoId INT, IN Nome VARCHAR(255), IN Canal TINYINT UNSIGNED, IN SubPasta VARCHAR(255), IN InicioDataHora DATETIME, IN TerminoDataHora DATETIME, IN Hash VARCHAR(255), IN CameraIpId CHAR(36))
 BEGIN
-  UPDATE Videos t SET t.ProcessoId = ProcessoId, t.Nome = Nome, t.Canal = Canal, t.SubPasta = SubPasta, t.InicioDataHora = InicioDataHora, t.TerminoDataHora = TerminoDataHora, t.Hash = Hash, t.CameraIpId = CameraIpId WHERE t.Id = Id;
+  UPDATE Videos t SET t.ProcessoId = NULLIF(ProcessoId, 0), t.Nome = Nome, t.Canal = Canal, t.SubPasta = SubPasta, t.InicioDataHora = InicioDataHora, t.TerminoDataHora = TerminoDataHora, t.Hash = Hash, t.CameraIpId = CameraIpId WHERE t.Id = Id;
 END$$
 
 CREATE PROCEDURE DeleteVideo(IN Id INT)
