@@ -138,7 +138,7 @@ namespace SIV.Library.Videos
                         cm.CommandText = query;
 
                         try { _count = (int)cm.ExecuteScalar(); }
-                        catch { _count = 0; }
+                        catch { _count = 0; throw; }
                     }
                 }
             }
