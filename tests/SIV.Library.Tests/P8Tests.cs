@@ -95,6 +95,25 @@ namespace SIV.Library.Tests
             stream.Delete();
             stream.Save();
             Assert.ThrowsAny<Exception>(() => SIV.Library.MPI.Configuracoes.VideoStream.MPIVideoStream.Get(4303));
+
+            // A fetched video grabber deleted through Delete+Save is gone.
+            var grabber = MPIVideoGrabber.New(4304);
+            grabber.Save();
+            grabber = MPIVideoGrabber.Get(4304);
+            grabber.Delete();
+            grabber.Save();
+            Assert.ThrowsAny<Exception>(() => MPIVideoGrabber.Get(4304));
+
+            // OCR float parameters are stored as floats, on insert and on update.
+            var parametros = MPIOCRParametros.New(8607, 4304);
+            parametros.Hobj = 2.5f;
+            parametros.Save();
+            parametros = MPIOCRParametros.Get(8607);
+            parametros.Opct = 0.75f;
+            parametros.Save();
+            parametros = MPIOCRParametros.Get(8607);
+            Assert.Equal(2.5f, parametros.Hobj);
+            Assert.Equal(0.75f, parametros.Opct);
         }
 
         [Fact] // J44
@@ -226,6 +245,11 @@ namespace SIV.Library.Tests
             Assert.Single(lista);
             Assert.Equal(0, lista[0].Canal);
             Assert.Equal(video.Hash, VideoInfo.Get(processo.Id).Hash);
+
+            // A video unlinked from its process is read back unlinked.
+            Video.Get(video.Id).DesvincularProcesso();
+            Assert.Equal(0, Video.Get(video.Id).ProcessoId);
+            Assert.Empty(VideosViewListInfo.GetPorProcessoId(processo.Id));
         }
 
         [Fact] // J49: process photos written by the line, read by location
