@@ -719,7 +719,7 @@ namespace SIV.Library.Relatorios.Lancamentos
                         }
                         catch
                         {
-                            _count = 0;
+                            throw;
                         }
                     }
                 }
