@@ -104,7 +104,7 @@ namespace SIV.Library.Usuarios
 						}
 						catch
 						{
-							_count = 0;
+							throw;
 						}
 					}
 				}
