@@ -145,6 +145,7 @@ namespace SIV.Library.ProcedimentosEscoposServicos
             // if we're not dirty then don't update the database                
 
             ExecuteInsert(cn, parent);
+            _servicoId = parent.Id;
             this.MarkOld();
 
            UpdateChildren(cn);
