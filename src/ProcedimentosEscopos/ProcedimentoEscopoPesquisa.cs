@@ -239,18 +239,18 @@ namespace SIV.Library.ProcedimentosEscopos
             { builder.Append(string.Format("PortariaDescricao LIKE '{0}' AND ", FilterParser.Parse(_portariaDescricao))); }
             if (_genericFilter != string.Empty)
             {
-                _genericFilter = FilterParser.Parse(_genericFilter);
+                string genericFilter = FilterParser.Parse(_genericFilter);
                 builder.Append("(");
-                builder.Append(string.Format("TipoCsvNome LIKE '%{0}%' OR ", _genericFilter));
-                builder.Append(string.Format("PortariaNome LIKE '%{0}%' OR ", _genericFilter));
-                builder.Append(string.Format("TipoVeiculoNome LIKE '%{0}%' OR ", _genericFilter));
-                builder.Append(string.Format("EscopoDravolinNome LIKE '%{0}%' OR ", _genericFilter));
-                builder.Append(string.Format("EscopoMELMELINDescricao LIKE '%{0}%' OR ", _genericFilter));
-                builder.Append(string.Format("Procedimentos LIKE '%{0}%' OR ", _genericFilter));
-                builder.Append(string.Format("Valor LIKE '{0}' OR ", _genericFilter));
-                builder.Append(string.Format("ValorMinimo LIKE '{0}' OR ", _genericFilter));
-                builder.Append(string.Format("Ativo LIKE '{0}' OR ", _genericFilter));
-                builder.Append(string.Format("PortariaDescricao LIKE '{0}' OR ", _genericFilter));
+                builder.Append(string.Format("TipoCsvNome LIKE '%{0}%' OR ", genericFilter));
+                builder.Append(string.Format("PortariaNome LIKE '%{0}%' OR ", genericFilter));
+                builder.Append(string.Format("TipoVeiculoNome LIKE '%{0}%' OR ", genericFilter));
+                builder.Append(string.Format("EscopoDravolinNome LIKE '%{0}%' OR ", genericFilter));
+                builder.Append(string.Format("EscopoMELMELINDescricao LIKE '%{0}%' OR ", genericFilter));
+                builder.Append(string.Format("Procedimentos LIKE '%{0}%' OR ", genericFilter));
+                builder.Append(string.Format("Valor LIKE '{0}' OR ", genericFilter));
+                builder.Append(string.Format("ValorMinimo LIKE '{0}' OR ", genericFilter));
+                builder.Append(string.Format("Ativo LIKE '{0}' OR ", genericFilter));
+                builder.Append(string.Format("PortariaDescricao LIKE '{0}' OR ", genericFilter));
                 builder.Append(")");
             }
 
