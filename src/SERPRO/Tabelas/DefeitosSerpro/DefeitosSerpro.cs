@@ -15,6 +15,7 @@ namespace SIV.Library.SERPRO.Tabelas.DefeitosSerpro
 	/// <summary>
 	/// Classe notificadora que controla a inclusão de defeitos no Serpro.
 	/// </summary>
+	[Serializable()]
 	public class DefeitoSerproChild : BusinessBase<DefeitoSerproChild>
 	{
 		#region Variáveis locais
