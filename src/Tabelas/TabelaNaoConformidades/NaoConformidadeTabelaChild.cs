@@ -11,6 +11,7 @@ namespace SIV.Library.Tabelas.TabelaNaoConformidades
     /// NaoConformidadeTabelaChild (editable child object).<br/>
     /// This is a generated <see cref="NaoConformidadeTabelaChild"/> business object representing the data in table TabelaNaoConformidade
     /// </summary>
+    [Serializable]
     public class NaoConformidadeTabelaChild : BusinessBase<NaoConformidadeTabelaChild>
     {
         #region Business Properties
