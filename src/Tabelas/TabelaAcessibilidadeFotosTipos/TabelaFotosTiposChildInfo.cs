@@ -5,6 +5,7 @@ using Csla.Data;
 
 namespace SIV.Library.Tabelas.TabelaAcessibilidadeFotosTipos
 {
+    [Serializable()]
     public class TabelaFotosTiposChildInfo : ReadOnlyBase<TabelaFotosTiposChildInfo>
     {
         #region Business Methods
