@@ -6,6 +6,7 @@ using System.ComponentModel;
 
 namespace SIV.Library.Tabelas.TabelaMarcasModelosVersoes
 {
+    [Serializable()]
     public class MarcaModeloVersaoViewChildInfo : ReadOnlyBase<MarcaModeloVersaoViewChildInfo>
     {
         #region Propriedades
