@@ -11,6 +11,7 @@ namespace SIV.Library.Recebimentos.FormasPagamento
 	/// Class FormasPagamentoViewChildInfo (read only object).<br/>
 	/// This is a generated base class of <see cref="FormasPagamentoViewChildInfo"/> business object.
 	/// </summary>
+	[Serializable()]
 	public class FormasPagamentoViewChildInfo : ReadOnlyBase<FormasPagamentoViewChildInfo>
 	{
 
