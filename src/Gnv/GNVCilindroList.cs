@@ -97,15 +97,18 @@ namespace SIV.Library.Gnv
 				
 				base.DeletedList.Clear();
 
-				foreach (GNVCilindroChild obj in this)
+				for (int i = 0; i < this.Count; i++)
 				{
+					GNVCilindroChild obj = this[i];
 					// Saves each child on its own; IsSavable skips clean or invalid items.
 					if (obj.IsSavable)
 					{
 						obj.ApplyEdit();
-						obj.Save();
+						this[i] = obj.Save();
 					}
 				}
+				// Replacing an item moves the old copy to DeletedList, so it is cleared again.
+				base.DeletedList.Clear();
 			}
 			this.RaiseListChangedEvents = true;
 		}
