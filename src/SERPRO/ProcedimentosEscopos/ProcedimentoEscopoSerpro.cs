@@ -254,6 +254,8 @@ namespace SIV.Library.SERPRO.ProcedimentosEscopos
             ValidationRules.AddDependantProperty("TipoCsvId", "EscopoDravolinId", true);
             ValidationRules.AddDependantProperty("TipoCsvId", "EscopoInmetroId", true);
 
+            // A change of Valor rechecks ValorMinimo, whose rule compares the two values.
+            ValidationRules.AddDependantProperty("Valor", "ValorMinimo");
         }
 
         #endregion
@@ -304,9 +306,9 @@ namespace SIV.Library.SERPRO.ProcedimentosEscopos
         }
 
         /// <summary>
-        /// Compared against the current Valor only when ValorMinimo changes; for example Valor 100
-        /// with ValorMinimo 150 fails. A later drop in Valor does not recheck this rule, because no
-        /// dependency links the two.
+        /// Compared against the current Valor when either value changes; for example Valor 100
+        /// with ValorMinimo 150 fails. A change of Valor rechecks this rule through the dependency
+        /// added in AddCommonRules.
         /// </summary>
         private bool ValorMinimoRule(object target, RuleArgs e)
         {
