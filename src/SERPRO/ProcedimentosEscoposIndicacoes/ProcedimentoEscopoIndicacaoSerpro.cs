@@ -131,9 +131,9 @@ namespace SIV.Library.SERPRO.ProcedimentosEscoposIndicacoes
             ValidationRules.AddRule(CommonRules.DecimalMaxValue,
                 new CommonRules.DecimalMaxValueRuleArgs("ValorMinimo", 999999.99M));
 
-            // Rechecks Valor's rules whenever ValorMinimo changes, so the cross-field check on
-            // Valor is re-evaluated from either side.
-            ValidationRules.AddDependantProperty("ValorMinimo", "Valor");
+            // Rechecks Valor's rules whenever ValorMinimo changes and the other way round, so the
+            // cross-field check is re-evaluated on both prices from either side.
+            ValidationRules.AddDependantProperty("ValorMinimo", "Valor", true);
         }
 
         /// <summary>
@@ -236,6 +236,8 @@ namespace SIV.Library.SERPRO.ProcedimentosEscoposIndicacoes
 
         public static void Delete(Guid id)
         {
+            if (!CanDeleteObject())
+                throw new System.Security.SecurityException("Usuário não autorizado a excluir o objeto.");
             DataPortal.Delete(new Criteria(id));
         }
 
@@ -507,6 +509,12 @@ namespace SIV.Library.SERPRO.ProcedimentosEscoposIndicacoes
 
         public override ProcedimentoEscopoIndicacaoSerpro Save()
         {
+            if (IsDeleted && !CanDeleteObject())
+                throw new System.Security.SecurityException("Usuário não autorizado a excluir o objeto.");
+            else if (!IsDeleted && IsNew && !CanAddObject())
+                throw new System.Security.SecurityException("Usuário não autorizado a incluir o objeto.");
+            else if (!IsDeleted && !IsNew && !CanUpdateObject())
+                throw new System.Security.SecurityException("Usuário não autorizado a alterar o objeto.");
             return base.Save();
         }
 
