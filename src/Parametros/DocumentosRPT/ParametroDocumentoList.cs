@@ -103,16 +103,19 @@ namespace SIV.Library.Parametros.DocumentosRPT
 			this.DeletedList.Clear();
 
 			//percore os registros que tiveram alteraçăo
-			foreach (ParametroDocumentoChild item in this)
+			for (int i = 0; i < this.Count; i++)
 			{
+				ParametroDocumentoChild item = this[i];
 				if (item.IsSavable)
 				{
 					item.UltimaAlteracaoDataHora = InternalDateTime.Now;
 					item.ApplyEdit();
 
-					item.Save();
+					this[i] = item.Save();
 				}
 			}
+			// trocar um item passa a cópia antiga para DeletedList, que é limpa de novo
+			this.DeletedList.Clear();
 		}
 
 		this.RaiseListChangedEvents = true;
