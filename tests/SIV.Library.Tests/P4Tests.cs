@@ -152,6 +152,10 @@ namespace SIV.Library.Tests
             servico.ProcedimentoEscopoServico.Add(ProcedimentoEscopoServicoChild.New(0, escopo.Id));
             servico = servico.Save();
             Assert.Equal(90M, ProcedimentoEscopoServicoViewListInfo.ObterPorServicoId(servico.Id).Single().Valor);
+            // Taking the scope off the saved order deletes its row.
+            servico.ProcedimentoEscopoServico.RemoveAt(0);
+            servico = servico.Save();
+            Assert.Empty(ProcedimentoEscopoServicoViewListInfo.ObterPorServicoId(servico.Id));
         }
     }
 }

@@ -173,6 +173,16 @@ namespace SIV.Library.Tests
             Assert.Equal("AUTOMOVEL", item.TipoVeiculoNome);
             Assert.Contains(ProcedimentoEscopoSerproListValue.GetByTipoCsv("NORMAL"), p => p.Key == procedimento.Id);
 
+            // A minimum typed above the price, then a price that covers it: the pair saves.
+            procedimento.ValorMinimo = 200m; procedimento.Valor = 250m;
+            procedimento = Salvo(procedimento, p => ProcedimentoEscopoSerpro.TrySave(ref p));
+            Assert.Equal(200m, ProcedimentoEscopoSerpro.Get(procedimento.Id).ValorMinimo);
+            var preco = ProcedimentoEscopoIndicacaoSerpro.New();
+            preco.IndicacaoId = Guid.NewGuid(); preco.ProcedimentoEscopoSerproId = procedimento.Id;
+            preco.ValorMinimo = 120m; preco.Valor = 140m;
+            preco = Salvo(preco, p => ProcedimentoEscopoIndicacaoSerpro.TrySave(ref p));
+            Assert.Equal(120m, ProcedimentoEscopoIndicacaoSerpro.Get(preco.Id).ValorMinimo);
+
             // A scope used by a price table can't be deleted: the key's rule gives the message.
             Assert.False(EscopoMELMELINSerpro.TryDelete(escopo.Id).Sucesso);
         }
