@@ -10,12 +10,13 @@ namespace SIV.Library
     /// </summary>
     public static class Database
     {
+        private static string _melmelinConnection;
         public static string MELMELINConnection
         {
-            get { return ConfigurationManager.AppSettings["MELMELINConnectionString"]; }
+            get { return _melmelinConnection ?? ConfigurationManager.AppSettings["MELMELINConnectionString"]; }
             set
             {
-                ConfigurationManager.AppSettings["MELMELINConnectionString"] = value;
+                _melmelinConnection = value;
                 CoreDatabase.PrincipalConnections = new[] { value };
             }
         }
@@ -31,12 +32,13 @@ namespace SIV.Library
             }
         }
 
+        private static string _historicoConnection;
         public static string HistoricoConnection
         {
-            get { return ConfigurationManager.AppSettings["HistoricoConnectionString"]; }
+            get { return _historicoConnection ?? ConfigurationManager.AppSettings["HistoricoConnectionString"]; }
             set
             {
-                ConfigurationManager.AppSettings["HistoricoConnectionString"] = value;
+                _historicoConnection = value;
                 CoreDatabase.HistoricoConnections = new[] { value };
                 CoreDatabase.SqlLogConnections = new[] { value };
             }

@@ -147,6 +147,7 @@ namespace SIV.Library.Tests
             const int inspecaoId = 3701;
             var lista = NaoConformidadeList.New();
             lista.IncluirNaoConformidade("1.1.1", inspecaoId, "INMETRO");
+            Assert.True(lista.GrupoPossuiNaoConformidade("1"));
             var ex = Assert.ThrowsAny<Exception>(() => lista.IncluirNaoConformidade("1.1.1", inspecaoId, "INMETRO"));
             Assert.Equal(SIVWinMensagens.MensagemAlerta.ItemNaoConformidadeJaIncluido, ex.Message);
             lista.Save();
@@ -242,6 +243,9 @@ namespace SIV.Library.Tests
             var comparador = CaracteristicasComparadorSinalizador.GetComparador(lida, copia);
             Assert.Equal(System.Drawing.Color.White, comparador.Placa);
             Assert.NotEqual(System.Drawing.Color.White, comparador.Cor);
+            int diferencas = comparador.NumeroAlteracoes;
+            Assert.NotEqual(System.Drawing.Color.White, comparador.Cor);
+            Assert.Equal(diferencas, comparador.NumeroAlteracoes);
 
             var nova = Caracteristica.GerarCaracteristicaParaCorrecao(servico.Id);
             Assert.NotEqual(c.Id, nova.Id);
@@ -261,6 +265,11 @@ namespace SIV.Library.Tests
             vazia.EspecieVeiculo = ""; vazia.Combustivel = "";
             vazia.VerificarCamposVazios();
             Assert.Equal(new[] { "N/I", "N/I", "N/I", "N/I" }, new[] { vazia.Carrocaria, vazia.EspecieVeiculo, vazia.Cor, vazia.Combustivel });
+
+            // A certificate's characteristics may be saved without a chassis.
+            var certificado = Caracteristica.NewCaracteristica(TipoServicoEnum.Certificado);
+            certificado.ServicoId = servico.Id; certificado.MarcaModelo = "VW/GOL";
+            Assert.True(certificado.Save().Id > 0);
         }
 
         [Fact]

@@ -83,6 +83,9 @@ namespace SIV.Library.Tests
             Assert.True(DadoEspecificoSerproViewListInfo.TryGetByEscopoId(escopo.Id, out var porId).Sucesso);
             Assert.Equal(5801L, porCodigo.Single().Codigo);
             Assert.Equal(5801L, porId.Single().Codigo);
+            // By a list of scope codes; an empty list finds none.
+            Assert.Equal(5801L, EscopoDadoEspecificoSerproViewListInfo.GetByCodigoEscopoList(new System.Collections.Generic.List<long> { 5810 }).Single().DadoEspecificoCodigo);
+            Assert.Empty(EscopoDadoEspecificoSerproViewListInfo.GetByCodigoEscopoList(new System.Collections.Generic.List<long>()));
 
             // The code tables are reloaded whole from SERPRO: delete-all empties each table, or is refused
             // while one of its rows is in use (as the seeded vehicle type is, by an Inmetro scope).
@@ -144,6 +147,7 @@ namespace SIV.Library.Tests
             var lidos = DefeitoList.Get(5601);
             Assert.Equal(new[] { "1.2.3", "1.2.4" }, lidos.Select(d => d.DefeitoCodigo).OrderBy(c => c));
             Assert.All(lidos, d => Assert.Equal("DEFEITO 1.2", d.ElementoDescricao));
+            Assert.True(lidos.GrupoPossuiDefeito("1"));
         }
 
         [Fact]
@@ -168,6 +172,16 @@ namespace SIV.Library.Tests
             Assert.Equal("ESCOPO 5701", item.EscopoDravolinNome);
             Assert.Equal("AUTOMOVEL", item.TipoVeiculoNome);
             Assert.Contains(ProcedimentoEscopoSerproListValue.GetByTipoCsv("NORMAL"), p => p.Key == procedimento.Id);
+
+            // A minimum typed above the price, then a price that covers it: the pair saves.
+            procedimento.ValorMinimo = 200m; procedimento.Valor = 250m;
+            procedimento = Salvo(procedimento, p => ProcedimentoEscopoSerpro.TrySave(ref p));
+            Assert.Equal(200m, ProcedimentoEscopoSerpro.Get(procedimento.Id).ValorMinimo);
+            var preco = ProcedimentoEscopoIndicacaoSerpro.New();
+            preco.IndicacaoId = Guid.NewGuid(); preco.ProcedimentoEscopoSerproId = procedimento.Id;
+            preco.ValorMinimo = 120m; preco.Valor = 140m;
+            preco = Salvo(preco, p => ProcedimentoEscopoIndicacaoSerpro.TrySave(ref p));
+            Assert.Equal(120m, ProcedimentoEscopoIndicacaoSerpro.Get(preco.Id).ValorMinimo);
 
             // A scope used by a price table can't be deleted: the key's rule gives the message.
             Assert.False(EscopoMELMELINSerpro.TryDelete(escopo.Id).Sucesso);

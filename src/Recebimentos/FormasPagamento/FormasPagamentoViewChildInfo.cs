@@ -11,6 +11,7 @@ namespace SIV.Library.Recebimentos.FormasPagamento
 	/// Class FormasPagamentoViewChildInfo (read only object).<br/>
 	/// This is a generated base class of <see cref="FormasPagamentoViewChildInfo"/> business object.
 	/// </summary>
+	[Serializable()]
 	public class FormasPagamentoViewChildInfo : ReadOnlyBase<FormasPagamentoViewChildInfo>
 	{
 
@@ -126,6 +127,7 @@ namespace SIV.Library.Recebimentos.FormasPagamento
 			{
 				_id = dr.GetInt32("Id");
 				_nome = dr.GetString("Nome");
+				_situacao = dr.GetBoolean("Situacao");
 			}
 			catch (Exception ex)
 			{

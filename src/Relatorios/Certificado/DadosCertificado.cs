@@ -3971,8 +3971,7 @@ namespace SIV.Library.Relatorios.Certificado
             this._tipoCsvId = this.servicoInstance.TipoCsvId;
             this._tipoCsvSerproId = this.servicoInstance.TipoCsvSerproId;
 
-            // The "hh" format gives a 12-hour clock with no AM/PM marker.
-            ValidateIsEmpty(this.servicoInstance.AberturaDataHora.ToString("dd/MM/yyyy hh:mm:ss"), out this._servicoAberturaDataHoraString);
+            ValidateIsEmpty(this.servicoInstance.AberturaDataHora.ToString("dd/MM/yyyy HH:mm:ss"), out this._servicoAberturaDataHoraString);
             ValidateIsEmpty(this.servicoInstance.Chassi, out this._servicoChassi);
 
             // "REM" is appended only to a non-empty chassis that is flagged as remarked.
@@ -4201,10 +4200,10 @@ namespace SIV.Library.Relatorios.Certificado
 
                     ProcedimentoEscopoSerproViewListInfo procedimentoEscopoSerproViewListInfo = null;
 
-                    // A failed lookup ends the whole constructor, not only this loop.
+                    // A failed lookup skips only this scope; construction goes on.
                     if (!ProcedimentoEscopoSerproViewListInfo.TryGetById(item.ProcedimentoEscopoId, out procedimentoEscopoSerproViewListInfo).Sucesso)
                     {
-                        return;
+                        continue;
                     }
 
                     foreach (ProcedimentoEscopoSerproViewChildInfo item2 in procedimentoEscopoSerproViewListInfo)
@@ -4255,10 +4254,9 @@ namespace SIV.Library.Relatorios.Certificado
                         return;
                     }
 
-                    // The MELMELIN list is indexed by this item's position in the service list, not by
-                    // position 0. An entry with code 1007 marks the service as having the initial
-                    // GNV scope.
-                    if (escopoMELMELINViewListInfo[procedimentoEscopoServicoSerproViewListInfo.IndexOf(item)].Codigo == 1007)
+                    // The MELMELIN list is looked up by this item's scope id, so its first entry is
+                    // used. An entry with code 1007 marks the service as having the initial GNV scope.
+                    if (escopoMELMELINViewListInfo[0].Codigo == 1007)
                     {
                         this._possuiEscopoGnvInicial = true;
                     }
@@ -4284,7 +4282,7 @@ namespace SIV.Library.Relatorios.Certificado
                 if (this._tipoCsvSerproId == TipoCsvSerproEnum.NORMAL.ToString() && this._possuiEscopoGnvInicial)
                 {
                     this._inspecaoPeriodicaInicial = "INSPEÇÃO INICIAL";
-                    this.TipoGnv = "INICIAL";
+                    this.TipoGnv = (servico.PortariaId == 7 || servico.PortariaId == 10) ? "INICIAL" : "RETIRADA";
                     this._inspecaoGnv = true;
                     this._contemDadosEspecificos = true;
                 }
@@ -4373,7 +4371,7 @@ namespace SIV.Library.Relatorios.Certificado
                 CaracteristicaSerproViewListInfo caracteristicaSerproViewListInfo;
                 if (!CaracteristicaSerproViewListInfo.TryGetById(this.servicoInstance.CaracteristicaCrlvSerproId, out caracteristicaSerproViewListInfo).Sucesso)
                 {
-                    return;
+                    throw new InvalidOperationException("Não foi possível obter a característica SERPRO do CRLV do serviço.");
                 }
 
                 if (caracteristicaSerproViewListInfo.Count > 0)
@@ -4470,7 +4468,7 @@ namespace SIV.Library.Relatorios.Certificado
                 CaracteristicaSerproViewListInfo caracteristicaSerproViewListInfo;
                 if (!CaracteristicaSerproViewListInfo.TryGetById(this.servicoInstance.CaracteristicaAtualSerproId, out caracteristicaSerproViewListInfo).Sucesso)
                 {
-                    return;
+                    throw new InvalidOperationException("Não foi possível obter a característica SERPRO do serviço.");
                 }
 
                 if (caracteristicaSerproViewListInfo.Count > 0)
@@ -4645,14 +4643,14 @@ namespace SIV.Library.Relatorios.Certificado
                 this._gnvInstaladorIdentificacaoNome = string.Format("{0} / {1}", this._gnvInstaladorIdentificacao, this._gnvInstaladorNome);
             }
 
-            // A failure while loading the cylinders is ignored. _dadosCilindros stays null until
-            // GetDataSetRepresentation creates an empty list.
+            // A missing GNV record gives an empty list; any other failure is passed on.
             try
             {
                 this._dadosCilindros = DadosCertificadoCilindrosListInfo.GetDadosCertificadoCilindrosListInfo(servico);
             }
             catch (Exception)
             {
+                throw;
             }
 
             #endregion
@@ -5004,9 +5002,9 @@ namespace SIV.Library.Relatorios.Certificado
         /// <param name="dataFinal">Data Final</param>
         private static int ObterDiferencaDatasEmDias(DateTime dataInicial, DateTime dataFinal)
         {
-            // This subtracts only the day-of-month values, for example the 10th to the 25th gives
-            // 15.
-            return dataFinal.Date.Day - dataInicial.Date.Day;
+            // This counts whole calendar days between the dates, for example the 10th to the 25th
+            // of the same month gives 15. An earlier final date gives a negative value.
+            return (dataFinal.Date - dataInicial.Date).Days;
         }
 
         private void PreencherTipoCsv()
@@ -5028,7 +5026,7 @@ namespace SIV.Library.Relatorios.Certificado
                         return;
                     }
 
-                    if (escopoMELMELINViewListInfo[procedimentoEscopoServicoSerproViewListInfo.IndexOf(item)].Codigo == 1007)
+                    if (escopoMELMELINViewListInfo[0].Codigo == 1007)
                     {
                         this._possuiEscopoGnvInicial = true;
                     }
@@ -5255,8 +5253,7 @@ namespace SIV.Library.Relatorios.Certificado
                 isRebocado = true;
             }
 
-            // NORMAL without GNV is the modified case. The later NORMAL branch has the same
-            // condition.
+            // NORMAL without GNV is the modified case. The later NORMAL branch covers GNV.
             if (this._tipoCsvSerproId == TipoCsvSerproEnum.NORMAL.ToString() && !_inspecaoGnv)
             {
                 if (isRebocado)
@@ -5287,7 +5284,7 @@ namespace SIV.Library.Relatorios.Certificado
                     this._escopoNome += string.Format("{0} FABRICADO ARTESANALMENTE", tipoVeiculoOriginalTemp);
                 }
             }
-            else if (this._tipoCsvSerproId == TipoCsvSerproEnum.NORMAL.ToString() && !_inspecaoGnv)
+            else if (this._tipoCsvSerproId == TipoCsvSerproEnum.NORMAL.ToString() && _inspecaoGnv)
             {
                 if (this.servicoInstance.PortariaId == 10)
                 {

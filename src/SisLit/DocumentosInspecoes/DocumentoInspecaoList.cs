@@ -119,12 +119,15 @@ namespace SIV.Library.SisLit.DocumentosInspecoes
                 }
                 DeletedList.Clear();
 
-                foreach (var item in this)
+                for (int i = 0; i < Count; i++)
                 {
+                    var item = this[i];
                     DocumentoInspecao child;
                     if (item.Id == Guid.Empty)
                     {
-                         DocumentoInspecao.TryNew(item.ProjetoDocumentoAnexoId, _inspecaoId, item.DiretorioPadraoDocAnexo, out child);
+                         var mensagem = DocumentoInspecao.TryNew(item.ProjetoDocumentoAnexoId, _inspecaoId, item.DiretorioPadraoDocAnexo, out child);
+                         if (!mensagem.Sucesso)
+                             throw new Exception(mensagem.Descricao, mensagem.Exception);
                          child.ArquivoEnviadoWS = item.ArquivoEnviadoWS;
                          child.NomeArquivo = item.NomeArquivo;
                          child.TipoArquivo = item.TipoArquivo;
@@ -138,7 +141,8 @@ namespace SIV.Library.SisLit.DocumentosInspecoes
                     if (child.IsSavable)
                     {
                         child.ApplyEdit();
-                        child.Save();
+                        this[i] = child.Save();
+                        DeletedList.Remove(item);
                     }
                 }
             }

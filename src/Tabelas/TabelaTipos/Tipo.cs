@@ -231,8 +231,7 @@ namespace SIV.Library.Tabelas.TabelaTipos
 
         /// <summary>
         /// Looks the row up by id and creates it only when the fetch fails with
-        /// RowNotFoundException. Any other DataPortalException is swallowed and null is returned,
-        /// so callers must handle a null result.
+        /// RowNotFoundException. Any other DataPortalException is passed on to the caller.
         /// </summary>
         public static Tipo InsertIfNotExists(int id, string descricao)
         {
@@ -247,10 +246,12 @@ namespace SIV.Library.Tabelas.TabelaTipos
                 {
                     tipo = Tipo.NewTipo(id);
                     tipo.Descricao = descricao;
-                    // Save returns a new instance that this method discards, so the object
-                    // returned is the pre-save one.
-                    tipo.Save();
+                    // Save returns a new instance, which replaces the pre-save one and is the
+                    // object returned.
+                    tipo = tipo.Save();
                 }
+                else
+                    throw;
             }
             return tipo;
         }
