@@ -17,7 +17,7 @@ namespace SIV.Library.Servicos
 
     public partial class Servico : HistoricoBusinessBase<Servico>
     {
-        #region MÃ©todos
+        #region Métodos
 
         private void AddUpdateParameters(OtmSqlCommand cm)
         {
