@@ -28,13 +28,13 @@ namespace FinanceiroLibrary
             return _valores.TryGetValue(coluna, out valor) ? valor : null;
         }
 
-        protected string S(string coluna) { return Convert.ToString(Valor(coluna)) ?? string.Empty; }
-        protected int I(string coluna) { return Valor(coluna) == null ? 0 : Convert.ToInt32(Valor(coluna)); }
-        protected decimal D(string coluna) { return Valor(coluna) == null ? 0M : Convert.ToDecimal(Valor(coluna)); }
-        protected bool B(string coluna) { return Valor(coluna) != null && Convert.ToBoolean(Valor(coluna)); }
-        protected DateTime Dt(string coluna) { return Valor(coluna) == null ? DateTime.MinValue : Convert.ToDateTime(Valor(coluna)); }
-        protected string DtS(string coluna) { return Valor(coluna) == null ? string.Empty : Dt(coluna).ToString("dd/MM/yyyy"); }
-        protected Guid G(string coluna)
+        protected string ValorTexto(string coluna) { return Convert.ToString(Valor(coluna)) ?? string.Empty; }
+        protected int ValorInteiro(string coluna) { return Valor(coluna) == null ? 0 : Convert.ToInt32(Valor(coluna)); }
+        protected decimal ValorDecimal(string coluna) { return Valor(coluna) == null ? 0M : Convert.ToDecimal(Valor(coluna)); }
+        protected bool ValorLogico(string coluna) { return Valor(coluna) != null && Convert.ToBoolean(Valor(coluna)); }
+        protected DateTime ValorData(string coluna) { return Valor(coluna) == null ? DateTime.MinValue : Convert.ToDateTime(Valor(coluna)); }
+        protected string ValorDataString(string coluna) { return Valor(coluna) == null ? string.Empty : ValorData(coluna).ToString("dd/MM/yyyy"); }
+        protected Guid ValorGuid(string coluna)
         {
             object valor = Valor(coluna);
             return valor == null ? Guid.Empty : valor is Guid ? (Guid)valor : new Guid(Convert.ToString(valor));

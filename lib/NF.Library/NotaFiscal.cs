@@ -17,32 +17,32 @@ namespace NF.Library
         private ServicosNotaFiscalList _servicosNotaFiscal;
         private NotaFiscalModelo _notaFiscalModelo;
 
-        public int Id { get { return I("Id"); } }
-        public int Numero { get { return I("Numero"); } }
+        public int Id { get { return ValorInteiro("Id"); } }
+        public int Numero { get { return ValorInteiro("Numero"); } }
         public string NumeroString { get { return Numero.ToString().PadLeft(6, '0'); } }
-        public string Serie { get { return S("Serie"); } }
+        public string Serie { get { return ValorTexto("Serie"); } }
         /// <summary>Documento (leiaute) de impressão da nota; nulo quando a nota não tem leiaute.</summary>
         public string Documento { get { return (string)Valor("Documento"); } }
-        public DateTime DataEmissao { get { return Dt("DataEmissao"); } }
-        public string DataEmissaoString { get { return DtS("DataEmissao"); } }
-        public DateTime DataVencimento { get { return Dt("DataVencimento"); } }
-        public string DataVencimentoString { get { return DtS("DataVencimento"); } }
-        public string CondicoesPagamento { get { return S("CondicoesPagamento"); } }
-        public string CpfCnpj { get { return S("CpfCnpj"); } }
-        public string NomeRazaosocial { get { return S("NomeRazaoSocial"); } }
-        public bool ImprimirDadosBancario { get { return B("ImprimirDadosBancario"); } }
-        public bool IssRetido { get { return B("IssRetido"); } }
-        public string MotivoCancelamento { get { return S("MotivoCancelamento"); } }
-        public bool NotaFiscalCancelada { get { return B("NotaFiscalCancelada"); } }
-        public bool NotaFiscalImpressa { get { return B("NotaFiscalImpressa"); } }
-        public decimal RetencaoCOFINS { get { return D("RetencaoCOFINS"); } }
-        public bool RetencaoConforme459 { get { return B("RetencaoConforme459"); } }
-        public decimal RetencaoCS { get { return D("RetencaoCS"); } }
-        public decimal RetencaoIR { get { return D("RetencaoIR"); } }
-        public decimal RetencaoPIS { get { return D("RetencaoPIS"); } }
-        public decimal ValorISS { get { return D("ValorISS"); } }
-        public decimal ValorServicos { get { return D("ValorServicos"); } }
-        public decimal ValorTotal { get { return D("ValorTotal"); } }
+        public DateTime DataEmissao { get { return ValorData("DataEmissao"); } }
+        public string DataEmissaoString { get { return ValorDataString("DataEmissao"); } }
+        public DateTime DataVencimento { get { return ValorData("DataVencimento"); } }
+        public string DataVencimentoString { get { return ValorDataString("DataVencimento"); } }
+        public string CondicoesPagamento { get { return ValorTexto("CondicoesPagamento"); } }
+        public string CpfCnpj { get { return ValorTexto("CpfCnpj"); } }
+        public string NomeRazaosocial { get { return ValorTexto("NomeRazaoSocial"); } }
+        public bool ImprimirDadosBancario { get { return ValorLogico("ImprimirDadosBancario"); } }
+        public bool IssRetido { get { return ValorLogico("IssRetido"); } }
+        public string MotivoCancelamento { get { return ValorTexto("MotivoCancelamento"); } }
+        public bool NotaFiscalCancelada { get { return ValorLogico("NotaFiscalCancelada"); } }
+        public bool NotaFiscalImpressa { get { return ValorLogico("NotaFiscalImpressa"); } }
+        public decimal RetencaoCOFINS { get { return ValorDecimal("RetencaoCOFINS"); } }
+        public bool RetencaoConforme459 { get { return ValorLogico("RetencaoConforme459"); } }
+        public decimal RetencaoCS { get { return ValorDecimal("RetencaoCS"); } }
+        public decimal RetencaoIR { get { return ValorDecimal("RetencaoIR"); } }
+        public decimal RetencaoPIS { get { return ValorDecimal("RetencaoPIS"); } }
+        public decimal ValorISS { get { return ValorDecimal("ValorISS"); } }
+        public decimal ValorServicos { get { return ValorDecimal("ValorServicos"); } }
+        public decimal ValorTotal { get { return ValorDecimal("ValorTotal"); } }
 
         /// <summary>Linhas de descrição da nota, na ordem de impressão.</summary>
         public List<NotaFiscalDescricao> Descricoes
@@ -67,7 +67,7 @@ namespace NF.Library
             get
             {
                 if (_notaFiscalModelo == null && Valor("NotaFiscalModeloId") != null)
-                    _notaFiscalModelo = NotaFiscalModelo.Get(I("NotaFiscalModeloId"));
+                    _notaFiscalModelo = NotaFiscalModelo.Get(ValorInteiro("NotaFiscalModeloId"));
                 return _notaFiscalModelo;
             }
         }
@@ -102,13 +102,13 @@ namespace NF.Library
         {
             if (_lida) return;
             _lida = true;
-            _quantidade = D("Quantidade");
-            _unidade = S("Unidade");
-            _precoUnitario = D("PrecoUnitario");
-            _descricaoServico = S("DescricaoServico");
+            _quantidade = ValorDecimal("Quantidade");
+            _unidade = ValorTexto("Unidade");
+            _precoUnitario = ValorDecimal("PrecoUnitario");
+            _descricaoServico = ValorTexto("DescricaoServico");
         }
 
-        public int Linha { get { return I("Linha"); } }
+        public int Linha { get { return ValorInteiro("Linha"); } }
         public decimal Quantidade { get { Ler(); return _quantidade; } set { Ler(); _quantidade = value; } }
         public string Unidade { get { Ler(); return _unidade; } set { Ler(); _unidade = value; } }
         public decimal PrecoUnitario { get { Ler(); return _precoUnitario; } set { Ler(); _precoUnitario = value; } }
@@ -124,8 +124,8 @@ namespace NF.Library
     {
         private NotaFiscalModeloDescricaoList _descricoes;
 
-        public int Id { get { return I("Id"); } }
-        public string Nome { get { return S("Nome"); } }
+        public int Id { get { return ValorInteiro("Id"); } }
+        public string Nome { get { return ValorTexto("Nome"); } }
         public NotaFiscalModeloDescricaoList Descricoes { get { return _descricoes; } }
 
         internal static NotaFiscalModelo Get(int id)
@@ -146,9 +146,9 @@ namespace NF.Library
     [Serializable()]
     public class NotaFiscalModeloDescricao : RegistroInfo<NotaFiscalModeloDescricao>
     {
-        public int Ordem { get { return I("Ordem"); } }
-        public string Descricao { get { return S("Descricao"); } }
-        public bool CondicionarFrase { get { return B("CondicionarFrase"); } }
+        public int Ordem { get { return ValorInteiro("Ordem"); } }
+        public string Descricao { get { return ValorTexto("Descricao"); } }
+        public bool CondicionarFrase { get { return ValorLogico("CondicionarFrase"); } }
     }
 
     [Serializable()]

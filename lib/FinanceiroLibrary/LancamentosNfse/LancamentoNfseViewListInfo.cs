@@ -8,9 +8,9 @@ namespace FinanceiroLibrary.LancamentosNfse
     [Serializable()]
     public class LancamentoNfseViewChildInfo : RegistroInfo<LancamentoNfseViewChildInfo>
     {
-        public int LancamentoId { get { return I("LancamentoId"); } }
-        public Guid NfseId { get { return G("NfseId"); } }
-        public decimal Valor { get { return D("Valor"); } }
+        public int LancamentoId { get { return ValorInteiro("LancamentoId"); } }
+        public Guid NfseId { get { return ValorGuid("NfseId"); } }
+        public decimal Valor { get { return ValorDecimal("Valor"); } }
     }
 
     /// <summary>Lista de vínculos lançamento/NFS-e.</summary>

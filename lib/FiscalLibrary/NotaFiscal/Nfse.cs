@@ -18,30 +18,30 @@ namespace FiscalLibrary.NotaFiscal
     [Serializable()]
     public class Nfse : RegistroInfo<Nfse>
     {
-        public Guid Id { get { return G("Id"); } }
-        public string NfseNumero { get { return S("NfseNumero"); } }
-        public DateTime NfseDataEmissao { get { return Dt("NfseDataEmissao"); } }
-        public string NfseDataEmissaoString { get { return DtS("NfseDataEmissao"); } }
-        public int RpsNumero { get { return I("RpsNumero"); } }
-        public string RpsSerie { get { return S("RpsSerie"); } }
-        public DateTime RpsDataEmissao { get { return Dt("RpsDataEmissao"); } }
-        public string RpsDataEmissaoString { get { return DtS("RpsDataEmissao"); } }
-        public DateTime DataVencimento { get { return Dt("DataVencimento"); } }
-        public string DataVencimentoString { get { return DtS("DataVencimento"); } }
-        public NfseStatusRegistro StatusRegistro { get { return (NfseStatusRegistro)I("StatusRegistro"); } }
-        public string TomadorRazaoSocial { get { return S("TomadorRazaoSocial"); } }
+        public Guid Id { get { return ValorGuid("Id"); } }
+        public string NfseNumero { get { return ValorTexto("NfseNumero"); } }
+        public DateTime NfseDataEmissao { get { return ValorData("NfseDataEmissao"); } }
+        public string NfseDataEmissaoString { get { return ValorDataString("NfseDataEmissao"); } }
+        public int RpsNumero { get { return ValorInteiro("RpsNumero"); } }
+        public string RpsSerie { get { return ValorTexto("RpsSerie"); } }
+        public DateTime RpsDataEmissao { get { return ValorData("RpsDataEmissao"); } }
+        public string RpsDataEmissaoString { get { return ValorDataString("RpsDataEmissao"); } }
+        public DateTime DataVencimento { get { return ValorData("DataVencimento"); } }
+        public string DataVencimentoString { get { return ValorDataString("DataVencimento"); } }
+        public NfseStatusRegistro StatusRegistro { get { return (NfseStatusRegistro)ValorInteiro("StatusRegistro"); } }
+        public string TomadorRazaoSocial { get { return ValorTexto("TomadorRazaoSocial"); } }
         public string TomadorCpfCnpjFormatado
         {
-            get { return Otimiza.MaskedString.RenderMask(Otimiza.MaskedString.RemoveMask(S("TomadorCpfCnpj")), "###.###.###-##", "##.###.###/####-##"); }
+            get { return Otimiza.MaskedString.RenderMask(Otimiza.MaskedString.RemoveMask(ValorTexto("TomadorCpfCnpj")), "###.###.###-##", "##.###.###/####-##"); }
         }
-        public bool IssRetido { get { return B("IssRetido"); } }
-        public decimal ValorServicos { get { return D("ValorServicos"); } }
-        public decimal ValorLiquidoNfse { get { return D("ValorLiquidoNfse"); } }
-        public decimal ValorIss { get { return D("ValorIss"); } }
-        public decimal ValorPis { get { return D("ValorPis"); } }
-        public decimal ValorCofins { get { return D("ValorCofins"); } }
-        public decimal ValorCsll { get { return D("ValorCsll"); } }
-        public decimal ValorIr { get { return D("ValorIr"); } }
+        public bool IssRetido { get { return ValorLogico("IssRetido"); } }
+        public decimal ValorServicos { get { return ValorDecimal("ValorServicos"); } }
+        public decimal ValorLiquidoNfse { get { return ValorDecimal("ValorLiquidoNfse"); } }
+        public decimal ValorIss { get { return ValorDecimal("ValorIss"); } }
+        public decimal ValorPis { get { return ValorDecimal("ValorPis"); } }
+        public decimal ValorCofins { get { return ValorDecimal("ValorCofins"); } }
+        public decimal ValorCsll { get { return ValorDecimal("ValorCsll"); } }
+        public decimal ValorIr { get { return ValorDecimal("ValorIr"); } }
 
         public static Nfse Get(Guid id)
         {

@@ -9,8 +9,8 @@ namespace FiscalLibrary.UnidadesOrganizacionaisDadosFiscais
     [Serializable()]
     public class UnidadeOrganizacionalDadoFiscal : RegistroInfo<UnidadeOrganizacionalDadoFiscal>
     {
-        public Guid UnidadeOrganizacionalId { get { return G("UnidadeOrganizacionalId"); } }
-        public int MunicipioCodigoIBGE { get { return I("MunicipioCodigoIBGE"); } }
+        public Guid UnidadeOrganizacionalId { get { return ValorGuid("UnidadeOrganizacionalId"); } }
+        public int MunicipioCodigoIBGE { get { return ValorInteiro("MunicipioCodigoIBGE"); } }
 
         public static Mensagem TryGet(Guid unidadeOrganizacionalId, ref UnidadeOrganizacionalDadoFiscal businessObject)
         {

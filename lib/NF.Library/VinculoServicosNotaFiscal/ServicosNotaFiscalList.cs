@@ -7,9 +7,9 @@ namespace NF.Library.VinculoServicosNotaFiscal
     [Serializable()]
     public class ServicosNotaFiscalChild : RegistroInfo<ServicosNotaFiscalChild>
     {
-        public int NotaFiscalId { get { return I("NotaFiscalId"); } }
-        public int ServicoId { get { return I("ServicoId"); } }
-        public decimal ValorServicos { get { return D("ValorServicos"); } }
+        public int NotaFiscalId { get { return ValorInteiro("NotaFiscalId"); } }
+        public int ServicoId { get { return ValorInteiro("ServicoId"); } }
+        public decimal ValorServicos { get { return ValorDecimal("ValorServicos"); } }
     }
 
     [Serializable()]

@@ -7,13 +7,13 @@ namespace NFLibrary.NotasFiscais
     [Serializable()]
     public class NotaFiscalViewChildInfo : RegistroInfo<NotaFiscalViewChildInfo>
     {
-        public int NotaFiscalId { get { return I("NotaFiscalId"); } }
-        public int Numero { get { return I("Numero"); } }
-        public string Serie { get { return S("Serie"); } }
-        public DateTime DataEmissao { get { return Dt("DataEmissao"); } }
-        public decimal ValorServicos { get { return D("ValorServicos"); } }
-        public decimal ValorTotal { get { return D("ValorTotal"); } }
-        public int ServicoId { get { return I("ServicoId"); } }
+        public int NotaFiscalId { get { return ValorInteiro("NotaFiscalId"); } }
+        public int Numero { get { return ValorInteiro("Numero"); } }
+        public string Serie { get { return ValorTexto("Serie"); } }
+        public DateTime DataEmissao { get { return ValorData("DataEmissao"); } }
+        public decimal ValorServicos { get { return ValorDecimal("ValorServicos"); } }
+        public decimal ValorTotal { get { return ValorDecimal("ValorTotal"); } }
+        public int ServicoId { get { return ValorInteiro("ServicoId"); } }
 
         protected override object GetIdValue()
         {

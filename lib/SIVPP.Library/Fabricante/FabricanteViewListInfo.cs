@@ -7,8 +7,8 @@ namespace SIVPP.Library.Fabricante
     [Serializable()]
     public class FabricanteViewChildInfo : RegistroInfo<FabricanteViewChildInfo>
     {
-        public Guid Id { get { return G("Id"); } }
-        public string Nome { get { return S("Nome"); } }
+        public Guid Id { get { return ValorGuid("Id"); } }
+        public string Nome { get { return ValorTexto("Nome"); } }
     }
 
     /// <summary>Lista de fabricantes de equipamento.</summary>

@@ -7,8 +7,8 @@ namespace SIVPP.Library.Equipamento.TipoEquipamento
     [Serializable()]
     public class TipoEquipamentoViewChildInfo : RegistroInfo<TipoEquipamentoViewChildInfo>
     {
-        public Guid Id { get { return G("Id"); } }
-        public string Nome { get { return S("Nome"); } }
+        public Guid Id { get { return ValorGuid("Id"); } }
+        public string Nome { get { return ValorTexto("Nome"); } }
     }
 
     /// <summary>Lista de tipos de equipamento.</summary>
