@@ -19,16 +19,16 @@ namespace System.Data.SqlClient
 {
     internal static partial class TSql
     {
-        private const RegexOptions I = RegexOptions.IgnoreCase;
+        private const RegexOptions IgnoreCase = RegexOptions.IgnoreCase;
         private static readonly Regex _literal = new Regex(@"'(?:[^']|'')*'");
-        private static readonly Regex _top = new Regex(@"^\s*SELECT\s+TOP\s*\(?\s*(\d+|@\w+)\s*\)?", I);
-        private static readonly Regex _tableDdl = new Regex(@"^\s*(CREATE|DROP)\s+TABLE\b", I);
-        private static readonly Regex _updateFrom = new Regex(@"^\s*UPDATE\s+\S+\s+SET\s+(.+?)\s+FROM\s+(.+?)(\s+WHERE\s.*)?$", I | RegexOptions.Singleline);
+        private static readonly Regex _top = new Regex(@"^\s*SELECT\s+TOP\s*\(?\s*(\d+|@\w+)\s*\)?", IgnoreCase);
+        private static readonly Regex _tableDdl = new Regex(@"^\s*(CREATE|DROP)\s+TABLE\b", IgnoreCase);
+        private static readonly Regex _updateFrom = new Regex(@"^\s*UPDATE\s+\S+\s+SET\s+(.+?)\s+FROM\s+(.+?)(\s+WHERE\s.*)?$", IgnoreCase | RegexOptions.Singleline);
 
         // Procedure or table name without the dbo schema and brackets.
         internal static string ObjectName(string name)
         {
-            return Regex.Replace(name.Trim(), @"^\[?dbo\]?\.|[\[\]]", string.Empty, I);
+            return Regex.Replace(name.Trim(), @"^\[?dbo\]?\.|[\[\]]", string.Empty, IgnoreCase);
         }
 
         internal static string Rewrite(string sql, bool inTransaction)
@@ -57,12 +57,12 @@ namespace System.Data.SqlClient
 
         private static string Words(string sql)
         {
-            sql = Regex.Replace(sql, @"\bWITH\s*\(\s*NOLOCK\s*\)", string.Empty, I);
-            sql = Regex.Replace(sql, @"(\[dbo\]|\bdbo)\.", string.Empty, I);
+            sql = Regex.Replace(sql, @"\bWITH\s*\(\s*NOLOCK\s*\)", string.Empty, IgnoreCase);
+            sql = Regex.Replace(sql, @"(\[dbo\]|\bdbo)\.", string.Empty, IgnoreCase);
             sql = Regex.Replace(sql, @"\[([^\[\]]+)\]", "`$1`");
-            sql = Regex.Replace(sql, @",\s*\*\s+FROM\s+(\w+)", ", $1.* FROM $1", I);
-            sql = Regex.Replace(sql, @"\bCONVERT\s*\(\s*n?varchar\s*\(\s*(\d+)\s*\)\s*,\s*([^,()]+?)\s*,\s*120\s*\)", "LEFT(DATE_FORMAT($2, '%Y-%m-%d %H:%i:%s'), $1)", I);
-            sql = Regex.Replace(sql, @"\bAS\s+n?varchar\s*(\(\s*\d+\s*\))?\s*\)", "AS CHAR$1)", I);
+            sql = Regex.Replace(sql, @",\s*\*\s+FROM\s+(\w+)", ", $1.* FROM $1", IgnoreCase);
+            sql = Regex.Replace(sql, @"\bCONVERT\s*\(\s*n?varchar\s*\(\s*(\d+)\s*\)\s*,\s*([^,()]+?)\s*,\s*120\s*\)", "LEFT(DATE_FORMAT($2, '%Y-%m-%d %H:%i:%s'), $1)", IgnoreCase);
+            sql = Regex.Replace(sql, @"\bAS\s+n?varchar\s*(\(\s*\d+\s*\))?\s*\)", "AS CHAR$1)", IgnoreCase);
             return sql;
         }
     }
