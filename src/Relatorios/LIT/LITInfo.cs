@@ -211,11 +211,11 @@ namespace SIV.Library.Relatorios.LIT
         {
             // The stamp comes from the additional data of the current organisational unit, not
             // from the service or inspection.
-            UnidadeOrganizacionalDadosAdicionais icpInstance = UnidadeOrganizacionalDadosAdicionais.Get(UnidadeOrganizacionalInfo.Instance.Id);
+            UnidadeOrganizacionalDadosAdicionais dadosAdicionais = UnidadeOrganizacionalDadosAdicionais.Get(UnidadeOrganizacionalInfo.Instance.Id);
 
             _numeroServico = servicoInstance.ServicoNumeroString;
             _numeroART = numeroART;
-            _carimboMELMELIN = icpInstance.Carimbo;
+            _carimboMELMELIN = dadosAdicionais.Carimbo;
 
             Contato proprietarioInstance = Contato.Get(servicoInstance.ProprietarioId);
             _proprietarioNome = Verificar(proprietarioInstance.NomeRazaoSocial);
