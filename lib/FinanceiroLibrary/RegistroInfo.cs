@@ -28,7 +28,7 @@ namespace FinanceiroLibrary
             return _valores.TryGetValue(coluna, out valor) ? valor : null;
         }
 
-        protected string ValorTexto(string coluna) { return Convert.ToString(Valor(coluna)) ?? string.Empty; }
+        protected string ValorTexto(string coluna) { return Convert.ToString(Valor(coluna)); }
         protected int ValorInteiro(string coluna) { return Valor(coluna) == null ? 0 : Convert.ToInt32(Valor(coluna)); }
         protected decimal ValorDecimal(string coluna) { return Valor(coluna) == null ? 0M : Convert.ToDecimal(Valor(coluna)); }
         protected bool ValorLogico(string coluna) { return Valor(coluna) != null && Convert.ToBoolean(Valor(coluna)); }

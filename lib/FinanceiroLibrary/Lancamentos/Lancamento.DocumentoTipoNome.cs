@@ -22,7 +22,7 @@ namespace FinanceiroLibrary.Lancamentos
                             cm.CommandType = CommandType.Text;
                             cm.CommandText = "SELECT DocumentoTipo FROM Lancamentos WHERE Id = @Id";
                             cm.Parameters.AddWithValue("@Id", _id);
-                            _documentoTipoNome = System.Convert.ToString(cm.ExecuteScalar()) ?? string.Empty;
+                            _documentoTipoNome = System.Convert.ToString(cm.ExecuteScalar());
                         }
                     }
                 }
