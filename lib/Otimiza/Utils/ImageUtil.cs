@@ -114,7 +114,7 @@ namespace Otimiza.Utils
         {
             ImageCodecInfo codec = Array.Find(ImageCodecInfo.GetImageEncoders(), c => c.FormatID == ImageFormat.Jpeg.Guid);
             var parametros = new EncoderParameters(1);
-            parametros.Param[0] = new EncoderParameter(Encoder.Quality, (long)qualidade);
+            parametros.Param[0] = new EncoderParameter(Encoder.Quality, qualidade);
             using (var ms = new MemoryStream())
             {
                 image.Save(ms, codec, parametros);
