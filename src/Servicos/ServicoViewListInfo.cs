@@ -464,14 +464,7 @@ namespace SIV.Library.Servicos
 
                         cm.CommandType = CommandType.Text;
                         cm.CommandText = sql;
-                        try
-                        {
-                            _count = (int)cm.ExecuteScalar();
-                        }
-                        catch
-                        {
-                            throw;
-                        }
+                        _count = (int)cm.ExecuteScalar();
                     }
                 }
             }
