@@ -1,4 +1,4 @@
--- Part P2 administration: users and permissions, unit data, versions and modules, master
+-- Administration: users and permissions, unit data, versions and modules, master
 -- election, logs and events, e-mail template, responsible technicians.
 -- Row versions are BINARY(8), bumped by each write; a stale one signals 50000.
 

@@ -1,4 +1,4 @@
--- Alerts (J15): table SivWin_Alertas, view SivWin_Alertas_View, procedures SivWin_Alertas_*.
+-- Alerts: table SivWin_Alertas, view SivWin_Alertas_View, procedures SivWin_Alertas_*.
 CREATE TABLE SivWin_Alertas (
   Id CHAR(36) NOT NULL,
   Reconhecido TINYINT(1) NOT NULL DEFAULT 0,

@@ -1,9 +1,9 @@
 #!/bin/bash
 # (Re)creates the two databases from the files beside this script.
 #   db/create.sh [MELMELIN-name] [Historico-name]      (defaults MELMELIN, Historico)
-# Each part's file holds its tables and seed rows, then a line "-- views and procedures",
+# Each file holds its tables and seed rows, then a line "-- views and procedures",
 # then its views and procedures. All tables of all files load first, then the rest, so a
-# view may read another part's tables. db/historico*.sql go to the Historico database.
+# view may read another file's tables. db/historico*.sql go to the Historico database.
 # Runs as a MariaDB user allowed to create databases (root by socket, or MYSQL_OPTS).
 set -e
 cd "$(dirname "$0")"

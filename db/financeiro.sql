@@ -1,4 +1,4 @@
--- P7 money: receipts (Recebimentos/), financial entries (Lancamentos/, FinanceiroLibrary),
+-- Money: receipts (Recebimentos/), financial entries (Lancamentos/, FinanceiroLibrary),
 -- ERP integration queue (IntegradorErp/), invoices (NotasFiscais/, FiscalLibrary, NF.Library,
 -- NFLibrary) and the ledger-by-value report (Relatorios/Lancamentos).
 

@@ -1,4 +1,4 @@
--- Part P2 administration, Historico database: the module's version procedure.
+-- Administration, Historico database: the module's version procedure.
 
 -- views and procedures
 DELIMITER $$

@@ -1,4 +1,4 @@
--- P5 inspections (Inspecoes/, InspecoesMecanizadas/, Processos/, Consultas/): the inspections of
+-- Inspections (Inspecoes/, InspecoesMecanizadas/, Processos/, Consultas/): the inspections of
 -- the service orders, the photographic processes of the inspection line, the mechanised
 -- inspection results and the views the detailed query reads.
 
@@ -180,7 +180,7 @@ DELIMITER $$
 
 -- Detailed query: one row per service order, inspection and SERPRO procedure scope (the list keeps
 -- one per order), with its owner, client and driver and its current vehicle characteristics (the
--- characteristics tables are parts P6's and P9's: read once they exist).
+-- characteristics tables are veiculo.sql's and serpro.sql's: read once they exist).
 BEGIN NOT ATOMIC
   DECLARE ca VARCHAR(2000) DEFAULT 'ca.Uf AS CaracteristicaUf, ca.TipoVeiculoCodigo AS CaracteristicaTipoVeiculoCodigo, ca.TipoVeiculo AS CaracteristicaTipoVeiculo, ca.Renavam AS CaracteristicaRenavam, ca.MarcaModeloCodigo AS CaracteristicaMarcaModeloCodigo, ca.MarcaModelo AS CaracteristicaMarcaModelo, ca.EspecieVeiculoCodigo AS CaracteristicaEspecieVeiculoCodigo, ca.EspecieVeiculo AS CaracteristicaEspecieVeiculo, ca.CorCodigo AS CaracteristicaCorCodigo, ca.Cor AS CaracteristicaCor, ca.CombustivelCodigo AS CaracteristicaCombustivelCodigo, ca.Combustivel AS CaracteristicaCombustivel, ca.CarrocariaCodigo AS CaracteristicaCarrocariaCodigo, ca.Carrocaria AS CaracteristicaCarrocaria, ca.AnoModelo AS CaracteristicaAnoModelo, ca.AnoFabricacao AS CaracteristicaAnoFabricacao';
   DECLARE cs VARCHAR(2000) DEFAULT 'cs.Renavam AS CaracteristicaSerproRenavam, cs.EspecieVeiculoId AS CaracteristicaSerproEspecieVeiculoId, cs.EspecieVeiculo AS CaracteristicaSerproEspecieVeiculo, cs.TipoVeiculoId AS CaracteristicaSerproTipoVeiculoId, cs.TipoVeiculo AS CaracteristicaSerproTipoVeiculo, cs.MarcaModeloId AS CaracteristicaSerproMarcaModeloId, cs.MarcaModelo AS CaracteristicaSerproMarcaModelo, cs.CorId AS CaracteristicaSerproCorId, cs.Cor AS CaracteristicaSerproCor, cs.CombustivelId AS CaracteristicaSerproCombustivelId, cs.Combustivel AS CaracteristicaSerproCombustivel, cs.AnoFabricacao AS CaracteristicaSerproAnoFabricacao, cs.AnoModelo AS CaracteristicaSerproAnoModelo, cs.Carrocaria AS CaracteristicaSerproCarrocaria, cs.CarrocariaId AS CaracteristicaSerproCarrocariaId, cs.Uf AS CaracteristicaSerproUf';

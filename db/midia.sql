@@ -1,4 +1,4 @@
--- Part P8 line acquisition and media: line settings (MPI*), IP cameras, monitoring, process videos
+-- Line acquisition and media: line settings (MPI*), IP cameras, monitoring, process videos
 -- and photos, inspection videos, manual report photos, video copy schedules, clean-up runs,
 -- recording cameras, disk-space monitor runs.
 
@@ -802,8 +802,8 @@ BEGIN
   DELETE t FROM SivWin_RegistroMonitoramentoCameras t WHERE t.Id = Id;
 END$$
 
--- Inspection videos with their camera and inspection (the Inspecoes table is part P5's), and the
--- process key of the videos (the Processos table is part P5's): made once those tables exist.
+-- Inspection videos with their camera and inspection (the Inspecoes table is inspecoes.sql's), and the
+-- process key of the videos (the Processos table is inspecoes.sql's): made once those tables exist.
 BEGIN NOT ATOMIC
   IF EXISTS (SELECT 1 FROM information_schema.COLUMNS c WHERE c.TABLE_SCHEMA = DATABASE() AND c.TABLE_NAME = 'Inspecoes' AND c.COLUMN_NAME = 'VideosValidados') THEN
     CREATE VIEW ViewVideoInspecao AS SELECT t.*, g.Descricao AS NomeCameraGravacao, i.AberturaDataHora AS DataHoraInspecao, i.VideosValidados

@@ -1,4 +1,4 @@
--- Part P1 settings: Parametros (ParametrosOperacionais and the other Parametros* classes), report templates, printers.
+-- Settings: Parametros (ParametrosOperacionais and the other Parametros* classes), report templates, printers.
 
 CREATE TABLE Parametros (
   Id INT NOT NULL AUTO_INCREMENT,

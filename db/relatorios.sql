@@ -1,4 +1,4 @@
--- P12 reports (Relatorios/): the SIVPP equipment lookups the service-order and RNC reports read,
+-- Reports (Relatorios/): the SIVPP equipment lookups the service-order and RNC reports read,
 -- and the list of inspections still waiting for their CSV past the time limit.
 
 CREATE TABLE Fabricantes (

@@ -1,4 +1,4 @@
--- Part P11 RQA: access points, Soldarel clients, projects with their set-up (checklist items,
+-- RQA: access points, Soldarel clients, projects with their set-up (checklist items,
 -- attached-document types, image types), parameters; the RQA inspection record with its checklist
 -- answers, photos and documents, and the laudo bundle RQA_CadastrarLaudo (five result sets).
 -- Names matched by CheckDataBaseRules: IX_RQA_Acessos_Endereco/_Nome/_Prioridade,

@@ -1,4 +1,4 @@
--- P9 SERPRO: code tables of the SERPRO SisCsv, characteristics, prior authorisations, scope price
+-- SERPRO: code tables of the SERPRO SisCsv, characteristics, prior authorisations, scope price
 -- tables, specific data, noise emission and defects (MELMELIN database).
 CREATE TABLE SivWin_TabelaCombustivelSerpro (Id CHAR(36) NOT NULL, Codigo VARCHAR(20) NOT NULL, Nome VARCHAR(255) NOT NULL, PRIMARY KEY (Id));
 CREATE TABLE SivWin_TabelaCorSerpro (Id CHAR(36) NOT NULL, Codigo VARCHAR(20) NOT NULL, Nome VARCHAR(255) NOT NULL, PRIMARY KEY (Id));

@@ -1,4 +1,4 @@
--- P4 service orders (Servicos/, ProcedimentosEscopos*/): the orders with their scopes and scope
+-- Service orders (Servicos/, ProcedimentosEscopos*/): the orders with their scopes and scope
 -- procedures, the scope price tables and their prices by referrer (indicação).
 
 CREATE TABLE Servicos (
@@ -177,8 +177,8 @@ FROM ProcedimentosEscopoServico e JOIN ProcedimentosEscopos p ON p.Id = e.Proced
 
 DELIMITER $$
 
--- Services performed: the vehicle's make/model comes from the characteristics tables of parts P6
--- and P9, read once those tables exist.
+-- Services performed: the vehicle's make/model comes from the characteristics tables of veiculo.sql
+-- and serpro.sql, read once those tables exist.
 BEGIN NOT ATOMIC
   DECLARE mm, mms VARCHAR(200) DEFAULT "''";
   IF EXISTS (SELECT 1 FROM information_schema.COLUMNS c WHERE c.TABLE_SCHEMA = DATABASE() AND c.TABLE_NAME = 'Caracteristicas' AND c.COLUMN_NAME = 'MarcaModelo') THEN
@@ -196,7 +196,7 @@ BEGIN NOT ATOMIC
 END$$
 
 -- The order, then its scopes, its scope procedures and its SERPRO scopes and procedures (the
--- SERPRO tables are part P9's: empty sets until they exist).
+-- SERPRO tables are serpro.sql's: empty sets until they exist).
 CREATE PROCEDURE GetServico(IN Id INT)
 BEGIN
   SELECT s.* FROM Servicos s WHERE s.Id = Id;

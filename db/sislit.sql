@@ -1,4 +1,4 @@
--- Part P10 SisLit: access links (Acesso.Library), agencies and their access, projects with checklist
+-- SisLit: access links (Acesso.Library), agencies and their access, projects with checklist
 -- items, document and image types, inspection checklist answers (NaoConformidades) and documents,
 -- certificate-number stock (CIV, CIPP, seals, inspection plates).
 -- Keys matched by name in CheckDataBaseRules are UNIQUE keys (MariaDB names every PRIMARY KEY "PRIMARY").
@@ -46,7 +46,7 @@ CREATE TABLE SISLIT_ProjetosImagens (Id INT NOT NULL AUTO_INCREMENT, SISLIT_Proj
   -- the view's ProjetoImagemAtivoSisLit: the code filters it both as "= 1" and as "='True'" (T-SQL bit); as this ENUM both hold
   AtivoSisLitBit ENUM('True', 'False') AS (IF(AtivoSisLit, 'True', 'False')) VIRTUAL, PRIMARY KEY (Id));
 
--- Checklist answers of an inspection: the non-conformity rows (also written by part P6's NaoConformidadeChild).
+-- Checklist answers of an inspection: the non-conformity rows (also written by NaoConformidadeChild, see veiculo.sql).
 CREATE TABLE IF NOT EXISTS NaoConformidades (Id INT NOT NULL AUTO_INCREMENT, InspecaoId INT NOT NULL, Ordem INT NULL,
   GrupoCodigo VARCHAR(20) NOT NULL DEFAULT '', GrupoDescricao VARCHAR(1000) NOT NULL DEFAULT '', ElementoCodigo VARCHAR(20) NOT NULL DEFAULT '',
   ElementoDescricao VARCHAR(1000) NOT NULL DEFAULT '', NaoConformidadeCodigo VARCHAR(20) NOT NULL, NaoConformidadeDescricao VARCHAR(1000) NOT NULL,
@@ -91,7 +91,7 @@ CREATE VIEW SISLIT_ControleSelo_View AS SELECT c.* FROM SISLIT_ControleSelo c;
 CREATE VIEW SISLIT_ControlePlacaInspecao_View AS SELECT c.* FROM SISLIT_ControlePlacaInspecao c;
 
 DELIMITER $$
--- RQA's documents (table RQA_DocumentosInspecoes of part P11), read by RQADocumentosInspecaoViewListInfo: made once that table exists.
+-- RQA's documents (table RQA_DocumentosInspecoes of rqa.sql), read by RQADocumentosInspecaoViewListInfo: made once that table exists.
 BEGIN NOT ATOMIC
   IF EXISTS (SELECT 1 FROM information_schema.TABLES t WHERE t.TABLE_SCHEMA = DATABASE() AND t.TABLE_NAME = 'RQA_DocumentosInspecoes') THEN
     EXECUTE IMMEDIATE 'CREATE VIEW RQA_DocumentosInspecoes_View AS SELECT d.* FROM RQA_DocumentosInspecoes d';
@@ -281,7 +281,7 @@ BEGIN
   SELECT i.Id, i.Titulo FROM SISLIT_ProjetosImagens i WHERE i.SISLIT_ProjetoIdentificacao = ProjetoIdentificacao AND i.AtivoSisLit = 1 ORDER BY i.Id;
 END$$
 
--- Made only when no other part's file (part P6's) defined them first.
+-- Made only when no other file (veiculo.sql) defined them first.
 CREATE PROCEDURE IF NOT EXISTS GetNaoConformidade(IN Id INT)
 BEGIN
   SELECT n.Id, n.InspecaoId, IFNULL(n.Ordem, 0) AS Ordem, n.GrupoCodigo, n.GrupoDescricao, n.ElementoCodigo, n.ElementoDescricao, n.NaoConformidadeCodigo,

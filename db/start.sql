@@ -1,4 +1,4 @@
--- P0 start: the single parameters row and the web-service login of a new installation,
+-- Start: the single parameters row and the web-service login of a new installation,
 -- (its password "siv" encrypted as Criptografador.Criptografar does), the operational parameters' fetch and the login procedure (second result set: roles).
 INSERT INTO Parametros (IdUnidadeOrganizacional, RegistroId)
 VALUES ('11111111-1111-1111-1111-111111111111', '33333333-3333-3333-3333-333333333333');

@@ -1,4 +1,4 @@
--- Part P3 tables and lists: vehicle reference tables, lookups, certificate numbers, portarias,
+-- Tables and lists: vehicle reference tables, lookups, certificate numbers, portarias,
 -- laudo groups and sub-groups, report templates, standard observations.
 -- Keys matched by name in CheckDataBaseRules are UNIQUE keys named PK_... (MariaDB names every
 -- PRIMARY KEY "PRIMARY"). Row versions: BINARY(8) taken from UUID_SHORT(), which only grows.
@@ -126,7 +126,7 @@ BEGIN SELECT t.Id, t.Descricao FROM TabelaMarcasModelosVersoes t WHERE t.Descric
 
 -- Read-only lookups
 CREATE PROCEDURE GetTabelaBancos() BEGIN SELECT b.Numero, b.Nome FROM TabelaBancos b ORDER BY b.Numero; END$$
--- Payment forms are kept by part P7 (Recebimentos/FormasPagamento) in TabelaDocumentosTipos.
+-- Payment forms are kept by financeiro.sql (Recebimentos/FormasPagamento) in TabelaDocumentosTipos.
 CREATE PROCEDURE GetTabelaFormaPagamento() BEGIN SELECT f.Nome FROM TabelaDocumentosTipos f WHERE f.Situacao = 1 ORDER BY f.Nome; END$$
 CREATE PROCEDURE GetTabelaClassificacaoListValue() BEGIN SELECT c.Descricao FROM TabelaClassificacoes c ORDER BY c.Descricao; END$$
 CREATE PROCEDURE SISLIT_TabelaCodigosInspecao_GetList(IN TipoCertificado VARCHAR(20))

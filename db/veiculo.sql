@@ -1,4 +1,4 @@
--- Part P6 vehicle data: characteristics (+ CITV, body), GNV kit and cylinders, exhaust-gas analysis,
+-- Vehicle data: characteristics (+ CITV, body), GNV kit and cylinders, exhaust-gas analysis,
 -- stored declarations, equipment, inspection non-conformities, service observations, accessibility
 -- data, damaged-vehicle data. Keys matched by name in CheckDataBaseRules are UNIQUE keys named PK_...
 -- Row versions: BINARY(8) from UUID_SHORT(). An id 0 meaning "none" is stored as NULL where a foreign
@@ -93,7 +93,7 @@ CREATE TABLE Sinistrados (
   SeguradoraNumeroCrlv VARCHAR(50) NOT NULL DEFAULT '', SeguradoraObservacaoCrlv VARCHAR(500) NOT NULL DEFAULT '', RegistroId CHAR(36) NOT NULL,
   CONSTRAINT PK_Sinistrado UNIQUE KEY (ServicoId), CONSTRAINT FK_Servico_Sinistrado FOREIGN KEY (ServicoId) REFERENCES Servicos (Id));
 
--- A non-conformity item (third level) under P3's seeded group 1 / element 1.1.
+-- A non-conformity item (third level) under tabelas.sql's seeded group 1 / element 1.1.
 INSERT INTO TabelaNaoConformidades VALUES
   ('4f7b1c2e-0a11-4d7e-9c3b-5e6f7a8b9c03', '1.1.1', 3, 'Chassi remarcado sem autorizacao', 0, 0, 'DG', 1, 'INMETRO', '2020-01-01', '2020-01-01');
 
