@@ -1,4 +1,4 @@
-// Stands in for CSLA.NET 3.x Csla.SmartDate: comparison with a DateTime (part P6, equipment).
+// Stands in for CSLA.NET 3.x Csla.SmartDate: comparison with a DateTime.
 using System;
 
 namespace Csla
