@@ -23,9 +23,9 @@ namespace SIV.Library.Tests
 {
     /// <summary>Part P8: line acquisition settings, cameras, monitoring, plate OCR, videos and photos.</summary>
     [Collection("Start")]
-    public class P8Tests
+    public class MidiaTests
     {
-        public P8Tests(StartFixture fixture) { }
+        public MidiaTests(StartFixture fixture) { }
 
         private static string NovaPasta()
         {

@@ -31,9 +31,9 @@ namespace SIV.Library.Tests
 {
     /// <summary>P2 administration: jobs J06-J14, J16.</summary>
     [Collection("Start")]
-    public class P2Tests
+    public class AdministracaoTests
     {
-        public P2Tests(StartFixture start) { }
+        public AdministracaoTests(StartFixture start) { }
 
         private static Usuario NovoUsuario(string login)
         {

@@ -14,9 +14,9 @@ namespace SIV.Library.Tests
 {
     /// <summary>P9 SERPRO jobs that go through a service order (J55 correction flow, J59 CSV report).</summary>
     [Collection("Start")]
-    public class P9ServicoTests
+    public class SerproServicoTests
     {
-        public P9ServicoTests(StartFixture start) { }
+        public SerproServicoTests(StartFixture start) { }
 
         /// <summary>A SERPRO service order with its characteristics and an owner (a row of the contacts table).</summary>
         private static Servico NovaOrdemSerpro(string placa)

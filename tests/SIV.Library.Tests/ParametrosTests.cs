@@ -8,9 +8,9 @@ namespace SIV.Library.Tests
 {
     /// <summary>P1 settings: jobs J02-J05.</summary>
     [Collection("Start")]
-    public class P1Tests
+    public class ParametrosTests
     {
-        public P1Tests(StartFixture start) { }
+        public ParametrosTests(StartFixture start) { }
 
         private static void Ok(OtimizaCoreSF.Mensagem mensagem) { Assert.True(mensagem.Sucesso, mensagem.Descricao); }
 

@@ -16,9 +16,9 @@ namespace SIV.Library.Tests
 {
     /// <summary>P6 vehicle data: jobs J32-J38.</summary>
     [Collection("Start")]
-    public partial class P6Tests
+    public partial class VeiculoTests
     {
-        public P6Tests(StartFixture start) { }
+        public VeiculoTests(StartFixture start) { }
 
         /// <summary>A service order row (part P4's table) for the data hung on it.</summary>
         private static int NovaOrdem()
@@ -202,7 +202,7 @@ namespace SIV.Library.Tests
     using SIV.Library.Contatos;
     using SIV.Library.Servicos;
 
-    public partial class P6Tests
+    public partial class VeiculoTests
     {
         [Fact]
         public void J32_CaracteristicasDaOrdemCopiaComparacaoECorrecao()

@@ -15,9 +15,9 @@ namespace SIV.Library.Tests
 {
     /// <summary>P7 money: jobs J39-J42.</summary>
     [Collection("Start")]
-    public class P7Tests
+    public class FinanceiroTests
     {
-        public P7Tests(StartFixture start) { }
+        public FinanceiroTests(StartFixture start) { }
 
         [Fact]
         public void J39_RecebimentoItensEFormasPagamento()

@@ -14,9 +14,9 @@ namespace SIV.Library.Tests
 {
     /// <summary>P2 administration: job J12, e-mail from the template through the SMTP stand-in.</summary>
     [Collection("Start")]
-    public class P2EmailTests
+    public class EmailTests
     {
-        public P2EmailTests(StartFixture start) { }
+        public EmailTests(StartFixture start) { }
 
         [Fact]
         public void J12_EmailDoModeloComTagsEFormulas()

@@ -22,12 +22,12 @@ using ProjetosViewListInfo = SIV.Library.SisLit.Projetos.ProjetosViewListInfo;
 namespace SIV.Library.Tests
 {
     [Collection("Start")]
-    public class P10Tests
+    public class SisLitTests
     {
         // Seeded in db/sislit.sql: an active and an inactive access link.
         static readonly Guid LinkAtivo = new Guid("5f1c3d2a-0b6e-4c1a-9e7d-3a2b1c0d9e01");
 
-        public P10Tests(StartFixture fixture) { }
+        public SisLitTests(StartFixture fixture) { }
 
         static void Ok(OtimizaCoreSF.Mensagem m) { Assert.True(m.Sucesso, m.Descricao); }
 

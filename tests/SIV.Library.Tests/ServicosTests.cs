@@ -12,9 +12,9 @@ namespace SIV.Library.Tests
 {
     /// <summary>P4 service orders: jobs J21-J25.</summary>
     [Collection("Start")]
-    public class P4Tests
+    public class ServicosTests
     {
-        public P4Tests(StartFixture start) { }
+        public ServicosTests(StartFixture start) { }
 
         private static Servico NovaOrdem(string placa, decimal valor)
         {

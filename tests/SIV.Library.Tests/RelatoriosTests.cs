@@ -34,9 +34,9 @@ namespace SIV.Library.Tests
 {
     /// <summary>P12 reports: jobs J67-J72.</summary>
     [Collection("Start")]
-    public class P12Tests
+    public class RelatoriosTests
     {
-        public P12Tests(StartFixture start) { }
+        public RelatoriosTests(StartFixture start) { }
 
         [Fact]
         public void J72_AutorizacaoDoPortalUgc()

@@ -8,9 +8,9 @@ namespace SIV.Library.Tests
 {
     /// <summary>P1 report templates (J05).</summary>
     [Collection("Start")]
-    public class P1DocumentosTests
+    public class ParametrosDocumentosTests
     {
-        public P1DocumentosTests(StartFixture start) { }
+        public ParametrosDocumentosTests(StartFixture start) { }
 
         [Fact]
         public void J05_ModeloDeDocumentoExportadoParaTemp()

@@ -22,9 +22,9 @@ namespace SIV.Library.Tests
 {
     /// <summary>Part P11 RQA: set-up (access points, clients, projects, parameters) and the laudo of an inspection.</summary>
     [Collection("Start")]
-    public class P11Tests
+    public class RQATests
     {
-        public P11Tests(StartFixture fixture) { }
+        public RQATests(StartFixture fixture) { }
 
         private static void Ok(OtimizaCoreSF.Mensagem mensagem) { Assert.True(mensagem.Sucesso, mensagem.Descricao); }
 

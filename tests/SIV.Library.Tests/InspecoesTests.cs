@@ -15,9 +15,9 @@ namespace SIV.Library.Tests
 {
     /// <summary>P5 inspections: jobs J26-J31.</summary>
     [Collection("Start")]
-    public class P5Tests
+    public class InspecoesTests
     {
-        public P5Tests(StartFixture start) { }
+        public InspecoesTests(StartFixture start) { }
 
         [Fact]
         public void J31_InspecaoMecanizada()

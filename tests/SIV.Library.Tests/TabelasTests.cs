@@ -21,9 +21,9 @@ namespace SIV.Library.Tests
 {
     /// <summary>P3 tables and lists: jobs J17-J20.</summary>
     [Collection("Start")]
-    public class P3Tests
+    public class TabelasTests
     {
-        public P3Tests(StartFixture start) { }
+        public TabelasTests(StartFixture start) { }
 
         [Fact]
         public void J17_TabelasDeReferencia_InsereSeFaltarEListaValores()

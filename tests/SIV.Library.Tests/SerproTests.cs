@@ -23,9 +23,9 @@ namespace SIV.Library.Tests
 {
     /// <summary>P9 SERPRO: jobs J53-J59.</summary>
     [Collection("Start")]
-    public class P9Tests
+    public class SerproTests
     {
-        public P9Tests(StartFixture start) { }
+        public SerproTests(StartFixture start) { }
 
         private static T Salvo<T>(T objeto, Func<T, OtimizaCoreSF.Mensagem> salvar)
         {
