@@ -47,7 +47,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J06_J07_UsuarioComPermissaoHistoricoELogin()
+        public void UsuarioComPermissaoHistoricoELogin()
         {
             Usuario semData = NovoUsuario("joao.teste");
             semData.DataNascimentoString = "";
@@ -81,7 +81,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J06_LoginRepetidoEVersaoAntigaSaoRecusados()
+        public void LoginRepetidoEVersaoAntigaSaoRecusados()
         {
             Usuario usuario = NovoUsuario("joao.teste").Save();
             var repetido = Assert.Throws<DataPortalException>(() => NovoUsuario("JOAO.TESTE").Save());
@@ -97,7 +97,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J08_DadosAdicionaisDaUnidade()
+        public void DadosAdicionaisDaUnidade()
         {
             Guid unidade = UnidadeOrganizacionalInfo.Instance.Id;
             Assert.True(UnidadeOrganizacionalDadosAdicionais.TryGet(unidade, out var dados, false).Sucesso);
@@ -112,7 +112,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J09_VersoesModulosEDialogoDeAtualizacao()
+        public void VersoesModulosEDialogoDeAtualizacao()
         {
             Versao versao = Versao.New();
             versao.VersaoAplicacao = "9.9.9";
@@ -150,7 +150,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J10_EleicaoDoMaster()
+        public void EleicaoDoMaster()
         {
             Assert.True(ControleExecucao.VerificarMaster().Sucesso);
             Assert.True(ControleExecucao.IsMaster);
@@ -168,7 +168,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J11_ErrosEventosEArquivosDeLog()
+        public void ErrosEventosEArquivosDeLog()
         {
             LogErro.RegistrarErro("falha de teste", "em P2Tests", "admin", Environment.MachineName);
             int id = Convert.ToInt32(Banco.Valor("MELMELIN", "SELECT MAX(Id) FROM LogErro"));
@@ -200,7 +200,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J13_MesclagemEmLote()
+        public void MesclagemEmLote()
         {
             var tabela = new DataTable();
             tabela.Columns.Add("ServicoId", typeof(int));
@@ -239,7 +239,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J14_ResponsaveisTecnicosECriptografia()
+        public void ResponsaveisTecnicosECriptografia()
         {
             ResponsavelTecnico tecnico = ResponsavelTecnico.New();
             tecnico.ServicoId = 9201;
@@ -261,7 +261,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J16_RelogioAlertasECepPeloPortal()
+        public void RelogioAlertasECepPeloPortal()
         {
             Guid unidade = UnidadeOrganizacionalInfo.Instance.Id;
             UnidadeOrganizacionalDadosAdicionais.TryGet(unidade, out var dados, false);

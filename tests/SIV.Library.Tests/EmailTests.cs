@@ -19,7 +19,7 @@ namespace SIV.Library.Tests
         public EmailTests(StartFixture start) { }
 
         [Fact]
-        public void J12_EmailDoModeloComTagsEFormulas()
+        public void EmailDoModeloComTagsEFormulas()
         {
             // No template stored yet: the caller starts a new one.
             if (!ModeloEmail.TryGet(out var modelo).Sucesso)

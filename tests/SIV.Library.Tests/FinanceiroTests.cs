@@ -20,7 +20,7 @@ namespace SIV.Library.Tests
         public FinanceiroTests(StartFixture start) { }
 
         [Fact]
-        public void J39_RecebimentoItensEFormasPagamento()
+        public void RecebimentoItensEFormasPagamento()
         {
             Assert.True(FormasPagamento.CanGetObject());
 
@@ -60,7 +60,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J39_RecebeOrdemEmDuasParcelasELeTotais()
+        public void RecebeOrdemEmDuasParcelasELeTotais()
         {
             Banco.Executar("INSERT INTO Servicos (ServicoNumero, AberturaDataHora, ValorServico, RegistroVersao) VALUES (39101, NOW(), 100, 0x01), (39101, NOW(), 50, 0x01)");
             int servicoId = ServicoViewListInfo.GetServicosPorServicoNumero(39101).Min(s => s.Id);
@@ -86,7 +86,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J40_ContasAReceberDoLaudoPorOs()
+        public void ContasAReceberDoLaudoPorOs()
         {
             int os = NovaOrdem("JJA4002", 100M).ServicoNumero;
             Lancamento.GerarContasAReceberLaudo(os, 60M, 100M, Guid.Empty, CobrarDe.Contato, DateTime.Today.AddDays(30));
@@ -101,7 +101,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J40_GeraContasAReceberDoLaudoEListaPorValor()
+        public void GeraContasAReceberDoLaudoEListaPorValor()
         {
             Banco.Executar("INSERT INTO Servicos (ServicoNumero, AberturaDataHora, ValorServico, Placa, RegistroVersao) VALUES (40001, NOW(), 100, 'ABC1234', 0x01)");
             Lancamento.GerarContasAReceberLaudo(40001, 80M, 100M, Guid.Empty, CobrarDe.Contato, DateTime.Today.AddDays(10));
@@ -141,7 +141,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J40_LancamentoCobraContatoOuIndicacao()
+        public void LancamentoCobraContatoOuIndicacao()
         {
             var lancamento = Lancamento.New();
             lancamento.ContatoId = Guid.NewGuid();
@@ -157,7 +157,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J41_FilaIntegracaoErp()
+        public void FilaIntegracaoErp()
         {
             var erp = ErpServico.New();
             erp.ServicoNumero = "41001";
@@ -191,7 +191,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J42_NotaFiscalAjudantes()
+        public void NotaFiscalAjudantes()
         {
             Assert.Equal(TipoEmissaoNotaEnum.NP, TipoEmissaoNotaListValue.GetEnum("NP"));
             Assert.Throws<Exception>(() => TipoEmissaoNotaListValue.GetEnum("XX"));
@@ -209,7 +209,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J42_UltimoNumeroEDescricoesDaNotaPeloModelo()
+        public void UltimoNumeroEDescricoesDaNotaPeloModelo()
         {
             var servico = NovaOrdem("JJA4202", 150M);
             Assert.Equal(string.Empty, NotaFiscalInfo.ObterUltimoNumero(servico.Id));

@@ -20,7 +20,7 @@ namespace SIV.Library.Tests
         public InspecoesTests(StartFixture start) { }
 
         [Fact]
-        public void J31_InspecaoMecanizada()
+        public void InspecaoMecanizadaSalvarValidarEExcluir()
         {
             int servicoId = Banco.Executar("INSERT INTO Servicos (ServicoNumero, Placa, RegistroVersao) VALUES (3101, 'JJE3101', 0)");
             var mecanizada = InspecaoMecanizada.New(servicoId);
@@ -87,7 +87,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J26_AbrirInspecaoNaOrdem()
+        public void AbrirInspecaoNaOrdem()
         {
             Servico servico;
             var inspecao = AbrirInspecao("JJE2601", out servico);
@@ -112,7 +112,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J27_EmitirECancelarCsv()
+        public void EmitirECancelarCsv()
         {
             Servico servico;
             var inspecao = AbrirInspecao("JJE2701", out servico);
@@ -132,7 +132,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J27_EngenheiroDeOutroOrgaoNaoEmite()
+        public void EngenheiroDeOutroOrgaoNaoEmite()
         {
             Servico servico;
             var inspecao = AbrirInspecao("JJE2702", out servico);
@@ -143,7 +143,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J27_CsvAceitoNaoSeCancela()
+        public void CsvAceitoNaoSeCancela()
         {
             Servico servico;
             var inspecao = AbrirInspecao("JJE2703", out servico);
@@ -155,7 +155,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J28_CorrecaoEValidade()
+        public void CorrecaoEValidade()
         {
             Servico servico;
             var inspecao = AbrirInspecao("JJE2801", out servico);
@@ -177,7 +177,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J28_InspecoesAbertasVencemEmLote()
+        public void InspecoesAbertasVencemEmLote()
         {
             Servico servico;
             var inspecao = AbrirInspecao("JJE2802", out servico);
@@ -190,7 +190,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J29_ConsultaDetalhadaPorPlaca()
+        public void ConsultaDetalhadaPorPlaca()
         {
             Servico servico;
             var inspecao = AbrirInspecao("JJE2901", out servico);
@@ -216,7 +216,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J30_ProcessoFotograficoNoPortal()
+        public void ProcessoFotograficoNoPortal()
         {
             Servico servico;
             var inspecao = AbrirInspecao("JJE3001", out servico);

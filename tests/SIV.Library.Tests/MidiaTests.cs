@@ -46,7 +46,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact] // J43
-        public void J43_ConfiguracaoDaLinhaGravadaELidaDeVolta()
+        public void ConfiguracaoDaLinhaGravadaELidaDeVolta()
         {
             var geral = MPIGeral.New(2);
             geral.PlacaIndice = 1;
@@ -117,7 +117,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact] // J44
-        public void J44_CameraIpGravadaEListada()
+        public void CameraIpGravadaEListada()
         {
             MPICameraIP camera;
             Assert.True(MPICameraIP.TryNew(out camera).Sucesso);
@@ -148,7 +148,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact] // J45
-        public void J45_MonitoramentoDoVideoEWatchDog()
+        public void MonitoramentoDoVideoEWatchDog()
         {
             var monitoramento = Monitoramento.New(4501);
             monitoramento.Pasta = "/videos";
@@ -164,7 +164,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact] // J46
-        public void J46_PlacaLidaDeUmaImagem()
+        public void PlacaLidaDeUmaImagem()
         {
             var leitor = new ReadPlate();
             using (Bitmap imagem = Placa("ABC1D23", 420, 120))
@@ -189,14 +189,14 @@ namespace SIV.Library.Tests
         }
 
         [Fact] // J46: a licence code nobody knows falls back to the first engine
-        public void J46_LicencaDesconhecidaEhLookCar()
+        public void LicencaDesconhecidaEhLookCar()
         {
             Assert.Equal(LicencaOCR.OtimizaOCR, LicencaOCRListValue.GetEnum("OT"));
             Assert.Equal(LicencaOCR.LookCar, LicencaOCRListValue.GetEnum("??"));
         }
 
         [Fact] // J47
-        public void J47_VideoDaInspecaoGravadoECopiado()
+        public void VideoDaInspecaoGravadoECopiado()
         {
             string origem = NovaPasta(), destino = NovaPasta();
             File.WriteAllBytes(Path.Combine(origem, "video1.mp4"), new byte[2048]);
@@ -225,7 +225,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact] // J48
-        public void J48_VideoDoProcessoComHash()
+        public void VideoDoProcessoComHash()
         {
             string arquivo = Path.Combine(NovaPasta(), "p.avi");
             File.WriteAllText(arquivo, "abc");
@@ -253,7 +253,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact] // J49: process photos written by the line, read by location
-        public void J49_FotoDoProcessoPorLocalizacao()
+        public void FotoDoProcessoPorLocalizacao()
         {
             byte[] imagem;
             using (Bitmap placa = Placa("ABC1234", 300, 90)) imagem = Otimiza.Utils.ImageUtil.GetArrayFrom(placa);
@@ -269,7 +269,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact] // J49: manual report photo compressed, banded, written to the photos folder and read back
-        public void J49_FotoManualTarjadaECompactada()
+        public void FotoManualTarjadaECompactada()
         {
             // TarjarFotoManual is not set in App.config, so the photo goes on a canvas with a band below it.
             Assert.False(ParametrosConfig.TarjarFotoManual);
@@ -319,7 +319,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact] // J50
-        public void J50_AgendamentoDeCopiaGravadoELido()
+        public void AgendamentoDeCopiaGravadoELido()
         {
             var agendamento = AgendamentoCopiaVideo.New();
             agendamento.Nome = "Noturno";
@@ -341,7 +341,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact] // J51
-        public void J51_RegistroDeExclusao()
+        public void RegistroDeExclusao()
         {
             var registro = RegistroExclusao.New();
             registro.NomeComputador = "maquina-p8";
@@ -353,7 +353,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact] // J52
-        public void J52_CameraDeGravacaoEMonitoramentoDeEspaco()
+        public void CameraDeGravacaoEMonitoramentoDeEspaco()
         {
             // The recording folder is checked against the videos' destination folder of the settings.
             Banco.Executar("INSERT INTO ParametrosVideos (Id) SELECT UUID() FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM ParametrosVideos)");

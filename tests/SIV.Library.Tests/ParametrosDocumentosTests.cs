@@ -13,7 +13,7 @@ namespace SIV.Library.Tests
         public ParametrosDocumentosTests(StartFixture start) { }
 
         [Fact]
-        public void J05_ModeloDeDocumentoExportadoParaTemp()
+        public void ModeloDeDocumentoExportadoParaTemp()
         {
             var rpt = new byte[] { 1, 2, 3, 4 };
             var guid = new Guid(DadosRecibo.GuidRecibo);

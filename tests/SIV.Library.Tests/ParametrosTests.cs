@@ -15,7 +15,7 @@ namespace SIV.Library.Tests
         private static void Ok(OtimizaCoreSF.Mensagem mensagem) { Assert.True(mensagem.Sucesso, mensagem.Descricao); }
 
         [Fact]
-        public void J02_ParametrosOperacionais_AlteraSalvaInvalidaELe()
+        public void ParametrosOperacionais_AlteraSalvaInvalidaELe()
         {
             var parametros = ParametrosOperacionais.Instance;
             parametros.RevisaoDocumentoOS = "REV-P1";
@@ -30,7 +30,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J02_ParametrosOperacionais_PastaObrigatoriaImpedeSalvar()
+        public void ParametrosOperacionais_PastaObrigatoriaImpedeSalvar()
         {
             Ok(ParametrosOperacionais.TryGet(out var parametros));
             parametros.PastaFotos = "";
@@ -48,7 +48,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J03_FinanceiroAcessoWebServiceESuporte()
+        public void FinanceiroAcessoWebServiceESuporte()
         {
             var financeiro = ParametrosFinanceiro.Instance;
             financeiro.UtilizaSistemaFinanceiro = true;
@@ -75,7 +75,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J04_EmailDataHoraEConfiguracao()
+        public void EmailDataHoraEConfiguracao()
         {
             Ok(ParametrosEmail.TryNew(out var email));
             Assert.True(email.IsValid);
@@ -130,7 +130,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J05_ImpressorasEMargens()
+        public void ImpressorasEMargens()
         {
             var impressoras = Parametros.Impressoras.GetImpressoras();
             impressoras.Recibo.ImpressoraNome = "PDF";

@@ -69,7 +69,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact] // J65
-        public void J65_AcessosClientesProjetoEParametros()
+        public void AcessosClientesProjetoEParametros()
         {
             RQAAcesso acesso = Acesso("p11-j65", 65);
             RQAProjetoImagem imagem; RQAProjetoDocumentoAnexo documento;
@@ -104,7 +104,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J65_AcessoComNomeRepetidoEProjetoSemCliente()
+        public void AcessoComNomeRepetidoEProjetoSemCliente()
         {
             Acesso("p11-dup", 66);
             RQAAcesso outro;
@@ -124,7 +124,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact] // J66
-        public void J66_InspecaoRespostasFotoDocumentoELaudo()
+        public void InspecaoRespostasFotoDocumentoELaudo()
         {
             RQAProjetoImagem imagem; RQAProjetoDocumentoAnexo tipoDocumento;
             string projeto = Projeto("J66", out imagem, out tipoDocumento);

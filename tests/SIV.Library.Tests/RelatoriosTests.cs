@@ -39,7 +39,7 @@ namespace SIV.Library.Tests
         public RelatoriosTests(StartFixture start) { }
 
         [Fact]
-        public void J72_AutorizacaoDoPortalUgc()
+        public void AutorizacaoDoPortalUgc()
         {
             Portal.Autorizacoes[72001] = new ConsultarAutorizacaoRespostaDados2
             {
@@ -137,7 +137,7 @@ namespace SIV.Library.Tests
         private static DataRow Linha(DataSet ds, string tabela) { return ds.Tables[tabela].Rows[0]; }
 
         [Fact]
-        public void J67_CertificadoDeInspecaoAprovadaComKitGnv()
+        public void CertificadoDeInspecaoAprovadaComKitGnv()
         {
             Servico servico;
             var inspecao = InspecaoAprovada("JJL6701", out servico);
@@ -149,7 +149,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J68_CsvDaInspecao()
+        public void CsvDaInspecao()
         {
             Servico servico;
             var inspecao = InspecaoAprovada("JJL6801", out servico);
@@ -160,7 +160,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J69_NaoConformidadeERnc()
+        public void NaoConformidadeERnc()
         {
             Servico servico;
             var inspecao = InspecaoAprovada("JJL6901", out servico);
@@ -182,7 +182,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J70_OrdemDeServicoComDoisEscopos()
+        public void OrdemDeServicoComDoisEscopos()
         {
             Servico servico;
             var inspecao = InspecaoAprovada("JJL7001", out servico);
@@ -194,7 +194,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J71_LaudosDeclaracaoCitvAnttLitESelos()
+        public void LaudosDeclaracaoCitvAnttLitESelos()
         {
             Servico servico;
             var inspecao = InspecaoAprovada("JJL7101", out servico);
@@ -216,7 +216,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J72_ServicosRealizadosEPendentes()
+        public void ServicosRealizadosEPendentes()
         {
             Servico servico;
             InspecaoAprovada("JJL7201", out servico);
@@ -242,7 +242,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J72_AutorizacaoSerproEModeloDoRelatorio()
+        public void AutorizacaoSerproEModeloDoRelatorio()
         {
             Servico servico;
             InspecaoAprovada("JJL7203", out servico);

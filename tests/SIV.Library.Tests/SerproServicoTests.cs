@@ -47,7 +47,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J55_Caracteristicas_FluxoDeCorrecao()
+        public void Caracteristicas_FluxoDeCorrecao()
         {
             var servico = NovaOrdemSerpro("SRP5501");
             var nova = CaracteristicaSerpro.GerarCaracteristicaParaAlteracao(servico.Id);
@@ -62,7 +62,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J59_RelatorioCsvSerpro_DataSetDeInspecaoConcluida()
+        public void RelatorioCsvSerpro_DataSetDeInspecaoConcluida()
         {
             var servico = NovaOrdemSerpro("SRP5901");
             var inspecao = Inspecao.NewInspecao(servico.Id, "1.0");
@@ -78,7 +78,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J59_RelatorioNaoConformidade_DataSetComOsDefeitosDaInspecao()
+        public void RelatorioNaoConformidade_DataSetComOsDefeitosDaInspecao()
         {
             var servico = NovaOrdemSerpro("SRP5902");
             var inspecao = Inspecao.NewInspecao(servico.Id, "1.0");
@@ -108,7 +108,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J59_InspecoesPendentesSerpro_ListaAsAbertasSemCsv()
+        public void InspecoesPendentesSerpro_ListaAsAbertasSemCsv()
         {
             var servico = NovaOrdemSerpro("SRP5903");
             var inspecao = Inspecao.NewInspecao(servico.Id, "1.0");

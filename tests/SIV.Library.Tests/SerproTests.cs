@@ -53,7 +53,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J58_TabelaDeCodigos_CarregaEEscolheDaListaDeValores()
+        public void TabelaDeCodigos_CarregaEEscolheDaListaDeValores()
         {
             var cor = CorSerpro.New();
             cor.Codigo = "07";
@@ -102,7 +102,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J54_Escopos_ListaPorTipoCsvEAlteracaoPermitida()
+        public void Escopos_ListaPorTipoCsvEAlteracaoPermitida()
         {
             var escopo = NovoEscopo(5401, "SINISTRADO");
             Assert.Equal("ESCOPO 5401", EscopoMELMELINSerproListValue.Get(string.Empty, "SINISTRADO").Value(escopo.Id));
@@ -110,7 +110,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J53_AutorizacaoPrevia_RegistraParaOrdemDeServico()
+        public void AutorizacaoPrevia_RegistraParaOrdemDeServico()
         {
             var autorizacao = AutorizacaoPreviaSerpro.New();
             autorizacao.ServicoId = 5301;
@@ -126,7 +126,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J56_Defeitos_IncluiDoisPorCodigoPontuado()
+        public void Defeitos_IncluiDoisPorCodigoPontuado()
         {
             foreach (var codigo in new[] { "1", "1.2", "1.2.3", "1.2.4" })
             {
@@ -151,7 +151,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J57_TabelaDePrecos_ProcedimentoPorEscopo()
+        public void TabelaDePrecos_ProcedimentoPorEscopo()
         {
             var tipo = TipoVeiculoSerpro.Get(new Guid("6f1c2a50-0000-4000-8000-000000000001"));
             var inmetro = SIV.Library.SERPRO.Tabelas.EscopoInmetroSerpro.EscopoInmetroSerproListValue.Get(string.Empty, "NORMAL", 1, tipo.Id).Last();
@@ -188,7 +188,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J55_CarroceriaSerpro_GravaEExclui()
+        public void CarroceriaSerpro_GravaEExclui()
         {
             var carroceria = CaracteristicaCarroceriaSerpro.New();
             carroceria.CaracteristicaSerproId = Guid.NewGuid();

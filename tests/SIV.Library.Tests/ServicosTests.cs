@@ -27,7 +27,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J21_AbrirSalvarBuscarPorNumeroECancelar()
+        public void AbrirSalvarBuscarPorNumeroECancelar()
         {
             var servico = NovaOrdem("JJA2101", 150M);
             servico.TipoCsvId = 2;
@@ -58,7 +58,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J22_CicloDeVida()
+        public void CicloDeVida()
         {
             var servico = NovaOrdem("JJA2201", 80M);
             servico.Prisma = 41;
@@ -82,7 +82,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J23_ValorPendenteSemLancamentos()
+        public void ValorPendenteSemLancamentos()
         {
             var servico = NovaOrdem("JJA2301", 120M).Save();
             decimal pendente, liquido;
@@ -92,7 +92,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J24_DefinirAutorizacaoDoPortal()
+        public void DefinirAutorizacaoDoPortal()
         {
             Portal.Autorizacoes[240001] = new ConsultarAutorizacaoRespostaDados2
             { AutorizacaoNumero = 240001, Descricao = "ALTERACAO DE CARROCARIA", Status = "A", ValidadeData = DateTime.Today.AddDays(10) };
@@ -120,7 +120,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J25_TabelaDePrecosDosEscopos()
+        public void TabelaDePrecosDosEscopos()
         {
             Banco.Executar("INSERT INTO TabelaPortarias (Id, Portaria, Regulamento, Descricao, RegistroId, RegistroVersao) VALUES (25, '25/2020', 'RTQ', 'Portaria 25', UUID(), 0)");
             Banco.Executar("INSERT INTO TabelaEscoposDravolin (Id, TipoCsvId, Descricao) VALUES (2501, 1, 'MODIFICACAO')");

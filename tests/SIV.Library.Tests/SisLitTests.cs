@@ -81,7 +81,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J60_OrgaoComLinkDeAcesso()
+        public void OrgaoComLinkDeAcesso()
         {
             OrgaoSisLit orgao = NovoOrgao("IPEM60");
             orgao.OrgaoAcessoList.Adicionar(OrgaoAcessoSisLitChild.New("IPEM60", LinkAtivo, "SISLIT"));
@@ -97,7 +97,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J60_LinkInexistenteRecusado()
+        public void LinkInexistenteRecusado()
         {
             AcessoLinkServicoViewListInfo links;
             Ok(AcessoLinkServicoViewListInfo.TryGetById(Guid.NewGuid(), out links));
@@ -106,7 +106,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J61_ProjetoComItensDocumentosEFotos()
+        public void ProjetoComItensDocumentosEFotos()
         {
             string sigla = NovoProjeto("P61");
             Assert.Equal("Projeto P61", Projeto.Get(sigla).NomeProjeto);
@@ -121,7 +121,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J62_CheckListComItemReprovadoEDocumentos()
+        public void CheckListComItemReprovadoEDocumentos()
         {
             string sigla = NovoProjeto("P62");
             const int inspecaoId = 62;
@@ -161,7 +161,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J63_EstoqueCivProximoDisponivel()
+        public void EstoqueCivProximoDisponivel()
         {
             Guid empresa = ParametrosOperacionais.Instance.IdUnidadeOrganizacional;
             foreach (long numero in new long[] { 6302, 6301, 6303 })
@@ -194,7 +194,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J64_DataSetDoLaudo()
+        public void DataSetDoLaudo()
         {
             string sigla = NovoProjeto("P64");
             ProjetoImagemViewListInfo imagens;

@@ -26,7 +26,7 @@ namespace SIV.Library.Tests
         public TabelasTests(StartFixture start) { }
 
         [Fact]
-        public void J17_TabelasDeReferencia_InsereSeFaltarEListaValores()
+        public void TabelasDeReferencia_InsereSeFaltarEListaValores()
         {
             // A missing id is inserted; an existing one keeps its stored description.
             Assert.Equal("CACAMBA", Carrocaria.InsertIfNotExists(5001, "CACAMBA").Descricao);
@@ -50,7 +50,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J18_NumeroCertificado_ProximoDuasVezesECancelaUm()
+        public void NumeroCertificado_ProximoDuasVezesECancelaUm()
         {
             int[] numeros = new int[2];
             for (int i = 0; i < 2; i++)
@@ -73,7 +73,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J18_NumeroRepetido_EhRecusadoPeloIndice()
+        public void NumeroRepetido_EhRecusadoPeloIndice()
         {
             var primeiro = CertificadoNumero.New(910);
             int numero = primeiro.ObterProximoNumeroCertificado();
@@ -86,7 +86,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J19_Portaria_ComDoisTiposDeVeiculo_ValorPorTipo()
+        public void Portaria_ComDoisTiposDeVeiculo_ValorPorTipo()
         {
             var portaria = TabelaPortaria.New(3001);
             portaria.Portaria = "49/2010";
@@ -123,7 +123,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J19_DescontoMaiorQueValor_Invalido()
+        public void DescontoMaiorQueValor_Invalido()
         {
             var portaria = TabelaPortaria.New(3002);
             portaria.Portaria = "1";
@@ -135,7 +135,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J20_SubGrupoLaudo_RelatorioExportadoEObservacoes()
+        public void SubGrupoLaudo_RelatorioExportadoEObservacoes()
         {
             var laudo = LaudosRelatorio.New();
             laudo.Nome = "LaudoTesteP3";

@@ -33,7 +33,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J33_KitGnvComDoisCilindrosDaConsultaIpem()
+        public void KitGnvComDoisCilindrosDaConsultaIpem()
         {
             int servicoId = NovaOrdem();
             var gnv = GNV.NewGNV(servicoId);
@@ -57,7 +57,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J33_GnvEditadoPorOutroUsuarioEhRecusado()
+        public void GnvEditadoPorOutroUsuarioEhRecusado()
         {
             int servicoId = NovaOrdem();
             var gnv = GNV.NewGNV(servicoId);
@@ -74,7 +74,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J34_AnaliseDeGases()
+        public void AnaliseDeGases()
         {
             int servicoId = NovaOrdem();
             var analise = AnaliseGas.NewAnaliseGases(servicoId);
@@ -93,7 +93,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J35_DeclaracaoGuardadaEExportada()
+        public void DeclaracaoGuardadaEExportada()
         {
             var declaracao = Declaracao.New();
             declaracao.Nome = "Declaracao de posse";
@@ -114,7 +114,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J36_EquipamentoDaOrdemEPesquisa()
+        public void EquipamentoDaOrdemEPesquisa()
         {
             int servicoId = NovaOrdem();
             SivWinEquipamento equipamento;
@@ -142,7 +142,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J37_NaoConformidadeIncluidaDuasVezesEhRecusada()
+        public void NaoConformidadeIncluidaDuasVezesEhRecusada()
         {
             const int inspecaoId = 3701;
             var lista = NaoConformidadeList.New();
@@ -160,7 +160,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J37_ObservacoesEAcessibilidadeDaOrdem()
+        public void ObservacoesEAcessibilidadeDaOrdem()
         {
             int servicoId = NovaOrdem();
             var observacoes = ObservacaoList.New(servicoId);
@@ -178,7 +178,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J38_VeiculoSinistrado()
+        public void VeiculoSinistrado()
         {
             int servicoId = NovaOrdem();
             var sinistrado = Sinistrado.NewSinistrado(servicoId);
@@ -205,7 +205,7 @@ namespace SIV.Library.Tests
     public partial class VeiculoTests
     {
         [Fact]
-        public void J32_CaracteristicasDaOrdemCopiaComparacaoECorrecao()
+        public void CaracteristicasDaOrdemCopiaComparacaoECorrecao()
         {
             var servico = Servico.NewServico(TipoServicoEnum.LaudoAuditoria, 6, Guid.Empty);
             servico.Placa = "ABC1D23"; servico.Chassi = "9BWZZZ377VT004251"; servico.Prisma = 3; servico.ValorServico = 100M;
@@ -273,7 +273,7 @@ namespace SIV.Library.Tests
         }
 
         [Fact]
-        public void J38_ProprietarioDoVeiculo()
+        public void ProprietarioDoVeiculo()
         {
             var grupo = new Guid("22222222-2222-2222-2222-222222222222");
             var proprietario = Proprietario.NewProprietario(grupo, TipoServicoEnum.LaudoAuditoria);
