@@ -29,7 +29,7 @@ using Xunit;
 
 namespace SIV.Library.Tests
 {
-    /// <summary>P2 administration: jobs J06-J14, J16.</summary>
+    /// <summary>Administration: users and permissions, unit data, versions, master election, logs, bulk merge, technicians, the portal's clock, alerts and CEP.</summary>
     [Collection("Start")]
     public class AdministracaoTests
     {

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace SIV.Library.Tests
 {
-    /// <summary>P2 administration: job J12, e-mail from the template through the SMTP stand-in.</summary>
+    /// <summary>Administration: e-mail from the template through the SMTP stand-in.</summary>
     [Collection("Start")]
     public class EmailTests
     {

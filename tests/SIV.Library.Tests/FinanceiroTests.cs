@@ -13,7 +13,7 @@ using Xunit;
 
 namespace SIV.Library.Tests
 {
-    /// <summary>P7 money: jobs J39-J42.</summary>
+    /// <summary>Money: receipts, financial entries, the ERP queue and invoices.</summary>
     [Collection("Start")]
     public class FinanceiroTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace SIV.Library.Tests
 {
-    /// <summary>Rules of the maker's framework that the jobs' filters and messages rest on.</summary>
+    /// <summary>Rules of the maker's framework that the library's filters and messages rest on.</summary>
     public class FrameworkTests
     {
         [Fact]

@@ -13,7 +13,7 @@ using UgcWebReference.Library.UgcWebService;
 
 namespace SIV.Library.Tests
 {
-    /// <summary>P5 inspections: jobs J26-J31.</summary>
+    /// <summary>Inspections: mechanised inspection, opening in the order, CSV issuing and cancelling, correction and expiry, detailed query, photographic process.</summary>
     [Collection("Start")]
     public class InspecoesTests
     {

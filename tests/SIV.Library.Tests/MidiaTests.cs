@@ -21,7 +21,7 @@ using Xunit;
 
 namespace SIV.Library.Tests
 {
-    /// <summary>Part P8: line acquisition settings, cameras, monitoring, plate OCR, videos and photos.</summary>
+    /// <summary>Media: line acquisition settings, cameras, monitoring, plate OCR, videos and photos.</summary>
     [Collection("Start")]
     public class MidiaTests
     {
@@ -45,7 +45,7 @@ namespace SIV.Library.Tests
             return imagem;
         }
 
-        [Fact] // J43
+        [Fact]
         public void ConfiguracaoDaLinhaGravadaELidaDeVolta()
         {
             var geral = MPIGeral.New(2);
@@ -116,7 +116,7 @@ namespace SIV.Library.Tests
             Assert.Equal(0.75f, parametros.Opct);
         }
 
-        [Fact] // J44
+        [Fact]
         public void CameraIpGravadaEListada()
         {
             MPICameraIP camera;
@@ -147,7 +147,7 @@ namespace SIV.Library.Tests
             Assert.DoesNotContain(MPICameraIPViewListInfo.GetCamerasGravacaoPorComputador(8), c => c.Id == camera.Id);
         }
 
-        [Fact] // J45
+        [Fact]
         public void MonitoramentoDoVideoEWatchDog()
         {
             var monitoramento = Monitoramento.New(4501);
@@ -163,7 +163,7 @@ namespace SIV.Library.Tests
             Assert.Equal(12.5, WatchDogMonitoramento.Get().EspacoDisponivelEmDiscoLinha1);
         }
 
-        [Fact] // J46
+        [Fact]
         public void PlacaLidaDeUmaImagem()
         {
             var leitor = new ReadPlate();
@@ -188,14 +188,14 @@ namespace SIV.Library.Tests
             Assert.Equal(new byte[] { 4, 6 }, talberiaLida.ProductKey);
         }
 
-        [Fact] // J46: a licence code nobody knows falls back to the first engine
+        [Fact] // A licence code nobody knows falls back to the first engine
         public void LicencaDesconhecidaEhLookCar()
         {
             Assert.Equal(LicencaOCR.OtimizaOCR, LicencaOCRListValue.GetEnum("OT"));
             Assert.Equal(LicencaOCR.LookCar, LicencaOCRListValue.GetEnum("??"));
         }
 
-        [Fact] // J47
+        [Fact]
         public void VideoDaInspecaoGravadoECopiado()
         {
             string origem = NovaPasta(), destino = NovaPasta();
@@ -224,7 +224,7 @@ namespace SIV.Library.Tests
             Assert.False(File.Exists(Path.Combine(destino, prefixo + "video2.mp4")));
         }
 
-        [Fact] // J48
+        [Fact]
         public void VideoDoProcessoComHash()
         {
             string arquivo = Path.Combine(NovaPasta(), "p.avi");
@@ -252,7 +252,7 @@ namespace SIV.Library.Tests
             Assert.Empty(VideosViewListInfo.GetPorProcessoId(processo.Id));
         }
 
-        [Fact] // J49: process photos written by the line, read by location
+        [Fact] // Process photos written by the line, read by location
         public void FotoDoProcessoPorLocalizacao()
         {
             byte[] imagem;
@@ -268,7 +268,7 @@ namespace SIV.Library.Tests
             Assert.Empty(FotoViewListInfo.GetPorProcessoId(4902));
         }
 
-        [Fact] // J49: manual report photo compressed, banded, written to the photos folder and read back
+        [Fact] // Manual report photo compressed, banded, written to the photos folder and read back
         public void FotoManualTarjadaECompactada()
         {
             // TarjarFotoManual is not set in App.config, so the photo goes on a canvas with a band below it.
@@ -318,7 +318,7 @@ namespace SIV.Library.Tests
             }
         }
 
-        [Fact] // J50
+        [Fact]
         public void AgendamentoDeCopiaGravadoELido()
         {
             var agendamento = AgendamentoCopiaVideo.New();
@@ -340,7 +340,7 @@ namespace SIV.Library.Tests
             Assert.Equal("23:00", lido.HoraFimString);
         }
 
-        [Fact] // J51
+        [Fact]
         public void RegistroDeExclusao()
         {
             var registro = RegistroExclusao.New();
@@ -352,7 +352,7 @@ namespace SIV.Library.Tests
             Assert.Equal("maquina-p8", RegistroExclusao.Get(registro.Id).NomeComputador);
         }
 
-        [Fact] // J52
+        [Fact]
         public void CameraDeGravacaoEMonitoramentoDeEspaco()
         {
             // The recording folder is checked against the videos' destination folder of the settings.

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace SIV.Library.Tests
 {
-    /// <summary>P1 report templates (J05).</summary>
+    /// <summary>Settings: report templates.</summary>
     [Collection("Start")]
     public class ParametrosDocumentosTests
     {

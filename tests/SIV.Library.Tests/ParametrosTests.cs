@@ -6,7 +6,7 @@ using Xunit;
 
 namespace SIV.Library.Tests
 {
-    /// <summary>P1 settings: jobs J02-J05.</summary>
+    /// <summary>Settings: operational parameters, finance, web-service and support settings, e-mail, printers.</summary>
     [Collection("Start")]
     public class ParametrosTests
     {

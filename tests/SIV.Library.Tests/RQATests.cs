@@ -20,7 +20,7 @@ using Xunit;
 
 namespace SIV.Library.Tests
 {
-    /// <summary>Part P11 RQA: set-up (access points, clients, projects, parameters) and the laudo of an inspection.</summary>
+    /// <summary>RQA: set-up (access points, clients, projects, parameters) and the laudo of an inspection.</summary>
     [Collection("Start")]
     public class RQATests
     {
@@ -68,7 +68,7 @@ namespace SIV.Library.Tests
             return sigla;
         }
 
-        [Fact] // J65
+        [Fact]
         public void AcessosClientesProjetoEParametros()
         {
             RQAAcesso acesso = Acesso("p11-j65", 65);
@@ -123,12 +123,12 @@ namespace SIV.Library.Tests
             Assert.Contains("Existe RQA_Projetos", mensagem.Descricao);
         }
 
-        [Fact] // J66
+        [Fact]
         public void InspecaoRespostasFotoDocumentoELaudo()
         {
             RQAProjetoImagem imagem; RQAProjetoDocumentoAnexo tipoDocumento;
             string projeto = Projeto("J66", out imagem, out tipoDocumento);
-            // The service order and inspection of parts P4/P5 the RQA record belongs to.
+            // The service order and inspection the RQA record belongs to.
             int servicoId = Banco.Executar("INSERT INTO Servicos (ServicoNumero, TipoServico, Placa, Chassi, ValorServico, ProjetoRQAIdentificacao, RegistroVersao) " +
                 "VALUES (6601, 'RQ', 'ABC1234', '9BWZZZ377VT004251', 150, @p0, 0x01)", projeto);
             int inspecaoId = Banco.Executar("INSERT INTO Inspecoes (ServicoId, UsuarioCpf, UsuarioNome, AberturaDataHora, SituacaoVeiculo, Status, RegistroVersao) " +

@@ -32,7 +32,7 @@ using Realizados = SIV.Library.Relatorios.ServicosRealizados.ServicosRealizados;
 
 namespace SIV.Library.Tests
 {
-    /// <summary>P12 reports: jobs J67-J72.</summary>
+    /// <summary>Reports: UGC authorisation, inspection certificate, CSV, non-conformity and RNC, service order, laudos and seals, services performed and pending, SERPRO authorisation.</summary>
     [Collection("Start")]
     public class RelatoriosTests
     {

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace SIV.Library.Tests
 {
-    /// <summary>P9 SERPRO jobs that go through a service order (J55 correction flow, J59 CSV report).</summary>
+    /// <summary>SERPRO calls that go through a service order (correction flow, CSV and non-conformity reports, pending inspections).</summary>
     [Collection("Start")]
     public class SerproServicoTests
     {

@@ -21,7 +21,7 @@ using Xunit;
 
 namespace SIV.Library.Tests
 {
-    /// <summary>P9 SERPRO: jobs J53-J59.</summary>
+    /// <summary>SERPRO: code tables, scopes, prior authorisation, defects, price table, body types.</summary>
     [Collection("Start")]
     public class SerproTests
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace SIV.Library.Tests
 {
-    /// <summary>P4 service orders: jobs J21-J25.</summary>
+    /// <summary>Service orders: open, save, find, cancel, life cycle, pending value, portal authorisation, scope prices.</summary>
     [Collection("Start")]
     public class ServicosTests
     {

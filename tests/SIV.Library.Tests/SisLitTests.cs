@@ -43,7 +43,7 @@ namespace SIV.Library.Tests
             return orgao;
         }
 
-        // J61 set-up: a project with three checklist levels, one document type and one photo type.
+        // Set-up: a project with three checklist levels, one document type and one photo type.
         static string NovoProjeto(string sigla)
         {
             NovoOrgao("O" + sigla).Save();

@@ -65,7 +65,7 @@ namespace SIV.Library.Tests
     }
 
     /// <summary>
-    /// Rows that other parts' jobs would have written, put straight into a database; the values
+    /// Rows that other calls would have written, put straight into a database; the values
     /// go as parameters @p0, @p1, ...
     /// </summary>
     public static class Banco

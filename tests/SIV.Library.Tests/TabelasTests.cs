@@ -19,7 +19,7 @@ using Xunit;
 
 namespace SIV.Library.Tests
 {
-    /// <summary>P3 tables and lists: jobs J17-J20.</summary>
+    /// <summary>Tables and lists: reference tables, certificate numbers, portarias, laudo subgroups.</summary>
     [Collection("Start")]
     public class TabelasTests
     {

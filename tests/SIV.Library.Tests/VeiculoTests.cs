@@ -14,13 +14,13 @@ using Xunit;
 
 namespace SIV.Library.Tests
 {
-    /// <summary>P6 vehicle data: jobs J32-J38.</summary>
+    /// <summary>Vehicle data: GNV kit, gas analysis, declarations, equipment, non-conformities, observations and accessibility, salvaged vehicles, characteristics, the owner.</summary>
     [Collection("Start")]
     public partial class VeiculoTests
     {
         public VeiculoTests(StartFixture start) { }
 
-        /// <summary>A service order row (part P4's table) for the data hung on it.</summary>
+        /// <summary>A service order row (the Servicos table) for the data hung on it.</summary>
         private static int NovaOrdem()
         {
             return Banco.Executar("INSERT INTO Servicos (TipoServico, Status, RegistroId, RegistroVersao) VALUES ('LA', 1, UUID(), 0x01)");
