@@ -133,14 +133,7 @@ namespace SIV.Library.NaoConformidades
           cmd.CommandType = System.Data.CommandType.Text;
           cmd.CommandText = sql;
 
-          try
-          {
-            _count = (int)cmd.ExecuteScalar();
-          }
-          catch
-          {
-            throw;
-          }
+          _count = (int)cmd.ExecuteScalar();
         }
       }
     }

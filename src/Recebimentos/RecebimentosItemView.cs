@@ -293,14 +293,7 @@ namespace SIV.Library.Recebimentos
                     cm.CommandType = CommandType.Text;
                     cm.CommandText = strSql;
 
-                    try
-                    {
-                        _count = (int)cm.ExecuteScalar();
-                    }
-                    catch
-                    {
-                        throw;
-                    }
+                    _count = (int)cm.ExecuteScalar();
                 }
             }
         }

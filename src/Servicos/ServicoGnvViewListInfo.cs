@@ -204,14 +204,7 @@ namespace SIV.Library.Servicos
                     cm.CommandType = CommandType.Text;
                     cm.CommandText = selectCommand;
 
-                    try
-                    {
-                        this._count = (int)cm.ExecuteScalar();
-                    }
-                    catch
-                    {
-                        throw;
-                    }
+                    this._count = (int)cm.ExecuteScalar();
                 }
             }
         }

@@ -98,14 +98,7 @@ namespace SIV.Library.Usuarios
 						cm.CommandType = CommandType.Text;
 						cm.CommandText = sql;
 
-						try
-						{
-							_count = (int) cm.ExecuteScalar();
-						}
-						catch
-						{
-							throw;
-						}
+						_count = (int) cm.ExecuteScalar();
 					}
 				}
 			}

@@ -713,14 +713,7 @@ namespace SIV.Library.Relatorios.Lancamentos
                         cm.CommandType = CommandType.Text;
                         cm.CommandText = sql;
 
-                        try
-                        {
-                            _count = (int)cm.ExecuteScalar();
-                        }
-                        catch
-                        {
-                            throw;
-                        }
+                        _count = (int)cm.ExecuteScalar();
                     }
                 }
             } 
