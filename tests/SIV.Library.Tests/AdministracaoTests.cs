@@ -170,9 +170,9 @@ namespace SIV.Library.Tests
         [Fact]
         public void ErrosEventosEArquivosDeLog()
         {
-            LogErro.RegistrarErro("falha de teste", "em P2Tests", "admin", Environment.MachineName);
+            LogErro.RegistrarErro("falha de teste", "em AdministracaoTests", "admin", Environment.MachineName);
             int id = Convert.ToInt32(Banco.Valor("MELMELIN", "SELECT MAX(Id) FROM LogErro"));
-            Assert.Equal("STACKTRACE: em P2Tests - ERRO: falha de teste", LogErro.Get(id).Excecao);
+            Assert.Equal("STACKTRACE: em AdministracaoTests - ERRO: falha de teste", LogErro.Get(id).Excecao);
             LogErro antigo = LogErro.New();
             antigo.Excecao = "antigo";
             antigo.RegistroDataHora = DateTime.Now.AddYears(-1);
