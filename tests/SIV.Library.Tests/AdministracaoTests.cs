@@ -193,7 +193,7 @@ namespace SIV.Library.Tests
             Assert.True(WebServiceLogViewListInfo.TryGet("MetodoWeb = 'WsConsultarCep'", out var chamadas, out var mensagem));
             Assert.Equal(2.0, chamadas.Single().TempoTotal);
 
-            string arquivo = Path.Combine(Path.GetTempPath(), "p2-" + Guid.NewGuid().ToString("N") + ".log");
+            string arquivo = Path.Combine(Path.GetTempPath(), "log-" + Guid.NewGuid().ToString("N") + ".log");
             new Log(arquivo).WriteLog("Metodo", "linha de log");
             Assert.EndsWith("\t Metodo\t linha de log", File.ReadAllText(arquivo).TrimEnd());
             LogEventViewer.Information(LogEventViewer.SIVWinApplicationName, "evento de teste");

@@ -205,7 +205,7 @@ namespace SIV.Library.Tests
             Assert.Equal(servico.ServicoNumero, ConsultaDetalhadaViewListInfo.GetByNumeroCsvSerpro("29012901", 10).Single().OsNumero);
             // A SERPRO procedure scope on the order, for the authority scope searched by.
             Guid escopo = Guid.NewGuid();
-            Banco.Executar("INSERT INTO SivWin_TabelaEscopoSerpro (Id, Codigo, Nome) VALUES (@p0, 2901, 'Escopo J29'); " +
+            Banco.Executar("INSERT INTO SivWin_TabelaEscopoSerpro (Id, Codigo, Nome) VALUES (@p0, 2901, 'Escopo 2901'); " +
                 "INSERT INTO SivWin_ProcedimentosEscoposSerpro (Id, TipoCsvId, PortariaId, TipoVeiculoId, EscopoDravolinId) VALUES (@p1, 'INICIAL', 50, UUID(), @p0); " +
                 "INSERT INTO SivWin_ProcedimentosEscopoServicoSerpro (Id, ServicoId, ProcedimentoEscopoId) VALUES (UUID(), @p2, @p1)", escopo, Guid.NewGuid(), servico.Id);
             // Read from the view first: a failing Consultar opens a modal message box.

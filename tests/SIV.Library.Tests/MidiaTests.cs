@@ -29,7 +29,7 @@ namespace SIV.Library.Tests
 
         private static string NovaPasta()
         {
-            string pasta = Path.Combine(Path.GetTempPath(), "p8-" + Guid.NewGuid().ToString("N"));
+            string pasta = Path.Combine(Path.GetTempPath(), "videos-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(pasta);
             return pasta;
         }
@@ -121,22 +121,22 @@ namespace SIV.Library.Tests
         {
             MPICameraIP camera;
             Assert.True(MPICameraIP.TryNew(out camera).Sucesso);
-            camera.Nome = "Camera P8";
-            camera.UrlCamera = "rtsp://localhost/p8";
+            camera.Nome = "Camera de teste";
+            camera.UrlCamera = "rtsp://localhost/camera1";
             camera.Ativo = true;
             Assert.True(MPICameraIP.TrySave(ref camera).Sucesso);
 
             MPICameraIP lida;
             Assert.True(MPICameraIP.TryGet(camera.Id, out lida).Sucesso);
-            Assert.Equal("rtsp://localhost/p8", lida.UrlCamera);
+            Assert.Equal("rtsp://localhost/camera1", lida.UrlCamera);
             Assert.True(lida.IdentificadorSequencial > 0);
-            Assert.Contains(MPICameraIPListValue.Get(Guid.Empty), p => p.Value == "Camera P8");
+            Assert.Contains(MPICameraIPListValue.Get(Guid.Empty), p => p.Value == "Camera de teste");
 
             // The class does not write the recording columns: the camera is marked as recording on computer 7.
             MPICameraIP outra;
             MPICameraIP.TryNew(out outra);
-            outra.Nome = "Camera P8 sem gravacao";
-            outra.UrlCamera = "rtsp://localhost/p8b";
+            outra.Nome = "Camera sem gravacao";
+            outra.UrlCamera = "rtsp://localhost/camera2";
             outra.Ativo = true;
             Assert.True(MPICameraIP.TrySave(ref outra).Sucesso);
             Banco.Executar("UPDATE MPICameraIp SET GravaVideo = 1, ComputadorNumeroGravacao = 7 WHERE Id = @p0", camera.Id.ToString());
@@ -344,12 +344,12 @@ namespace SIV.Library.Tests
         public void RegistroDeExclusao()
         {
             var registro = RegistroExclusao.New();
-            registro.NomeComputador = "maquina-p8";
+            registro.NomeComputador = "maquina-teste";
             registro.RegistroDataHora = DateTime.Now;
             registro.VideosExcluidos = true;
             registro = registro.Save();
 
-            Assert.Equal("maquina-p8", RegistroExclusao.Get(registro.Id).NomeComputador);
+            Assert.Equal("maquina-teste", RegistroExclusao.Get(registro.Id).NomeComputador);
         }
 
         [Fact]
@@ -395,13 +395,13 @@ namespace SIV.Library.Tests
             RegistroMonitoramentoCamera execucao;
             Assert.True(RegistroMonitoramentoCamera.TryNew(out execucao).Sucesso);
             execucao.DataHoraInicio = DateTime.Now;
-            execucao.NomeMaquinaExecucao = "maquina-p8";
+            execucao.NomeMaquinaExecucao = "maquina-teste";
             execucao.VersaoAplicacaoExecucao = "1.0";
             execucao.VersaoModuloMELMELINExecucao = "1.0";
             Assert.True(RegistroMonitoramentoCamera.TrySave(ref execucao).Sucesso);
             RegistroMonitoramentoCamera lido;
             Assert.True(RegistroMonitoramentoCamera.TryGet(execucao.Id, out lido).Sucesso);
-            Assert.Equal("maquina-p8", lido.NomeMaquinaExecucao);
+            Assert.Equal("maquina-teste", lido.NomeMaquinaExecucao);
         }
     }
 }

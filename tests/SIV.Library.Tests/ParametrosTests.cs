@@ -18,14 +18,14 @@ namespace SIV.Library.Tests
         public void ParametrosOperacionais_AlteraSalvaInvalidaELe()
         {
             var parametros = ParametrosOperacionais.Instance;
-            parametros.RevisaoDocumentoOS = "REV-P1";
+            parametros.RevisaoDocumentoOS = "REV-01";
             parametros.MaximoDiasEstenderVencimentoOS = 7;
             Ok(ParametrosOperacionais.TrySave(ref parametros));
 
             ParametrosOperacionais.InvalidateInstance();
             Assert.Throws<Exception>(() => ParametrosOperacionais.Instance);
             Ok(ParametrosOperacionais.TryGet(out var lido));
-            Assert.Equal("REV-P1", lido.RevisaoDocumentoOS);
+            Assert.Equal("REV-01", lido.RevisaoDocumentoOS);
             Assert.Equal(7, ParametrosOperacionais.Instance.MaximoDiasEstenderVencimentoOS);
         }
 
@@ -135,12 +135,12 @@ namespace SIV.Library.Tests
             var impressoras = Parametros.Impressoras.GetImpressoras();
             impressoras.Recibo.ImpressoraNome = "PDF";
             impressoras.Recibo.MargemSuperiorString = "10";
-            var laudo = impressoras.ImpressorasLaudoList["Laudo P1"];
+            var laudo = impressoras.ImpressorasLaudoList["Laudo de teste"];
             laudo.RelatorioId = Guid.NewGuid();
             laudo.Impressora = "Laudos";
             impressoras.Save();
             Assert.Equal("Laudos", ImpressoraInfo.Get(laudo.RelatorioId).NomeImpressora);
-            Assert.Equal("Laudo P1", ImpressoraListValue.Get("(todos)", true)[1].Value);
+            Assert.Equal("Laudo de teste", ImpressoraListValue.Get("(todos)", true)[1].Value);
 
             var lidas = Parametros.Impressoras.GetImpressoras();
             Assert.Equal("PDF", lidas.Recibo.ImpressoraNome);

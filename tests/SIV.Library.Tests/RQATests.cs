@@ -71,9 +71,9 @@ namespace SIV.Library.Tests
         [Fact]
         public void AcessosClientesProjetoEParametros()
         {
-            RQAAcesso acesso = Acesso("p11-j65", 65);
+            RQAAcesso acesso = Acesso("rqa-matriz", 65);
             RQAProjetoImagem imagem; RQAProjetoDocumentoAnexo documento;
-            string projeto = Projeto("J65", out imagem, out documento);
+            string projeto = Projeto("RQ1", out imagem, out documento);
 
             RQAParametros parametros;
             Ok(RQAParametros.TryNew(out parametros));
@@ -85,16 +85,16 @@ namespace SIV.Library.Tests
             Ok(RQAParametros.TryGet(out parametros));
             Assert.Equal("segredo", parametros.SenhaWebService);
             Assert.Equal(acesso.RegistroId, RQAParametrosViewListInfo.GetById(parametros.Id)[0].AcessoLinkServicoId);
-            Assert.Equal("p11-j65", RQAAcessosViewListInfo.GetById(acesso.Id)[0].Nome);
-            Assert.Equal("Laudo de qualidade J65", RQAProjetosViewListInfo.GetByNomeIdentificacaoRapida(projeto)[0].TituloLaudoProjeto);
-            Assert.Contains(RQAAcessosListValue.Get(1), p => p.Key == acesso.Id && p.Value == "p11-j65");
-            Assert.Contains(RQAProjetosListValue.Get(), p => p.Key == projeto && p.Value == "Projeto J65");
+            Assert.Equal("rqa-matriz", RQAAcessosViewListInfo.GetById(acesso.Id)[0].Nome);
+            Assert.Equal("Laudo de qualidade RQ1", RQAProjetosViewListInfo.GetByNomeIdentificacaoRapida(projeto)[0].TituloLaudoProjeto);
+            Assert.Contains(RQAAcessosListValue.Get(1), p => p.Key == acesso.Id && p.Value == "rqa-matriz");
+            Assert.Contains(RQAProjetosListValue.Get(), p => p.Key == projeto && p.Value == "Projeto RQ1");
             Assert.Equal(12, RQAProjeto.Get(projeto).ValidadeValor);
             Assert.Equal(new[] { "1.1", "1.2" }, RQAProjetosCheckListViewListInfo.Get(
                 string.Format("RQA_ProjetoIdentificacaoRapida = '{0}'", projeto), "Ordem").Select(i => i.Codigo));
             Assert.Equal("SOLDA", RQAProjetosImagensViewListInfo.GetById(imagem.Id)[0].Tipo);
             Assert.Equal(1, RQAProjetosDocumentosAnexoViewListInfo.GetCount(string.Format("RQA_ProjetoNomeIdentificacaoRapida = '{0}'", projeto)));
-            Assert.Equal("Cliente J65", RQAClientesSoldarelViewListInfo.GetByNomeIdentificacaoRapida("CJ65")[0].Nome);
+            Assert.Equal("Cliente RQ1", RQAClientesSoldarelViewListInfo.GetByNomeIdentificacaoRapida("CRQ1")[0].Nome);
 
             // An access point the parameters point at cannot be removed.
             var excluir = RQAAcesso.TryDelete(acesso.Id);
@@ -106,13 +106,13 @@ namespace SIV.Library.Tests
         [Fact]
         public void AcessoComNomeRepetidoEProjetoSemCliente()
         {
-            Acesso("p11-dup", 66);
+            Acesso("rqa-dup", 66);
             RQAAcesso outro;
             Ok(RQAAcesso.TryNew(out outro));
-            outro.Local = "Filial"; outro.Endereco = "https://outro.local/ws"; outro.Nome = "p11-dup"; outro.Prioridade = 67; outro.Grupo = 1;
+            outro.Local = "Filial"; outro.Endereco = "https://outro.local/ws"; outro.Nome = "rqa-dup"; outro.Prioridade = 67; outro.Grupo = 1;
             var mensagem = RQAAcesso.TrySave(ref outro);
             Assert.False(mensagem.Sucesso);
-            Assert.Equal("O nome 'p11-dup' já foi informado em outro acesso no sistema.", mensagem.Descricao);
+            Assert.Equal("O nome 'rqa-dup' já foi informado em outro acesso no sistema.", mensagem.Descricao);
 
             RQAProjeto projeto;
             Ok(RQAProjeto.TryNew("SEMCLI", out projeto));
@@ -127,7 +127,7 @@ namespace SIV.Library.Tests
         public void InspecaoRespostasFotoDocumentoELaudo()
         {
             RQAProjetoImagem imagem; RQAProjetoDocumentoAnexo tipoDocumento;
-            string projeto = Projeto("J66", out imagem, out tipoDocumento);
+            string projeto = Projeto("RQ2", out imagem, out tipoDocumento);
             // The service order and inspection the RQA record belongs to.
             int servicoId = Banco.Executar("INSERT INTO Servicos (ServicoNumero, TipoServico, Placa, Chassi, ValorServico, ProjetoRQAIdentificacao, RegistroVersao) " +
                 "VALUES (6601, 'RQ', 'ABC1234', '9BWZZZ377VT004251', 150, @p0, 0x01)", projeto);
@@ -151,7 +151,7 @@ namespace SIV.Library.Tests
             Assert.Equal("Trinca no cordão", RQACheckListInspecaoViewListInfo.Get(string.Format("InspecaoId = {0}", inspecaoId))[0].DescricaoAdicional);
 
             // A photo file and a document file under the parameters' folders.
-            string pasta = Path.Combine(Path.GetTempPath(), "p11-" + Guid.NewGuid().ToString("N"));
+            string pasta = Path.Combine(Path.GetTempPath(), "rqa-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(pasta, "docs"));
             using (var bitmap = new Bitmap(40, 30)) bitmap.Save(Path.Combine(pasta, "solda.png"), ImageFormat.Png);
             File.WriteAllText(Path.Combine(pasta, "docs", "cert.pdf"), "%PDF-1.4");
@@ -163,7 +163,7 @@ namespace SIV.Library.Tests
             documento.TipoArquivo = "pdf"; documento.SubPasta = "docs"; documento.NomeArquivo = "cert.pdf";
             Ok(RQADocumentoInspecao.TrySave(ref documento));
 
-            RQAAcesso acesso = Acesso("p11-j66", 68);
+            RQAAcesso acesso = Acesso("rqa-filial", 68);
             RQAParametros parametros;
             Ok(RQAParametros.TryNew(out parametros));
             parametros.LoginWebService = "soldarel"; parametros.SenhaWebService = "segredo"; parametros.AcessoLinkServicoId = acesso.RegistroId;

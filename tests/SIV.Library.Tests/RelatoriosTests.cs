@@ -168,14 +168,14 @@ namespace SIV.Library.Tests
             Assert.Equal("JJL6901", Linha(nc, "NaoConformidadeDataSet")["Placa"]);
             Assert.Empty(DadosNaoConformidadeList.GetDadosNaoConformidadeList(inspecao.Id));
             var orgao = SIV.Library.SisLit.Orgaos.OrgaoSisLit.New();
-            orgao.NomeIdentificacaoRapida = "O69"; orgao.Nome = "ORGAO 69"; orgao.LoginWebService = "login"; orgao.SenhaWebService = "senha";
+            orgao.NomeIdentificacaoRapida = "OSL4"; orgao.Nome = "ORGAO 69"; orgao.LoginWebService = "login"; orgao.SenhaWebService = "senha";
             orgao.DiretorioPadraoLaudos = @"C:\Laudos"; orgao.DiretorioPadraoDocAnexo = @"C:\Anexos";
             orgao.Save();
             var projeto = SIV.Library.SisLit.Projetos.Projetos.New();
-            projeto.NomeIdentificacaoRapida = "P69"; projeto.NomeProjeto = "PROJETO 69"; projeto.OrgaoNomeIdentificacaoRapida = "O69";
+            projeto.NomeIdentificacaoRapida = "SL4"; projeto.NomeProjeto = "PROJETO SL4"; projeto.OrgaoNomeIdentificacaoRapida = "OSL4";
             projeto.AtivoSisLit = SIV.Library.SisLit.SituacaoProjetoEnum.Ativo; projeto.AtivoMELMELIN = true;
             projeto.Save();
-            servico.ProjetoSisLitIdentificacao = "P69";
+            servico.ProjetoSisLitIdentificacao = "SL4";
             servico = servico.Save();
             var rnc = DadosRelatorioRnc.GetNaoConformidades(servico, inspecao).GetDataSetRepresentation();
             Assert.Equal("DONO DO CARRO", Linha(rnc, "OrdemServicoRel")["OsProprietarioNomeRazaoSocial"]);

@@ -90,7 +90,7 @@ namespace SIV.Library.Tests
             // The code tables are reloaded whole from SERPRO: delete-all empties each table, or is refused
             // while one of its rows is in use (as the seeded vehicle type is, by an Inmetro scope).
             foreach (var tabela in new[] { "Combustivel", "Especie", "MarcaModelo", "TipoCarroceria", "Defeito" })
-                Banco.Executar("INSERT INTO SivWin_Tabela" + tabela + "Serpro (Id, Codigo, " + (tabela == "Defeito" ? "Descricao" : "Nome") + ") VALUES (UUID(), '58', 'J58')");
+                Banco.Executar("INSERT INTO SivWin_Tabela" + tabela + "Serpro (Id, Codigo, " + (tabela == "Defeito" ? "Descricao" : "Nome") + ") VALUES (UUID(), '58', 'Em uso')");
             var apagarTudo = new (string Tabela, Func<OtimizaCoreSF.Mensagem> Apagar)[] {
                 ("Combustivel", CombustivelSerpro.TryDeleteAll), ("Cor", CorSerpro.TryDeleteAll), ("Especie", EspecieSerpro.TryDeleteAll),
                 ("MarcaModelo", MarcaModeloSerpro.TryDeleteAll), ("TipoCarroceria", TipoCarroceriaSerpro.TryDeleteAll),

@@ -108,8 +108,8 @@ namespace SIV.Library.Tests
         [Fact]
         public void ProjetoComItensDocumentosEFotos()
         {
-            string sigla = NovoProjeto("P61");
-            Assert.Equal("Projeto P61", Projeto.Get(sigla).NomeProjeto);
+            string sigla = NovoProjeto("SL1");
+            Assert.Equal("Projeto SL1", Projeto.Get(sigla).NomeProjeto);
             Assert.Single(ProjetosViewListInfo.ObterPorNomeIdentificacaoRapida(sigla));
             SisLitProjetoCheckListViewListInfo itens;
             Ok(SisLitProjetoCheckListViewListInfo.TryGetByProjeto(sigla, out itens));
@@ -123,7 +123,7 @@ namespace SIV.Library.Tests
         [Fact]
         public void CheckListComItemReprovadoEDocumentos()
         {
-            string sigla = NovoProjeto("P62");
+            string sigla = NovoProjeto("SL2");
             const int inspecaoId = 62;
             CheckListInspecaoList lista = CheckListInspecaoList.Get(inspecaoId, sigla);
             Assert.Equal(4, lista.Count);
@@ -196,7 +196,7 @@ namespace SIV.Library.Tests
         [Fact]
         public void DataSetDoLaudo()
         {
-            string sigla = NovoProjeto("P64");
+            string sigla = NovoProjeto("SL3");
             ProjetoImagemViewListInfo imagens;
             Ok(ProjetoImagemViewListInfo.TryGetByProjeto(sigla, out imagens));
             // manual photos (none taken) and process photos (none) feed the Imagens table with the project's image types

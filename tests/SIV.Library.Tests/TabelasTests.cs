@@ -138,7 +138,7 @@ namespace SIV.Library.Tests
         public void SubGrupoLaudo_RelatorioExportadoEObservacoes()
         {
             var laudo = LaudosRelatorio.New();
-            laudo.Nome = "LaudoTesteP3";
+            laudo.Nome = "LaudoTeste";
             laudo.Descricao = "Modelo de laudo";
             laudo.Binario = new byte[] { 1, 2, 3 };
             laudo = laudo.Save();
@@ -151,7 +151,7 @@ namespace SIV.Library.Tests
             subGrupo.Validade = 12;
             subGrupo.Valor = 80m;
             subGrupo.LaudoId = laudo.Id;
-            Assert.Equal("LaudoTesteP3", subGrupo.LaudoNome);
+            Assert.Equal("LaudoTeste", subGrupo.LaudoNome);
             subGrupo.TipoConclusaoLaudoCodigo = TipoConclusaoLaudoListValue.GetCodigo(TipoConclusaoLaudoEnum.ResultadoLaudo);
             subGrupo = subGrupo.Save();
 
