@@ -172,7 +172,7 @@ namespace SIV.Library.Declaracoes
         /// Retorna a propriedade id correspondente ao filtro passado.
         /// </summary>
         /// <param name="filter">Filtro desejado no resultado da coleção</param>
-        public static int GetId(string filter)
+        public static Guid GetId(string filter)
         {
 
             return DataPortal.Execute<GetIdCommand>(new GetIdCommand(filter)).Id;
@@ -182,9 +182,9 @@ namespace SIV.Library.Declaracoes
         private class GetIdCommand : CommandBase
         {
 
-            private int _id;
+            private Guid _id;
 
-            public int Id
+            public Guid Id
             {
                 get { return _id; }
             }
@@ -211,7 +211,7 @@ namespace SIV.Library.Declaracoes
                         cm.CommandText = statement;
                         object result = cm.ExecuteScalar();
                         if (result != null)
-                            _id = (int)result;
+                            _id = (Guid)result;
                     }
                 }
             }

@@ -105,6 +105,7 @@ namespace SIV.Library.Tests
             Declaracao.ExportarDocumentosTemp();
             var info = DeclaracaoViewListInfo.Get().Single(d => d.Id == declaracao.Id);
             Assert.Equal(declaracao.Documento, File.ReadAllBytes(info.Diretorio));
+            Assert.Equal(declaracao.Id, DeclaracaoViewListInfo.GetId("Nome = 'Declaracao de posse'"));
 
             var repetida = Declaracao.New();
             repetida.Nome = "Declaracao de posse";
