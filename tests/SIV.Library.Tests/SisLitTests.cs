@@ -191,6 +191,7 @@ namespace SIV.Library.Tests
             repetido.Status = StatusCertificado.Disponivel;
             repetido.UsuarioNome = "administrador";
             Assert.False(ControleCIV.TrySave(ref repetido).Sucesso);
+            Assert.Equal(CertificadoTipo.PlacaInspecao, CertificadoTipoListValue.GetEnum(CertificadoTipoListValue.GetCodigo(CertificadoTipo.PlacaInspecao)));
         }
 
         [Fact]

@@ -60,6 +60,8 @@ namespace SIV.Library.SisLit.Controles
             Add(new NameValuePair("NA", inicial));
             Add(new NameValuePair("CIV", "CIV"));
             Add(new NameValuePair("CIPP", "CIPP"));
+            Add(new NameValuePair("Selo", "Selo"));
+            Add(new NameValuePair("PlacaInspecao", "Placa de Inspeção"));
 
             IsReadOnly = true;
             RaiseListChangedEvents = true;
@@ -70,7 +72,7 @@ namespace SIV.Library.SisLit.Controles
         #region Métodos estáticos
 
         /// <summary>
-        /// Indexes by the enum's numeric value. A value outside 0..2 throws from the list indexer.
+        /// Indexes by the enum's numeric value. A value outside 0..4 throws from the list indexer.
         /// </summary>
         public static string GetCodigo(CertificadoTipo tipo)
         {
