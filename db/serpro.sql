@@ -79,7 +79,7 @@ CREATE TABLE SivWin_EmissaoRuidos (Id CHAR(36) NOT NULL, ServicoId INT NOT NULL,
   MedicaoEscapamento1 DECIMAL(18,2) NOT NULL DEFAULT 0, MedicaoEscapamento2 DECIMAL(18,2) NULL, PRIMARY KEY (Id));
 CREATE TABLE SivWin_Defeitos (Id CHAR(36) NOT NULL, InspecaoId INT NOT NULL, Ordem INT NOT NULL DEFAULT 0, GrupoCodigo VARCHAR(20) NOT NULL,
   GrupoDescricao VARCHAR(1000) NULL, ElementoCodigo VARCHAR(20) NULL, ElementoDescricao VARCHAR(1000) NULL, DefeitoCodigo VARCHAR(20) NULL,
-  DefeitoDescricao VARCHAR(1000) NULL, DescricaoAdicional VARCHAR(4000) NULL, Reprovado TINYINT(1) NOT NULL DEFAULT 1, ItemDravolin TINYINT(1) NOT NULL DEFAULT 0,
+  DefeitoDescricao VARCHAR(1000) NULL, DescricaoAdicional VARCHAR(4000) NULL, Reprovado TINYINT(1) NOT NULL DEFAULT 1, ItemDravolin TINYINT(1) NOT NULL DEFAULT 0, Valor DOUBLE NOT NULL DEFAULT 0,
   IncluidoDataHora DATETIME NULL, UltimaAlteracaoDataHora DATETIME NULL, PRIMARY KEY (Id), KEY IX_Defeitos_InspecaoId (InspecaoId),
   CONSTRAINT FK_TabelaDefeitosSerpro_Defeitos FOREIGN KEY (GrupoCodigo) REFERENCES SivWin_TabelaDefeitoSerpro (Codigo));
 
@@ -482,13 +482,13 @@ CREATE PROCEDURE SivWin_Defeito_GetList(IN InspecaoId INT)
 BEGIN
   SELECT t.* FROM SivWin_Defeitos t WHERE t.InspecaoId = InspecaoId ORDER BY t.Ordem, t.GrupoCodigo;
 END $$
-CREATE PROCEDURE SivWin_Defeito_Add(IN Id CHAR(36), IN InspecaoId INT, IN Ordem INT, IN GrupoCodigo VARCHAR(20), IN GrupoDescricao VARCHAR(1000), IN ElementoCodigo VARCHAR(20), IN ElementoDescricao VARCHAR(1000), IN DefeitoCodigo VARCHAR(20), IN DefeitoDescricao VARCHAR(1000), IN DescricaoAdicional VARCHAR(4000), IN Reprovado TINYINT(1), IN ItemDravolin TINYINT(1))
+CREATE PROCEDURE SivWin_Defeito_Add(IN Id CHAR(36), IN InspecaoId INT, IN Ordem INT, IN GrupoCodigo VARCHAR(20), IN GrupoDescricao VARCHAR(1000), IN ElementoCodigo VARCHAR(20), IN ElementoDescricao VARCHAR(1000), IN DefeitoCodigo VARCHAR(20), IN DefeitoDescricao VARCHAR(1000), IN DescricaoAdicional VARCHAR(4000), IN Reprovado TINYINT(1), IN ItemDravolin TINYINT(1), IN Valor DOUBLE)
 BEGIN
-  INSERT INTO SivWin_Defeitos (Id, InspecaoId, Ordem, GrupoCodigo, GrupoDescricao, ElementoCodigo, ElementoDescricao, DefeitoCodigo, DefeitoDescricao, DescricaoAdicional, Reprovado, ItemDravolin, IncluidoDataHora) VALUES (Id, InspecaoId, Ordem, GrupoCodigo, GrupoDescricao, ElementoCodigo, ElementoDescricao, DefeitoCodigo, DefeitoDescricao, DescricaoAdicional, Reprovado, ItemDravolin, NOW());
+  INSERT INTO SivWin_Defeitos (Id, InspecaoId, Ordem, GrupoCodigo, GrupoDescricao, ElementoCodigo, ElementoDescricao, DefeitoCodigo, DefeitoDescricao, DescricaoAdicional, Reprovado, ItemDravolin, Valor, IncluidoDataHora) VALUES (Id, InspecaoId, Ordem, GrupoCodigo, GrupoDescricao, ElementoCodigo, ElementoDescricao, DefeitoCodigo, DefeitoDescricao, DescricaoAdicional, Reprovado, ItemDravolin, Valor, NOW());
 END $$
-CREATE PROCEDURE SivWin_Defeito_Update(IN Id CHAR(36), IN InspecaoId INT, IN Ordem INT, IN GrupoCodigo VARCHAR(20), IN GrupoDescricao VARCHAR(1000), IN ElementoCodigo VARCHAR(20), IN ElementoDescricao VARCHAR(1000), IN DefeitoCodigo VARCHAR(20), IN DefeitoDescricao VARCHAR(1000), IN DescricaoAdicional VARCHAR(4000), IN Reprovado TINYINT(1), IN ItemDravolin TINYINT(1))
+CREATE PROCEDURE SivWin_Defeito_Update(IN Id CHAR(36), IN InspecaoId INT, IN Ordem INT, IN GrupoCodigo VARCHAR(20), IN GrupoDescricao VARCHAR(1000), IN ElementoCodigo VARCHAR(20), IN ElementoDescricao VARCHAR(1000), IN DefeitoCodigo VARCHAR(20), IN DefeitoDescricao VARCHAR(1000), IN DescricaoAdicional VARCHAR(4000), IN Reprovado TINYINT(1), IN ItemDravolin TINYINT(1), IN Valor DOUBLE)
 BEGIN
-  UPDATE SivWin_Defeitos t SET t.InspecaoId = InspecaoId, t.Ordem = Ordem, t.GrupoCodigo = GrupoCodigo, t.GrupoDescricao = GrupoDescricao, t.ElementoCodigo = ElementoCodigo, t.ElementoDescricao = ElementoDescricao, t.DefeitoCodigo = DefeitoCodigo, t.DefeitoDescricao = DefeitoDescricao, t.DescricaoAdicional = DescricaoAdicional, t.Reprovado = Reprovado, t.ItemDravolin = ItemDravolin, t.UltimaAlteracaoDataHora = NOW() WHERE t.Id = Id;
+  UPDATE SivWin_Defeitos t SET t.InspecaoId = InspecaoId, t.Ordem = Ordem, t.GrupoCodigo = GrupoCodigo, t.GrupoDescricao = GrupoDescricao, t.ElementoCodigo = ElementoCodigo, t.ElementoDescricao = ElementoDescricao, t.DefeitoCodigo = DefeitoCodigo, t.DefeitoDescricao = DefeitoDescricao, t.DescricaoAdicional = DescricaoAdicional, t.Reprovado = Reprovado, t.ItemDravolin = ItemDravolin, t.Valor = Valor, t.UltimaAlteracaoDataHora = NOW() WHERE t.Id = Id;
 END $$
 CREATE PROCEDURE SivWin_Defeito_Delete(IN Id CHAR(36))
 BEGIN

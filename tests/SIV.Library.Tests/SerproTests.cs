@@ -148,6 +148,9 @@ namespace SIV.Library.Tests
             Assert.Equal(new[] { "1.2.3", "1.2.4" }, lidos.Select(d => d.DefeitoCodigo).OrderBy(c => c));
             Assert.All(lidos, d => Assert.Equal("DEFEITO 1.2", d.ElementoDescricao));
             Assert.True(lidos.GrupoPossuiDefeito("1"));
+            lidos[0].Valor = 12.5;
+            lidos.Save();
+            Assert.Equal(12.5, DefeitoList.Get(5601).Sum(d => d.Valor));
         }
 
         [Fact]

@@ -338,6 +338,7 @@ namespace SIV.Library.SERPRO.Defeitos
             _defeitoDescricao = dr.GetString("DefeitoDescricao");
             _descricaoAdicional = dr.GetString("DescricaoAdicional");
             _itemDravolin = dr.GetBoolean("ItemDravolin");
+            _valor = dr.GetDouble("Valor");
             _incluidoDataHora = dr.GetSmartDate("IncluidoDataHora", _incluidoDataHora.EmptyIsMin, DateTimeKind.Local);
             _ultimaAlteracaoDataHora = dr.GetSmartDate("UltimaAlteracaoDataHora", _ultimaAlteracaoDataHora.EmptyIsMin, DateTimeKind.Local);
         }
@@ -381,6 +382,7 @@ namespace SIV.Library.SERPRO.Defeitos
             cm.Parameters.AddWithValue("@DescricaoAdicional", _descricaoAdicional);
             cm.Parameters.AddWithValue("@Reprovado", true);
             cm.Parameters.AddWithValue("@ItemDravolin", _itemDravolin);
+            cm.Parameters.AddWithValue("@Valor", _valor);
         }
 
         internal void Update(SqlConnection cn, DefeitoList parent)
@@ -421,6 +423,7 @@ namespace SIV.Library.SERPRO.Defeitos
             cm.Parameters.AddWithValue("@DescricaoAdicional", _descricaoAdicional);
             cm.Parameters.AddWithValue("@Reprovado", true);
             cm.Parameters.AddWithValue("@ItemDravolin", _itemDravolin);
+            cm.Parameters.AddWithValue("@Valor", _valor);
         }
 
         private void UpdateChildren(SqlConnection cn)
