@@ -144,6 +144,7 @@ namespace SIV.Library.Tests
             string arquivo = Path.GetTempFileName();
             var ds = DadosCertificado.GetCertificado(servico, inspecao).SaveXmlSchema(arquivo);
             Assert.Equal("JJL6701", Linha(ds, "CI")["PlacaAtual"]);
+            Assert.Equal(StartFixture.Orgao.ToString(), Linha(ds, "CI")["OrgaoCodigoString"]);
             Assert.Equal(new[] { "A100", "B200" }, ds.Tables["DadosCilindros"].Rows.Cast<DataRow>().Select(r => (string)r["CilindroSerie"]));
             Assert.Contains("DadosCilindros", File.ReadAllText(arquivo));
         }

@@ -4166,7 +4166,7 @@ namespace SIV.Library.Relatorios.Certificado
             // never empty and never becomes "ND".
             ValidateIsEmpty(unidadeOrganizacionalDadosAdicionais.InmetroCodigo.ToString().PadLeft(4, '0'), out this._inmetroCodigoString);
             this._orgaoCarimbo = unidadeOrganizacionalDadosAdicionais.Carimbo;
-            ValidateIsEmpty(OrgaoCodigoString, out this._orgaoCodigoString);
+            ValidateIsEmpty(unidadeOrganizacionalDadosAdicionais.DravolinCodigo.ToString(), out this._orgaoCodigoString);
             this._orgaoNumeroAnoPortaria = unidadeOrganizacionalDadosAdicionais.NumeroAnoPortaria;
             this._orgaoDataValidadePortaria = unidadeOrganizacionalDadosAdicionais.DataValidadePortaria;
 
