@@ -129,7 +129,6 @@ namespace SIV.Library.Consultas
                 if (value == null) value = string.Empty;
                 if (!_osDataAberturaDe.Equals(value))
                 {
-                    _osDataAberturaDe = value;
                     // Only a fully typed date is converted. With the mask removed, a complete
                     // dd/MM/yyyy entry has 8 digits. A blank or partial entry sets the bound to
                     // DateTime.MinValue, which MontarFiltro treats as "no lower bound".
@@ -141,9 +140,10 @@ namespace SIV.Library.Consultas
                     {
                         // Convert.ToDateTime parses with the current culture, so the masked text
                         // must follow that culture's day and month order. An 8-digit string that
-                        // is not a valid date throws here, inside the setter.
+                        // is not a valid date throws here, before the text is stored.
                         _dataAberturaDe = Convert.ToDateTime(value);
                     }
+                    _osDataAberturaDe = value;
                 }
             }
         }
@@ -161,7 +161,6 @@ namespace SIV.Library.Consultas
                 if (value == null) value = string.Empty;
                 if (!_osDataAberturaAte.Equals(value))
                 {
-                    _osDataAberturaAte = value;
                     // This follows the same rule as the lower bound: anything other than 8 digits
                     // without the mask clears the upper bound to DateTime.MinValue.
                     if (MaskedString.RemoveMask(value).Trim().Length != 8)
@@ -176,6 +175,7 @@ namespace SIV.Library.Consultas
                         // D at 23:59:59.
                         _dataAberturaAte = Convert.ToDateTime(value).AddDays(1).AddMilliseconds(-1);
                     }
+                    _osDataAberturaAte = value;
                 }
             }
         }

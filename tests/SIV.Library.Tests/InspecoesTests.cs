@@ -200,6 +200,13 @@ namespace SIV.Library.Tests
             Assert.Equal(servico.ServicoNumero, linha.OsNumero);
             Assert.Equal("Dono", linha.ProprietarioNomeRazaoSocial);
             Assert.Equal("VW/GOL", linha.CaracteristicaMarcaModelo);
+            // A typed date that does not exist is refused; the text and the bound in the filter stay as they were.
+            consulta.OsDataAberturaDe = "01/01/2000";
+            consulta.OsDataAberturaAte = "12/12/2099";
+            Assert.ThrowsAny<FormatException>(() => consulta.OsDataAberturaDe = "30/02/2020");
+            Assert.ThrowsAny<FormatException>(() => consulta.OsDataAberturaAte = "30/02/2020");
+            Assert.Equal("01/01/2000 12/12/2099", consulta.OsDataAberturaDe + " " + consulta.OsDataAberturaAte);
+            Assert.Equal(servico.ServicoNumero, consulta.Consultar(10).Single().OsNumero);
 
             Banco.Executar("UPDATE Inspecoes SET NumeroCsvSerpro = '290129012901' WHERE Id = @p0", inspecao.Id);
             Assert.Equal(servico.ServicoNumero, ConsultaDetalhadaViewListInfo.GetByNumeroCsvSerpro("29012901", 10).Single().OsNumero);
