@@ -1,3 +1,4 @@
+using System.Configuration;
 using System.Text;
 using System.Security.Cryptography;
 
@@ -41,7 +42,7 @@ namespace SIV.Library
 
         private static byte[] ObterKey()
         {
-            return new ASCIIEncoding().GetBytes("PLACEHOLDER_KEY_");
+            return new ASCIIEncoding().GetBytes(ConfigurationManager.AppSettings["ChaveCriptografia"]);
         }
     }
 }
